@@ -1,0 +1,22 @@
+using Obnevio.Workflow.Objects;
+using System.Workflow.ComponentModel;
+using System.Workflow.ComponentModel.Serialization;
+
+using Obnevio.Workflow.Objects.DesignerObjects;
+using Obnevio.Workflow.Objects.AttachedProperties;
+
+namespace Obnevio.Workflow.ComponentModel.AttachedProperties
+{
+    /// <summary>
+    /// Values are single bits but the enum is not marked Flags, so combinations print as numbers.
+    /// </summary>
+    public enum AttachedPropertyStates
+    {
+        None = 0,
+        Synchronized = 0x00000001,
+        InUse = 0x00000002,
+        NotFound = 0x00000004,
+        Local = 0x00000008,
+    }
+
+}

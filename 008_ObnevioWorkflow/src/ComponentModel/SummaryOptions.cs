@@ -1,0 +1,9 @@
+namespace Obnevio.Workflow.ComponentModel
+{
+    /// <summary>
+    /// Represents summary generation options
+    /// </summary>
+    public class SummaryOptions
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Obnevio.WebAccess
+{
+    public partial class BPFormProcessor
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Obnevio.WebAccess.Dialogs
+{
+	public partial class NotSupportedFiles
+	{
+		protected System.Web.UI.HtmlControls.HtmlHead Head1;
+		protected System.Web.UI.HtmlControls.HtmlForm form1;
+	}
+}

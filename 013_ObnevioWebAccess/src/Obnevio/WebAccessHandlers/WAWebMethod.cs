@@ -1,0 +1,15 @@
+using System;
+
+namespace Obnevio.WebAccessHandlers
+{
+    /// <summary>
+    /// This is a marker attribute with no members; its meaning comes from code that looks for it by
+    /// reflection.
+    /// </summary>
+    public class WAWebMethod : Attribute
+    {
+        public WAWebMethod()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Obnevio.WebAccess.Resources
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class Placeholder
+    {
+    }
+}

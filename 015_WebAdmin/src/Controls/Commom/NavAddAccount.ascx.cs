@@ -1,0 +1,17 @@
+using System;
+
+namespace WebAdmin.Controls.Commom
+{
+    /// <summary>
+    /// Summary description for NavAddAccount
+    /// </summary>
+    public partial class NavAddAccount : System.Web.UI.UserControl
+    {
+        /// <summary>
+        /// Nothing is done on load for this control.
+        /// </summary>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+    }
+}

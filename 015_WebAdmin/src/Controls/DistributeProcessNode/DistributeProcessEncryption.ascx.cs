@@ -1,0 +1,28 @@
+namespace WebAdmin.Controls.DistributeProcessNode
+{
+    using System;
+    using System.Web;
+    using System.Web.Security;
+    using System.Web.UI;
+    using System.Web.UI.WebControls;
+    using System.Web.UI.WebControls.WebParts;
+    using System.Web.UI.HtmlControls;
+
+    /// <summary>
+    /// Distribute Process Encryption
+    /// </summary>
+    public partial class DistributeProcessEncryption : UserControl
+    {
+        #region EventHandlers
+
+        /// <summary>
+        /// Page load, currently no action
+        /// </summary>
+        /// <param name="sender">event sender</param>
+        /// <param name="e">no arg</param>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+        #endregion
+    }
+}

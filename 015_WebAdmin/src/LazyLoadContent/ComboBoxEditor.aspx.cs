@@ -1,0 +1,18 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace WebAdmin.LazyLoadContent
+{
+    /// <summary>
+    /// Editor content page; only the session language is applied on load.
+    /// </summary>
+    public class ComboBoxEditor : AdminPageBase
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            SetLanguage();
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+namespace WebAdmin
+{
+    public partial class ObnevioGroupsGeneral : System.Web.UI.UserControl
+    {
+        /// <summary>
+        /// No server-side logic; the general tab is rendered by its markup.
+        /// </summary>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace WebAdmin
+{
+    public partial class Tag : AdminPage
+    {
+    }
+}

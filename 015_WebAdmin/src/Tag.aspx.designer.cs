@@ -1,0 +1,7 @@
+namespace WebAdmin
+{
+    public partial class Tag
+    {
+        protected global::WebAdmin.TagDetails TagDetailsCtrl;
+    }
+}

@@ -1,0 +1,8 @@
+namespace WebAdmin
+{
+    public partial class TagDetails
+    {
+        protected global::WebAdmin.GridControl_jq AssignedTrusteeGrid;
+        protected global::WebAdmin.Watermark WatermarkTab;
+    }
+}

@@ -1,0 +1,7 @@
+namespace WebAdmin
+{
+    public partial class Template
+    {
+        protected global::WebAdmin.TemplateDetails TemplateDetailsCtrl;
+    }
+}

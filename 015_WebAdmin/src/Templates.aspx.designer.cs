@@ -1,0 +1,7 @@
+namespace WebAdmin
+{
+    public partial class Templates1
+    {
+        protected global::WebAdmin.Templates TemplateTab;
+    }
+}

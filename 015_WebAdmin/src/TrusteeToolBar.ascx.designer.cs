@@ -1,0 +1,7 @@
+namespace WebAdmin
+{
+    public partial class TrusteeToolBar
+    {
+        protected global::WebAdmin.HelpToolbar HelpBtn;
+    }
+}

@@ -1,0 +1,7 @@
+namespace WebAdmin
+{
+    public partial class VolumeAttach
+    {
+        protected global::WebAdmin.VolumeCreateAttach VolAttachCreateDlg;
+    }
+}

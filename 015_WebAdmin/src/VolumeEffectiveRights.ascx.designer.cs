@@ -1,0 +1,7 @@
+namespace WebAdmin
+{
+    public partial class VolumeEffectiveRights
+    {
+        protected global::WebAdmin.GridControl_jq EffectiveGridControl_EF;
+    }
+}

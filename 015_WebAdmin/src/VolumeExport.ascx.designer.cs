@@ -1,0 +1,7 @@
+namespace WebAdmin
+{
+    public partial class VolumeExport
+    {
+        protected global::WebAdmin.VolumeExportEncrypt VolumeExportEncrypt;
+    }
+}

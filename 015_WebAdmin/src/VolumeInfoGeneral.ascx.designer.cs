@@ -1,0 +1,7 @@
+namespace WebAdmin
+{
+    public partial class VolumeInfoGeneral
+    {
+        protected global::WebAdmin.DatePicker DateValueInput;
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using Obnevio.RepositoryAccess;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace WebAdmin
+{
+    public partial class VolumeSecurity : System.Web.UI.UserControl
+    {
+        /// <summary>
+        /// Has no load-time work; the control only hosts its rights controls.
+        /// </summary>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace WebAdmin
+{
+    public partial class VolumesDefaultSecurity
+    {
+        protected global::WebAdmin.VolumeSecurity Security;
+    }
+}

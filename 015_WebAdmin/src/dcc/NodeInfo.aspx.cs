@@ -1,0 +1,41 @@
+namespace WebAdmin.dcc
+{
+    using System;
+    using System.Web;
+    using System.Web.Security;
+    using System.Web.UI;
+    using System.Web.UI.WebControls;
+    using System.Web.UI.WebControls.WebParts;
+    using System.Web.UI.HtmlControls;
+    using RepAccessInterface;
+    using Obnevio.RepositoryAccess;
+    using WebAdmin.Util;
+    using WebAdminResources;
+    using WebAdmin.QuickRetrieval;
+    using System.ServiceModel;
+
+    /// <summary>
+    /// The page class for the node info page.
+    /// This page shows detailed information and advanced settings for a node
+    /// </summary>
+    public partial class NodeInfo : DistributeProcessPage
+    {
+        #region Page Life Cycle
+        #region EventHandlers
+
+        /// <summary>
+        /// Page load event handler. Loads needed values or redirects to other pages
+        /// </summary>
+        /// <param name="sender">
+        /// Event source
+        /// </param>
+        /// <param name="e">
+        /// Empty EventArgs.
+        /// </param>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+        #endregion
+        #endregion
+    }
+}

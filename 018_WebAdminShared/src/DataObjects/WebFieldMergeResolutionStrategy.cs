@@ -1,0 +1,17 @@
+using System;
+using WebAdminShared.ErrorProcessing;
+
+namespace WebAdminShared.DataObjects
+{
+    /// <summary>
+    /// How a field merge handles conflicting values. Implicit values 0 to 2 follow declaration
+    /// order.
+    /// </summary>
+    [Serializable]
+    public enum WebFieldMergeResolutionStrategy
+    {
+        MakeMultivalue,
+        UseFirstField,
+        Fail
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using WebAdminShared.ErrorProcessing;
+
+namespace WebAdminShared.DataObjects
+{
+    /// <summary>
+    /// Volume rollover interval. None = 0 is the default.
+    /// </summary>
+    [Serializable]
+    public enum WebVolumeRolloverUnit
+    {
+        None,
+        Daily,
+        Weekly,
+        Monthly
+    }
+}

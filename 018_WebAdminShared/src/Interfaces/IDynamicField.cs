@@ -1,0 +1,18 @@
+using WebAdminShared.DataObjects;
+using WebAdminShared.ErrorProcessing;
+
+namespace WebAdminShared.Interfaces
+{
+    /// <summary>
+    /// Form logic rules for templates.
+    /// </summary>
+    public interface IDynamicField
+    {
+        /// <summary>
+        /// The template ID is passed as a string here, but as an int in EditFormLogicRules.
+        /// </summary>
+        TemplateDynamicFields GetAllFormLogicRules(string templateId);
+        void EditFormLogicRules(int templateId, WebFormLogicRule[] rules);
+        string[] GetExternalTableColumns(string tableName);
+    }
+}

@@ -1,0 +1,14 @@
+using WebAdminShared.DataObjects;
+using WebAdminShared.ErrorProcessing;
+
+namespace WebAdminShared.Interfaces
+{
+    /// <summary>
+    /// Watermark properties.
+    /// </summary>
+    public interface IGroupWatermark
+    {
+        WebWatermark GetProperty();
+        void SetProperty(WebWatermark wmProperty);
+    }
+}

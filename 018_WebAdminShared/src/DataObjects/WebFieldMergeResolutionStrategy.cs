@@ -1,5 +1,4 @@
 using System;
-using WebAdminShared.ErrorProcessing;
 
 namespace WebAdminShared.DataObjects
 {

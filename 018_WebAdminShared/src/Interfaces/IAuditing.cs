@@ -1,5 +1,4 @@
 using WebAdminShared.DataObjects;
-using WebAdminShared.ErrorProcessing;
 
 namespace WebAdminShared.Interfaces
 {

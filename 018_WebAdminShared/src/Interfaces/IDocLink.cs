@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml;
 using WebAdminShared.DataObjects;
-using WebAdminShared.ErrorProcessing;
 
 namespace WebAdminShared.Interfaces
 {

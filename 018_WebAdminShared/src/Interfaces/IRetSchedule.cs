@@ -1,6 +1,5 @@
 using System.Xml;
 using WebAdminShared.DataObjects;
-using WebAdminShared.ErrorProcessing;
 
 namespace WebAdminShared.Interfaces
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using WebAdminShared.DataObjects;
-using WebAdminShared.ErrorProcessing;
 
 namespace WebAdminShared.Interfaces
 {

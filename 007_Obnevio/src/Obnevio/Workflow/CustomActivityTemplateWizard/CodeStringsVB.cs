@@ -89,7 +89,7 @@ namespace Obnevio.Workflow.CustomActivityTemplateWizard
 
         protected override string EntireOnExecuteCodeBlockFormat
         {
-            // {0} class declaration, {1} module comment, {2} OnExecute block, {3} its body; End
+            // {0} class declaration, {1} module comment, {2} OnExecute comment, {3} OnExecute block; End
             // Class closes the declaration from {0}.
             get { return "{0}\n{1}\n\n{2}\n{3}\nEnd Class"; }
         }

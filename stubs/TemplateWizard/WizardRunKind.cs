@@ -1,0 +1,11 @@
+// Stands in for Microsoft.VisualStudio.TemplateWizard.WizardRunKind (Visual Studio's template wizard
+// interface): what kind of template the wizard runs for.
+namespace Microsoft.VisualStudio.TemplateWizard
+{
+    public enum WizardRunKind
+    {
+        AsNewItem = 1,
+        AsNewProject = 2,
+        AsMultiProject = 3
+    }
+}

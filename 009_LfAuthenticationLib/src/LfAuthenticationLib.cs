@@ -3,10 +3,6 @@ using System.IO.Pipes;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Security.Principal;
 using System.Timers;
-using Obnevio.RepositoryAccess;
-using LFSO83Lib;
-using LFSO90Lib;
-using LFSO91Lib;
 using System.ServiceModel;
 using System.Management;
 

@@ -8,21 +8,6 @@ using WebAdminResources;
 
 namespace WebAdminQuickFieldsAgentInterface
 {
-    public enum HistoryUnit
-    {
-        Months,
-        Weeks,
-        Days,
-        Hours,
-        Minutes
-    }
-
-    public enum HistoryType
-    {
-        Last,
-        Range
-    }
-
     public class HistoryFilter
     {
         private decimal lastValue;

@@ -97,7 +97,7 @@ namespace WebAdminQuickFieldsAgentInterface
             schedule.Name = item.scheduleId;
             schedule.SessionId = item.sessionId;
             schedule.ScheduleStatus = GetStatus(item.scheduleStatus);
-            schedule.Status = item.scheduleStatus;
+            schedule.Status = (QFAScheduleStatus)item.scheduleStatus;
             schedule.LastOutcome = Resources.STR_NONE;
             schedule.ScheduleStatusDec = Resources.STR_NONE;
             // Times from the service carry no kind, so they are marked as UTC. SpecifyKind only
@@ -169,7 +169,7 @@ namespace WebAdminQuickFieldsAgentInterface
                 return new QFAServerSettings
                 {
                     CultureSetting = settings.cultureSetting,
-                    LoggingLevel = settings.logging,
+                    LoggingLevel = (QFALoggingLevel)settings.logging,
                     Retention = Math.Max(1, settings.retention),
                     EnableRetention = settings.retention != 0,
                     AvailableLanguages = languages.Select(l => new QFALanguage { LanguageCode = l.languageCode, LanguageDisplayName = l.languageDisplayName }).ToArray()
@@ -188,7 +188,7 @@ namespace WebAdminQuickFieldsAgentInterface
                 s.cultureSetting = settings.CultureSetting; ;
                 // Turning retention off is sent as 0, whatever number was entered.
                 s.retention = settings.EnableRetention ? settings.Retention : 0;
-                s.logging = settings.LoggingLevel;
+                s.logging = (LoggingLevel)settings.LoggingLevel;
                 client.Instance.SetSettings(s);
             });
         }
@@ -251,7 +251,7 @@ namespace WebAdminQuickFieldsAgentInterface
                     Schedule = new QFASchedulingOption
                     {
                         DaysOfWeek = (QFATimerDays)eProperties.schedule.daysOfWeek,
-                        EmailReport = eProperties.schedule.emailReport,
+                        EmailReport = (QFAEmailReportType)eProperties.schedule.emailReport,
                         Enabled = eProperties.schedule.enabled,
                         Ticks = eProperties.schedule.startTime.Ticks,
                         RunOnSessionEnd = (eProperties.schedule.startTime == TimeSpan.Zero) && (eProperties.schedule.daysOfWeek == 0)
@@ -289,7 +289,7 @@ namespace WebAdminQuickFieldsAgentInterface
                 s.emailProperties.schedule = new SchedulingOption
                 {
                     daysOfWeek = settings.Schedule.RunOnSessionEnd ? (short)0 : (short)settings.Schedule.DaysOfWeek,
-                    emailReport = settings.Schedule.EmailReport,
+                    emailReport = (EmailReportType)settings.Schedule.EmailReport,
                     enabled = settings.Schedule.Enabled,
                     startTime = settings.Schedule.RunOnSessionEnd ? TimeSpan.Zero : new TimeSpan(settings.Schedule.Ticks)
                 };
@@ -325,8 +325,8 @@ namespace WebAdminQuickFieldsAgentInterface
                 var items = new List<QFASchedule>();
                 foreach (var scheduleName in schedules)
                 {
-                    // Here enable picks Stop when true and Kill when false.
-                    items.Add(Transform(client.Instance.PerformScheduleAction(scheduleName, enable ? CurrentScheduleAction.Stop : CurrentScheduleAction.Kill)));
+                    // Here enable picks Stop when true and Terminate when false.
+                    items.Add(Transform(client.Instance.PerformScheduleAction(scheduleName, enable ? CurrentScheduleAction.Stop : CurrentScheduleAction.Terminate)));
                 }
                 return items;
             });
@@ -382,7 +382,7 @@ namespace WebAdminQuickFieldsAgentInterface
             schedule.name = data.Name;
             schedule.sessionReferenceName = data.SessionReferenceName;
             TriggerHandler triggerHandler = null;
-            switch (data.TriggerType)
+            switch ((TriggerType)data.TriggerType)
             {
                 case TriggerType.RunOnce:
                     triggerHandler = new RunOnceTriggerHandler();
@@ -410,7 +410,7 @@ namespace WebAdminQuickFieldsAgentInterface
             triggerHandler.UpdateTrigger(data, schedule.trigger);
 
             schedule.schedulePriority = data.SchedulePriority;
-            schedule.options = data.Options;
+            schedule.options = (ScheduleOptionFlags)data.Options;
         }
 
         public static void AddSchedule(QFAServer server, QFASchedule schedule)
@@ -456,7 +456,7 @@ namespace WebAdminQuickFieldsAgentInterface
                     var snapshot = ServiceHelper.GetItems<CurrentScheduleSnapshot>(client.Instance, ItemTransferCategory.ScheduleSnapshot).Where(i => i.scheduleId == schedule.Name).FirstOrDefault();
                     QFASchedule outSchedule = _GetSchedule(s);
                     // Throws if the schedule has no snapshot entry.
-                    outSchedule.Status = snapshot.scheduleStatus;
+                    outSchedule.Status = (QFAScheduleStatus)snapshot.scheduleStatus;
                     outSchedule.NextRun = snapshot.nextRun.HasValue ? DateTime.SpecifyKind(snapshot.nextRun.Value, DateTimeKind.Utc) : snapshot.nextRun; 
                     return outSchedule;
                 });
@@ -582,9 +582,9 @@ namespace WebAdminQuickFieldsAgentInterface
             {
                 QFASession session = new QFASession();
                 QFAServiceReference.AsyncOperationResult result = client.Instance.CheckAsyncOperationStatus(validationId);
-                session.SessionStatus = result.status;
+                session.SessionStatus = (WebAdminShared.DataObjects.QFAsyncOperationStatus)result.status;
 
-                if (session.SessionStatus == WebAdminShared.DataObjects.QFAsyncOperationStatus.Completed)
+                if (session.SessionStatus == WebAdminShared.DataObjects.QFAsyncOperationStatus.Finished)
                 {
                     List<string> messages = new List<string>();
                     using (Stream s = client.Instance.RetrieveAsyncOperationResult(validationId))
@@ -620,11 +620,11 @@ namespace WebAdminQuickFieldsAgentInterface
 
                     session.Messages = messages;
                     // The server-side operation is released only once it reaches a terminal state,
-                    // Completed or Faulted. While it is still running, the same id can be polled
+                    // Finished or Canceled. While it is still running, the same id can be polled
                     // again.
                     client.Instance.FinishAsyncOperation(validationId);
                 }
-                else if (session.SessionStatus == WebAdminShared.DataObjects.QFAsyncOperationStatus.Faulted)
+                else if (session.SessionStatus == WebAdminShared.DataObjects.QFAsyncOperationStatus.Canceled)
                 {
                     // A faulted validation gets an empty message list rather than null, so callers
                     // can always walk Messages after a terminal status.
@@ -645,14 +645,14 @@ namespace WebAdminQuickFieldsAgentInterface
                     BeginYear = schedule.trigger.beginYear,
                     BeginMonth = schedule.trigger.beginMonth,
                     BeginDay = schedule.trigger.beginDay,
-                    TriggerType = schedule.trigger.type,
+                    TriggerType = (QFATriggerType)schedule.trigger.type,
                     Interval = schedule.trigger.interval,
                     Duration = schedule.trigger.duration,
                     EndYear = schedule.trigger.endYear,
                     EndMonth = schedule.trigger.endMonth,
                     EndDay = schedule.trigger.endDay,
                     SchedulePriority = schedule.schedulePriority,
-                    Options = schedule.options,
+                    Options = (QFAScheduleOptionFlags)schedule.options,
                     Disabled = schedule.trigger.disabled
                 };
 
@@ -671,18 +671,18 @@ namespace WebAdminQuickFieldsAgentInterface
                     break;
                 case TriggerType.RunWeekly:
                     s.WeeklyInterval = ((WeeklyTrigger)schedule.trigger).weeklyInterval;
-                    s.DaysOfWeek = ((WeeklyTrigger)schedule.trigger).daysOfWeek;
+                    s.DaysOfWeek = (QFADaysOfTheWeek)((WeeklyTrigger)schedule.trigger).daysOfWeek;
                     break;
                 case TriggerType.RunMonthly:
                     s.DayOfMonth = ((MonthlyTrigger)schedule.trigger).dayOfMonth;
-                    s.MonthsOfTheYear = ((MonthlyTrigger)schedule.trigger).monthsOfTheYear;
+                    s.MonthsOfTheYear = (QFAMonthsOfTheYear)((MonthlyTrigger)schedule.trigger).monthsOfTheYear;
                     break;
                 case TriggerType.RunMonthlyDOW:
                     // Both monthly kinds use MonthlyTrigger. The day-of-week variant reads which
                     // week and which day instead of a day of the month.
-                    s.MonthsOfTheYear = ((MonthlyTrigger)schedule.trigger).monthsOfTheYear;
-                    s.WhichWeek = ((MonthlyTrigger)schedule.trigger).whichWeek;
-                    s.DayOfWeek = ((MonthlyTrigger)schedule.trigger).dayOfWeek;
+                    s.MonthsOfTheYear = (QFAMonthsOfTheYear)((MonthlyTrigger)schedule.trigger).monthsOfTheYear;
+                    s.WhichWeek = (QFAWhichWeek)((MonthlyTrigger)schedule.trigger).whichWeek;
+                    s.DayOfWeek = (QFADaysOfTheWeek)((MonthlyTrigger)schedule.trigger).dayOfWeek;
                     break;
             }
             return s;
@@ -696,7 +696,7 @@ namespace WebAdminQuickFieldsAgentInterface
 
                     var snapshot = ServiceHelper.GetItems<CurrentScheduleSnapshot>(client.Instance, ItemTransferCategory.ScheduleSnapshot).Where(i => i.scheduleId == scheduleName).FirstOrDefault();
                     QFASchedule outSchedule = _GetSchedule(s);
-                    outSchedule.Status = snapshot.scheduleStatus;
+                    outSchedule.Status = (QFAScheduleStatus)snapshot.scheduleStatus;
                     outSchedule.NextRun = snapshot.nextRun.HasValue ? DateTime.SpecifyKind(snapshot.nextRun.Value, DateTimeKind.Utc) : snapshot.nextRun;
                     return outSchedule;
                 });
@@ -825,9 +825,9 @@ namespace WebAdminQuickFieldsAgentInterface
                 // Substring(0, 1) has a character to read.
                 code = str.Substring(0, 1);
                 if (string.Equals(code, "I"))
-                    myEvent.EventType = QFAEventType.Informational;
+                    myEvent.EventType = QFAEventType.Information;
                 else if (string.Equals(code, "D"))
-                    myEvent.EventType = QFAEventType.Debugging;
+                    myEvent.EventType = QFAEventType.Diagnostic;
                 else
                     continue;
 
@@ -959,7 +959,7 @@ namespace WebAdminQuickFieldsAgentInterface
             {
                 var sessionReference = client.Instance.GetSessionReference(sessionName);
                 var itemsSchedule = ServiceHelper.GetItems<CurrentScheduleSnapshot>(client.Instance, ItemTransferCategory.ScheduleSnapshot).Where(s => s.sessionId == sessionReference.name);
-                var outItems = itemsSchedule.Select(s => new QFASchedule() { Status = s.scheduleStatus, Name = s.scheduleId }).ToList();
+                var outItems = itemsSchedule.Select(s => new QFASchedule() { Status = (QFAScheduleStatus)s.scheduleStatus, Name = s.scheduleId }).ToList();
                 QFASession session = new QFASession()
                 {
                     SessionName = sessionReference.name,

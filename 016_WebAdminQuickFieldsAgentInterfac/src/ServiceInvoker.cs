@@ -30,11 +30,11 @@ namespace WebAdminQuickFieldsAgentInterface
             try
             {
                 client.Open();
-                client.Status = QFAServerStatus.Sucess;
+                client.Status = QFAServerStatus.Running;
             }
             catch
             {
-                client.Status = QFAServerStatus.ServerNotFound;
+                client.Status = QFAServerStatus.Stopped;
             }
 
             action(client.Status);
@@ -180,7 +180,7 @@ namespace WebAdminQuickFieldsAgentInterface
         {
             ServerName = serverName;
             Port = port;
-            Status = QFAServerStatus.Sucess;
+            Status = QFAServerStatus.Running;
 
             _timer = new System.Timers.Timer(_timeout);
             _timer.Elapsed += this.Elapsed;

@@ -1,5 +1,4 @@
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.Connection;
 using System;
 using System.Reflection;
 using System.Workflow.Activities;
@@ -19,7 +18,7 @@ namespace Obnevio.Workflow.Activities
             if (!DesignMode)
             {
                 // track information does not use the standard TrackData with a format string because we don't want literal { } chars in the string to be replaced
-                TrackData(DiagnosticsMessage.InformationMessage, information);
+                TrackData(TrackSpecialItem.InformationTrackingId, information);
             }
         }
 
@@ -28,7 +27,7 @@ namespace Obnevio.Workflow.Activities
             if (!DesignMode)
             {
                 // track warning does not use the standard TrackData with a format string because we don't want literal { } chars in the string to be replaced
-                TrackData(DiagnosticsMessage.WarningMessage, warning);
+                TrackData(TrackSpecialItem.WarningTrackingId, warning);
             }
         }
 
@@ -37,7 +36,7 @@ namespace Obnevio.Workflow.Activities
             if (!DesignMode)
             {
                 // track error does not use the standard TrackData with a format string because we don't want literal { } chars in the string to be replaced
-                TrackData(DiagnosticsMessage.ErrorMessage, error);
+                TrackData(TrackSpecialItem.ErrorTrackingId, error);
             }
         }
 

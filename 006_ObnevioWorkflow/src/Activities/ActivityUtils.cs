@@ -1,8 +1,5 @@
-using Obnevio.Project;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.ComponentModel.AttachedProperties;
-using Obnevio.Workflow.Connection;
-using Obnevio.Workflow.Lfso;
 using Obnevio.Workflow.Runtime;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using System;
@@ -467,7 +464,7 @@ namespace Obnevio.Workflow.Activities
 
                     if (trackData != null)
                     {
-                        trackData.Invoke(activity, new object[] { DiagnosticsMessage.WarningMessage, messsage });
+                        trackData.Invoke(activity, new object[] { TrackSpecialItem.WarningTrackingId, messsage });
                     }
 
                     // True is returned even when no TrackData method was found, so true does not
@@ -690,7 +687,7 @@ namespace Obnevio.Workflow.Activities
                 if (!String.Equals(entry.Repository, profileRepository, StringComparison.OrdinalIgnoreCase))
                 {
                     Exception error = WER.NewInvalidOperationException(WER.Arguments.EntryIsNotOnProfileRepository, entry.FullPath, entry.Repository, profileRepository);
-                    context.TrackData(DiagnosticsMessage.WarningMessage, error);
+                    context.TrackData(TrackSpecialItem.WarningTrackingId, error);
                 }
             }
             catch (Exception ex)

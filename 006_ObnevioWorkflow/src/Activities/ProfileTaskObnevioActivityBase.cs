@@ -165,7 +165,7 @@ namespace Obnevio.Workflow.Activities
         {
             // Nothing is tracked in design mode.
             if (!DesignMode)
-                TrackData(WorkflowMessageData.RichText | WorkflowMessageData.Text, entry);
+                TrackData(TrackSpecialItem.EntryTrackingId, entry);
         }
 
         protected override ITaskServiceBase GetTaskService(ActivityExecutionContext context)

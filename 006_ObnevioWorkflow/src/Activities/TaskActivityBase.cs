@@ -3,7 +3,6 @@ using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Compiler;
 using System.Workflow.ComponentModel.Serialization;
 using System.Workflow.Activities;
-using System.Workflow.Activities.Rules;
 using System.Workflow.Runtime;
 using System.Collections;
 using System.Collections.Generic;

@@ -6,7 +6,6 @@ using Obnevio.Workflow.Runtime;
 using System.Workflow.ComponentModel.Serialization;
 using Obnevio.Workflow.ComponentModel.AttachedProperties;
 using System.Workflow.ComponentModel;
-using Obnevio.Workflow.ComponentModel.Activities;
 
 namespace Obnevio.Workflow.Activities
 {

@@ -4,7 +4,6 @@ using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.Common;
 
 namespace Obnevio.Workflow.Activities
 {

@@ -10,7 +10,6 @@ namespace Obnevio.Workflow.Activities
     using System.Text.RegularExpressions;
 
     using System.Workflow.ComponentModel;
-    using System.Workflow.ComponentModel.Design;
     using System.Workflow.Activities;
     using System.Workflow.Runtime;
 
@@ -18,7 +17,6 @@ namespace Obnevio.Workflow.Activities
     using Obnevio.Logging;
     using Obnevio.Workflow.ComponentModel;
 
-    using CommonWorkflowSR = Obnevio.Workflow.Common.Properties.Resources;
 
     /// <summary>
     /// Defines the interface for token services.

@@ -5,7 +5,6 @@ namespace Obnevio.Workflow.ComponentModel
     using System.Xml;
 
     using Obnevio.Serialization;
-    using Obnevio.Workflow.ComponentModel.Data;
 
     /// <summary>
     /// Ordered list of bookmarks. Equality and ToString both depend on the order.

@@ -1,10 +1,12 @@
 namespace Obnevio.Workflow.ComponentModel
 {
     /// <summary>
-    /// Numbering starts at 1, so default(SpecialTextFormat), which is 0, is not a named format.
+    /// RawText, the default (0), asks for no special format.
     /// </summary>
     public enum SpecialTextFormat
     {
+        RawText = 0,
+
         Plaintext = 1,
 
         Html = 2,

@@ -2,7 +2,6 @@ namespace Obnevio.Workflow.ComponentModel
 {
    using System;
    using Obnevio.Workflow.Activities;
-   using Obnevio.Workflow.DesignerHelpers;
    using System.Xml.Schema;
    using System.Workflow.ComponentModel.Compiler;
    using System.Workflow.ComponentModel;

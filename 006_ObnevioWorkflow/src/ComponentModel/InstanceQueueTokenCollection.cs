@@ -3,7 +3,6 @@ namespace Obnevio.Workflow.ComponentModel
     using System;
     using System.Collections.Generic;
     using System.Workflow.ComponentModel;
-    using Obnevio.Workflow.Lfso;
 
     /// <summary>
     /// Contains message queues and their queue tokens.

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel.Design;
-using System.Workflow.ComponentModel.Design;
 
 using System.Text;
 using System.Workflow.ComponentModel;

@@ -10,7 +10,7 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties {
         "rkflow.Designer.Base, Version=8.3.0.0, Culture=neutral, PublicKeyToken=d8428ff92" +
         "63e6cda")]
     [System.Serializable()]
-    public sealed class WorkflowWebServiceCollection : Obnevio.Workflow.ComponentModel.LinkedPropertyCollectionBase<Obnevio.Workflow.ComponentModel.AttachedProperties.WorkflowWebService> {
+    public sealed class WorkflowWebServiceCollection : Obnevio.Workflow.ComponentModel.AttachedProperties.LinkedPropertyCollectionBase<Obnevio.Workflow.ComponentModel.AttachedProperties.WorkflowWebService> {
 
         /// <summary>
         /// The name of the collection in workflow that holds a set of webservice objects.
@@ -41,7 +41,7 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties {
         /// <summary>
         /// Gets the collection type of workflow external object collection.
         /// </summary>
-        public override Obnevio.Workflow.ComponentModel.AttachedPropertyType Type { get { return Obnevio.Workflow.ComponentModel.AttachedPropertyType.WebServices; } }
+        public override Obnevio.Workflow.ComponentModel.AttachedProperties.AttachedPropertyType Type { get { return Obnevio.Workflow.ComponentModel.AttachedProperties.AttachedPropertyType.WebServices; } }
 
         /// <summary>
         /// Gets the name of this collection.

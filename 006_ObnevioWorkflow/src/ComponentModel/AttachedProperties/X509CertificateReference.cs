@@ -6,7 +6,7 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties {
     [Obnevio.ComponentModel.MemberwiseSerializable()]
     [Obnevio.ComponentModel.PrimitiveSerializable()]
     [System.Serializable()]
-    public sealed class X509CertificateReference : Obnevio.Workflow.ComponentModel.LinkedPropertyBase {
+    public sealed class X509CertificateReference : Obnevio.Workflow.ComponentModel.AttachedProperties.LinkedPropertyBase {
 
         /// <summary>
         /// The XML attribute for the <see cref="IssuedTo"/> property.

@@ -10,7 +10,7 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties {
         " Obnevio.Workflow.Designer.Base, Version=8.3.0.0, Culture=neutral, PublicKeyTo" +
         "ken=d8428ff9263e6cda")]
     [System.Serializable()]
-    public class X509CertificateReferenceCollection : Obnevio.Workflow.ComponentModel.LinkedPropertyCollectionBase<Obnevio.Workflow.ComponentModel.AttachedProperties.X509CertificateReference> {
+    public class X509CertificateReferenceCollection : Obnevio.Workflow.ComponentModel.AttachedProperties.LinkedPropertyCollectionBase<Obnevio.Workflow.ComponentModel.AttachedProperties.X509CertificateReference> {
 
         /// <summary>
         /// Name of the X509Certificate Reference Property.
@@ -46,6 +46,6 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties {
         /// <summary>
         /// The collection type.
         /// </summary>
-        public override Obnevio.Workflow.ComponentModel.AttachedPropertyType Type { get { return Obnevio.Workflow.ComponentModel.AttachedPropertyType.X509Certificates; } }
+        public override Obnevio.Workflow.ComponentModel.AttachedProperties.AttachedPropertyType Type { get { return Obnevio.Workflow.ComponentModel.AttachedProperties.AttachedPropertyType.X509Certificates; } }
     }
 }

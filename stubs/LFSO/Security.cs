@@ -1,0 +1,164 @@
+// Stands in for LFSO91Lib's security objects: trustees (users, groups), effective rights, access
+// control lists and entries, audit events, classification levels, certificates and signing keys.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace LFSO91Lib
+{
+    public class ILFEffectiveRights : ILFObject
+    {
+        internal int Allow, Deny;
+        public bool HasRight(Access_Right right) { return (Allow & (int)right) == (int)right && right != 0; }
+        public bool get_HasRight(Access_Right right) { return HasRight(right); }
+        /// <summary>Feature-right spellings asked of entry rights: document creation and adding versions.</summary>
+        public bool HasRight(Feature_Right right) { return HasRight(right == Feature_Right.FEATURE_CREATE_DOCUMENT ? Access_Right.CreateDocument : right == Feature_Right.FEATURE_VER_GROUP_ADD_VERSION ? Access_Right.WriteContent : Access_Right.Read); }
+        public bool get_HasDeny(Access_Right right) { return (Deny & (int)right) != 0; }
+        public string RightsString
+        {
+            get { return string.Join(", ", Enum.GetValues(typeof(Access_Right)).Cast<Access_Right>().Distinct().Where(r => (int)r != 0 && HasRight(r)).Select(r => r.ToString()).Distinct()); }
+        }
+    }
+    public class LFEffectiveRights : ILFEffectiveRights { internal LFEffectiveRights(int allow, int deny = 0) { Allow = allow; Deny = deny; } }
+
+    internal static class LFTrusteeFactory
+    {
+        public static ILFTrustee Wrap(LFDatabase db, STrustee t) { return t.IsGroup ? (ILFTrustee)new LFGroup { Db = db, T = t } : new LFUser { Db = db, T = t }; }
+    }
+
+    public class ILFTrustee : ILFObject
+    {
+        internal STrustee T;
+        public string Name { get { return T.Name; } }
+        public bool IsUser { get { return !T.IsGroup; } }
+        public int ID { get { return T.Id; } }
+    }
+    public class ILFSecurableTrustee : ILFTrustee
+    {
+        public string SID { get { return T.Sid; } }
+        public Trustee_Type TrusteeType { get { return T.IsGroup ? Trustee_Type.Trustee_Group : Trustee_Type.TRUSTEE_USER; } }
+        public bool ReadOnlyAccess { get { return T.ReadOnly; } }
+        public LFGroupNameCollection GetGroupNames() { return new LFGroupNameCollection(T.Groups.Select(g => Db.R.Trustees[g].Name)); }
+    }
+    public class LFSecurableTrustee : ILFSecurableTrustee { }
+    public class ILFDomainAccount : ILFSecurableTrustee { }
+    public class LFGroup : ILFSecurableTrustee { }
+
+    public class ILFUser : ILFSecurableTrustee
+    {
+        string oldPw, newPw;
+        public int TemporaryPassword { get { return T.TemporaryPassword; } }
+        /// <summary>Checks the old password at once (LOGIN_FAILED, 9010); Update stores the new one.</summary>
+        public void SetAccountPassword(string oldPassword, string newPassword)
+        {
+            bool self = Db.Conn != null && Db.Conn.U == T;
+            if (self && oldPassword != T.Password) throw Err.Make(LFError.LOGIN_FAILED, "The old password is incorrect.");
+            if (!self && !Db.User.Admin) throw Err.Denied();
+            oldPw = oldPassword; newPw = newPassword ?? "";
+        }
+        public void set_AccountPassword(string oldPassword, string newPassword) { SetAccountPassword(oldPassword, newPassword); }
+        public void Update() { if (newPw != null) { T.Password = newPw; T.Expired = false; T.TemporaryPassword = -1; newPw = null; } }
+    }
+    public class LFUser : ILFUser { }
+
+    public class LFLDAPServerProfile : ILFObject { public string DistinguishedNameBase { get; internal set; } = ""; }
+    public class LFLDAPListEntry : ILFObject { }
+
+    public class ILFAccessRights : ILFObject, System.Collections.IEnumerable
+    {
+        internal ILFEntry E; List<SAce> acl; bool inherits;
+        internal ILFAccessRights(ILFEntry e) { E = e; Db = e.Db; acl = e.N.Acl.Select(a => new SAce { Sid = a.Sid, Scope = a.Scope, Allow = a.Allow, Deny = a.Deny }).ToList(); inherits = e.N.InheritsRights; }
+        public bool InheritsRights { get { return inherits; } set { inherits = value; } }
+        public int Count { get { return acl.Count; } }
+        public LFAccessControlEntry this[int index] { get { return new LFAccessControlEntry(this, acl[index - 1]); } }
+        public System.Collections.IEnumerator GetEnumerator() { return acl.Select(a => new LFAccessControlEntry(this, a)).ToList().GetEnumerator(); }
+        string Sid(string trustee)
+        {
+            if (string.Equals(trustee, "Everyone", StringComparison.OrdinalIgnoreCase) || trustee == SRepo.EveryoneSid) return SRepo.EveryoneSid;
+            var t = Db.R.Trustee(trustee); if (t == null) throw Err.Make(LFError.ENTRY_NOT_FOUND, "The trustee '" + trustee + "' was not found."); return t.Sid;
+        }
+        public LFAccessControlEntry AddAccessControlEntryByName(string trustee, EntryAce_Scope scope)
+        {
+            var a = new SAce { Sid = Sid(trustee), Scope = scope }; acl.Add(a); return new LFAccessControlEntry(this, a);
+        }
+        public LFAccessControlEntry RetrieveAccessControlEntryByName(string trustee, EntryAce_Scope scope, ILFObject obj)
+        {
+            var sid = Sid(trustee); var a = acl.FirstOrDefault(x => x.Sid == sid && x.Scope == scope);
+            if (a == null) throw Err.Make(LFError.ENTRY_NOT_FOUND, "No access control entry for '" + trustee + "'.");
+            return new LFAccessControlEntry(this, a);
+        }
+        public void RemoveAccessControlEntry(LFAccessControlEntry ace) { acl.Remove(ace.A); }
+        public void Update() { E.Need(Access_Right.WriteSecurity); E.N.Acl = acl.ToList(); E.N.InheritsRights = inherits; E.Touch(); }
+    }
+    public class LFAccessRights : ILFAccessRights { internal LFAccessRights(ILFEntry e) : base(e) { } }
+
+    public class LFAccessControlEntry : ILFObject
+    {
+        internal ILFAccessRights Owner; internal SAce A;
+        internal LFAccessControlEntry(ILFAccessRights owner, SAce a) { Owner = owner; A = a; Db = owner.Db; }
+        STrustee T { get { return Db.R.Trustees.Values.FirstOrDefault(t => t.Sid == A.Sid); } }
+        public object Object { get { return Owner.E; } }
+        public EntryAce_Scope Scope { get { return A.Scope; } set { A.Scope = value; } }
+        public object Trustee { get { var t = T; return t == null ? new LFSecurableTrustee { Db = Db, T = new STrustee { Name = "Everyone", Sid = SRepo.EveryoneSid, IsGroup = true } } : LFTrusteeFactory.Wrap(Db, t); } }
+        public string TrusteeName { get { var t = T; return t == null ? "Everyone" : t.Name; } }
+        public Trustee_Type TrusteeType { get { var t = T; return t == null || t.IsGroup ? Trustee_Type.Trustee_Group : Trustee_Type.TRUSTEE_USER; } }
+        public bool get_Allow(Access_Right r) { return (A.Allow & (int)r) != 0; }
+        public bool get_Deny(Access_Right r) { return (A.Deny & (int)r) != 0; }
+        public void set_Allow(Access_Right r, bool on) { A.Allow = on ? A.Allow | (int)r : A.Allow & ~(int)r; }
+        public void set_Deny(Access_Right r, bool on) { A.Deny = on ? A.Deny | (int)r : A.Deny & ~(int)r; }
+    }
+
+    public class ILFAuditEvent : ILFObject
+    {
+        internal string Reason;
+        public Audit_Event EventType { get; set; }
+        public string Format { get; set; } = "";
+        public string PageRange { get; set; } = "";
+        public int Version { get; set; }
+        public void SetAuditReason(object reason) { var r = reason as ILFAuditReason; Reason = r != null ? r.ReasonText : Convert.ToString(reason); }
+        /// <summary>Records the event in the repository's audit trail.</summary>
+        public void ReportAuditEvent(object entry, string comment)
+        {
+            var e = (ILFEntry)entry; e.Db.R.Audited(EventType, e.Db.User.Id, e.N.Id, (Reason + " " + comment).Trim());
+        }
+    }
+    public class LFAuditEvent : ILFAuditEvent { }
+    public class LFAuditEventClass : LFAuditEvent { }
+
+    public class LFClassificationLevel : ILFObject { public int LevelNumber { get; internal set; } public string Name { get; internal set; } }
+
+    public class ILFX509Certificate : ILFObject
+    {
+        internal System.Security.Cryptography.X509Certificates.X509Certificate2 C;
+        public string Subject { get { return C?.Subject ?? ""; } }
+        public string Thumbprint { get { return C?.Thumbprint ?? ""; } }
+        public string AssociatedTrusteeSID { get; set; } = "";
+        /// <summary>Loads a certificate from raw bytes (DER or base64) given as data.</summary>
+        public void Load(string how, object data)
+        {
+            var bytes = data as byte[] ?? Convert.FromBase64String(Convert.ToString(data));
+            C = new System.Security.Cryptography.X509Certificates.X509Certificate2(bytes);
+        }
+        public void Update() { }
+    }
+    public class LFX509Certificate : ILFX509Certificate { }
+    public class LFX509CertificateClass : LFX509Certificate { }
+
+    public class ILFCertificateStore : ILFObject
+    {
+        internal static readonly List<LFX509Certificate> Certs = new List<LFX509Certificate>();
+        public ILFCollection GetAllCertificatesInStore() { lock (Certs) return new LFCollection(Certs.ToList()); }
+        public void AddCertificate(LFX509Certificate c) { lock (Certs) Certs.Add(c); }
+    }
+
+    public class LFSigningKeyPair : ILFObject { public LFX509Certificate X509Certificate { get; internal set; } internal object Key; }
+    public class LFSigningKeyPairFactory : ILFObject
+    {
+        public LFSigningKeyPair GetSigningKeyPair(object certificate, object privateKey)
+        {
+            var c = new LFX509CertificateClass(); if (certificate is LFX509Certificate) c = (LFX509CertificateClass)certificate; else if (certificate != null) c.Load("", certificate);
+            return new LFSigningKeyPair { X509Certificate = c, Key = privateKey };
+        }
+    }
+    public class LFSigningKeyPairFactoryClass : LFSigningKeyPairFactory { }
+}

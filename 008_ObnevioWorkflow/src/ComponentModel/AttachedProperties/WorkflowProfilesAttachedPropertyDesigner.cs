@@ -231,13 +231,13 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
 
             try
             {
-                using (WorkflowProfileManager manager = new WorkflowProfileManager())
+                using (UI.WorkflowProfileManager manager = new UI.WorkflowProfileManager())
                 {
                     manager.ReadOnly = ReadOnly;
                     // Removal is cancelled while any activity under the container still uses the
                     // profile. If Container is not an IActivityProxyEx, null is searched, nothing
                     // is found, and removal goes ahead.
-                    manager.RemovingProfile += delegate(object sender, WorkflowProfileManager.RemovingProfileEventArgs e)
+                    manager.RemovingProfile += delegate(object sender, UI.WorkflowProfileManager.RemovingProfileEventArgs e)
                     {
                         WorkflowConnectionProfile profile = e.Value;
                         manager.Cursor = Cursors.WaitCursor;
@@ -254,7 +254,7 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
 
                     // Matching activities are rewritten as soon as this event fires. Nothing here
                     // undoes that if the dialog is later cancelled.
-                    manager.ProfileReassigned += delegate(object sender, WorkflowProfileManager.ProfileReassignedEventArgs e)
+                    manager.ProfileReassigned += delegate(object sender, UI.WorkflowProfileManager.ProfileReassignedEventArgs e)
                     {
                         manager.Cursor = Cursors.WaitCursor;
                         try

@@ -244,7 +244,7 @@ namespace RepAccessInterface
             // resolve.
             NTAccount account = new NTAccount("Everyone");
             TrusteeInfo ti = Trustee.GetInfo((SecurityIdentifier)account.Translate(typeof(SecurityIdentifier)), m_repConn.Session);
-            return ti.SuccessAuditMask;
+            return (WebAuditClasses)ti.SuccessAuditMask;
         }
 
         /// <summary>
@@ -255,7 +255,7 @@ namespace RepAccessInterface
         {
             NTAccount account = new NTAccount("Everyone");
             TrusteeInfo ti = Trustee.GetInfo((SecurityIdentifier)account.Translate(typeof(SecurityIdentifier)), m_repConn.Session);
-            ti.SuccessAuditMask = mask;
+            ti.SuccessAuditMask = (AuditClasses)mask;
             ti.Save();
         }
         /// <summary>

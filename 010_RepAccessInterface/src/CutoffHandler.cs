@@ -45,7 +45,7 @@ namespace RepAccessInterface
                 webCutoff.ID = cutoff.Id;
                 webCutoff.Name = cutoff.Name;
                 webCutoff.Description = cutoff.Description;
-                webCutoff.Type = cutoff.RetentionType;
+                webCutoff.Type = (WebRetentionType)cutoff.RetentionType;
                 if (cutoff.RetentionType == RetentionType.PeriodPage || cutoff.RetentionType == RetentionType.PageRangeEvent)
                 {
                     webCutoff.Interval = cutoff.Interval;
@@ -82,7 +82,7 @@ namespace RepAccessInterface
                     // The link is shown as "source:target". Example: Source and Target give
                     // "Source:Target".
                     webCutoff.DocLink = linkInfo.SourceLabel + ":" + linkInfo.TargetLabel;
-                    webCutoff.LinkAction = cutoff.TriggerAction;
+                    webCutoff.LinkAction = (WebRetentionTriggerAction)cutoff.TriggerAction;
                     if (cutoff.TriggerAction == RetentionTriggerAction.SubLocation)
                     {
                         webCutoff.Location = Location.GetInfo(cutoff.TriggerLocationId, m_repConn.Session).Name;
@@ -232,7 +232,7 @@ namespace RepAccessInterface
             cutoff.Name = cInfo.Name;
             cutoff.Events = new string[0];
             cutoff.Description = cInfo.Description == null ? "" : cInfo.Description;
-            cutoff.Type = cInfo.RetentionType;
+            cutoff.Type = (WebRetentionType)cInfo.RetentionType;
             if (cInfo.RetentionType == RetentionType.PeriodPage || cInfo.RetentionType == RetentionType.PageRangeEvent)
             {
                 cutoff.Interval = cInfo.Interval;
@@ -254,7 +254,7 @@ namespace RepAccessInterface
             if (cInfo.RetentionType == RetentionType.SourceTracking)
             {
                 cutoff.TriggerLinkType = cInfo.TriggerLinkTypeId;
-                cutoff.LinkAction = cInfo.TriggerAction;
+                cutoff.LinkAction = (WebRetentionTriggerAction)cInfo.TriggerAction;
                 cutoff.TriggerLocation = cInfo.TriggerLocationId;
             }
 
@@ -367,16 +367,16 @@ namespace RepAccessInterface
             cInfo.Description = webCutoff.Description;
             // The WebRetentionType is assigned directly to the repository RetentionType, so the
             // two enumerations are expected to stay in step.
-            cInfo.RetentionType = webCutoff.Type;
-            if (webCutoff.Type == WebRetentionType.PeriodPage || webCutoff.Type == WebRetentionType.PageRangeEvent)
+            cInfo.RetentionType = (RetentionType)webCutoff.Type;
+            if (webCutoff.Type == WebRetentionType.Interval || webCutoff.Type == WebRetentionType.IntervalAndEvent)
             {
                 cInfo.Interval = webCutoff.Interval;
             }
-            if (webCutoff.Type == WebRetentionType.Period || webCutoff.Type == WebRetentionType.PeriodEvent)
+            if (webCutoff.Type == WebRetentionType.Time || webCutoff.Type == WebRetentionType.TimeAndEvent)
             {
                 cInfo.CalendarCycleId = webCutoff.CycyleId;
             }
-            if (webCutoff.Type == WebRetentionType.Event || webCutoff.Type == WebRetentionType.PeriodEvent || webCutoff.Type == WebRetentionType.PageRangeEvent)
+            if (webCutoff.Type == WebRetentionType.Event || webCutoff.Type == WebRetentionType.TimeAndEvent || webCutoff.Type == WebRetentionType.IntervalAndEvent)
             {
                 cInfo.ClearEvents();
                 EventInfo eventInfo = null;
@@ -405,10 +405,10 @@ namespace RepAccessInterface
                 }
                 cInfo.IsEligibleByAnyEvent = webCutoff.IsTriggerWithAnyEvent;
             }
-            if (webCutoff.Type == WebRetentionType.SourceTracking)
+            if (webCutoff.Type == WebRetentionType.LinkedDisposition)
             {
                 cInfo.TriggerLinkTypeId = webCutoff.TriggerLinkType;
-                cInfo.TriggerAction = webCutoff.LinkAction;
+                cInfo.TriggerAction = (RetentionTriggerAction)webCutoff.LinkAction;
                 // The location is stored only for SubLocation. Other actions keep whatever
                 // location id was there before.
                 if (cInfo.TriggerAction == RetentionTriggerAction.SubLocation)
@@ -427,16 +427,16 @@ namespace RepAccessInterface
 
             cInfo.Name = webCutoff.Name;
             cInfo.Description = webCutoff.Description;
-            cInfo.RetentionType = webCutoff.Type;
-            if (webCutoff.Type == WebRetentionType.PeriodPage || webCutoff.Type == WebRetentionType.PageRangeEvent)
+            cInfo.RetentionType = (RetentionType)webCutoff.Type;
+            if (webCutoff.Type == WebRetentionType.Interval || webCutoff.Type == WebRetentionType.IntervalAndEvent)
             {
                 cInfo.Interval = webCutoff.Interval;
             }
-            if (webCutoff.Type == WebRetentionType.Period || webCutoff.Type == WebRetentionType.PeriodEvent)
+            if (webCutoff.Type == WebRetentionType.Time || webCutoff.Type == WebRetentionType.TimeAndEvent)
             {
                 cInfo.CalendarCycleId = webCutoff.CycyleId;
             }
-            if (webCutoff.Type == WebRetentionType.Event || webCutoff.Type == WebRetentionType.PeriodEvent || webCutoff.Type == WebRetentionType.PageRangeEvent)
+            if (webCutoff.Type == WebRetentionType.Event || webCutoff.Type == WebRetentionType.TimeAndEvent || webCutoff.Type == WebRetentionType.IntervalAndEvent)
             {
 
                 EventInfo eventInfo = null;
@@ -463,10 +463,10 @@ namespace RepAccessInterface
                 }
                 cInfo.IsEligibleByAnyEvent = webCutoff.IsTriggerWithAnyEvent;
             }
-            if (webCutoff.Type == WebRetentionType.SourceTracking)
+            if (webCutoff.Type == WebRetentionType.LinkedDisposition)
             {
                 cInfo.TriggerLinkTypeId = webCutoff.TriggerLinkType;
-                cInfo.TriggerAction = webCutoff.LinkAction;
+                cInfo.TriggerAction = (RetentionTriggerAction)webCutoff.LinkAction;
                 // Unlike edit, create stores the location for every action except DirectLocation,
                 // AnyLocation included.
                 if (cInfo.TriggerAction != RetentionTriggerAction.DirectLocation)
@@ -573,7 +573,7 @@ namespace RepAccessInterface
                         events.SetAttribute("version", "1.1");
                         events.SetAttribute("app", WebAdminResources.Properties.Resources.STR_ADMIN_CURRENT_VERSION);
                         // Every exported section carries onconflict "CO". That attribute is how
-                        // AddXMLItems recognises a dependent section, and CO maps to Overwrite.
+                        // AddXMLItems recognises a dependent section, and CO maps to NotExistCreate.
                         events.SetAttribute("onconflict", "CO");
                         //loop and get all the events
                         foreach (int eventID in cInfo.EventIds)
@@ -802,11 +802,11 @@ namespace RepAccessInterface
                     {
                     }
                     // A new event is created when the name and description do not both match under
-                    // Create or Overwrite, or always under Create, or under UpdateOrCreate when no
-                    // event of that name exists. Under Overwrite with an exact match, control
+                    // AlwaysCreate or NotExistCreate, or always under AlwaysCreate, or under UpdateCreate when no
+                    // event of that name exists. Under NotExistCreate with an exact match, control
                     // falls through to the final branch, which reuses the existing event.
-                    if ( (!namdDescSame && (conflict == ConflictReolution.Create || conflict == ConflictReolution.Overwrite))
-                        || ((conflict == ConflictReolution.Create  || (conflict==ConflictReolution.UpdateOrCreate && cEvent == null)))
+                    if ( (!namdDescSame && (conflict == ConflictReolution.AlwaysCreate || conflict == ConflictReolution.NotExistCreate))
+                        || ((conflict == ConflictReolution.AlwaysCreate  || (conflict==ConflictReolution.UpdateCreate && cEvent == null)))
                         )
                     {
                         cEvent = new EventInfo();
@@ -818,7 +818,7 @@ namespace RepAccessInterface
                             inputedEvents[tmp.Value] = cEvent;
                         }
                     }
-                    else if (conflict == ConflictReolution.UpdateOrCreate || conflict == ConflictReolution.Update)//update 
+                    else if (conflict == ConflictReolution.UpdateCreate || conflict == ConflictReolution.Update)//update 
                     {
                         if (cEvent != null)
                         {
@@ -874,21 +874,21 @@ namespace RepAccessInterface
             {
                 if ((tmp = node.GetAttributeNode("onconflict")) != null)
                 {
-                    ConflictReolution conflictR = ConflictReolution.Overwrite;
+                    ConflictReolution conflictR = ConflictReolution.NotExistCreate;
                     switch (tmp.Value)
                     {
 
                         case "CN":
-                            conflictR = ConflictReolution.Create;
+                            conflictR = ConflictReolution.AlwaysCreate;
                             break;
                         case "CO":
-                            conflictR = ConflictReolution.Overwrite;
+                            conflictR = ConflictReolution.NotExistCreate;
                             break;
                         case "UO":
                             conflictR = ConflictReolution.Update;
                             break;
                         case "UC":
-                            conflictR = ConflictReolution.UpdateOrCreate;
+                            conflictR = ConflictReolution.UpdateCreate;
                             break;
                         default:
                             break;
@@ -1214,18 +1214,18 @@ namespace RepAccessInterface
 
                     bool newCreated = false;
                     // This uses the same decision table as events. When the attributes do not
-                    // match exactly, Create and Overwrite make a new criterion. Update and
-                    // UpdateOrCreate change the existing one by name. Otherwise the node is
+                    // match exactly, AlwaysCreate and NotExistCreate make a new criterion. Update and
+                    // UpdateCreate change the existing one by name. Otherwise the node is
                     // skipped.
-                    if ((!sameAttributes && (conflict == ConflictReolution.Create || conflict == ConflictReolution.Overwrite))
-                        || ((conflict == ConflictReolution.Create || (conflict == ConflictReolution.UpdateOrCreate && cInfo == null)))
+                    if ((!sameAttributes && (conflict == ConflictReolution.AlwaysCreate || conflict == ConflictReolution.NotExistCreate))
+                        || ((conflict == ConflictReolution.AlwaysCreate || (conflict == ConflictReolution.UpdateCreate && cInfo == null)))
                         )
                     {
                         cInfo = new CutoffCriterionInfo();
                         newCreated = true;
 
                     }
-                    else if ((conflict == ConflictReolution.UpdateOrCreate || conflict == ConflictReolution.Update) && cInfo != null)//update we need check the type
+                    else if ((conflict == ConflictReolution.UpdateCreate || conflict == ConflictReolution.Update) && cInfo != null)//update we need check the type
                     {
                         newCreated = false;
 

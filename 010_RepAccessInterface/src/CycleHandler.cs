@@ -86,7 +86,7 @@ namespace RepAccessInterface
             webCycle.Code = cycleInfo.Code;
             // A null description becomes an empty string so callers never receive null.
             webCycle.Description = cycleInfo.Description==null?"":cycleInfo.Description;
-            webCycle.Type = cycleInfo.CalendarCycleType;
+            webCycle.Type = (WebCycleType)cycleInfo.CalendarCycleType;
 
             // Each item stores a weekday for Day cycles and a month for Month cycles, so the cycle
             // type decides which field becomes the definition's Name.
@@ -115,16 +115,16 @@ namespace RepAccessInterface
 
             cycleInfo.Code = webCycle.Code;
             cycleInfo.Description = webCycle.Description;
-            cycleInfo.CalendarCycleType = webCycle.Type;
+            cycleInfo.CalendarCycleType = (CalendarCycleType)webCycle.Type;
             // Items are cleared and rebuilt from Definitions, so a definition left out of the
-            // input is removed. Definitions of any type other than Month or Day are skipped.
+            // input is removed. Definitions of any type other than Annual or Weekly are skipped.
             cycleInfo.ClearItems();
 
             foreach (WebCycleDefinition webCycleDef in webCycle.Definitions)
             {
-                if (webCycle.Type == WebCycleType.Month)
+                if (webCycle.Type == WebCycleType.Annual)
                     cycleInfo.Add((MonthOfYear)((Int32)webCycleDef.Name), webCycleDef.Description);
-                else if (webCycle.Type == WebCycleType.Day)
+                else if (webCycle.Type == WebCycleType.Weekly)
                     cycleInfo.Add((DayOfWeek)((Int32)webCycleDef.Name), webCycleDef.Description);
             }
             cycleInfo.Save();
@@ -136,14 +136,14 @@ namespace RepAccessInterface
 
             cycleInfo.Code = webCycle.Code;
             cycleInfo.Description = webCycle.Description;
-            cycleInfo.CalendarCycleType = webCycle.Type;
+            cycleInfo.CalendarCycleType = (CalendarCycleType)webCycle.Type;
             cycleInfo.ClearItems();
 
             foreach (WebCycleDefinition webCycleDef in webCycle.Definitions)
             {
-                if (webCycle.Type == WebCycleType.Month)
+                if (webCycle.Type == WebCycleType.Annual)
                     cycleInfo.Add((MonthOfYear)((Int32)webCycleDef.Name), webCycleDef.Description);
-                else if (webCycle.Type == WebCycleType.Day)
+                else if (webCycle.Type == WebCycleType.Weekly)
                     cycleInfo.Add((DayOfWeek)((Int32)webCycleDef.Name), webCycleDef.Description);
             }
             cycleInfo.Save();
@@ -264,21 +264,21 @@ namespace RepAccessInterface
                 bool isNew = false;
 
                 //its different or not existing and were forcing it
-                if ((!isSame && (conflict == ConflictReolution.Overwrite || conflict == ConflictReolution.CreateNew)) || (conflict == ConflictReolution.Overwrite || (conflict == ConflictReolution.FillBlanksCreateNew && currentCycle == null)))
+                if ((!isSame && (conflict == ConflictReolution.AlwaysCreate || conflict == ConflictReolution.NotExistCreate)) || (conflict == ConflictReolution.AlwaysCreate || (conflict == ConflictReolution.UpdateCreate && currentCycle == null)))
                 {
                     currentCycle = new CalendarCycleInfo();
                     isNew = true;
                 }
-                else if ((conflict == ConflictReolution.FillBlanksCreateNew || conflict == ConflictReolution.FillBlanks) && currentCycle != null)
+                else if ((conflict == ConflictReolution.UpdateCreate || conflict == ConflictReolution.Update) && currentCycle != null)
                 {
                     isNew = false;
                 }
                 else
                 {
                     XmlAttribute attr;
-                    // FillBlanks never records a mapping here, and neither does a missing id or
+                    // Update never records a mapping here, and neither does a missing id or
                     // missing cycle.
-                    if ((attr = cycleElement.GetAttributeNode("id")) == null || currentCycle == null || conflict == ConflictReolution.FillBlanks)
+                    if ((attr = cycleElement.GetAttributeNode("id")) == null || currentCycle == null || conflict == ConflictReolution.Update)
                         continue;
                     inputedCycles[attr.Value] = currentCycle;
                     continue;

@@ -242,7 +242,7 @@ namespace RepAccessInterface
                 //we have a match? if yes: keep done.
                 //else: check what the flag says.
                 //      do nothing if it says leave it, otherwise create it.
-                if ((!isSame && (conflict == ConflictReolution.Overwrite || conflict == ConflictReolution.CreateNew)) || (conflict == ConflictReolution.Overwrite || (conflict == ConflictReolution.FillBlanksCreateNew && currDocLink == null)))
+                if ((!isSame && (conflict == ConflictReolution.AlwaysCreate || conflict == ConflictReolution.NotExistCreate)) || (conflict == ConflictReolution.AlwaysCreate || (conflict == ConflictReolution.UpdateCreate && currDocLink == null)))
                 {
                     string sRealSource = GetValidName(sSource, sTarget);
                     currDocLink = new EntryLinkTypeInfo();
@@ -254,7 +254,7 @@ namespace RepAccessInterface
                 }
                 else
                 {
-                    if ((conflict == ConflictReolution.FillBlanksCreateNew || conflict == ConflictReolution.FillBlanks) && currDocLink != null)
+                    if ((conflict == ConflictReolution.UpdateCreate || conflict == ConflictReolution.Update) && currDocLink != null)
                     {
                         // In fill-blank modes an existing link only gets its description updated.
                         // A difference in case alone is ignored.
@@ -267,9 +267,9 @@ namespace RepAccessInterface
                     else
                     {
                         XmlAttribute attr;
-                        // FillBlanks never records a mapping here, and neither does a missing id
+                        // Update never records a mapping here, and neither does a missing id
                         // or missing link.
-                        if ((attr = docLinkElement.GetAttributeNode("id")) == null || currDocLink == null || conflict == ConflictReolution.FillBlanks)
+                        if ((attr = docLinkElement.GetAttributeNode("id")) == null || currDocLink == null || conflict == ConflictReolution.Update)
                             continue;
                         inputedDocLinks[attr.Value] = currDocLink;
                         continue;

@@ -4,6 +4,7 @@ using System.Web;
 using WebAdminShared.DataObjects;
 using WebAdminShared.Interfaces;
 using Obnevio.RepositoryAccess;
+using Obnevio.RepositoryAccess.Common;
 using Obnevio.RepositoryAccess.Data;
 using System.Linq;
 
@@ -94,7 +95,7 @@ namespace RepAccessInterface
                                 webRule.BoundColumn = rule.BoundColumn;
                                 webRule.ParentFields = rule.ParentFields;
                                 webRule.SortColumn = rule.SortColumn;
-                                webRule.SortDirection = rule.SortDirection;
+                                webRule.SortDirection = (WebSortDirection)rule.SortDirection;
                                 webRule.Validate = rule.Validate;
                                 rules.Add(webRule);
                             }
@@ -199,7 +200,7 @@ namespace RepAccessInterface
                         formLogicInfo.BoundColumn = rule.BoundColumn;
                         formLogicInfo.ParentFields = rule.ParentFields;
                         formLogicInfo.SortColumn = rule.SortColumn;
-                        formLogicInfo.SortDirection = rule.SortDirection;
+                        formLogicInfo.SortDirection = (SortDirection)rule.SortDirection;
                         formLogicInfo.Validate = rule.Validate;
                             
                         formLogicInfo.Save();
@@ -232,7 +233,7 @@ namespace RepAccessInterface
                     // the user has Delete rights on that field; the rest are kept without notice.
                     if(!addedFields.Contains(formLogic.FieldId))
                     {
-                        if ((Field.GetInfo(formLogic.FieldId, m_repConn.Session).GetEffectiveRights() & BasicRights.Delete) == BasicRights.Delete)
+                        if ((Field.GetInfo(formLogic.FieldId, m_repConn.Session).GetEffectiveRights() & FieldRights.Delete) == FieldRights.Delete)
                         {
                             formLogic.Delete();
                             formLogic.Save();

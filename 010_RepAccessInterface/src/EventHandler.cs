@@ -232,15 +232,15 @@ namespace RepAccessInterface
                     bool isNew = false; //following check will determine if object is new
                     
                     // Different data, set to overwrite
-                    if ((!isSame && (conflict == ConflictReolution.overwrite || conflict == ConflictReolution.overwrite_if_newer))
+                    if ((!isSame && (conflict == ConflictReolution.AlwaysCreate || conflict == ConflictReolution.NotExistCreate))
                         // Set to overwrite, or no existing event to skip
-                        || (conflict == ConflictReolution.overwrite || (conflict == ConflictReolution.skip_if_same && eventInfo == null)))
+                        || (conflict == ConflictReolution.AlwaysCreate || (conflict == ConflictReolution.UpdateCreate && eventInfo == null)))
                     {
                         eventInfo = new EventInfo();
                         isNew = true;
                     }
                     // Same name, set not to overwrite
-                    else if ((conflict == ConflictReolution.skip || conflict == ConflictReolution.skip_if_same) && eventInfo != null)
+                    else if ((conflict == ConflictReolution.Update || conflict == ConflictReolution.UpdateCreate) && eventInfo != null)
                         isNew = false;
                     else
                         continue;

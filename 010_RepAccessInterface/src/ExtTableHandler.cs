@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using Obnevio.RepositoryAccess;
 using Obnevio.RepositoryAccess.Data;
 using WebAdminShared.DataObjects;
 
@@ -220,7 +221,7 @@ namespace RepAccessInterface
         public WebSqlDbmsType GetSqlDbmsType()
         {
             Obnevio.RepositoryAccess.Repository repo = new Obnevio.RepositoryAccess.Repository(m_repConn.Session.Repository);
-            return repo.SqlDbmsType;
+            return (WebSqlDbmsType)repo.SqlDbmsType;
         }
     }
 }

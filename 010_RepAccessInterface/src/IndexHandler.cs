@@ -27,7 +27,7 @@ namespace RepAccessInterface
                 // the message. Other exception types still propagate to the caller.
                 IndexConfiguration ic = Repository.GetIndexConfiguration(this.m_repConn.Session);
 
-                info.Status = ic.GetIndexingStatus();
+                info.Status = (IndexStatus)ic.GetIndexingStatus();
                 info.ErrorMessage = "";
                 info.EmptyQueue = ic.GetIndexingStatusReport().IsQueueEmpty;
 
@@ -76,7 +76,7 @@ namespace RepAccessInterface
 
                 // The report's own status replaces the one from GetIndexStatus, since it was taken
                 // later and may differ.
-                myInfo.Status = isr.Status;
+                myInfo.Status = (IndexStatus)isr.Status;
 
                 //let's populate everything now...
 
@@ -189,7 +189,7 @@ namespace RepAccessInterface
             ic.Save();
 
             IndexingInfo info = new IndexingInfo();
-            info.Status = ic.GetIndexingStatus();
+            info.Status = (IndexStatus)ic.GetIndexingStatus();
             info.EmptyQueue = ic.GetIndexingStatusReport().IsQueueEmpty;
 
             return info;
@@ -203,7 +203,7 @@ namespace RepAccessInterface
             ic.Save();
 
             IndexingInfo info = new IndexingInfo();
-            info.Status = ic.GetIndexingStatus();
+            info.Status = (IndexStatus)ic.GetIndexingStatus();
             info.EmptyQueue = ic.GetIndexingStatusReport().IsQueueEmpty;
 
             return info;
@@ -233,7 +233,7 @@ namespace RepAccessInterface
             ic.Save();
 
             IndexingInfo info = new IndexingInfo();
-            info.Status = ic.GetIndexingStatus();
+            info.Status = (IndexStatus)ic.GetIndexingStatus();
             info.EmptyQueue = ic.GetIndexingStatusReport().IsQueueEmpty;
 
             return info;

@@ -60,8 +60,8 @@ namespace RepAccessInterface
                         Name = gInfo.Name,
                         ID = gInfo.Sid.Value,
                         Description = gInfo.Description,
-                        Feature = gInfo.FeatureRights,
-                        Privileges = gInfo.Privileges,
+                        Feature = (WebAdminShared.DataObjects.WebFeatureRights)gInfo.FeatureRights,
+                        Privileges = (WebAdminShared.DataObjects.WebPrivileges)gInfo.Privileges,
                         LinkedAccounts = linkedAccount.ToArray()
                     });
 
@@ -169,7 +169,7 @@ namespace RepAccessInterface
             if (trustee.TrusteeType == TrusteeType.ObnevioGroup)
             {
                 string xmlString = _BuildLFGroupXMLString(new string[] { id }, m_repConn.Session);
-                AddXMLItems(xmlString, WebAdminShared.DataObjects.ConflictReolution.RENAME_OLD);
+                AddXMLItems(xmlString, WebAdminShared.DataObjects.ConflictReolution.AlwaysCreate);
             }
 
             if (m_GroupInfo != null)
@@ -194,7 +194,7 @@ namespace RepAccessInterface
             // this handler's repository. That is how groups are copied between repositories.
             string xmlString = _BuildLFGroupXMLString(clipFieldObject.IDs, ((RepositoryConnection)conn).Session);
 
-            AddXMLItems(xmlString, WebAdminShared.DataObjects.ConflictReolution.RENAME_OLD);
+            AddXMLItems(xmlString, WebAdminShared.DataObjects.ConflictReolution.AlwaysCreate);
         }
 
         /// <summary>
@@ -394,7 +394,7 @@ namespace RepAccessInterface
             XmlNodeList tagsNodes = doc.DocumentElement.SelectNodes("child::ns:tags/ns:tag", manager);
             // Tags are imported before any group so that the per-group tag parsing further down
             // can refer to tags that already exist in the target repository.
-            AddTagsXmlItems(tagsNodes, WebAdminShared.DataObjects.ConflictReolution.DEFAULT);
+            AddTagsXmlItems(tagsNodes, WebAdminShared.DataObjects.ConflictReolution.NotExistCreate);
 
             bool bProceed = false;
             bool bCreate = false;
@@ -425,17 +425,17 @@ namespace RepAccessInterface
 
                 //Create Group if not exists, or update it depending on conflict resolution
                 if ((!bProceed &&
-                        (WebAdminShared.DataObjects.ConflictReolution.DEFAULT == conflict ||
-                         WebAdminShared.DataObjects.ConflictReolution.RENAME_NEW == conflict))
-                    || WebAdminShared.DataObjects.ConflictReolution.RENAME_OLD == conflict)
+                        (WebAdminShared.DataObjects.ConflictReolution.NotExistCreate == conflict ||
+                         WebAdminShared.DataObjects.ConflictReolution.UpdateCreate == conflict))
+                    || WebAdminShared.DataObjects.ConflictReolution.AlwaysCreate == conflict)
                 {
                     m_GroupInfo = new GroupInfo();
                     m_GroupInfo.Name = name;
                     bCreate = true;
                 }
                 else
-                    if (WebAdminShared.DataObjects.ConflictReolution.RENAME_NEW != conflict
-                        && WebAdminShared.DataObjects.ConflictReolution.OVERWRITE != conflict
+                    if (WebAdminShared.DataObjects.ConflictReolution.UpdateCreate != conflict
+                        && WebAdminShared.DataObjects.ConflictReolution.Update != conflict
                         || m_GroupInfo == null)
                 {
                     continue;

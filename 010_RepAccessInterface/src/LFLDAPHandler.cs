@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using WebAdminShared.Interfaces;
-using WebAdminShared.Localization;
 using System.Security.Principal;
 using WebAdminUtil;
 
@@ -50,24 +49,24 @@ namespace RepAccessInterface
                     WebAuthenticationType auth;
 
                     // Granted takes precedence over refused, and refused over secured. An account
-                    // only in the secured list is reported as Secured.
+                    // only in the secured list is reported as NoSet.
                     if( gra_li.Contains( trusteeInfo.Sid ) )
                     {
-                        auth = WebAuthenticationType.Granted;
+                        auth = WebAuthenticationType.Trust;
                     }
                     else if( ref_li.Contains( trusteeInfo.Sid ) )
                     {
-                        auth = WebAuthenticationType.Refused;
+                        auth = WebAuthenticationType.Deny;
                     }
                     else
                     {
-                        auth = WebAuthenticationType.Secured;
+                        auth = WebAuthenticationType.NoSet;
                     }
 
                     de = new DirectoryEntry( "LDAP://" + trusteeInfo.LdapDistinguishedName );
-                    // The directory lookup runs only below the Admin data level. If the entry or
+                    // The directory lookup runs only when a data level is requested. If the entry or
                     // its "name" property cannot be read, the name falls back to an empty string.
-                    if( reqData.n_DataLevel != DataLevel.Admin )
+                    if( reqData.n_DataLevel != (int)WebDataLevelType.WA_UNDEF )
                     {
                         try
                         {
@@ -87,13 +86,13 @@ namespace RepAccessInterface
                         AuthenticationType = auth,
                         ReadOnlyAccess = trusteeInfo.ReadOnlyAccess,
                         IsLdapUser = trusteeInfo.IsLdapUser,
-                        NamedUserStatus = WebNamedUserStatus.Existed,
+                        NamedUserStatus = WebNamedUserStatus.None,
                         LastLogin = new WebDateTime() { LocaleFormatedTicks = m_repConn.Session.GetSessionLocale().Format( trusteeInfo.LastLogOn, LocaleFormat.LongDateTimePattern ), Ticks = trusteeInfo.LastLogOn.Ticks },
                         LastLogout = new WebDateTime() { LocaleFormatedTicks = m_repConn.Session.GetSessionLocale().Format( trusteeInfo.LastLogOut, LocaleFormat.LongDateTimePattern ), Ticks = trusteeInfo.LastLogOut.Ticks },
                         DirectoryEntryName = userEntryName
                     };
 
-                    // Existed is only a starting value. The status read from the server replaces
+                    // None is only a starting value. The status read from the server replaces
                     // it.
                     user.NamedUserStatus = GetNamedUserStatusFromServer( user );
 
@@ -110,7 +109,7 @@ namespace RepAccessInterface
             string xmlStr = _BuildWindowsAccXMLString( clipFieldObject.IDs, false, ((RepositoryConnection)conn).Session );
 
             // Pasted accounts overwrite existing entries on conflict.
-            AddWindowsAccXMLItems( xmlStr, false, ConflictReolution.Overwrite, true );
+            AddWindowsAccXMLItems( xmlStr, false, ConflictReolution.UpdateCreate, true );
         }
 
         public override string BuildXMLString( string[] ids, bool isWin )

@@ -20,7 +20,6 @@ using System.DirectoryServices;
 using System.DirectoryServices.ActiveDirectory;
 
 using RepAccessWrapper;
-using Obnevio.RepositoryAccess.ImportExport;
 using Obnevio.RepositoryAccess.Audit;
 
 namespace RepAccessInterface
@@ -65,8 +64,8 @@ namespace RepAccessInterface
                                                     Ticks = info.LastLogOut.Ticks
                                                 },
 
-                                                NamedUserStatus = info.NamedUserStatus,
-                                                Status = info.IsDisabled ? TrusteeStatus.Disabled : TrusteeStatus.Enabled,
+                                                NamedUserStatus = (WebNamedUserStatus)info.NamedUserStatus,
+                                                Status = info.IsDisabled ? TrusteeStatus.Inactive : TrusteeStatus.Active,
 
                                                 ReadOnlyAccess = info.ReadonlyAccess,
 
@@ -87,7 +86,7 @@ namespace RepAccessInterface
 
             data.Name = info.Name;
             data.Description = info.Description;
-            data.NamedUserStatus = info.NamedUserStatus;
+            data.NamedUserStatus = (WebNamedUserStatus)info.NamedUserStatus;
             data.ReadOnlyAccess = GetTrusteeInfo(sid).ReadOnlyAccess;
 
             data.IsDisabled = info.IsDisabled;
@@ -113,7 +112,7 @@ namespace RepAccessInterface
             data.DomainAccountList = rList.ToArray();
 
             Server server = WebNetUtil.GetServer(m_repConn.Session.Repository.ServerName, m_repConn.Session.Repository.Port);
-            data.LicenseRegime = server.LicenseRegime;
+            data.LicenseRegime = (WebLicenseRegime)server.LicenseRegime;
 
             data.HasPrivilege_Trustee = m_repConn.Session.HasAnyPrivileges(Privileges.TRUSTEE_ADMINISTRATION);
 
@@ -129,7 +128,7 @@ namespace RepAccessInterface
 
             info.Name = data.Name.Trim();
             info.Description = data.Description;
-            info.NamedUserStatus = data.NamedUserStatus;
+            info.NamedUserStatus = (NamedUserStatus)data.NamedUserStatus;
             info.ReadonlyAccess = data.ReadOnlyAccess;
 
             info.IsDisabled = data.IsDisabled;
@@ -189,7 +188,7 @@ namespace RepAccessInterface
             if (acc.TrusteeType == TrusteeType.User)
             {
                 String xmlstr = _BuildLFUserXMLString(new String[] { id }, m_repConn.Session);
-                String[] resids = _AddXMLItems(xmlstr, ConflictReolution.Modify);
+                String[] resids = _AddXMLItems(xmlstr, ConflictReolution.AlwaysCreate);
                 return resids[0];
             }
 
@@ -199,7 +198,7 @@ namespace RepAccessInterface
         public override void Paste(ClipboardObject clipFieldObject, IRepositoryConnection conn)
         {
             // An empty clipboard does nothing. Otherwise the XML is built through the source
-            // connection and imported here with Modify, so every pasted user is created as a new
+            // connection and imported here with AlwaysCreate, so every pasted user is created as a new
             // one.
             if (clipFieldObject.IDs.Length == 0)
             {
@@ -207,7 +206,7 @@ namespace RepAccessInterface
             }
 
             String xmlstr = _BuildLFUserXMLString(clipFieldObject.IDs, ((RepositoryConnection)conn).Session);
-            AddXMLItems(xmlstr, ConflictReolution.Modify);
+            AddXMLItems(xmlstr, ConflictReolution.AlwaysCreate);
         }
 
         private String _PasteUsers(String id, String server, String repos, Session session)
@@ -396,7 +395,7 @@ namespace RepAccessInterface
         {
             SecurityIdentifier sid = new SecurityIdentifier(store.ID);
             UserInfo info = (UserInfo)Account.GetInfo(sid, m_repConn.Session);
-            info.NamedUserStatus = store.NamedUserStatus;
+            info.NamedUserStatus = (NamedUserStatus)store.NamedUserStatus;
             info.Save();
         }
 
@@ -457,9 +456,9 @@ namespace RepAccessInterface
 
             // save the tags
             XmlNodeList tagDefNodes = doc.DocumentElement.SelectNodes("child::ns:tags/ns:tag", nsmgr);
-            // Tag definitions are imported before any user, with Skip, so definitions already in
+            // Tag definitions are imported before any user, with NotExistCreate, so definitions already in
             // the repository are kept and users processed later can refer to them.
-            AddTagsXmlItems(tagDefNodes, ConflictReolution.Skip);
+            AddTagsXmlItems(tagDefNodes, ConflictReolution.NotExistCreate);
 
 
             Boolean bExist = false;
@@ -494,19 +493,19 @@ namespace RepAccessInterface
                 {
                 }
 
-                // Modify always creates a new user, even when the name already exists. Skip and
-                // Rename create one only when the name was not found. Rename and Replace reuse the
-                // existing user. Everything else, such as Skip on an existing name or Replace on a
+                // AlwaysCreate always creates a new user, even when the name already exists. NotExistCreate and
+                // UpdateCreate create one only when the name was not found. UpdateCreate and Update reuse the
+                // existing user. Everything else, such as NotExistCreate on an existing name or Update on a
                 // missing one, drops the node.
-                if ((bExist == false && (conflict == ConflictReolution.Skip || conflict == ConflictReolution.Rename))
-                    || conflict == ConflictReolution.Modify)
+                if ((bExist == false && (conflict == ConflictReolution.NotExistCreate || conflict == ConflictReolution.UpdateCreate))
+                    || conflict == ConflictReolution.AlwaysCreate)
                 {
                     info = new UserInfo();
                     info.Name = Name;
 
                     bNewUser = true;
                 }
-                else if ((conflict == ConflictReolution.Rename || conflict == ConflictReolution.Replace) && info != null)
+                else if ((conflict == ConflictReolution.UpdateCreate || conflict == ConflictReolution.Update) && info != null)
                 {
                     bNewUser = false;
                 }
@@ -518,7 +517,7 @@ namespace RepAccessInterface
                 if (bNewUser)
                 {
                     // Only users created here are reported back, so Clone can rely on element 0
-                    // because it imports with Modify, which always creates.
+                    // because it imports with AlwaysCreate, which always creates.
                     info = (UserInfo)Account.Create(info, true, m_repConn.Session);
                     res.Add(info.Sid.Value);
                 }

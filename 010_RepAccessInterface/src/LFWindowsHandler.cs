@@ -74,9 +74,9 @@ namespace RepAccessInterface
                     continue;
 
                 // Granted takes precedence over Denied; an account in neither list is reported as
-                // Ignored.
-                WebAuthenticationType authType = (grantedSIDs.Contains(trusteeInfo.Sid) ? WebAuthenticationType.Granted
-                                                    : (deniedSIDs.Contains(trusteeInfo.Sid)) ? WebAuthenticationType.Denied : WebAuthenticationType.Ignored);
+                // NoSet.
+                WebAuthenticationType authType = (grantedSIDs.Contains(trusteeInfo.Sid) ? WebAuthenticationType.Trust
+                                                    : (deniedSIDs.Contains(trusteeInfo.Sid)) ? WebAuthenticationType.Deny : WebAuthenticationType.NoSet);
 
                 acctRef = new AccountReference(trusteeInfo.Sid, m_repConn.Session);
 
@@ -85,7 +85,7 @@ namespace RepAccessInterface
                 adentry = new DirectoryEntry(string.Format("LDAP://<SID={0}>", trusteeInfo.Sid.Value));
                 // The directory name is read only when a data level is requested; otherwise
                 // dirEntName keeps the value from the previous account, or "" for the first.
-                if (reqData.n_DataLevel != WebDataLevelType.WA_UNDEF)
+                if (reqData.n_DataLevel != (int)WebDataLevelType.WA_UNDEF)
                 {
                     try
                     {
@@ -112,7 +112,7 @@ namespace RepAccessInterface
                         Ticks = trusteeInfo.LastLogOn.Ticks
                     },
                     ReadOnlyAccess = trusteeInfo.ReadOnlyAccess,
-                    NamedUserStatus = WebNamedUserStatus.NAMEDUSER_NOT_APPLICABLE,
+                    NamedUserStatus = WebNamedUserStatus.None,
                     LastLogout = new WebDateTime()
                     {
                         LocaleFormatedTicks = m_repConn.Session.GetSessionLocale().Format(trusteeInfo.LastLogOut, LocaleFormat.DateTime),
@@ -252,7 +252,7 @@ namespace RepAccessInterface
             string trusteesXml = _BuildWindowsAccXMLString(clipFieldObject.IDs, true,
                                                           ((RepositoryConnection)conn).Session);
 
-            AddWindowsAccXMLItems(trusteesXml, true, ConflictReolution.AddAll, true);
+            AddWindowsAccXMLItems(trusteesXml, true, ConflictReolution.UpdateCreate, true);
         }
 
         /// <summary>

@@ -284,12 +284,12 @@ namespace RepAccessInterface
                 catch (Exception)
                 { }
 
-                // Because of operator precedence, AddAll always creates a new location even when
-                // an identical one exists. GotoNext creates one only when the data differs.
-                // ReplaceNonEmpty creates one only when no location of the name exists.
-                if ((!sameAsExisted) && ((conflict == ConflictReolution.AddAll) || (conflict == ConflictReolution.GotoNext)) ||
-                    ((conflict == ConflictReolution.AddAll) ||
-                      (conflict == ConflictReolution.ReplaceNonEmpty) && ((object)locationInfo == null)))
+                // Because of operator precedence, AlwaysCreate always creates a new location even when
+                // an identical one exists. NotExistCreate creates one only when the data differs.
+                // UpdateCreate creates one only when no location of the name exists.
+                if ((!sameAsExisted) && ((conflict == ConflictReolution.AlwaysCreate) || (conflict == ConflictReolution.NotExistCreate)) ||
+                    ((conflict == ConflictReolution.AlwaysCreate) ||
+                      (conflict == ConflictReolution.UpdateCreate) && ((object)locationInfo == null)))
                 {
                     // A new location receives a free name, so an existing name gains a suffix such
                     // as " (2)" and is not overwritten.
@@ -311,7 +311,7 @@ namespace RepAccessInterface
                 {
                     // For replacement, only attributes present in the XML overwrite fields; a
                     // present but empty attribute clears the field.
-                    if (conflict == ConflictReolution.ReplaceNonEmpty || conflict == ConflictReolution.ReplaceAll)
+                    if (conflict == ConflictReolution.UpdateCreate || conflict == ConflictReolution.Update)
                     {
                         if ((object)locationInfo != null)
                         {
@@ -364,7 +364,7 @@ namespace RepAccessInterface
                     // See GetInputedLocations() to see what the inputed id of the inputed node is.
                     if ((attr = locationNode.GetAttributeNode("id")) == null ||
                         (object)locationInfo == null ||
-                        conflict == ConflictReolution.ReplaceAll)
+                        conflict == ConflictReolution.Update)
                     {
                         continue;
                     }

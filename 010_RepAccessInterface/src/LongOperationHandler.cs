@@ -67,7 +67,7 @@ namespace RepAccessInterface
                         // enumerated sessions.
                         webOperation.AccountName = sessionDict[operation.Session.SessionId].UserName;
                     }
-                    webOperation.OperationType = operation.Type;
+                    webOperation.OperationType = (WebOperationType)operation.Type;
                     webOperation.StartedTime = new WebDateTime()
                     {
                         LocaleFormatedTicks = sessionLocale.Format(sessionLocale.ToLocalTime(operation.OperationBegan), WebAdminResources.Properties.Resources.STR_ADDN_DT_FORMAT, locale, LocaleFormat.DateTime),

@@ -98,9 +98,9 @@ namespace RepAccessInterface
         }
 
         /// <summary>
-        /// Conflict rules for each stamp whose name is non-empty. Duplicate always creates a new
-        /// stamp. Skip and Merge create one only when no public stamp has that name. Merge and
-        /// Replace overwrite an existing stamp. Replace with no existing stamp, and Skip with one,
+        /// Conflict rules for each stamp whose name is non-empty. AlwaysCreate always creates a new
+        /// stamp. NotExistCreate and UpdateCreate create one only when no public stamp has that name. UpdateCreate and
+        /// Update overwrite an existing stamp. Update with no existing stamp, and NotExistCreate with one,
         /// leave it alone.
         /// </summary>
         public void AddXMLItems(string strXml, WebAdminShared.DataObjects.ConflictReolution conflict)
@@ -145,16 +145,16 @@ namespace RepAccessInterface
                     }
 
                     if ((bstampexist == false
-                        && (WebAdminShared.DataObjects.ConflictReolution.Skip == conflict
-                        || WebAdminShared.DataObjects.ConflictReolution.Merge == conflict))
-                        || WebAdminShared.DataObjects.ConflictReolution.Duplicate == conflict)
+                        && (WebAdminShared.DataObjects.ConflictReolution.NotExistCreate == conflict
+                        || WebAdminShared.DataObjects.ConflictReolution.UpdateCreate == conflict))
+                        || WebAdminShared.DataObjects.ConflictReolution.AlwaysCreate == conflict)
                     {
                         //add new
                         stempStamp = new StampInfo();
                         bcreate = true;
                     }
-                    else if ((WebAdminShared.DataObjects.ConflictReolution.Merge == conflict
-                        || WebAdminShared.DataObjects.ConflictReolution.Replace == conflict)
+                    else if ((WebAdminShared.DataObjects.ConflictReolution.UpdateCreate == conflict
+                        || WebAdminShared.DataObjects.ConflictReolution.Update == conflict)
                         && stempStamp != null)
                     {
                         bcreate = false;

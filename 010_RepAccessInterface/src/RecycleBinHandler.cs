@@ -73,7 +73,7 @@ namespace RepAccessInterface
                     row.ID = String.Format("{0}_{1}_{2}", item.EntryId, item.PageCount, item.FileId);
 
                     row.FileId = item.FileId;
-                    row.ObjectType = item.ObjectType;
+                    row.ObjectType = (WebRecycleBinObjectType)item.ObjectType;
                     RecyleBinList.Add(row);
                 }
             }
@@ -134,7 +134,7 @@ namespace RepAccessInterface
 
                 // A page needs its file ID and the Page object type to find the row; every other
                 // object is found by its ID alone.
-                if (id.ObjectType != WebRecycleBinObjectType.Page)
+                if (id.ObjectType != WebRecycleBinObjectType.DeletedPage)
                 {
                     row = RecycleBinListingRow.ConstructRow(id.ID, m_repConn.Session);
                 }
@@ -162,7 +162,7 @@ namespace RepAccessInterface
             {
                 RecycleBinListingRow row;
 
-                if (entryRow.ObjectType != WebRecycleBinObjectType.Page)
+                if (entryRow.ObjectType != WebRecycleBinObjectType.DeletedPage)
                 {
                     row = RecycleBinListingRow.ConstructRow(entryRow.ID, m_repConn.Session);
 
@@ -189,12 +189,12 @@ namespace RepAccessInterface
             {
                 // The web object type is passed straight to ConstructRow, which relies on its
                 // values lining up with the library's object type.
-                RecycleBinListingRow row = RecycleBinListingRow.ConstructRow(page.ID, page.FileId, page.ObjectType, m_repConn.Session);
+                RecycleBinListingRow row = RecycleBinListingRow.ConstructRow(page.ID, page.FileId, (RecycleBinObjectType)page.ObjectType, m_repConn.Session);
 
                 // Every option except RestoreAsNewLocation is cast straight to PageRestoreOption,
                 // so the two enums must keep matching values; only the new-location option also
                 // needs a target location.
-                if (page.PageRestore != WebPageRestoreOption.RestoreAsNewLocation)
+                if (page.PageRestore != (int)WebPageRestoreOption.RestoreAsNewLocation)
                 {
                     row.RestorePageAsync(page.Path, (PageRestoreOption)page.PageRestore);
                 }

@@ -184,7 +184,7 @@ namespace RepAccessInterface
         /// <param name="servername">The name of the Obnevio Servername where the repository associated.</param>
         /// <param name="username">The name of the user.</param>
         /// <param name="password">The password used to log in.</param>
-        /// <param name="authType">AuthType: Authtype.LfAuth = basic Obnevio user, with username and password, AuthType.WindowsAuth = impersonation mode, for windows users, 
+        /// <param name="authType">AuthType: Authtype.LfAuth = basic Obnevio user, with username and password, AuthType.Windows = impersonation mode, for windows users, 
         /// blank password = inherited context from server (user is logged on with windows credentials), with username and password input = logon and impersonate</param>
         /// /// <param name="useSSL">Indicate whether to use SSL or not.</param>
         public void ConnectToRepository(string repositoryname, string servername, string username, string password, AuthType authType, bool useSSL)
@@ -212,7 +212,7 @@ namespace RepAccessInterface
                 m_session.IsSecure = false;
             }
             //Check if we using LF security or Windows security. If Windows Security Type either log in directly and impersonate or impersonate, then log in.
-            if (authType == AuthType.WindowsAuth)
+            if (authType == AuthType.Windows)
             {
                 // Variables that need to be available for Impersonation
                 System.Security.Principal.WindowsImpersonationContext impersonatedUser = null;

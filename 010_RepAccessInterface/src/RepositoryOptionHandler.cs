@@ -170,11 +170,11 @@ namespace RepAccessInterface
                 else if (string.Equals(webOption.DefaultEntryOwner.ID,
                     "S-1-3-0", StringComparison.OrdinalIgnoreCase))
                 {
-                    webOption.DefaultEntryOwner.Type = WebTrusteeType.CreatorOwnerSid;
+                    webOption.DefaultEntryOwner.Type = WebTrusteeType.Creator;
                 }
                 else if (acct.TrusteeType == TrusteeType.Group)
                 {
-                    webOption.DefaultEntryOwner.Type = WebTrusteeType.Group;
+                    webOption.DefaultEntryOwner.Type = WebTrusteeType.ObnevioGroup;
                 }
                 else if (acct.TrusteeType == TrusteeType.Role)
                 {
@@ -184,11 +184,11 @@ namespace RepAccessInterface
                 {
                     if (acct.IsUser)
                     {
-                        webOption.DefaultEntryOwner.Type = WebTrusteeType.LDAPUser;
+                        webOption.DefaultEntryOwner.Type = WebTrusteeType.LdapUser;
                     }
                     else
                     {
-                        webOption.DefaultEntryOwner.Type = WebTrusteeType.LDAPGroup;
+                        webOption.DefaultEntryOwner.Type = WebTrusteeType.LdapGroup;
                     }
                 }
                 else if (acct.TrusteeType == TrusteeType.Windows)
@@ -199,7 +199,7 @@ namespace RepAccessInterface
                     }
                     else
                     {
-                        webOption.DefaultEntryOwner.Type = WebTrusteeType.WindowGroup;
+                        webOption.DefaultEntryOwner.Type = WebTrusteeType.WindowsGroup;
                     }
                 }
                 else
@@ -255,21 +255,21 @@ namespace RepAccessInterface
             if (option != "")
             {
                 // Throws if the stored value is not a decimal integer. For example, 800 (0x0320)
-                // masks to 0x20 and gives Email, and bits 0x100 and 0x200 set ApplyEMailField and
+                // masks to 0x20 and gives FileSeparately, and bits 0x100 and 0x200 set ApplyEMailField and
                 // FileDistributionList.
                 int num = Int32.Parse(option);
                 switch (num & (int)AttachOptions.MSGOPT_ATCH_MASK)       //get the checkbox selection for attachment handling
                 {
                     case (int)AttachOptions.MSGOPT_ATCH_FILE:
-                        webOption.AttachOption = AttachmentOption.Email;
+                        webOption.AttachOption = AttachmentOption.FileSeparately;
                         break;
                     case (int)AttachOptions.MSGOPT_ATCH_BOTH:
-                        webOption.AttachOption = AttachmentOption.Both;
+                        webOption.AttachOption = AttachmentOption.LeaveInAndFileCopy;
 
                         break;
-                    // LEAVE (0x10), a zero nibble or any unknown nibble value all show as First.
+                    // LEAVE (0x10), a zero nibble or any unknown nibble value all show as LeaveInEmailDocument.
                     default:
-                        webOption.AttachOption = AttachmentOption.First;
+                        webOption.AttachOption = AttachmentOption.LeaveInEmailDocument;
 
                         break;
                 }
@@ -381,27 +381,27 @@ namespace RepAccessInterface
             int num;
             AccountReference acc = new AccountReference(new SecurityIdentifier("S-1-1-0"), m_repConn.Session);
             TrusteeAttributeCollection attri = Trustee.GetAttributes(acc, m_repConn.Session);
-            // The all-default choice (First with no flags) removes the key instead of storing it.
+            // The all-default choice (LeaveInEmailDocument with no flags) removes the key instead of storing it.
             // The load path treats an absent key the same way.
             if (webOption.ApplyEMailField == false && webOption.FileDistributionList == false &&
-                webOption.AttachOption == AttachmentOption.First)
+                webOption.AttachOption == AttachmentOption.LeaveInEmailDocument)
             {
                 attri.Remove(PREFEXOUTLOOK + DEFAULTBEHAVIOR);
             }
             else
             {
-                // For example, First plus ApplyEMailField gives 0x0010 | 0x0100 = 0x0110, which is
+                // For example, LeaveInEmailDocument plus ApplyEMailField gives 0x0010 | 0x0100 = 0x0110, which is
                 // stored as "272".
                 num = 0;
                 switch (webOption.AttachOption)     //save the radio button selection for attachment handling
                 {
-                    case AttachmentOption.First:
+                    case AttachmentOption.LeaveInEmailDocument:
                         num |= (int)AttachOptions.MSGOPT_ATCH_LEAVE;
                         break;
-                    case AttachmentOption.Email:
+                    case AttachmentOption.FileSeparately:
                         num |= (int)AttachOptions.MSGOPT_ATCH_FILE;
                         break;
-                    case AttachmentOption.Both:
+                    case AttachmentOption.LeaveInAndFileCopy:
                         num |= (int)AttachOptions.MSGOPT_ATCH_BOTH;
                         break;
                 }
@@ -448,7 +448,7 @@ namespace RepAccessInterface
                 key += Field.GetInfo(Int32.Parse(prop.ID), m_repConn.Session).Name;
                 // None means there is no mapping, so the key is removed. A key that is not present
                 // is ignored.
-                if (prop.Value == EmailProperty.None)
+                if (prop.Value == EmailProperty.NONE)
                 {
                     try
                     {
@@ -544,7 +544,7 @@ namespace RepAccessInterface
                 }
                 else
                 {
-                    fieldProperty.Value = EmailProperty.None;
+                    fieldProperty.Value = EmailProperty.NONE;
                 }
                 
                 // Groups the field types into date, string (lists included) and none.

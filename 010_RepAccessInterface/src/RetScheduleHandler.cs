@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obnevio.RepositoryAccess;
-using LFEnvironment = Obnevio.RepositoryAccess.Environment;
 using AdminResources = WebAdminResources.Properties.Resources;
 using WebAdminShared.Interfaces;
 using WebAdminShared.DataObjects;
@@ -144,7 +143,7 @@ namespace RepAccessInterface
                 wrs.Name = retSched.Name;
                 wrs.Description = retSched.Description;
                 wrs.RetentionMonths = retSched.RetentionMonths;
-                wrs.FinalDisposition = retSched.FinalDisposition;
+                wrs.FinalDisposition = (WebDispositionType)retSched.FinalDisposition;
                 // Transfers are numbered from 1 in the repository, so position i is read as
                 // transfer i + 1.
                 for (int i = 0; i != retSched.TransferCount; i++)
@@ -159,7 +158,7 @@ namespace RepAccessInterface
                     wt.LocationName = Location.GetInfo(transInfo.LocationId, m_repConn.Session).Name;
                     wt.Description = transInfo.Description;
                     wt.RetentionMonths = transInfo.RetentionMonths;
-                    wt.Instruction = transInfo.Instructions;
+                    wt.Instruction = (WebRetentionInstructions)transInfo.Instructions;
                     webTransList.Add(wt);
                 }
 
@@ -239,12 +238,12 @@ namespace RepAccessInterface
             retSched.ClearTransfers();
             foreach (WebTransfer trans in webRetSchedule.Transfers)
             {
-                retSched.InsertTransfer(trans.Index, trans.LocationId, trans.RetentionMonths, trans.Instruction,
+                retSched.InsertTransfer(trans.Index, trans.LocationId, trans.RetentionMonths, (RetentionInstructions)trans.Instruction,
                     trans.Description);
             }
             // RetainMetadata picks KeepRecords or DestroyRecords; any FinalDisposition other than
             // the two handled here becomes permanent retention with DoNothing.
-            if (webRetSchedule.FinalDisposition == WebDispositionType.LocationAccession)
+            if (webRetSchedule.FinalDisposition == WebDispositionType.Accession)
             {
                 if (webRetSchedule.RetainMetadata)
                 {
@@ -255,7 +254,7 @@ namespace RepAccessInterface
                     retSched.SetFinalDisposition(DispositionType.LocationAccession, RetentionInstructions.DestroyRecords, webRetSchedule.FinalLocationId);
                 }
             }
-            else if (webRetSchedule.FinalDisposition == WebDispositionType.Destruction)
+            else if (webRetSchedule.FinalDisposition == WebDispositionType.Destroy)
             {
                 if (webRetSchedule.RetainMetadata)
                 {
@@ -314,9 +313,9 @@ namespace RepAccessInterface
             foreach (WebTransfer trans in webRetSchedule.Transfers)
             {
                 // The transfer's own Index sets its position, not its place in the array.
-                retSched.InsertTransfer(trans.Index, trans.LocationId, trans.RetentionMonths, trans.Instruction, trans.Description);
+                retSched.InsertTransfer(trans.Index, trans.LocationId, trans.RetentionMonths, (RetentionInstructions)trans.Instruction, trans.Description);
             }
-            if (webRetSchedule.FinalDisposition == WebDispositionType.LocationAccession)
+            if (webRetSchedule.FinalDisposition == WebDispositionType.Accession)
             {
                 if (webRetSchedule.RetainMetadata)
                 {
@@ -327,7 +326,7 @@ namespace RepAccessInterface
                     retSched.SetFinalDisposition(DispositionType.LocationAccession, RetentionInstructions.DestroyRecords, webRetSchedule.FinalLocationId);
                 }
             }
-            else if (webRetSchedule.FinalDisposition == WebDispositionType.Destruction)
+            else if (webRetSchedule.FinalDisposition == WebDispositionType.Destroy)
             {
                 if (webRetSchedule.RetainMetadata)
                 {
@@ -435,7 +434,7 @@ namespace RepAccessInterface
                 transfers[i].Description = transInfo.Description;
                 // Indexes are renumbered from 1 in source order.
                 transfers[i].Index = i + 1;
-                transfers[i].Instruction = transInfo.Instructions;
+                transfers[i].Instruction = (WebRetentionInstructions)transInfo.Instructions;
                 transfers[i].RetentionMonths = transInfo.RetentionMonths;
             }
 
@@ -517,7 +516,7 @@ namespace RepAccessInterface
                     destLoc = Location.Create(origLoc, false, m_repConn.Session);
                 }
                 // AddTransfer appends, so transfers keep the order captured above.
-                rsink.AddTransfer(destLoc.Id, xfer.RetentionMonths, xfer.Instruction,
+                rsink.AddTransfer(destLoc.Id, xfer.RetentionMonths, (RetentionInstructions)xfer.Instruction,
                     xfer.Description);
             }
             rsink.Save();
@@ -813,22 +812,22 @@ namespace RepAccessInterface
             {
                 if ((onConflict = ele.GetAttributeNode("onconflict")) != null)
                 {
-                    // An unknown onconflict code falls back to CreateOrOverwrite.
-                    ConflictReolution conf = ConflictReolution.CreateOrOverwrite;
+                    // An unknown onconflict code falls back to NotExistCreate.
+                    ConflictReolution conf = ConflictReolution.NotExistCreate;
 
                     switch (onConflict.Value)
                     {
                         case "CO"://create or overwrite
-                            conf = ConflictReolution.CreateOrOverwrite;
+                            conf = ConflictReolution.NotExistCreate;
                             break;
                         case "CN":
-                            conf = ConflictReolution.CreateOrNotOverwrite;
+                            conf = ConflictReolution.AlwaysCreate;
                             break;
                         case "UO":
-                            conf = ConflictReolution.UpdateOrOverwrite;
+                            conf = ConflictReolution.Update;
                             break;
                         case "UC":
-                            conf = ConflictReolution.UpdateOrCreate;
+                            conf = ConflictReolution.UpdateCreate;
                             break;
                     }
                     // Elements with onconflict whose names are not handled here are skipped.
@@ -968,7 +967,7 @@ namespace RepAccessInterface
                                 {
                                     instruct = RetentionInstructions.KeepRecords;
                                 }
-                                wt.Instruction = instruct;
+                                wt.Instruction = (WebRetentionInstructions)instruct;
                             }
                             if (tEle.ChildNodes[i].Attributes["descrip"] != null)
                             {
@@ -1082,7 +1081,7 @@ namespace RepAccessInterface
                             if (transList[i].RetentionMonths != retVal.RetentionMonths
                                 || retLocName != retLocName2 ||
                                 transList[i].Description != retVal.Description ||
-                                transList[i].Instruction != retVal.Instructions)
+                                transList[i].Instruction != (WebRetentionInstructions)retVal.Instructions)
                             {
                                 identical = false;
 
@@ -1099,21 +1098,21 @@ namespace RepAccessInterface
                     //Does not exist
                 }
                 bool newInfo = false;
-                // CreateOrNotOverwrite always creates. CreateOrOverwrite creates when the schedule
-                // is not identical. UpdateOrCreate creates only when no schedule has the name.
+                // AlwaysCreate always creates. NotExistCreate creates when the schedule
+                // is not identical. UpdateCreate creates only when no schedule has the name.
                 if ((!identical &&
-                    (conflict == ConflictReolution.CreateOrNotOverwrite || conflict == ConflictReolution.CreateOrOverwrite))
+                    (conflict == ConflictReolution.AlwaysCreate || conflict == ConflictReolution.NotExistCreate))
                     ||
-                    (conflict == ConflictReolution.CreateOrNotOverwrite ||
-                    (conflict == ConflictReolution.UpdateOrCreate && ret == null)))
+                    (conflict == ConflictReolution.AlwaysCreate ||
+                    (conflict == ConflictReolution.UpdateCreate && ret == null)))
                 {
                     //Create since no conflict, instructed to create on conflict or report that there was a conflict
                     ret = new DispositionScheduleInfo();
                     newInfo = true;
 
                 }
-                else if ((conflict == ConflictReolution.UpdateOrCreate ||
-                    conflict == ConflictReolution.UpdateOrOverwrite) &&
+                else if ((conflict == ConflictReolution.UpdateCreate ||
+                    conflict == ConflictReolution.Update) &&
                     ret != null)
                 {
                     newInfo = false;
@@ -1121,7 +1120,7 @@ namespace RepAccessInterface
 
                 }
                 else if ((tAttr = tEle.GetAttributeNode("id")) != null && ret != null &&
-                    conflict != ConflictReolution.UpdateOrOverwrite)//Identical
+                    conflict != ConflictReolution.Update)//Identical
                 {
 
                     inputedRetSchedules[tAttr.Value] = ret;
@@ -1175,7 +1174,7 @@ namespace RepAccessInterface
                     for (int i = 0; i != transList.Count; i++)
                     {
                         ret.AddTransfer(transList[i].LocationId, 
-                            transList[i].RetentionMonths, transList[i].Instruction, transList[i].Description);
+                            transList[i].RetentionMonths, (RetentionInstructions)transList[i].Instruction, transList[i].Description);
                     }
                 }
                 // The name is set only on a new schedule, because an updated one was found under

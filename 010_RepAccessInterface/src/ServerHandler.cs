@@ -73,17 +73,17 @@ namespace RepAccessInterface
                 // Both sides are in UTC, so the inactive span does not shift with the local time
                 // zone or daylight saving.
                 connec.InactiveDuration = DateTime.Now.ToUniversalTime().Subtract(info.LastActivityUtc);
-                connec.LongOperation = WebOperationType.Fake;
-                // Fake marks that no running task has been seen yet: one unfinished task reports
+                connec.LongOperation = WebOperationType.None;
+                // None marks that no running task has been seen yet: one unfinished task reports
                 // its type, and a second one turns the value into Unknown, so the console shows at
                 // most one operation per session.
                 foreach (LongOperation op in info.Tasks)
                 {
                     if (op.IsCompleted == false)
                     {
-                        if (connec.LongOperation == WebOperationType.Fake)
+                        if (connec.LongOperation == WebOperationType.None)
                         {
-                            connec.LongOperation = op.Type;
+                            connec.LongOperation = (WebOperationType)op.Type;
                         }
                         else
                         {
@@ -97,11 +97,11 @@ namespace RepAccessInterface
                 // full-featured.
                 if (info.IsReadOnly)
                 {
-                    connec.LicenseType = WebLicenseType.Retrieval;
+                    connec.LicenseType = WebLicenseType.ReadOnly;
                 }
                 else
                 {
-                    connec.LicenseType = WebLicenseType.FullFeatured;
+                    connec.LicenseType = WebLicenseType.FullUser;
                 }
 
                 connec.Application = info.ApplicationName;
@@ -172,7 +172,7 @@ namespace RepAccessInterface
                 stats.FullLicenseTotal = realServer.TotalFullFeaturedLicenses;
                 stats.RetrievalLicenseInUse = realServer.RetrievalLicensesInUse;
                 stats.RetrievalLicenseTotal = realServer.TotalRetrievalLicenses;
-                stats.ST = ServerType.Traditional;
+                stats.ST = ServerType.Classic;
             }
             else if (realServer.LicenseRegime == LicenseRegime.Retrieval)
             {
@@ -192,7 +192,7 @@ namespace RepAccessInterface
                     stats.PublicConcurrentLicenseTotal = realServer.TotalReadOnlyPublicPortalLicenses;
                 }
 
-                stats.ST = ServerType.LFRetrieval;
+                stats.ST = ServerType.Rio;
             }
             else if (realServer.LicenseRegime == LicenseRegime.FullFeatured)
             {
@@ -207,7 +207,7 @@ namespace RepAccessInterface
                     stats.PublicConcurrentLicenseTotal = realServer.TotalReadOnlyPublicPortalLicenses;
                 }
 
-                stats.ST = ServerType.LFFullFeatured;
+                stats.ST = ServerType.Avante;
             }
             return stats;
         }
@@ -263,7 +263,7 @@ namespace RepAccessInterface
                     infomation.Features = infomation.Features.Remove(infomation.Features.Length - 2);
                 }
             }
-            infomation.LicenseType = server.LicenseRegime;
+            infomation.LicenseType = (WebLicenseRegime)server.LicenseRegime;
             infomation.RWInUse = server.FullFeaturedLicensesInUse;
             infomation.RWTotal = server.TotalFullFeaturedLicenses;
             infomation.VInUse = server.RetrievalLicensesInUse;
@@ -431,13 +431,13 @@ namespace RepAccessInterface
                 case SERVICE_CALLBACK_METHODS.Stop:
                     sc.Stop();
                     break;
-                case SERVICE_CALLBACK_METHODS.Restart:
-                    // Restart does not stop the service; it waits until the service is already
+                case SERVICE_CALLBACK_METHODS.Start:
+                    // Start does not stop the service; it waits until the service is already
                     // stopped, which can block until an earlier Stop finishes, and then starts it.
                     sc.WaitForStatus(ServiceControllerStatus.Stopped);
                     sc.Start();
                     break;
-                case SERVICE_CALLBACK_METHODS.GettingStatus:
+                case SERVICE_CALLBACK_METHODS.GetStatus:
                     //Because we refresh the Status when we return from this code...
                     break;
             }
@@ -449,7 +449,7 @@ namespace RepAccessInterface
 
         /// <summary>
         /// Maps the service state to ServerStatus; any state not listed, such as paused, is
-        /// reported as NotResponding.
+        /// reported as Hung.
         /// </summary>
         private ServerStatus getServerRunningStatus(ServiceController sc, string servicename, bool needLFServerRefresh)
         {
@@ -474,7 +474,7 @@ namespace RepAccessInterface
                 }
                 else
                 {
-                    ss = ServerStatus.NotResponding;
+                    ss = ServerStatus.Hung;
                 }
             }
             catch (Exception)
@@ -968,7 +968,7 @@ namespace RepAccessInterface
         public WebLicenseRegime GetLicenseType()
         {
             Server server = WebNetUtil.GetServer(ServerName);
-            return server.LicenseRegime;
+            return (WebLicenseRegime)server.LicenseRegime;
         }
     }
 }

@@ -33,7 +33,7 @@ namespace RepAccessInterface
             info.Name = sInfo.Name;
             info.ServerName = sInfo.ServerName;
             info.DistinguishedNameBase = sInfo.DistinguishedNameBase;
-            info.SchemaType = sInfo.SchemaType;
+            info.SchemaType = (WebAdminShared.DataObjects.WebLdapSchemaType)sInfo.SchemaType;
             info.LfsUsername = sInfo.LdapUserName;
             info.UniqueAttribute = sInfo.UniqueAttribute;
 
@@ -53,7 +53,7 @@ namespace RepAccessInterface
                     DistinguishedNameBase = profile.DistinguishedNameBase,
                     IsUsingTls = profile.IsUsingTls,
                     ServerName = profile.ServerName,
-                    SchemaType = profile.SchemaType,
+                    SchemaType = (WebAdminShared.DataObjects.WebLdapSchemaType)profile.SchemaType,
                     UniqueAttribute = profile.UniqueAttribute,
                 });
             }
@@ -108,7 +108,7 @@ namespace RepAccessInterface
             info.DistinguishedNameBase = sInfo.DistinguishedNameBase;
             info.IsUsingTls = sInfo.IsUsingTls;
             info.ServerName = sInfo.ServerName;
-            info.SchemaType = sInfo.SchemaType;
+            info.SchemaType = (WebAdminShared.DataObjects.WebLdapSchemaType)sInfo.SchemaType;
             info.LfsUsername = sInfo.LdapUserName;
             info.UniqueAttribute = sInfo.UniqueAttribute;
             // The trustee privilege must be held in full, not just any part of it.
@@ -123,7 +123,7 @@ namespace RepAccessInterface
             lServerInfo.Name = info.Name;
             lServerInfo.DistinguishedNameBase = info.DistinguishedNameBase;
             lServerInfo.ServerName = info.ServerName;
-            lServerInfo.SchemaType = info.SchemaType;
+            lServerInfo.SchemaType = (LdapSchemaType)info.SchemaType;
             lServerInfo.IsUsingTls = info.IsUsingTls;
             lServerInfo.LdapUserName = info.LfsUsername;
             lServerInfo.UniqueAttribute = info.UniqueAttribute;
@@ -138,7 +138,7 @@ namespace RepAccessInterface
         {
             var newProfile = new LdapServerProfileInfo();
             newProfile.DistinguishedNameBase = info.DistinguishedNameBase;
-            newProfile.SchemaType = info.SchemaType;
+            newProfile.SchemaType = (LdapSchemaType)info.SchemaType;
             // New profiles always use anonymous binding, even though a user name and password are
             // stored.
             newProfile.AuthenticationType = LdapAuthenticationType.AnonymousBinding;

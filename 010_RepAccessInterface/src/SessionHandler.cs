@@ -77,27 +77,27 @@ namespace RepAccessInterface
                 
                 if (lOps.Length == 0)
                 {
-                    myInfo.LongOperation = WebOperationType.Idle;
+                    myInfo.LongOperation = WebOperationType.None;
                 }
                 else if (lOps.Length == 1)
                 {
-                    myInfo.LongOperation = lOps[0].Type;
+                    myInfo.LongOperation = (WebOperationType)lOps[0].Type;
                 }
                 else
                 {
-                    myInfo.LongOperation = WebOperationType.MultipleOperationOngoing;
+                    myInfo.LongOperation = WebOperationType.Multiple;
                 }
                 
                 myInfo.ClientMachine = info.ClientHostName;                
 
-                // A read-only session is shown with the Retention license type.
+                // A read-only session is shown with the ReadOnly license type.
                 if (info.IsReadOnly)
                 {
-                    myInfo.LicenseType = WebLicenseType.Retention;
+                    myInfo.LicenseType = WebLicenseType.ReadOnly;
                 }
                 else
                 {
-                    myInfo.LicenseType = WebLicenseType.FullFeatured;
+                    myInfo.LicenseType = WebLicenseType.FullUser;
                 }
 
                 myInfo.Application = info.ApplicationName;

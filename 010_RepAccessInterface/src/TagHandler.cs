@@ -106,11 +106,11 @@ namespace RepAccessInterface
                         // Accounts of any other type are added with the default type.
                         if (userInfo.TrusteeType == TrusteeType.DatabaseAccount)
                         {
-                            acTrustee.Type = WebTrusteeType.User;
+                            acTrustee.Type = WebTrusteeType.ObnevioUser;
                         }
                         else if (userInfo.TrusteeType == TrusteeType.DatabaseGroup)
                         {
-                            acTrustee.Type = WebTrusteeType.Group;
+                            acTrustee.Type = WebTrusteeType.ObnevioGroup;
                         }
                         acTrustees.Add(acTrustee);
                         break;
@@ -132,11 +132,11 @@ namespace RepAccessInterface
                         acTrustee = new AccessControlTrusee();
                         acTrustee.ID = trustee.Sid.Value;
                         acTrustee.Name = acc.AccountName;
-                        // S-1-1-0 is the well-known Everyone SID, reported as Wellknown rather
+                        // S-1-1-0 is the well-known Everyone SID, reported as Everyone rather
                         // than as a user or group.
                         if (trustee.Sid.Value.Equals("S-1-1-0"))
                         {
-                            acTrustee.Type = WebTrusteeType.Wellknown;
+                            acTrustee.Type = WebTrusteeType.Everyone;
                         }
                         else if (acc.IsUser)
                         {
@@ -300,34 +300,34 @@ namespace RepAccessInterface
 
             foreach (WebTagAccessRights wtagR in wtags)
             {
-                wtagR.Print = AccessRightType.Accumulative;
-                wtagR.Export = AccessRightType.Accumulative;
+                wtagR.Print = AccessRightType.NotSet;
+                wtagR.Export = AccessRightType.NotSet;
                 // Allow takes precedence when both allow and deny hold the right; with neither,
-                // the right is left Accumulative.
-                if ((wtagR.AllowFeatureRights & WebFeatureRights.PrintTags) == WebFeatureRights.PrintTags)
+                // the right is left NotSet.
+                if ((wtagR.AllowFeatureRights & WebFeatureRights.Print) == WebFeatureRights.Print)
                 {
                     wtagR.Print = AccessRightType.Allow;
                 }
-                else if ((wtagR.DenyFeatureRights & WebFeatureRights.PrintTags) == WebFeatureRights.PrintTags)
+                else if ((wtagR.DenyFeatureRights & WebFeatureRights.Print) == WebFeatureRights.Print)
                 {
                     wtagR.Print = AccessRightType.Deny;
                 }
                 else
                 {
-                    wtagR.Print = AccessRightType.Accumulative;
+                    wtagR.Print = AccessRightType.NotSet;
                 }
 
-                if ((wtagR.AllowFeatureRights & WebFeatureRights.ExportTags) == WebFeatureRights.ExportTags)
+                if ((wtagR.AllowFeatureRights & WebFeatureRights.Export) == WebFeatureRights.Export)
                 {
                     wtagR.Export = AccessRightType.Allow;
                 }
-                else if ((wtagR.DenyFeatureRights & WebFeatureRights.ExportTags) == WebFeatureRights.ExportTags)
+                else if ((wtagR.DenyFeatureRights & WebFeatureRights.Export) == WebFeatureRights.Export)
                 {
                     wtagR.Export = AccessRightType.Deny;
                 }
                 else
                 {
-                    wtagR.Export = AccessRightType.Accumulative;
+                    wtagR.Export = AccessRightType.NotSet;
                 }
             }
             tag.AccessRights = wtags.ToArray();
@@ -467,7 +467,7 @@ namespace RepAccessInterface
                     denyFeatures |= FeatureRights.ExportTags;
                 }
 
-                // Accumulative adds no rule; a trustee with both rights Accumulative ends up with
+                // NotSet adds no rule; a trustee with both rights NotSet ends up with
                 // no rule at all.
                 if (allowFeatures != FeatureRights.None)
                 {
@@ -754,20 +754,20 @@ namespace RepAccessInterface
                         //and we should just attempt to add the tag
                     }
                     bool newTag = false;
-                    // && binds tighter than ||, so a new tag is created when Clone is chosen
-                    // (always), when NoConflict is chosen and no equal tag exists, or when Rename
+                    // && binds tighter than ||, so a new tag is created when AlwaysCreate is chosen
+                    // (always), when NotExistCreate is chosen and no equal tag exists, or when UpdateCreate
                     // is chosen and no tag with this name was found.
-                    if ((equal == false) && ((conflict == ConflictReolution.Clone) || (conflict == ConflictReolution.NoConflict)) ||
-                        ((conflict == ConflictReolution.Clone) || (conflict == ConflictReolution.Rename &&  tag == null)))
+                    if ((equal == false) && ((conflict == ConflictReolution.AlwaysCreate) || (conflict == ConflictReolution.NotExistCreate)) ||
+                        ((conflict == ConflictReolution.AlwaysCreate) || (conflict == ConflictReolution.UpdateCreate &&  tag == null)))
                     {
                         tag = new TagInfo();
                         newTag = true;
                     }
                     else
                     {
-                        // Rename or Ignore with an existing tag updates that tag in place with the
+                        // UpdateCreate or Update with an existing tag updates that tag in place with the
                         // imported attributes instead of adding one.
-                        if (((conflict == ConflictReolution.Rename) || (conflict == ConflictReolution.Ignore)) && tag != null)
+                        if (((conflict == ConflictReolution.UpdateCreate) || (conflict == ConflictReolution.Update)) && tag != null)
                         {
                             // do not add the new tag, update the existing one
                             newTag = false;
@@ -777,7 +777,7 @@ namespace RepAccessInterface
                             //skip the current tag
                             if ((att = node.GetAttributeNode("id")) != null)
                             {
-                                if (tag != null && conflict != ConflictReolution.Ignore)
+                                if (tag != null && conflict != ConflictReolution.Update)
                                 {
                                     inputedTags[att.Value] = tag; //save the id so that we can just change the reference in reference
                                 }
@@ -992,7 +992,7 @@ namespace RepAccessInterface
             // account type because they are well-known SIDs, not stored accounts.
             if (sid == "S-1-1-0")
             {
-                return WebTrusteeType.Wellknown;
+                return WebTrusteeType.Everyone;
             }
             else if (sid == "S-1-3-0")
             {
@@ -1000,11 +1000,11 @@ namespace RepAccessInterface
             }
             else if (account.TrusteeType == TrusteeType.DatabaseAccount)
             {
-                return WebTrusteeType.User;
+                return WebTrusteeType.ObnevioUser;
             }
             else if (account.TrusteeType == TrusteeType.DatabaseGroup)
             {
-                return WebTrusteeType.Group;
+                return WebTrusteeType.ObnevioGroup;
             }
             else if (account.TrusteeType == TrusteeType.LdapEntry)
             {
@@ -1026,7 +1026,7 @@ namespace RepAccessInterface
             }
 
             // Reached for any trustee type not listed above.
-            return WebTrusteeType.Uknown;
+            return WebTrusteeType.Unknown;
         }
 
 

@@ -450,7 +450,7 @@ namespace RepAccessInterface
                     ruleForCreating.IsValueRequired = info.IsValueRequired;
                     ruleForCreating.ParentFields = info.ParentFields;
                     ruleForCreating.SortColumn = info.SortColumn;
-                    ruleForCreating.SortDirection = info.SortDirection;
+                    ruleForCreating.SortDirection = (WebSortDirection)info.SortDirection;
                     ruleForCreating.Validate = info.Validate;
                     rules.Add(ruleForCreating);
                 }
@@ -508,7 +508,7 @@ namespace RepAccessInterface
 
             ts.TemplateAllowRights = 0;
             ts.TemplateDenyRights = 0;
-            ts.State = WebSecurityState.Default;
+            ts.State = WebSecurityState.Normal;
 
             ts.TemplateRights = new WebTemplateRightPair[5];
 
@@ -689,7 +689,7 @@ namespace RepAccessInterface
                         ts.TemplateRights[index] = new WebTemplateRightPair()
                         {
                             right = right,
-                            value = AccessRightType.Default
+                            value = AccessRightType.NotSet
                         };
                     }
                     index++;
@@ -735,7 +735,7 @@ namespace RepAccessInterface
                             fieldSecurity.FieldRights[fIndex] = new WebFieldRightPair()
                             {
                                 right = right,
-                                value = AccessRightType.Default
+                                value = AccessRightType.NotSet
                             };
                         }
                         fIndex++;
@@ -878,11 +878,11 @@ namespace RepAccessInterface
             {
                 if (account.IsUser)
                 {
-                    return WebTrusteeType.ADUser;
+                    return WebTrusteeType.LdapUser;
                 }
                 else
                 {
-                    return WebTrusteeType.ADGorup;
+                    return WebTrusteeType.LdapGroup;
                 }
             }
             else if (account.TrusteeType == TrusteeType.Local)
@@ -917,9 +917,9 @@ namespace RepAccessInterface
                                                         Template.GetDefaultAccessControl(m_repConn.Session);
             foreach (WebTemplateSecurity templateSecurityToModify in securities)
             {
-                // Default entries are left untouched. Modified entries have their old rules purged
+                // Normal entries are left untouched. Modified entries have their old rules purged
                 // and then rebuilt. Any other state, such as a removal, is only purged.
-                if (templateSecurityToModify.State == WebSecurityState.Default)
+                if (templateSecurityToModify.State == WebSecurityState.Normal)
                 {
                     continue;
                 }
@@ -1004,7 +1004,7 @@ namespace RepAccessInterface
             for (int i = 0; i != TemplateRightsArray.Length; i++)
             {
                 tefRights[i] = new TemplateEffectiveRights();
-                tefRights[i].ID = TemplateRightsArray[i];
+                tefRights[i].ID = (WebTemplateRights)TemplateRightsArray[i];
                 if ((templateRights & TemplateRightsArray[i]) == TemplateRightsArray[i])
                 {
                     tefRights[i].Granted = true;
@@ -1222,7 +1222,7 @@ namespace RepAccessInterface
 
             // Everyone is always evaluated last, and outside the visited list, so a rule on
             // Everyone appears even if the recursion never reaches it.
-            DoRecursiveTemplateWork(rules, index, strDataList, new SecurityIdentifier("S-1-1-0"), Resources.STR_ADMIN_SECURITY_EVERYONE, isGranted);
+            DoRecursiveTemplateWork(rules, index, strDataList, new SecurityIdentifier("S-1-1-0"), Resources.STR_EVERYONE, isGranted);
             // An empty templateID means the default ACL for new templates. There, Creator Owner
             // rules apply only when the queried SID is the session's own user.
             if (templateID.Length == 0)
@@ -1245,7 +1245,7 @@ namespace RepAccessInterface
                     gtExData.Name = (String)strDataList[i];
                     // Right is taken from TemplateRightsArray[index], so callers must use the same
                     // ordering when they pick the index.
-                    gtExData.Right = TemplateRightsArray[index];
+                    gtExData.Right = (WebTemplateRights)TemplateRightsArray[index];
                     tExplainDataList.Add(gtExData);
                 }
             }
@@ -1254,8 +1254,8 @@ namespace RepAccessInterface
                 if(!isGranted)
                 {
                     TemplateGrantedExplain gtExData = new TemplateGrantedExplain();
-                    gtExData.Type = AccessRightType.Default;
-                    gtExData.Right = TemplateRightsArray[index];
+                    gtExData.Type = AccessRightType.NotSet;
+                    gtExData.Right = (WebTemplateRights)TemplateRightsArray[index];
                     tExplainDataList.Add(gtExData);
                 }
             }
@@ -1551,18 +1551,18 @@ namespace RepAccessInterface
 
                     bool needCreate = false;
 
-                    // && binds tighter than ||. CreateNew therefore always creates, Overwrite
-                    // creates when the templates differ, and UseCurrent creates when no template
-                    // exists. An equal template under Overwrite, or UseOriginal with no template,
+                    // && binds tighter than ||. AlwaysCreate therefore always creates, NotExistCreate
+                    // creates when the templates differ, and UpdateCreate creates when no template
+                    // exists. An equal template under NotExistCreate, or Update with no template,
                     // falls to the branches below.
-                    if (!equal && (conflict == ConflictReolution.CreateNew || conflict == ConflictReolution.Overwrite) ||
-                        (conflict == ConflictReolution.CreateNew || conflict == ConflictReolution.UseCurrent && template == null))
+                    if (!equal && (conflict == ConflictReolution.AlwaysCreate || conflict == ConflictReolution.NotExistCreate) ||
+                        (conflict == ConflictReolution.AlwaysCreate || conflict == ConflictReolution.UpdateCreate && template == null))
                     {
                         template = new TemplateInfo();
                         template.Session = m_repConn.Session;
                         needCreate = true;
                     }
-                    else if ((conflict == ConflictReolution.UseCurrent || conflict == ConflictReolution.UseOriginal) && template != null)
+                    else if ((conflict == ConflictReolution.UpdateCreate || conflict == ConflictReolution.Update) && template != null)
                     {
                         needCreate = false;
                     }
@@ -1612,27 +1612,27 @@ namespace RepAccessInterface
             FieldHandler fieldhandler = new FieldHandler(m_repConn);
            
             // An element with onconflict holds field definitions, and its code picks the field
-            // conflict mode. An unknown code falls back to Overwrite. Any other element holds
+            // conflict mode. An unknown code falls back to NotExistCreate. Any other element holds
             // templates and uses the conflict mode passed in.
             foreach (XmlElement item in nodeList)
             {
                 if ((attr = item.GetAttributeNode("onconflict")) != null)
                 {
-                    ConflictReolution cr = ConflictReolution.Overwrite;
+                    ConflictReolution cr = ConflictReolution.NotExistCreate;
 
                     switch (attr.Value)
                     {
                         case "CO":
-                            cr = ConflictReolution.Overwrite;
+                            cr = ConflictReolution.NotExistCreate;
                             break;
                         case "CN":
-                            cr = ConflictReolution.CreateNew;
+                            cr = ConflictReolution.AlwaysCreate;
                             break;
                         case "UO":
-                            cr = ConflictReolution.UseOriginal;
+                            cr = ConflictReolution.Update;
                             break;
                         case "UC":
-                            cr = ConflictReolution.UseCurrent;
+                            cr = ConflictReolution.UpdateCreate;
                             break;
                     }
                     fieldhandler.AddXMLItems(item.ChildNodes, cr, dictFields);

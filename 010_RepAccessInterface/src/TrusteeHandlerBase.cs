@@ -6,7 +6,6 @@ using Obnevio.RepositoryAccess;
 using Obnevio.RepositoryAccess.Admin;
 using System.Security.Principal;
 using WebAdminShared.DataObjects;
-using WebAdminShared.StaticParameters;
 using WebAdminShared.Interfaces;
 using System.Web;
 using System.Xml.XPath;
@@ -557,7 +556,7 @@ namespace RepAccessInterface
                 AccountReference tt = new AccountReference(secu, m_repConn.Session);
                 WebTrusteeType type = WebTrusteeTypeFormatter.FormattWebTrusteeType(secu.Value, tt.TrusteeType, tt.IsUser);
                 // Search for a corresponding trustee and type.
-                if (type == WebTrusteeType.User)
+                if (type == WebTrusteeType.ObnevioUser)
                 {
                     //Assign named user status
                     UserInfo userInfo = (UserInfo)Account.GetInfo(secu, m_repConn.Session);
@@ -569,7 +568,7 @@ namespace RepAccessInterface
                         userInfo.Save();
                     }
                 }
-                else if (type == WebTrusteeType.Group || type == WebTrusteeType.IDPGroup)
+                else if (type == WebTrusteeType.ObnevioGroup || type == WebTrusteeType.IDPGroup)
                 {
                     NamedUser tempL;
                     // Registration happens only when the group is not already in the named-user
@@ -597,7 +596,7 @@ namespace RepAccessInterface
                 AccountReference tt = new AccountReference(secu, m_repConn.Session);
                 WebTrusteeType type = WebTrusteeTypeFormatter.FormattWebTrusteeType(secu.Value, tt.TrusteeType, tt.IsUser);
                 // Search for a corresponding trustee and type.
-                if (type == WebTrusteeType.User)
+                if (type == WebTrusteeType.ObnevioUser)
                 {
                     UserInfo userInfo = (UserInfo)Account.GetInfo(secu, m_repConn.Session);
                     // The record is saved only when it is not already NotRegistered, so removing
@@ -608,7 +607,7 @@ namespace RepAccessInterface
                         userInfo.Save();
                     }
                 }
-                else if (type == WebTrusteeType.Group || type == WebTrusteeType.IDPGroup)
+                else if (type == WebTrusteeType.ObnevioGroup || type == WebTrusteeType.IDPGroup)
                 {
                     NamedUser tempL;
                     bool isUser = nd.GetNamedUser(secu, out tempL);
@@ -668,7 +667,7 @@ namespace RepAccessInterface
         }
 
         /// <summary>
-        /// Without administrator access on the server the status is always reported as NotAssigned,
+        /// Without administrator access on the server the status is always reported as None,
         /// whatever the database holds.
         /// </summary>
         public WebNamedUserStatus GetNamedUserStatusFromServer(WebTrustee trustee)
@@ -685,19 +684,19 @@ namespace RepAccessInterface
 
                 NamedUserDatabase namedDataBase = new NamedUserDatabase(m_server);
                 NamedUser namedUser;
-                // Assigned means the identifier has an entry in the named-user database; the out
+                // ReadWrite means the identifier has an entry in the named-user database; the out
                 // value itself is not used here.
                 if (namedDataBase.GetNamedUser(new SecurityIdentifier(trustee.ID), out namedUser))
                 {
-                    return WebNamedUserStatus.Assigned;
+                    return WebNamedUserStatus.ReadWrite;
                 }
                 else
                 {
-                    return WebNamedUserStatus.NotAssigned;
+                    return WebNamedUserStatus.None;
                 }
             }
 
-            return WebNamedUserStatus.NotAssigned;
+            return WebNamedUserStatus.None;
         }
         #endregion
 

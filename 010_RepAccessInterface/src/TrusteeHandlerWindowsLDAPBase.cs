@@ -119,12 +119,12 @@ namespace RepAccessInterface
 
             trustee = Trustee.GetInfo(account, this.m_repConn.Session);
             trustee.ReadOnlyAccess = info.ReadOnlyAccess;
-            // Authentication types other than Trusted and Denied leave log-on access as it is.
-            if (info.AuthenticationType == WebAuthenticationType.Trusted)
+            // Authentication types other than Trust and Deny leave log-on access as it is.
+            if (info.AuthenticationType == WebAuthenticationType.Trust)
             {
                 Repository.GrantLogOnAccess(trustee.Sid, this.m_repConn.Session);
             }
-            else if (info.AuthenticationType == WebAuthenticationType.Denied)
+            else if (info.AuthenticationType == WebAuthenticationType.Deny)
             {
                 Repository.DenyLogOnAccess(trustee.Sid, this.m_repConn.Session);
             }
@@ -196,7 +196,7 @@ namespace RepAccessInterface
         {
             Obnevio.RepositoryAccess.Admin.NamedUser nu = default(Obnevio.RepositoryAccess.Admin.NamedUser);
 
-            bool check = this.m_NamedUserDatabase.GetNamedUser(sid, ref nu);
+            bool check = this.m_NamedUserDatabase.GetNamedUser(sid, out nu);
             if (!check)
             {
                 this.m_NamedUserDatabase.RegisterNamedUser(name, sid, false);
@@ -261,7 +261,7 @@ namespace RepAccessInterface
 
                 try
                 {
-                    AddTagsXmlItems(xnlTagDefs, ConflictReolution.Rename);
+                    AddTagsXmlItems(xnlTagDefs, ConflictReolution.UpdateCreate);
                 }
                 catch (Exception)
                 {
@@ -291,15 +291,15 @@ namespace RepAccessInterface
                 TrusteeInfo tinfo = Trustee.GetInfo(trusteeName, m_repConn.Session);
                 existflag = tinfo.IsSecured;
 
-                // Decision table: a new account is created under Rename, Skip or Overwrite; an
-                // existing one is updated in place under Skip or Replace; every other case is
-                // skipped. Overwrite on an existing account sets addRename and so throws below.
-                if (!existflag && (conflict == ConflictReolution.Rename || conflict == ConflictReolution.Skip) ||
-                    ConflictReolution.Overwrite == conflict)
+                // Decision table: a new account is created under NotExistCreate, UpdateCreate or AlwaysCreate; an
+                // existing one is updated in place under UpdateCreate or Update; every other case is
+                // skipped. AlwaysCreate on an existing account sets addRename and so throws below.
+                if (!existflag && (conflict == ConflictReolution.NotExistCreate || conflict == ConflictReolution.UpdateCreate) ||
+                    ConflictReolution.AlwaysCreate == conflict)
                 {
                     addRename = true;
                 }
-                else if ((ConflictReolution.Skip == conflict || ConflictReolution.Replace == conflict) && existflag)
+                else if ((ConflictReolution.UpdateCreate == conflict || ConflictReolution.Update == conflict) && existflag)
                 {
                     addRename = false;
                 }
@@ -635,7 +635,7 @@ namespace RepAccessInterface
             Obnevio.RepositoryAccess.Admin.NamedUser nu = default(Obnevio.RepositoryAccess.Admin.NamedUser);
             // Only SIDs already in the named user database are collected; the Contains check
             // depends on NamedUser equality to avoid duplicates.
-            if (this.m_NamedUserDatabase.GetNamedUser(sid, ref nu) && !this.m_IndependentNamedUserList.Contains(nu))
+            if (this.m_NamedUserDatabase.GetNamedUser(sid, out nu) && !this.m_IndependentNamedUserList.Contains(nu))
             {
                 this.m_IndependentNamedUserList.Add(nu);
             }
@@ -750,7 +750,7 @@ namespace RepAccessInterface
             eFork.name = "everyone";
             eFork.type = "parent";
             eFork.sid = "S-1-1-0";
-            eFork.trusteeType = WebTrusteeType.AccessControl;
+            eFork.trusteeType = WebTrusteeType.Everyone;
 
             m_store.items.Add(eFork);
 
@@ -824,7 +824,7 @@ namespace RepAccessInterface
                         // Repeats the filter above, so every user reaching here passes it.
                         if (uInfo.NamedUserStatus != NamedUserStatus.Unlicensed)
                         {
-                            WebAdminShared.DataObjects.NamedUsersStoreItemBase lNamedUser = this.CreateNamedUsersStoreItem(uInfo.Name, true, "child", uInfo.Sid.Value, false, WebTrusteeType.LfUser);
+                            WebAdminShared.DataObjects.NamedUsersStoreItemBase lNamedUser = this.CreateNamedUsersStoreItem(uInfo.Name, true, "child", uInfo.Sid.Value, false, WebTrusteeType.ObnevioUser);
                             this.m_store.items.Add(lNamedUser);
                             eLock.children.Add(new WebAdminShared.DataObjects.NamedUsersReference { _reference = uInfo.Sid.Value });
                         }
@@ -869,7 +869,7 @@ namespace RepAccessInterface
         private bool whetherNamedUserExist(SecurityIdentifier sid)
         {
             Obnevio.RepositoryAccess.Admin.NamedUser nu = default(Obnevio.RepositoryAccess.Admin.NamedUser);
-            return m_NamedUserDatabase.GetNamedUser(sid, ref nu);
+            return m_NamedUserDatabase.GetNamedUser(sid, out nu);
         }
         #endregion
 
@@ -887,7 +887,7 @@ namespace RepAccessInterface
 
             foreach (NamedUsersModifyItem candidate in info.AppendList)
             {
-                if (candidate.TrusteeType == WebTrusteeType.LfUser)
+                if (candidate.TrusteeType == WebTrusteeType.ObnevioUser)
                 {//LF Account
                     // Repository users are registered by name against this repository; directory
                     // accounts are registered by SID.
@@ -901,7 +901,7 @@ namespace RepAccessInterface
 
             foreach (NamedUsersModifyItem lostCandidate in info.RemoveList)
             {
-                if (lostCandidate.TrusteeType == WebTrusteeType.LfUser)
+                if (lostCandidate.TrusteeType == WebTrusteeType.ObnevioUser)
                 {
                     m_LfNamedUserDatabase.UnregisterObnevioNamedUser(new SecurityIdentifier(lostCandidate.Sid));
                 }

@@ -116,7 +116,7 @@ namespace RepAccessInterface
                 }
                 else if (account.ToSecurityIdentifier().Value.Equals(CREATOR_SID))
                 {
-                    return WebAdminShared.DataObjects.WebTrusteeType.CreatorOwner;
+                    return WebAdminShared.DataObjects.WebTrusteeType.Creator;
                 }
                 else if (account.IsUser)
                 {
@@ -184,7 +184,7 @@ namespace RepAccessInterface
                 tempWebVol.MaxActiveSize = volInfo.MaximumSize;
                 tempWebVol.TotalSize = stats.SizeOnDisk;
                 tempWebVol.IsEncrypted = volInfo.IsEncrypted;
-                tempWebVol.EncryptionAlgorithm = volInfo.EncryptionAlgorithm;
+                tempWebVol.EncryptionAlgorithm = (WebVolumeEncryptionAlgorithm)volInfo.EncryptionAlgorithm;
                 tempWebVol.IsLocked = volInfo.IsLocked;
 
                 tempWebVol.IsCompressed = volInfo.IsCompressed;
@@ -293,7 +293,7 @@ namespace RepAccessInterface
                 }
 
                 tempWebVol.IsEncrypted = volume.IsEncrypted;
-                tempWebVol.EncryptionAlgorithm = volume.EncryptionAlgorithm;
+                tempWebVol.EncryptionAlgorithm = (WebVolumeEncryptionAlgorithm)volume.EncryptionAlgorithm;
                 tempWebVol.IsLocked = volume.IsLocked;
 
                 tempWebVol.IsCompressed = volume.IsCompressed;
@@ -305,8 +305,8 @@ namespace RepAccessInterface
                 // A session holding every Volumes privilege is reported as having full rights,
                 // without asking the repository for the per-volume effective rights.
                 tempWebVol.EffectiveRights = m_repConn.Session.HasAllPrivileges(Privileges.Volumes) ?
-                    WebAdminShared.DataObjects.WebVolumeRight.Full : 
-                    Volume.GetEffectiveRights(volume.Id, m_repConn.Session);
+                    WebAdminShared.DataObjects.WebVolumeRight.FullControl : 
+                    (WebVolumeRight)Volume.GetEffectiveRights(volume.Id, m_repConn.Session);
 
                 tempWebVol.IsLogical = volume.VolumeType == VolumeType.Logical;
                 if (volume.VolumeType == VolumeType.Logical && volume.MaximumSize > 0L)
@@ -417,7 +417,7 @@ namespace RepAccessInterface
             result.PageCount = m_statistics.LivePageCount;
 
             result.IsEncrypted = volInfo.IsEncrypted;
-            result.EncryptionAlgorithm = volInfo.EncryptionAlgorithm;
+            result.EncryptionAlgorithm = (WebVolumeEncryptionAlgorithm)volInfo.EncryptionAlgorithm;
             result.IsLocked = volInfo.IsLocked;
             result.IsCompressed = volInfo.IsCompressed;
             result.IsDataChecksummed = volInfo.IsDataChecksummed;
@@ -438,7 +438,7 @@ namespace RepAccessInterface
                             Ticks = volInfo.RolloverBaseDate.Ticks - new DateTime(1970, 01, 01).Ticks
                         };
                 result.RolloverPeriod = volInfo.RolloverPeriod;
-                result.RolloverUnit = volInfo.RolloverUnit;
+                result.RolloverUnit = (WebVolumeRolloverUnit)volInfo.RolloverUnit;
             }
 
             result.IsDisabled = volInfo.IsOffline;
@@ -488,16 +488,16 @@ namespace RepAccessInterface
         {
             WebAdminShared.DataObjects.WebVolumeRight rights;
             // Id 0 means the default access control applied to new volumes. The caller is then
-            // reported as having Full rights over it.
+            // reported as having FullControl rights over it.
             if (id == 0)
             {
                 m_authorizationRuleCollection = Volume.GetDefaultAccessControl(m_repConn.Session).GetAccessRules();
-                rights = WebAdminShared.DataObjects.WebVolumeRight.Full;
+                rights = WebAdminShared.DataObjects.WebVolumeRight.FullControl;
             }
             else
             {
                 m_authorizationRuleCollection = Volume.GetInfo(id, m_repConn.Session).GetAccessControl().GetAccessRules();
-                rights = Volume.GetEffectiveRights(id, m_repConn.Session);
+                rights = (WebVolumeRight)Volume.GetEffectiveRights(id, m_repConn.Session);
             }
 
             List<WebAdminShared.DataObjects.WebVolumeSecurity> trusteeList = new List<WebAdminShared.DataObjects.WebVolumeSecurity>();
@@ -511,11 +511,11 @@ namespace RepAccessInterface
                 VolumeAccessRule volumeAsl = (VolumeAccessRule)aclEntry;
                 if (volumeAsl.AccessControlType == AccessControlType.Allow)
                 {
-                    assignRght.Allow = volumeAsl.VolumeRights;
+                    assignRght.Allow = (WebVolumeRight)volumeAsl.VolumeRights;
                 }
                 else
                 {
-                    assignRght.Deny = volumeAsl.VolumeRights;
+                    assignRght.Deny = (WebVolumeRight)volumeAsl.VolumeRights;
                 }
                 // A SID can have both an Allow rule and a Deny rule. The first rule creates the
                 // row, and a later rule for the same SID fills in the other half of that row.
@@ -554,11 +554,11 @@ namespace RepAccessInterface
                     {
                         // A second rule of the same kind replaces the first, rather than being
                         // or-ed into it.
-                        updreght.rights.Allow = volumeAsl.VolumeRights;
+                        updreght.rights.Allow = (WebVolumeRight)volumeAsl.VolumeRights;
                     }
                     else
                     {
-                        updreght.rights.Deny = volumeAsl.VolumeRights;
+                        updreght.rights.Deny = (WebVolumeRight)volumeAsl.VolumeRights;
                     }
                 }
             }
@@ -592,11 +592,11 @@ namespace RepAccessInterface
                     VolumeAccessRule volumeAsl = (VolumeAccessRule)aclEntry;
                     if (volumeAsl.AccessControlType == AccessControlType.Allow)
                     {
-                        assignRght.Allow = volumeAsl.VolumeRights;
+                        assignRght.Allow = (WebVolumeRight)volumeAsl.VolumeRights;
                     }
                     else
                     {
-                        assignRght.Deny = volumeAsl.VolumeRights;
+                        assignRght.Deny = (WebVolumeRight)volumeAsl.VolumeRights;
                     }
                 }
             }
@@ -674,14 +674,14 @@ namespace RepAccessInterface
                 {
                     volSecurity.SetAccessRule(
                         new VolumeAccessRule(
-                            new SecurityIdentifier(entity.Sid), entity.Rights.Allow, AccessControlType.Allow));
+                            new SecurityIdentifier(entity.Sid), (VolumeRights)entity.Rights.Allow, AccessControlType.Allow));
                 }
 
                 if (entity.Rights.Deny != WebAdminShared.DataObjects.WebVolumeRight.None)
                 {
                     volSecurity.SetAccessRule(
                         new VolumeAccessRule(
-                            new SecurityIdentifier(entity.Sid), entity.Rights.Deny, AccessControlType.Deny));
+                            new SecurityIdentifier(entity.Sid), (VolumeRights)entity.Rights.Deny, AccessControlType.Deny));
                 }
             }
 
@@ -749,11 +749,11 @@ namespace RepAccessInterface
             {
                 if (isAllow[i] == 0)
                 {
-                    deny |= m_volRights[i];
+                    deny |= (WebVolumeRight)m_volRights[i];
                 }
                 else if (isAllow[i] == 1)
                 {
-                    allow |= m_volRights[i];
+                    allow |= (WebVolumeRight)m_volRights[i];
                 }
             }
 
@@ -883,7 +883,7 @@ namespace RepAccessInterface
             // their entries to the lists before the account that led to them.
             for (int i = 0; i < m_volRights.Length; i++)
             {
-                if ((right.Allow & m_volRights[i]) != 0)
+                if ((right.Allow & (WebVolumeRight)m_volRights[i]) != 0)
                 {
                     trustees[i].AccountRightList.Add(
                         new WebAdminShared.DataObjects.VolumeTrustee()
@@ -897,7 +897,7 @@ namespace RepAccessInterface
                     // order.
                     if (isAllow[i] != 0) isAllow[i] = 1;
                 }
-                if ((right.Deny & m_volRights[i]) != 0)
+                if ((right.Deny & (WebVolumeRight)m_volRights[i]) != 0)
                 {
                     trustees[i].AccountRightList.Add(
                         new WebAdminShared.DataObjects.VolumeTrustee()
@@ -950,7 +950,7 @@ namespace RepAccessInterface
             volInfo.MaximumSize = vol.MaximumSize;
             volInfo.IsWriteOnce = vol.IsPermanent;
             volInfo.VolumeType = vol.IsLogical ? VolumeType.Logical : VolumeType.Physical;
-            volInfo.RolloverUnit = vol.RolloverUnit;
+            volInfo.RolloverUnit = (VolumeRolloverUnit)vol.RolloverUnit;
             // Rollover period and base date are set only for a logical volume with a rollover
             // unit. The base date is today.
             if (vol.IsLogical && vol.RolloverUnit != WebAdminShared.DataObjects.WebVolumeRolloverUnit.None)
@@ -1097,7 +1097,7 @@ namespace RepAccessInterface
 
             // Original leaves the export format at the library default. Any other value is cast
             // across, which relies on the two enums having matching values.
-            if (opt.VolumeFormatVersion != WebAdminShared.DataObjects.WebVolumeFormatVersion.Original)
+            if (opt.VolumeFormatVersion != (int)WebAdminShared.DataObjects.WebVolumeFormatVersion.Original)
             {
                 settings.VolumeFormatVersion = (VolumeFormatVersion)opt.VolumeFormatVersion;
             }
@@ -1337,7 +1337,7 @@ namespace RepAccessInterface
         {
             // Columns are the public fields of the element type, in the order reflection returns
             // them. Values are written as they are, with no quoting.
-            FieldInfo[] fields = t.GetFields();
+            System.Reflection.FieldInfo[] fields = t.GetFields();
             string header = string.Join(separator, fields.Select(f => f.Name).ToArray());
             StringBuilder csvdata = new StringBuilder();
             csvdata.AppendLine(title);
@@ -1347,7 +1347,7 @@ namespace RepAccessInterface
             return csvdata.ToString();
         }
 
-        private String ToCsvFields(string separator, FieldInfo[] fields, object o)
+        private String ToCsvFields(string separator, System.Reflection.FieldInfo[] fields, object o)
         {
             StringBuilder linie = new StringBuilder();
             foreach (var f in fields)
@@ -1546,7 +1546,7 @@ namespace RepAccessInterface
                 {
                     volInfo.ClearPasswords();
                     volInfo.AddPassword(pwd);
-                    volInfo.EncryptionAlgorithm = algorithm;
+                    volInfo.EncryptionAlgorithm = (VolumeEncryptionAlgorithm)algorithm;
                 }
                 LongOperation longOp = null;
                 longOp = volInfo.SaveAsync();
@@ -1601,7 +1601,7 @@ namespace RepAccessInterface
                     volInfo.ClearPasswords();
                 }
                 volInfo.AddPassword(vol.Password);
-                volInfo.EncryptionAlgorithm = vol.EncryptionAlgorithm;
+                volInfo.EncryptionAlgorithm = (VolumeEncryptionAlgorithm)vol.EncryptionAlgorithm;
 
                 LongOperation longOp = null;
                 longOp = volInfo.SaveAsync();
@@ -1710,7 +1710,7 @@ namespace RepAccessInterface
                 volInfo.IsTextFixed = info.IsTextFixed;
                 volInfo.IsEDocFixed = info.IsEDocFixed;
 
-                volInfo.RolloverUnit = info.RolloverUnit;
+                volInfo.RolloverUnit = (VolumeRolloverUnit)info.RolloverUnit;
                 if ((volInfo.VolumeType == VolumeType.Logical) && (info.RolloverUnit != WebAdminShared.DataObjects.WebVolumeRolloverUnit.None))
                 {
                     volInfo.RolloverPeriod = info.RolloverPeriod;

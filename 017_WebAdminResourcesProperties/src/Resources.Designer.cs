@@ -1174,5 +1174,53 @@ namespace WebAdminResources.Properties {
                 return ResourceManager.GetString("QFA_EVERY_MONTH", resourceCulture);
             }
         }
+        
+        public static string STR_ADDN_DT_FORMAT {
+            get {
+                return ResourceManager.GetString("STR_ADDN_DT_FORMAT", resourceCulture);
+            }
+        }
+        
+        public static string STR_ADMIN_DEFTEM_ALREADYEXIST {
+            get {
+                return ResourceManager.GetString("STR_ADMIN_DEFTEM_ALREADYEXIST", resourceCulture);
+            }
+        }
+        
+        public static string STR_ADMIN_SECURITY_CREATOROWNER {
+            get {
+                return ResourceManager.GetString("STR_ADMIN_SECURITY_CREATOROWNER", resourceCulture);
+            }
+        }
+        
+        public static string STR_CANNOT_REMOVE_SELF {
+            get {
+                return ResourceManager.GetString("STR_CANNOT_REMOVE_SELF", resourceCulture);
+            }
+        }
+        
+        public static string STR_OBJECT_ALREADY_EXISTS {
+            get {
+                return ResourceManager.GetString("STR_OBJECT_ALREADY_EXISTS", resourceCulture);
+            }
+        }
+        
+        public static string STR_NO {
+            get {
+                return ResourceManager.GetString("STR_NO", resourceCulture);
+            }
+        }
+        
+        public static string STR_NONE {
+            get {
+                return ResourceManager.GetString("STR_NONE", resourceCulture);
+            }
+        }
+        
+        public static string STR_PAUSED {
+            get {
+                return ResourceManager.GetString("STR_PAUSED", resourceCulture);
+            }
+        }
     }
 }

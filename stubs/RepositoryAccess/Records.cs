@@ -148,7 +148,7 @@ namespace Obnevio.RepositoryAccess.Records
 
     // ---- cutoff instructions ----
 
-    public enum RetentionType { Event = 1, Period = 2, PeriodEvent = 3, SourceTracking = 5, PageRange = 6, PageRangeEvent = 7, PeriodPage = 8 }
+    public enum RetentionType { Event = 1, Period = 2, PeriodEvent = 3, PageRange = 4, SourceTracking = 5, PeriodPage = 6, PageRangeEvent = 7 }
     public enum RetentionTriggerAction { AnyLocation = 65, SubLocation = 70, DirectLocation = 88 }
 
     public static class CutoffCriterion

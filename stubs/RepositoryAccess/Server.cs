@@ -545,8 +545,8 @@ namespace Obnevio.RepositoryAccess
 
     public enum OperationType
     {
-        Unknown, Search, DTREE_DELETE, DTREE_MOVE, DTREE_PROMOTE, DTREE_DEMOTE,
-        ImportVolume, ExportVolume, LegacyExportVolume, DocumentVerification, VolumeUpdate
+        Unknown = -1, Search = 2, ExportVolume = 4, ImportVolume = 5, VolumeUpdate = 6, DTREE_DELETE = 10, DTREE_MOVE = 11,
+        DocumentVerification = 18, DTREE_PROMOTE, DTREE_DEMOTE, LegacyExportVolume
     }
 
     /// <summary>Thrown when an object the call names does not exist.</summary>
@@ -666,7 +666,7 @@ namespace Obnevio.RepositoryAccess
 namespace Obnevio.RepositoryAccess.Admin
 {
     public enum LicenseRegime { Traditional = 0, Retrieval = 1, FullFeatured = 2, NamedUser = 3, UserBased = 4, Avante = 5 }
-    public enum SqlDbmsType { SqlServer2005, OracleSql }
+    public enum SqlDbmsType { SqlServer2005 = 1, OracleSql = 3 }
     [Flags]
     public enum ChangeDatabaseOption { None = 0, UnmountBeforeChange = 1, VerifyRepositoryExists = 2 }
     public enum DetachRepositoryOptions { Detach = 0, KeepSystemDatabaseRegistration = 1, Delete = 2 }

@@ -418,6 +418,16 @@ namespace WebAdminShared.DataObjects
         public string Name;
         public string Sid;
         public WebTrusteeType Type;
+
+        public WebTypeTrustee()
+        {
+        }
+
+        public WebTypeTrustee(string name, WebTrusteeType type)
+        {
+            Name = name;
+            Type = type;
+        }
     }
 
     [Serializable]

@@ -76,7 +76,8 @@ namespace WebAdminShared.DataObjects
         /// NotSet separates a right that was never assigned from an explicit Allow or Deny.
         /// </summary>
         NotSet,
-        Unknow
+        Unknow,
+        Invisible
     }
 
     public enum ImageFormat
@@ -168,6 +169,7 @@ namespace WebAdminShared.DataObjects
         Retain,
         ReturnErrorStop,
         ReturnErrorContinue,
+        Cancel,
     }
     [Serializable]
     public enum ConflictReolution
@@ -214,7 +216,7 @@ namespace WebAdminShared.DataObjects
 #region Query Engine
 
     [Serializable]
-    public enum IndexStatus {Stopped, Idle, Indexing, Paused, Unknown}
+    public enum IndexStatus {Stopped, Idle, Indexing, Paused, Unknown, ErrorState, CouldNotContactService}
 
 #endregion
 

@@ -12,6 +12,7 @@ namespace WebAdminShared.DataObjects
         Trust,
         Deny,
         Inherit,
-        NoSet
+        NoSet,
+        Unknown
     }
 }

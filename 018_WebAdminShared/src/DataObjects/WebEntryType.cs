@@ -44,6 +44,10 @@ namespace WebAdminShared.DataObjects
         /// <summary>
         ///     Corresponds to EntryType.RecordSeries
         /// </summary>
-        RecordSeries = 6
+        RecordSeries = 6,
+        Document = 7,
+        Tone = 8,
+        Department = 9,
+        Section = 10
     }
 }

@@ -12,6 +12,8 @@ namespace WebAdminShared.DataObjects
         Group = -1, // 0xFFFFFFFF
         None = 0,
         ReadOnly = 1,
-        ReadWrite = 2
+        ReadWrite = 2,
+        Unlicensed = 3,
+        NoNamedUserDatabase = 4
     }
 }

@@ -10,6 +10,7 @@ namespace WebAdminShared.DataObjects
     {
         Normal,
         Modified,
-        Removed
+        Removed,
+        Added
     }
 }

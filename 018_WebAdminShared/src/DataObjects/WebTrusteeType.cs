@@ -50,6 +50,15 @@ namespace WebAdminShared.DataObjects
         /// <summary>
         ///     Corresponds to Obnevio.RepositoryAccess.EAccessControlTrusteeType.CREATOR_TRUSTEE
         /// </summary>
-        Creator
+        Creator,
+        SystemUser,
+        SystemGroup,
+        Role,
+        IDPGroup,
+        UserNoLicense,
+        LocalUser,
+        LocalGroup,
+        NovellUser,
+        NovellGroup
     }
 }

@@ -10,6 +10,7 @@ namespace WebAdminShared.DataObjects
     [Serializable]
     public enum WebVolumeRight
     {
+        None = 0,
         ReadData = 1,
         WriteData = 2,
         AppendData = 4,

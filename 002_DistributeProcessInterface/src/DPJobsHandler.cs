@@ -29,16 +29,16 @@ namespace DistributeProcessInterface
                 case DPJobStatus.Done:
                     str = WebAdminResources.Properties.Resources.STR_DONE;
                     break;
-                case DPJobStatus.Failed:
+                case DPJobStatus.HasFailed:
                     str = WebAdminResources.Properties.Resources.STR_FAILED;
                     break;
-                case DPJobStatus.Cancelled:
+                case DPJobStatus.IsCancelled:
                     str = WebAdminResources.Properties.Resources.DPS_CANCELLED;
                     break;
-                case DPJobStatus.Paused:
+                case DPJobStatus.IsPaused:
                     str = WebAdminResources.Properties.Resources.STR_PAUSED;
                     break;
-                case DPJobStatus.Impeded:
+                case DPJobStatus.IsImpeded:
                     str = WebAdminResources.Properties.Resources.DPS_IMPEDED;
                     break;
             }
@@ -204,13 +204,13 @@ namespace DistributeProcessInterface
         public static DPJobStatus GetStatus( JobStatus status)
         {
             if (status.IsCancelled)
-                return DPJobStatus.Cancelled;
+                return DPJobStatus.IsCancelled;
             if (status.HasFailed)
-                return DPJobStatus.Failed;
+                return DPJobStatus.HasFailed;
             if (status.IsImpeded)
-                return DPJobStatus.Impeded;
+                return DPJobStatus.IsImpeded;
             if (status.IsPaused)
-                return DPJobStatus.Paused;
+                return DPJobStatus.IsPaused;
             if (status.Done)
                 return DPJobStatus.Done;
 

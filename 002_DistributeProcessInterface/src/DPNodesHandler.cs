@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Linq;
 using Obnevio.DistributedProcessing.Common;
 using Obnevio.DistributedProcessing.Common.Admin;
-using Obnevio.DistributedProcessing.Common.Utilities;
 using WebAdminShared.DataObjects;
 using WebAdminUtil;
 
@@ -117,8 +116,8 @@ namespace DistributeProcessInterface
                     || node.node.MaxConcurrentTasksCountPolicy.PolicyType == MaxConcurrentTaskCountPolicyType.OneThreadForEveryPhysicalCore),
                     MaxConcurrentTasks = node.enabled && node.node.MaxConcurrentTasksCountPolicy != null && node.node.MaxConcurrentTasksCountPolicy.ExplicitCount != 0 ? node.node.MaxConcurrentTasksCountPolicy.ExplicitCount : 2,
                     IsScheduler = node.node.IsScheduler,
-                    AuthenticationMode = node.node.AuthenticationMode,
-                    PrivacySecurityMode = node.node.NodeAddress.PrivacySecurityMode,
+                    AuthenticationMode = (DPAuthenticationMode)node.node.AuthenticationMode,
+                    PrivacySecurityMode = (DPPrivacySecurityMode)node.node.NodeAddress.PrivacySecurityMode,
                     ServerCertificateThumbPrint = node.node.NodeAddress.SslConfig.ServerCertificateThumbPrint
 
                 }).FirstOrDefault(node => node.Name.Equals(name, StringComparison.OrdinalIgnoreCase)
@@ -198,8 +197,8 @@ namespace DistributeProcessInterface
                 {
                     BufferedCommunicationPortNumber = node.BufferedPortNum,
                     NodeMetaDataPortNumber = node.MetaDataPortNum,
-                    AuthenticationMode = node.AuthenticationMode,
-                    PrivacySecurityMode = node.AuthenticationMode == DPAuthenticationMode.Windows ? PrivacySecurityMode.Signed : node.PrivacySecurityMode,
+                    AuthenticationMode = (AuthenticationMode)node.AuthenticationMode,
+                    PrivacySecurityMode = node.AuthenticationMode == DPAuthenticationMode.Windows ? PrivacySecurityMode.Signed : (PrivacySecurityMode)node.PrivacySecurityMode,
                     SslConfig = new SslConfig()
                     {
                         ServerCertificateThumbPrint = node.ServerCertificateThumbPrint
@@ -233,7 +232,7 @@ namespace DistributeProcessInterface
                         Name = type.Desc,
                         ID = type.Id,
                     }).ToArray(),
-                    PrivacySecurityMode = info.NodeAddress.PrivacySecurityMode,
+                    PrivacySecurityMode = (DPPrivacySecurityMode)info.NodeAddress.PrivacySecurityMode,
                     ServerCertificateThumbPrint = info.NodeAddress.SslConfig.ServerCertificateThumbPrint,
                     MaxNumNodes = info.LicenseInfo != null && info.LicenseInfo.ModulesRestricted ? info.LicenseInfo.MaxNumNodes : 0,
                     ProductCode = info.LicenseInfo == null ? 0 : info.LicenseInfo.ProductCode,
@@ -315,7 +314,7 @@ namespace DistributeProcessInterface
                 var address = new BasicNodeAddress(node, mPort);
                 //just add the node
                 var status = admin.Instance.AddNode(address, taskExecutionEnabled, forceRegisteringNodeWithScheduler);
-                return WebAdminUtil.Util.ConvertOperationInfo(status);
+                return Util.ConvertOperationInfo(status);
             }
         }
 
@@ -341,7 +340,7 @@ namespace DistributeProcessInterface
                 }
             }
 
-            return WebAdminUtil.Util.ConvertOperationInfo(status);
+            return Util.ConvertOperationInfo(status);
         }
 
         /// <summary>
@@ -364,7 +363,7 @@ namespace DistributeProcessInterface
                 }
             }
 
-            return WebAdminUtil.Util.ConvertOperationInfo(status);
+            return Util.ConvertOperationInfo(status);
         }
 
         /// <summary>
@@ -387,7 +386,7 @@ namespace DistributeProcessInterface
                 }
             }
 
-            return WebAdminUtil.Util.ConvertOperationInfo(status);
+            return Util.ConvertOperationInfo(status);
         }
     }
 }

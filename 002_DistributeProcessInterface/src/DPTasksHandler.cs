@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Obnevio.DistributedProcessing.Common.Admin;
-using Obnevio.DistributedComputingCluster.Admin;
 using WebAdminShared.DataObjects;
 
 

@@ -58,16 +58,16 @@ namespace DistributeProcessInterface
             {
                 switch (role)
                 {
-                    case DPAuthorizationRole.DPAuthorizationRoleReadWriteAdmin:
+                    case DPAuthorizationRole.ReadWriteAdministrator:
                         roleList.Add(WebAdminResources.Properties.Resources.DPS_ROLE_READWRITE_ADMIN);
                     break;
-                    case DPAuthorizationRole.DPAuthorizationRoleReadOnlyAdmin:
+                    case DPAuthorizationRole.ReadOnlyAdministrator:
                         roleList.Add(WebAdminResources.Properties.Resources.DPS_ROLE_READONLY_ADMIN);
                     break;
-                    case DPAuthorizationRole.DPAuthorizationRoleClient:
+                    case DPAuthorizationRole.Client:
                         roleList.Add(WebAdminResources.Properties.Resources.DPS_ROLE_CLIENT);
                     break;
-                    case DPAuthorizationRole.DPAuthorizationRoleNode:
+                    case DPAuthorizationRole.InterNode:
                         roleList.Add(WebAdminResources.Properties.Resources.DPS_ROLE_NODE);
                     break;
                 }
@@ -148,10 +148,10 @@ namespace DistributeProcessInterface
 
                     // All four lists share one table, so an account's roles on a node are
                     // collected before the results are flattened.
-                    TraversalWindowsAccounts(ht, item.AuthorizationRoleMappings.ReadWriteAdministrators.WindowsAccounts, item.NodeAddress.NodeId.HostName, DPAuthorizationRole.DPAuthorizationRoleReadWriteAdmin);
-                    TraversalWindowsAccounts(ht, item.AuthorizationRoleMappings.ReadOnlyAdministrators.WindowsAccounts, item.NodeAddress.NodeId.HostName, DPAuthorizationRole.DPAuthorizationRoleReadOnlyAdmin);
-                    TraversalWindowsAccounts(ht, item.AuthorizationRoleMappings.Clients.WindowsAccounts, item.NodeAddress.NodeId.HostName, DPAuthorizationRole.DPAuthorizationRoleClient);
-                    TraversalWindowsAccounts(ht, item.AuthorizationRoleMappings.Nodes.WindowsAccounts, item.NodeAddress.NodeId.HostName, DPAuthorizationRole.DPAuthorizationRoleNode);
+                    TraversalWindowsAccounts(ht, item.AuthorizationRoleMappings.ReadWriteAdministrators.WindowsAccounts, item.NodeAddress.NodeId.HostName, DPAuthorizationRole.ReadWriteAdministrator);
+                    TraversalWindowsAccounts(ht, item.AuthorizationRoleMappings.ReadOnlyAdministrators.WindowsAccounts, item.NodeAddress.NodeId.HostName, DPAuthorizationRole.ReadOnlyAdministrator);
+                    TraversalWindowsAccounts(ht, item.AuthorizationRoleMappings.Clients.WindowsAccounts, item.NodeAddress.NodeId.HostName, DPAuthorizationRole.Client);
+                    TraversalWindowsAccounts(ht, item.AuthorizationRoleMappings.Nodes.WindowsAccounts, item.NodeAddress.NodeId.HostName, DPAuthorizationRole.InterNode);
                 }
 
                 var iter = ht.Values.GetEnumerator();
@@ -190,7 +190,7 @@ namespace DistributeProcessInterface
                     foreach (var role in user.Role)
                     {
                         Util.CheckAdminOperationInfo( admin.Instance.AddAuthorizationRoleToPrincipal(user.Node, new AuthorizationRoleModificationArgs(){
-                            Role = role,
+                            Role = (AuthorizationRole)role,
                             WindowsUserOrGroupSids = sidList
                         }) );
                     }
@@ -217,7 +217,7 @@ namespace DistributeProcessInterface
                     {
                         Util.CheckAdminOperationInfo(admin.Instance.RemoveAuthorizationRoleFromPrincipal(user.Node, new AuthorizationRoleModificationArgs()
                         {
-                            Role = role,
+                            Role = (AuthorizationRole)role,
                             WindowsUserOrGroupSids = sidList
                         }));
                     }

@@ -21,7 +21,7 @@ namespace DistributeProcessInterface
                 Description = info.Description,
                 ErrorCode = info.Error == null ? 0 : (OperationErrorCode)info.Error.ErrorCode,
                 Message = info.Error == null ? "" : info.Error.Message,
-                Status = info.Status,
+                Status = (OperationStatus)info.Status,
                 IsFailed = info.Status == Obnevio.DistributedProcessing.Common.Admin.AdminOperationStatus.Failed,
             };
         }

@@ -1,9 +1,8 @@
 using Obnevio.RepositoryAccess;
-using Obnevio.WebAdmin.WebAdminResources;
-using Obnevio.WebAdmin.WebAdminUtil;
+using WebAdminResources;
+using WebAdminUtil;
 using System.Security.Principal;
 using WebAdminShared.DataObjects;
-using WebAdminShared.ExceptionObjects;
 
 namespace RepAccessWrapper
 {

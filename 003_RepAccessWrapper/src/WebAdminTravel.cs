@@ -61,7 +61,7 @@ namespace RepAccessWrapper
                         info2.ID = id.TagId;
                         info2.Name = id.TagName;
 
-                        info2.Trustees.Add(new WebTypeTrustee( ainfo.Name, ainfo.TrusteeType));
+                        info2.Trustees.Add(new WebTypeTrustee( ainfo.Name, (WebTrusteeType)ainfo.TrusteeType));
                         tagList.Add(info2);
                     }
                 }
@@ -419,7 +419,7 @@ namespace RepAccessWrapper
                 {
                     if ((ainfo.FeatureRights & WebAdminTrusteeRight.Features[i]) != 0)
                     {
-                        feList[i].Trustees.Add(new WebTypeTrustee(ainfo.Name, ainfo.TrusteeType.Equals(TrusteeType.LfUser) ? WebTrusteeType.LfUser : WebTrusteeType.LfGroup));
+                        feList[i].Trustees.Add(new WebTypeTrustee(ainfo.Name, ainfo.TrusteeType.Equals(TrusteeType.LfUser) ? WebTrusteeType.ObnevioUser : WebTrusteeType.ObnevioGroup));
                     }
                 }
 
@@ -427,7 +427,7 @@ namespace RepAccessWrapper
                 {
                     if ((ainfo.Privileges & WebAdminTrusteeRight.Privilieges[i]) != 0)
                     {
-                        prList[i].Trustees.Add(new WebTypeTrustee(ainfo.Name, ainfo.TrusteeType.Equals(TrusteeType.LfUser) ? WebTrusteeType.LfUser : WebTrusteeType.LfGroup));
+                        prList[i].Trustees.Add(new WebTypeTrustee(ainfo.Name, ainfo.TrusteeType.Equals(TrusteeType.LfUser) ? WebTrusteeType.ObnevioUser : WebTrusteeType.ObnevioGroup));
                     }
                 }
 
@@ -558,7 +558,7 @@ namespace RepAccessWrapper
             List<SecurityIdentifier> grantedList = new List<SecurityIdentifier>();
             List<SecurityIdentifier> deniedList = new List<SecurityIdentifier>();
 
-            WebAuthenticationType authType = WebAuthenticationType.Unassigned;
+            WebAuthenticationType authType = WebAuthenticationType.NoSet;
 
 
             if (accRef.TrusteeType == TrusteeType.WindowsAccount)
@@ -574,11 +574,11 @@ namespace RepAccessWrapper
                 deniedList = Trustee.EnumDeniedLdapAccounts(m_Session).Select(l => l.Sid).ToList();
 
                 authType = WebAdminTrusteeWindowsLDAPUtil.GetWindowsAuthentication(everyone_sid, true, m_Session);
-                if (authType == WebAuthenticationType.Granted)
+                if (authType == WebAuthenticationType.Trust)
                 {
                     grantedList.Add(everyone_sid);
                 }
-                else if (authType == WebAuthenticationType.Denied)
+                else if (authType == WebAuthenticationType.Deny)
                 {
                     deniedList.Add(everyone_sid);
                 }
@@ -612,13 +612,13 @@ namespace RepAccessWrapper
 
             if (publiclist_grant.Count > 0 && publiclist_deny.Count == 0)
             {
-                return new WebAuthInheritList() { Accounts = publiclist_grant.ToArray(), Type = WebAuthenticationType.Granted };
+                return new WebAuthInheritList() { Accounts = publiclist_grant.ToArray(), Type = WebAuthenticationType.Trust };
             }
             else if (publiclist_deny.Count > 0)
             {
-                return new WebAuthInheritList() { Accounts = publiclist_deny.ToArray(), Type = WebAuthenticationType.Denied };
+                return new WebAuthInheritList() { Accounts = publiclist_deny.ToArray(), Type = WebAuthenticationType.Deny };
             }
-            return new WebAuthInheritList() { Accounts = null, Type = WebAuthenticationType.Unassigned };
+            return new WebAuthInheritList() { Accounts = null, Type = WebAuthenticationType.NoSet };
         }
 
         /*

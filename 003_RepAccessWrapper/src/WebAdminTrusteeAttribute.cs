@@ -27,6 +27,11 @@ namespace RepAccessWrapper
             m_Session = session;
         }
 
+        public WebTrustee GetInfo(string id)
+        {
+            throw new NotSupportedException();
+        }
+
         public WebAttributes[] GetAccountAttributesList(string id,bool showSysAttr, JqRequestData reqData)
         {
             List<WebAttributes> attrInfoList = new List<WebAttributes>();
@@ -241,14 +246,14 @@ namespace RepAccessWrapper
                 {
                     if (mAttr.Keys.Contains(nName.InnerText))
                     {
-                        // Abort stops at the first clash, but values already assigned earlier in
+                        // ReturnErrorStop stops at the first clash, but values already assigned earlier in
                         // the loop are still saved below before the exception is thrown.
-                        if (conflict == AttrConflictReolution.Abort)
+                        if (conflict == AttrConflictReolution.ReturnErrorStop)
                         {
                             conflictList.Add(nName.InnerText);
                             break;
                         }
-                        else if (conflict == AttrConflictReolution.Skip)
+                        else if (conflict == AttrConflictReolution.ReturnErrorContinue)
                         {
                             conflictList.Add(nName.InnerText);
                             continue;

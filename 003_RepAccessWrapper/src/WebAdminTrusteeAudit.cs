@@ -268,8 +268,8 @@ namespace RepAccessWrapper
 			}
 
 			result.auditMaskAssigned = info.AuditMaskAssigned;
-			result.SuccessAuditMask = info.SuccessAuditMask;
-			result.FailureAuditMask = info.FailureAuditMask;
+			result.SuccessAuditMask = (WebAuditClasses)info.SuccessAuditMask;
+			result.FailureAuditMask = (WebAuditClasses)info.FailureAuditMask;
 
 			Server server = WebAdminUtil.WebNetUtil.GetServer(
 				m_Session.Repository.ServerName,
@@ -300,8 +300,8 @@ namespace RepAccessWrapper
 			// return if the masks are assigned again later.
 			if (info.auditMaskAssigned)
 			{
-				trustInfo.SuccessAuditMask = info.SuccessAuditMask;
-				trustInfo.FailureAuditMask = info.FailureAuditMask;
+				trustInfo.SuccessAuditMask = (AuditClasses)info.SuccessAuditMask;
+				trustInfo.FailureAuditMask = (AuditClasses)info.FailureAuditMask;
 			}
 			
 			trustInfo.Save();

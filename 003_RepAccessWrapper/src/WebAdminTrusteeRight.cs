@@ -29,12 +29,12 @@ namespace RepAccessWrapper
       // not change keep their stored value and are still saved.
       if (m_Session.HasAnyPrivileges(Privileges.Trustee))
       {
-        trusteeinfo.FeatureRights = trustee .Feature ;
+        trusteeinfo.FeatureRights = (FeatureRights)trustee .Feature ;
       }
       // The caller's own privileges are never changed through this call, even with SetPrivileges.
       if (m_Session.HasAnyPrivileges(Privileges.SetPrivileges) && m_Session.UserIdentity != sid )
       {
-        trusteeinfo.Privileges=trustee.Privileges;
+        trusteeinfo.Privileges=(Privileges)trustee.Privileges;
       }
       trusteeinfo.Save();
 

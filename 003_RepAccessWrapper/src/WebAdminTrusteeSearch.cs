@@ -33,7 +33,7 @@ namespace RepAccessWrapper
             bool findEveryone = false;
             AccountInfo.AccountFields accountfield = AccountInfo.AccountFields.Name | AccountInfo.AccountFields.AutoDefault | AccountInfo.AccountFields.Sid | AccountInfo.AccountFields.UserType;
 
-            if (types.Contains(WebTrusteeType.User))
+            if (types.Contains(WebTrusteeType.ObnevioUser))
             {
                 AccountInfoReader accountreader = Account.EnumUsers(accountfield, session);
                 foreach (UserInfo user in accountreader)
@@ -52,13 +52,13 @@ namespace RepAccessWrapper
                         if (!sids.Contains(objUser.ID))
                         {
                             objUser.Name = user.Name;
-                            objUser.Type = WebTrusteeType.User;
+                            objUser.Type = WebTrusteeType.ObnevioUser;
                             ListAddTrustees.Add(objUser);
                         }
                     }
                 }
             }
-            if (types.Contains(WebTrusteeType.Group) && !findEveryone)
+            if (types.Contains(WebTrusteeType.ObnevioGroup) && !findEveryone)
             {
                 AccountInfoReader accountreader = Account.EnumGroups(accountfield, session);
                 foreach (GroupInfo group in accountreader)
@@ -71,7 +71,7 @@ namespace RepAccessWrapper
                         if (!sids.Contains(objGroup.ID))
                         {
                             objGroup.Name = group.Name;
-                            objGroup.Type = WebTrusteeType.Group;
+                            objGroup.Type = WebTrusteeType.ObnevioGroup;
                             ListAddTrustees.Add(objGroup);
                         }
                     }
@@ -245,11 +245,11 @@ namespace RepAccessWrapper
                     return ListAddTrustees.ToArray();
                 }
                 string filterUser = string.Empty;
-                if (types.Contains(WebTrusteeType.Ldapuser))
+                if (types.Contains(WebTrusteeType.LdapUser))
                 {
                     filterUser = "(&(objectCategory=person)(objectClass=user))";
                 }
-                if (types.Contains(WebTrusteeType.Ldapgroup))
+                if (types.Contains(WebTrusteeType.LdapGroup))
                 {
                     // With both types the two filters are ORed, e.g.
                     // |(&(objectCategory=person)(objectClass=user))(objectClass=group).
@@ -282,13 +282,13 @@ namespace RepAccessWrapper
                             trustee.DistingushedName = entry.DistinguishedName;
                             // Defaults to group and is overwritten if any objectClass value
                             // contains USER.
-                            trustee.Type = WebTrusteeType.Ldapgroup;
+                            trustee.Type = WebTrusteeType.LdapGroup;
                             
                             for (int i = 0; i != entry.Properties["objectClass"].Count; i++)
                             {
                                 if (entry.Properties["objectClass"][i].ToString().ToUpper().Contains("USER"))
                                 {
-                                    trustee.Type = WebTrusteeType.Ldapuser;
+                                    trustee.Type = WebTrusteeType.LdapUser;
                                     break;
                                 }
                             }

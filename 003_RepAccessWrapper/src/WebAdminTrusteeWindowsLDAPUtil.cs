@@ -4,10 +4,9 @@ using System.Linq;
 using System.Security.Principal;
 using System.Web;
 using Obnevio.RepositoryAccess;
-using Obnevio.WebAdmin.WebAdminResources;
-using Obnevio.WebAdmin.WebAdminUtil;
+using WebAdminResources;
+using WebAdminUtil;
 using WebAdminShared.DataObjects;
-using WebAdminShared.ExceptionObjects;
 
 namespace RepAccessWrapper
 {
@@ -20,21 +19,21 @@ namespace RepAccessWrapper
             if (isWin)
             {
                 if (Trustee.EnumGrantedWindowsAccounts(session).Select<TrusteeInfo, SecurityIdentifier>((Func<TrusteeInfo, SecurityIdentifier>)(w => w.Sid)).Contains<SecurityIdentifier>(sid))
-                    return WebAuthenticationType.Granted;
+                    return WebAuthenticationType.Trust;
                 if (Trustee.EnumDeniedWindowsAccounts(session).Select<TrusteeInfo, SecurityIdentifier>((Func<TrusteeInfo, SecurityIdentifier>)(w => w.Sid)).Contains<SecurityIdentifier>(sid))
-                    return WebAuthenticationType.Denied;
+                    return WebAuthenticationType.Deny;
                 // Only the Everyone SID (S-1-1-0) that is neither granted nor denied falls through
                 // to Unknown; any other Windows account in that state is NotSet.
                 if (!string.Equals(sid.Value, "S-1-1-0"))
-                    return WebAuthenticationType.NotSet;
+                    return WebAuthenticationType.NoSet;
             }
             else
             {
                 if (Trustee.EnumGrantedLdapAccounts(session).Select<TrusteeInfo, SecurityIdentifier>((Func<TrusteeInfo, SecurityIdentifier>)(w => w.Sid)).Contains<SecurityIdentifier>(sid))
-                    return WebAuthenticationType.Granted;
+                    return WebAuthenticationType.Trust;
                 if (Trustee.EnumDeniedLdapAccounts(session).Select<TrusteeInfo, SecurityIdentifier>((Func<TrusteeInfo, SecurityIdentifier>)(w => w.Sid)).Contains<SecurityIdentifier>(sid))
-                    return WebAuthenticationType.Denied;
-                return WebAuthenticationType.NotSet;
+                    return WebAuthenticationType.Deny;
+                return WebAuthenticationType.NoSet;
             }
             return WebAuthenticationType.Unknown;
         }
@@ -68,9 +67,9 @@ namespace RepAccessWrapper
         public static void SetWindowsAuthentication(Obnevio.RepositoryAccess.Session session, string id, WebAuthenticationType info, bool readOnlyAccess)
         {
             SecurityIdentifier logInAccount = new SecurityIdentifier(id);
-            if (info == WebAuthenticationType.Granted)
+            if (info == WebAuthenticationType.Trust)
                 Repository.GrantLogOnAccess((IdentityReference)logInAccount, session);
-            else if (info == WebAuthenticationType.Denied)
+            else if (info == WebAuthenticationType.Deny)
                 Repository.DenyLogOnAccess((IdentityReference)logInAccount, session);
             else
                 Repository.RevokeLogOnAccess((IdentityReference)logInAccount, session);

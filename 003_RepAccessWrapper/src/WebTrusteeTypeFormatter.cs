@@ -1,6 +1,6 @@
 using Obnevio.RepositoryAccess;
-using Obnevio.WebAdmin.WebAdminResources;
-using Obnevio.WebAdmin.WebAdminUtil;
+using WebAdminResources;
+using WebAdminUtil;
 using System;
 using WebAdminShared.DataObjects;
 
@@ -19,9 +19,9 @@ namespace RepAccessWrapper
             {
                 // Everyone and Creator Owner are matched before the isUser flag is consulted.
                 if (sid.Equals(WebTrusteeSid.EVERYONE_SID))
-                    return WebTrusteeType.EveryOne;
+                    return WebTrusteeType.Everyone;
                 if (sid.Equals(WebTrusteeSid.CREATOR_SID))
-                    return WebTrusteeType.CreatorOwner;
+                    return WebTrusteeType.Creator;
                 if (isUser)
                     return WebTrusteeType.SystemUser;
                 return WebTrusteeType.SystemGroup;
@@ -29,7 +29,7 @@ namespace RepAccessWrapper
             if (type == TrusteeType.LdapGroup)
             {
                 if (isUser)
-                    return WebTrusteeType.LDAPUser;
+                    return WebTrusteeType.LdapUser;
                 return WebTrusteeType.SystemGroup;
             }
             return (WebTrusteeType)type;

@@ -31,7 +31,7 @@ namespace WebAdminUtil
           // working path.
           string directory = new Regex(@"tmp$").Replace(Path.GetTempFileName(), "db");
           // CodeBase is a URI, so it is wrapped in Uri to get a local file path.
-          var uri = new Uri(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase));
+          var uri = new Uri(Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath));
           string appPath = uri.LocalPath + @"\..\Store\webadmin.db";
 
           #region Copy default local database

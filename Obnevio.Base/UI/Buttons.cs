@@ -31,10 +31,10 @@ namespace Obnevio.UI
         {
             /// <summary>The image, made transparent by <see cref="DisabledAlpha"/>.</summary>
             Alpha,
-            /// <summary>The image in shades of gray.</summary>
-            Grayscale,
-            /// <summary><see cref="DisabledImage"/>.</summary>
-            Image
+            /// <summary>The image in shades of gray, made transparent by <see cref="DisabledAlpha"/>.</summary>
+            AlphaBlended,
+            /// <summary>The image half transparent.</summary>
+            Translucent
         }
 
         public FlatButton()
@@ -231,7 +231,7 @@ namespace Obnevio.UI
                     }
                 }
             }
-            Image drawn = !Enabled && disabledStyle == DisabledDrawStyle.Image && disabledImage != null ? disabledImage : image;
+            Image drawn = !Enabled && disabledImage != null ? disabledImage : image;
             if (drawn == null)
             {
                 return;
@@ -242,27 +242,27 @@ namespace Obnevio.UI
             {
                 target = new Rectangle(target.Right, target.Top, -target.Width, target.Height);
             }
-            if (Enabled || disabledStyle == DisabledDrawStyle.Image)
+            if (Enabled || drawn == disabledImage)
             {
                 g.DrawImage(drawn, target);
                 return;
             }
             ColorMatrix matrix;
-            if (disabledStyle == DisabledDrawStyle.Grayscale)
+            if (disabledStyle == DisabledDrawStyle.AlphaBlended)
             {
                 matrix = new ColorMatrix(new float[][]
                 {
                     new float[] { 0.3f, 0.3f, 0.3f, 0, 0 },
                     new float[] { 0.59f, 0.59f, 0.59f, 0, 0 },
                     new float[] { 0.11f, 0.11f, 0.11f, 0, 0 },
-                    new float[] { 0, 0, 0, 1, 0 },
+                    new float[] { 0, 0, 0, disabledAlpha / 255f, 0 },
                     new float[] { 0, 0, 0, 0, 1 }
                 });
             }
             else
             {
                 matrix = new ColorMatrix();
-                matrix.Matrix33 = disabledAlpha / 255f;
+                matrix.Matrix33 = disabledStyle == DisabledDrawStyle.Translucent ? 0.5f : disabledAlpha / 255f;
             }
             using (ImageAttributes attributes = new ImageAttributes())
             {

@@ -5,6 +5,7 @@ namespace Obnevio.UI
     using System.Diagnostics;
     using System.Drawing;
     using System.Windows.Forms;
+    using Obnevio.ComponentModel;
 
     /// <summary>
     /// A link label that underlines its link only under the mouse, unless told to look like the
@@ -121,17 +122,6 @@ namespace Obnevio.UI
             base.OnSizeChanged(e);
             sizer.Update();
         }
-    }
-
-    /// <summary>
-    /// How a <see cref="HelpLink"/> shows itself.
-    /// </summary>
-    public enum HelpLinkStyle
-    {
-        /// <summary>Its text, and its image if it has one.</summary>
-        None,
-        /// <summary>The help icon before its text.</summary>
-        Icon
     }
 
     /// <summary>

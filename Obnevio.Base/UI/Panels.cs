@@ -11,7 +11,7 @@ namespace Obnevio.UI
     /// A panel that places its visible children one after the other, in lines from the reading
     /// side, or one under the other.
     /// </summary>
-    public class FlowPanel : Panel
+    public class FlowPanel : UserControl
     {
         private Orientation orientation = Orientation.Horizontal;
         private AutoResize resizeControls = AutoResize.None;

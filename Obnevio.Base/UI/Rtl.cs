@@ -217,8 +217,8 @@ namespace Obnevio.UI
     }
 
     /// <summary>
-    /// A split container that puts its first panel on the right when it reads right-to-left,
-    /// and draws its splitter in a color of its own.
+    /// A split container that can lay the contents of its panels out right-to-left, and draws
+    /// its splitter in a color of its own.
     /// </summary>
     public class RtlSplitContainer : SplitContainer
     {
@@ -281,35 +281,11 @@ namespace Obnevio.UI
         private void ApplyLayout()
         {
             bool wanted = rightToLeftLayout && RtlLayout.IsRightToLeft(this);
-            if (wanted == mirrored)
+            if (wanted != mirrored)
             {
-                return;
-            }
-            mirrored = wanted;
-            RtlLayout.Mirror(Panel1);
-            RtlLayout.Mirror(Panel2);
-            if (Orientation == Orientation.Vertical)
-            {
-                // The panels change sides: the first panel keeps its width on the right.
-                int width1 = Panel1.Width;
-                SuspendLayout();
-                Control[] first = new Control[Panel1.Controls.Count], second = new Control[Panel2.Controls.Count];
-                Panel1.Controls.CopyTo(first, 0);
-                Panel2.Controls.CopyTo(second, 0);
-                Panel1.Controls.Clear();
-                Panel2.Controls.Clear();
-                Panel1.Controls.AddRange(second);
-                Panel2.Controls.AddRange(first);
-                SplitterDistance = Math.Max(Panel1MinSize, Width - SplitterWidth - width1);
-                if (FixedPanel == FixedPanel.Panel1)
-                {
-                    FixedPanel = FixedPanel.Panel2;
-                }
-                else if (FixedPanel == FixedPanel.Panel2)
-                {
-                    FixedPanel = FixedPanel.Panel1;
-                }
-                ResumeLayout();
+                mirrored = wanted;
+                RtlLayout.Mirror(Panel1);
+                RtlLayout.Mirror(Panel2);
             }
         }
     }
@@ -370,48 +346,6 @@ namespace Obnevio.UI
         public static DialogResult ShowValidationError(IWin32Window owner, string text, string caption)
         {
             return Show(owner, text, caption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-        }
-    }
-
-    /// <summary>
-    /// Right-to-left helpers for windows and dialogs.
-    /// </summary>
-    public static class RtlExtensions
-    {
-        /// <summary>
-        /// The reading direction of a window: that of the control, or of the active form when
-        /// the window is no control.
-        /// </summary>
-        public static RightToLeft GetRightToLeftSetting(this IWin32Window window)
-        {
-            Control control = window as Control;
-            if (control == null && window != null)
-            {
-                control = Control.FromHandle(window.Handle);
-            }
-            if (control == null)
-            {
-                control = Form.ActiveForm;
-            }
-            return RtlLayout.IsRightToLeft(control) ? RightToLeft.Yes : RightToLeft.No;
-        }
-
-        /// <summary>
-        /// Shows the form as a modal dialog of the owner, reading in the owner's direction.
-        /// </summary>
-        public static DialogResult ShowDialogRtl(this Form form, IWin32Window owner)
-        {
-            if (owner.GetRightToLeftSetting() == RightToLeft.Yes)
-            {
-                form.RightToLeft = RightToLeft.Yes;
-                form.RightToLeftLayout = true;
-            }
-            Control control = owner as Control;
-            if (control != null && !control.IsHandleCreated)
-            {
-                owner = null;
-            }
-            return owner != null ? form.ShowDialog(owner) : form.ShowDialog();
         }
     }
 }

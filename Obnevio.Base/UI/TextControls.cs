@@ -57,8 +57,8 @@ namespace Obnevio.UI
     /// </summary>
     public class LfTextBox : TextBox
     {
+        private static bool enableToolTipsForLongText;
         private bool useInternalContextMenu;
-        private bool enableToolTipsForLongText;
         private ToolTip longTextToolTip;
 
         /// <summary>
@@ -84,17 +84,26 @@ namespace Obnevio.UI
         }
 
         /// <summary>
-        /// Gets or sets whether a tooltip shows the whole text when it is wider than the box.
+        /// Gets or sets whether the text boxes show their whole text in a tooltip when it is wider
+        /// than they are (a setting of the program).
         /// </summary>
-        [DefaultValue(false)]
-        public bool EnableToolTipsForLongText
+        public static bool EnableToolTipsForLongText
         {
             get { return enableToolTipsForLongText; }
-            set
-            {
-                enableToolTipsForLongText = value;
-                UpdateLongTextToolTip();
-            }
+            set { enableToolTipsForLongText = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the name of the field, as the caption of the dialogs that edit it.
+        /// </summary>
+        [Localizable(true)]
+        [DefaultValue(null)]
+        public string CaptionText { get; set; }
+
+        protected override void OnMouseEnter(EventArgs e)
+        {
+            base.OnMouseEnter(e);
+            UpdateLongTextToolTip();
         }
 
         protected override void OnTextChanged(EventArgs e)
@@ -227,13 +236,64 @@ namespace Obnevio.UI
     }
 
     /// <summary>
-    /// A text box that takes text dropped on it, at the place it is dropped.
+    /// A text box that takes text dropped on it, at the place it is dropped, and answers the
+    /// edit menu of the program.
     /// </summary>
-    public class DragDropTextBox : LfTextBox
+    public class DragDropTextBox : LfTextBox, Obnevio.ComponentModel.ISupportEditMenu
     {
         public DragDropTextBox()
         {
             AllowDrop = true;
+        }
+
+        public new bool CanUndo()
+        {
+            return !ReadOnly && base.CanUndo;
+        }
+
+        public bool CanRedo()
+        {
+            return false;
+        }
+
+        public bool CanCut()
+        {
+            return !ReadOnly && SelectionLength > 0;
+        }
+
+        public bool CanCopy()
+        {
+            return SelectionLength > 0;
+        }
+
+        public bool CanPaste()
+        {
+            return !ReadOnly && Clipboard.ContainsText();
+        }
+
+        public bool CanDelete()
+        {
+            return !ReadOnly && SelectionLength > 0;
+        }
+
+        public bool CanSelectAll()
+        {
+            return TextLength > 0;
+        }
+
+        public void Redo()
+        {
+        }
+
+        /// <summary>
+        /// Removes the selected text.
+        /// </summary>
+        public void Delete()
+        {
+            if (!ReadOnly)
+            {
+                SelectedText = string.Empty;
+            }
         }
 
         protected override void OnDragEnter(DragEventArgs e)

@@ -48,9 +48,10 @@ namespace Obnevio.ComponentModel
     /// Marks a property whose value can be bound to the value of another activity.
     /// </summary>
     [AttributeUsage(AttributeTargets.Property)]
-    public class BindingTargetAttribute : Attribute
+    public class BindingTargetAttribute : Obnevio.Workflow.ComponentModel.BindingTargetBaseAttribute
     {
         public BindingTargetAttribute(bool bindable)
+            : base(bindable)
         {
             this.Bindable = bindable;
         }

@@ -1,4 +1,4 @@
-namespace Obnevio.ComponentModel
+namespace Obnevio.UI.Printing
 {
     using System;
     using System.Drawing.Printing;

@@ -20,7 +20,7 @@ namespace Obnevio.Connection.Lfso
         {
             this.ConnectionInformation = information;
             this.shared = shared;
-            this.repository = new LFRepository(connection.Database);
+            this.repository = new LFRepository(connection.Database) { Connection = this };
             this.ConnectionErrors = new List<LFConnectionError>();
             this.TerminateOnClose = true;
         }

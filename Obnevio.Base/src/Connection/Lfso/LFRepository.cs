@@ -3,7 +3,7 @@ namespace Obnevio.Connection.Lfso
     /// <summary>
     /// The repository a connection is logged in to.
     /// </summary>
-    public class LFRepository : LFObject
+    public partial class LFRepository : LFObject
     {
         internal LFRepository(LFSO91Lib.LFDatabase database)
             : base(database)

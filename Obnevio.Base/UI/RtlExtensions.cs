@@ -1,0 +1,46 @@
+namespace Obnevio
+{
+    using System.Windows.Forms;
+
+    /// <summary>
+    /// Right-to-left helpers for windows and dialogs.
+    /// </summary>
+    public static class RtlExtensions
+    {
+        /// <summary>
+        /// The reading direction of a window: that of the control, or of the active form when
+        /// the window is no control.
+        /// </summary>
+        public static RightToLeft GetRightToLeftSetting(this IWin32Window window)
+        {
+            Control control = window as Control;
+            if (control == null && window != null)
+            {
+                control = Control.FromHandle(window.Handle);
+            }
+            if (control == null)
+            {
+                control = Form.ActiveForm;
+            }
+            return Obnevio.UI.RtlLayout.IsRightToLeft(control) ? RightToLeft.Yes : RightToLeft.No;
+        }
+
+        /// <summary>
+        /// Shows the form as a modal dialog of the owner, reading in the owner's direction.
+        /// </summary>
+        public static DialogResult ShowDialogRtl(this Form form, IWin32Window owner)
+        {
+            if (owner.GetRightToLeftSetting() == RightToLeft.Yes)
+            {
+                form.RightToLeft = RightToLeft.Yes;
+                form.RightToLeftLayout = true;
+            }
+            Control control = owner as Control;
+            if (control != null && !control.IsHandleCreated)
+            {
+                owner = null;
+            }
+            return owner != null ? form.ShowDialog(owner) : form.ShowDialog();
+        }
+    }
+}

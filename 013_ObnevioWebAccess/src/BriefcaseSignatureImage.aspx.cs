@@ -41,7 +41,7 @@ namespace Obnevio.WebAccess
                  Obnevio.WebAccess.Common.UploadManager mgr = Common.UploadManager.Instance;
 
                  string filePath = mgr.getFilePath(tokenID.ToString());
-                 Logger.LogMessage(Logger.LogLevel.DEBUG, "briefcaseFilePath:" + filePath);
+                 Logger.LogMessage(Logger.LogLevel.Debug, "briefcaseFilePath:" + filePath);
 
                  briefcaseSignature.LoadBriefcase((string)(filePath), true);
 
@@ -65,7 +65,7 @@ namespace Obnevio.WebAccess
              }
              catch (Exception ex)
              {
-                 Logger.LogMessage(Logger.LogLevel.DEBUG, ex.StackTrace);
+                 Logger.LogMessage(Logger.LogLevel.Debug, ex.StackTrace);
                  Logger.LogException(ex);
                  return;
              }

@@ -50,7 +50,7 @@ namespace Obnevio.WebAccess
         {
             try
             {
-                License l = License.GetLicense();
+                Common.License l = Common.License.GetLicense();
                 if (l.HasLanguage(language))
                 {
                     if (string.IsNullOrEmpty(dbname))

@@ -5,9 +5,7 @@ using System.Globalization;
 
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Configuration;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccess.NativeMail;
 
 using EntryFolder = LFSO91Lib.LFFolderClass;
 using Document = LFSO91Lib.LFDocumentClass;

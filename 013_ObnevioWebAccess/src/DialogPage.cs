@@ -10,7 +10,6 @@ using System.Web.UI.WebControls;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
 using System.Linq;
-using Obnevio.WebAccess.Common.IoC;
 
 namespace Obnevio.WebAccess
 {

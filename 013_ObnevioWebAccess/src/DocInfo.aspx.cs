@@ -70,7 +70,7 @@ namespace Obnevio.WebAccess
             {
                 WebAccessSession session = WebAccessSession.GetSessionObject();
                 //open the document entry
-                ILFEntry LFEnt = session.OpenEntries.OpenEntry(repository, id, OpenOption.Read, ShortcutOption.OpenLinkedEntry);
+                ILFEntry LFEnt = session.OpenEntries.OpenEntry(repository, id, OpenOption.ReadOnly, ShortcutOption.Semantic);
                 jsonObj.Add("DisplayName", LFEnt.DisplayName);
                 //get the pages of the selected document
                 LFDocumentPages LFPages = session.GetPages(repository, id);

@@ -91,7 +91,7 @@ namespace Obnevio.WebAccess
 			LFDatabase db = wa.ConnectionManager.GetRepositoryByName(repoName);
       // The cast to LFDocument throws if the entry resolved after following shortcuts is not a
       // document.
-      LFDocument doc = (LFDocument)wa.OpenEntries.GetEntry(repoName, id, OpenOption.Skip, ShortcutOption.AutoRedirect);
+      LFDocument doc = (LFDocument)wa.OpenEntries.GetEntry(repoName, id, OpenOption.Default, ShortcutOption.Semantic);
       var plock = doc.PLockData;
       Entry = db.GetEntryByID(id) as ILFEntry;
       // Determine whether chcek in/out is available

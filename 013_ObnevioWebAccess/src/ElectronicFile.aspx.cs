@@ -92,7 +92,7 @@ namespace Obnevio.WebAccess
                 //Set csrf token in order to prevent csrf attack
                 __RequestVerificationToken.Value = session.RequestVerificationToken;
 
-                LFDocument lfd = (LFDocument)session.OpenEntries.GetEntry(db, int.Parse(id), OpenOption.Read, ShortcutOption.OpenLinkedEntry);
+                LFDocument lfd = (LFDocument)session.OpenEntries.GetEntry(db, int.Parse(id), OpenOption.ReadOnly, ShortcutOption.Semantic);
                 string extension = ((ILFElectFile)((ILFDocument)lfd).ElectFile).Extension;
                 bool isOfficeFile = FileTypeUtil.IsOfficeFile(extension);
 
@@ -202,7 +202,7 @@ namespace Obnevio.WebAccess
                     return;
                 }
 
-                m_exportToken = ExportServiceManager.Instance.StartExport(db, ExportType.Native, ids, null, null, "", null, 
+                m_exportToken = ExportServiceManager.Instance.StartExport(db, ExportType.Electronic, ids, null, null, "", null, 
                     -1, true);            
 
                 ILFEntry lfe = (ILFEntry)lfdb.GetEntryByID(Int32.Parse(id));

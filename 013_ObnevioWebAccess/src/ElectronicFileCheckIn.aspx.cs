@@ -289,7 +289,7 @@ namespace Obnevio.WebAccess
         private LFDocument GetDocument(WebAccessSession waSession)
         {
             WebAccessSession session = WebAccessSession.GetSessionObject();
-            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(CurrentRepoName, DocID, OpenOption.OpenForCheckInCheckOut, ShortcutOption.ResolveShortcut);
+            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(CurrentRepoName, DocID, OpenOption.Default, ShortcutOption.Semantic);
             return doc;
         }
 
@@ -467,7 +467,7 @@ namespace Obnevio.WebAccess
             VersionDetailsUpdater versionUpdater = new VersionDetailsUpdater(version);
             // A label-in-use error counts as success, so the method carries on as if labelling had
             // worked.
-            if (versionUpdater.Update(Labels, null, bOverrideChkin) || (int)versionUpdater.LabelErr == CommonConstants.OBNEVIO_WEBSVCS_ERR_LABELINUSE)
+            if (versionUpdater.Update(Labels, null, bOverrideChkin) || (int)versionUpdater.LabelErr == (int)LfErrorEnum.LF_E_DUPLICATE_VERSION_LABEL)
             {
                 if (ChkApplyToAll.Checked)
                 {

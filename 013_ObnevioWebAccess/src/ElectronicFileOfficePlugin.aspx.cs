@@ -39,7 +39,7 @@ namespace Obnevio.WebAccess
       //Set RequestVerificationToken
       __RequestVerificationToken.Value = wa.RequestVerificationToken;
 
-			LFDocument doc = (LFDocument)wa.OpenEntries.GetEntry(repoName, int.Parse(id), OpenOption.Skip, ShortcutOption.AutoRedirect);
+			LFDocument doc = (LFDocument)wa.OpenEntries.GetEntry(repoName, int.Parse(id), OpenOption.Default, ShortcutOption.Semantic);
       var electFile = doc.ElectFile;
       extension = electFile.Extension;
 		}

@@ -1,6 +1,5 @@
 using System;
 using System.Web;
-using Obnevio.WebAccess.Common.IoC;
 
 namespace Obnevio.WebAccess
 {

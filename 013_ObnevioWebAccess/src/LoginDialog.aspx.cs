@@ -258,7 +258,7 @@ namespace Obnevio.WebAccess
          {
             Session["CheckediDevice"] = true;
             ErrorMessage.InnerText = "";
-            Logger.LogMessage(Logger.LogLevel.Minimal, String.Format("Login attempt. Repository: {0} User name: {1} Auto: {2}", RepositoryName, UserNameBox.Value, UseAutoLogin.Checked));
+            Logger.LogMessage(Logger.LogLevel.Information, String.Format("Login attempt. Repository: {0} User name: {1} Auto: {2}", RepositoryName, UserNameBox.Value, UseAutoLogin.Checked));
 
             string repositoryName = Server.HtmlDecode(RepositoryName);
             ConnectionManager connectionManager = ConnectionManager.GetConnectionManager(Session);
@@ -327,7 +327,7 @@ namespace Obnevio.WebAccess
                PasswordWarningScript = "alert(\"" + StringTable.GetString("YOUR_PASSWORD_WILL_EXPIRE_IN") + " " + passwordExpiresInDays + " " + StringTable.GetString("DAYS_LOWERCASE") + ".\");";
             }
 
-            Logger.LogMessage(Logger.LogLevel.Minimal, String.Format("Login successful. Repository: {0} User name: {1}", repository.Name, loggedInUserName));
+            Logger.LogMessage(Logger.LogLevel.Information, String.Format("Login successful. Repository: {0} User name: {1}", repository.Name, loggedInUserName));
             PrepareForClose(repository);
          }
          catch (COMException exception)
@@ -376,7 +376,7 @@ namespace Obnevio.WebAccess
                throw new Exception(StringTable.GetString("PASSWORD_DO_NOT_MATCH_ERROR"));
             }
 
-            Logger.LogMessage(Logger.LogLevel.Minimal, String.Format("Change password attempt. Repository: {0} User name: {1}", RepositoryName, UserNameBox.Value));
+            Logger.LogMessage(Logger.LogLevel.Information, String.Format("Change password attempt. Repository: {0} User name: {1}", RepositoryName, UserNameBox.Value));
             LFConnection connection = _repository.Conn;
             ILFUser user = (ILFUser)_repository.DB.GetTrusteeByID(connection.UserID);
             // The server checks the old password and the password rules. Its specific rule
@@ -384,20 +384,20 @@ namespace Obnevio.WebAccess
             user.set_AccountPassword((String)OldPasswordBox.Value, NewPasswordBox.Value);
             user.Update();
 
-            Logger.LogMessage(Logger.LogLevel.Minimal, String.Format("Change password successful. Repository: {0} User name: {1}", RepositoryName, UserNameBox.Value));
-            Logger.LogMessage(Logger.LogLevel.Minimal, String.Format("Login successful. Repository: {0} User name: {1}", RepositoryName, UserNameBox.Value));
+            Logger.LogMessage(Logger.LogLevel.Information, String.Format("Change password successful. Repository: {0} User name: {1}", RepositoryName, UserNameBox.Value));
+            Logger.LogMessage(Logger.LogLevel.Information, String.Format("Login successful. Repository: {0} User name: {1}", RepositoryName, UserNameBox.Value));
             PrepareForClose(_repository);
          }
          catch (COMException exception)
          {
             long lfError = ErrorHandler.ConvertToLfError(exception.ErrorCode);
-            if (lfError == (long)WebAccessErrorCode.DM_E_IDOMAIN_TRUSTEE_PASSWORD_CONTAINS_USERNAME)
+            if (lfError == (long)LfErrorEnum.FCSERR_PASSWORD_USERNAME_CONTAINED)
                ErrorMessage.InnerText = StringTable.GetString("PASSWORD_USERNAME_CONTAINED_ERROR");
-            else if (lfError == (long)WebAccessErrorCode.DM_E_IDOMAIN_TRUSTEE_PASSWORD_MINIMUMLENGTH)
+            else if (lfError == (long)LfErrorEnum.FCSERR_PASSWORD_MINIMUM_LENGTH_EXCEPTION)
                ErrorMessage.InnerText = StringTable.GetString("PASSWORD_MINIMUM_LENGTH_EXCEPTION_ERROR");
-            else if (lfError == (long)WebAccessErrorCode.L_ERR_TOO_SIMPLE)
+            else if (lfError == (long)LfErrorEnum.FCSERR_PASSWORD_SIMPLE)
                ErrorMessage.InnerText = StringTable.GetString("PASSWORD_SIMPLE_ERROR");
-            else if (lfError == (long)WebAccessErrorCode.DM_E_IDOMAIN_TRUSTEE_PASSWORD_PREVIOUSLYUSED)
+            else if (lfError == (long)LfErrorEnum.FCSERR_PASSWORD_PREVIOUSLY_USED)
                ErrorMessage.InnerText = StringTable.GetString("PASSWORD_PREVIOUSLY_USED_ERROR");
             else
                ErrorMessage.InnerText = ErrorHandler.Standardize(exception).Message;

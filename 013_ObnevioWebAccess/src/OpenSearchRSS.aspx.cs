@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Web;
 using System.Web.SessionState;
-using Obnevio.Util;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Search;
 using LFSO91Lib;

@@ -5,7 +5,6 @@ using System.Data;
 
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Common.LFServices;
 using Obnevio.WebAccess.Common.Security;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Resources;

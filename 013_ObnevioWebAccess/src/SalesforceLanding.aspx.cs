@@ -73,7 +73,7 @@ namespace Obnevio.WebAccess
             }
             catch (Exception ex)
             {
-                Obnevio.WebAccess.Common.Logger.LogMessage(Logger.LogLevel.ERROR, "Error when finding requested folder.");
+                Obnevio.WebAccess.Common.Logger.LogMessage(Logger.LogLevel.Error, "Error when finding requested folder.");
                 Obnevio.WebAccess.Common.Logger.LogException(ex);
             }
 
@@ -110,7 +110,7 @@ namespace Obnevio.WebAccess
             }
             catch (Exception ex)
             {
-                Obnevio.WebAccess.Common.Logger.LogMessage(Logger.LogLevel.FATAL_ERROR, "Unable to load Salesforce.xml to read settings");
+                Obnevio.WebAccess.Common.Logger.LogMessage(Logger.LogLevel.Error, "Unable to load Salesforce.xml to read settings");
                 Obnevio.WebAccess.Common.Logger.LogException(ex);
                 return;
             }
@@ -123,7 +123,7 @@ namespace Obnevio.WebAccess
             }
             catch (Exception ex)
             {
-                Obnevio.WebAccess.Common.Logger.LogMessage(Logger.LogLevel.ERROR, "Unable to determine Salesforce ID field");
+                Obnevio.WebAccess.Common.Logger.LogMessage(Logger.LogLevel.Error, "Unable to determine Salesforce ID field");
                 Obnevio.WebAccess.Common.Logger.LogException(ex);
             }
         }

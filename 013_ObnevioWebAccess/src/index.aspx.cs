@@ -10,7 +10,6 @@ using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.UserSettings;
 using Wa = Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Common.Commands;
 using Obnevio.WebAccess.Common.Security;
 using System.Text.RegularExpressions;
 using LFSO91Lib;
@@ -18,10 +17,8 @@ using System.Threading;
 using WaCommon = Obnevio.WebAccess.Common.Controls;
 using System.Globalization;
 using Web.Util;
-using Web.Util.Cache;
 using System.Xml;
 using Util = Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Common.Util.Localization;
 
 
 namespace Obnevio.WebAccess
@@ -221,7 +218,7 @@ namespace Obnevio.WebAccess
                 myQuickBar.DefinitionXPath = "/QuickBarDefinitions/BrowseQuickBar";
             }
 
-            Util.WebAccessSession waSession = Util.WebAccessSession.GetSessionObject();
+            Common.Util.WebAccessSession waSession = Common.Util.WebAccessSession.GetSessionObject();
             __RequestVerificationToken.Value = waSession.RequestVerificationToken;
 
             UseHijriDate = "false";
@@ -232,7 +229,7 @@ namespace Obnevio.WebAccess
                 LFDatabase database = waSession.ConnectionManager.GetLoggedInRepository();
                 var userSettings = waSession.ConnectionManager.GetUserSettings(database);
                 UseHijriDate = userSettings["[SETTINGS]Calendar"] == "Hijri" ? "true" : "false";
-                CurrentHijriDate = Util.DateTimeUtil.GetString(DateTime.Now, "yyyy/MM/dd HH:mm:ss");
+                CurrentHijriDate = Common.Util.DateTimeUtil.GetString(DateTime.Now, "yyyy/MM/dd HH:mm:ss");
             }
 
             if (!Page.IsCallback && ConnectionManager.IsLoggedIn(repo))

@@ -274,7 +274,7 @@ namespace Obnevio.WebAccess.Api
             {
                 foreach (Column column in columns)
                 {
-                    if (column.Type == ColType.SYSTEM)
+                    if (column.Type == ColType.SystemColumn)
                     {
                         if (StringTable.Localize(column.SystemType).Equals(sortBy)
                             || StringTable.Localize(column.SystemType).Equals(sortBy == null ? "" : sortBy.Replace("&nbsp;"," "))

@@ -603,7 +603,7 @@ namespace Obnevio.WebAccess.App_Services
 			}
 			else
 			{
-				UserSettings.UserSettings us = cm.GetUserSettings(lfdb);
+				Obnevio.WebAccess.Common.UserSettings.UserSettings us = cm.GetUserSettings(lfdb);
 				bool includeAnnotatations = !string.Equals(us["[SETTINGS]ExportImageIncludeAnnotations"], "0");
 				bool includeRedactions = !string.Equals(us["[SETTINGS]ExportImageIncludeRedacts"], "0");
 				bool convertPDFAnnotations = !string.Equals(us["[SETTINGS]ExportImageConvertPdfAnnotations"], "0");

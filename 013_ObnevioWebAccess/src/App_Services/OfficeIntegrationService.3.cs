@@ -12,7 +12,6 @@ using Interop.DocumentProcessor91;
 using LFSO91Lib;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Customization;
 
 namespace Obnevio.WebAccess.App_Services
 {

@@ -11,8 +11,6 @@ using System.Web.Services.Protocols;
 using System.Xml.Serialization;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.UserSettings;
-using Obnevio.WebAccess.Common.WorkflowManager;
-using Obnevio.WebAccess.Common.Localization;
 using LFSO91Lib;
 using Obnevio.DistributedProcessing.Common;
 

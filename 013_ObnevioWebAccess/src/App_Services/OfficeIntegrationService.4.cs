@@ -6,11 +6,9 @@ using System.Web.Services.Protocols;
 using System.Xml.Serialization;
 using Obnevio.WebAccess.Common;
 using LFSO91Lib;
-using Obnevio.DistributedProcessing.Common.BasicTypes;
 using System.Linq.Expressions;
 using System.Runtime.InteropServices;
 using System.IO;
-using Obnevio.DistributedProcessing.Common.Exceptions;
 using System.Web.Script.Serialization;
 
 namespace Obnevio.WebAccess.App_Services

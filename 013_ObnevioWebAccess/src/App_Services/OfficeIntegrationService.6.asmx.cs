@@ -6,12 +6,7 @@ using System.Collections;
 using System.ComponentModel.Design;
 using System.Web;
 using System.Web.Services;
-using Obnevio.WebAccess.ViewService;
 using LFSO91Lib;
-using Obnevio.WebAccess.InteropSecurity;
-using Obnevio.WebAccess.Authentication;
-using Obnevio.WebAccess.ContentService;
-using Obnevio.WebAccess.CustomProperties;
 using System.ComponentModel;
 using Brettle.Web.NeatUpload;
 

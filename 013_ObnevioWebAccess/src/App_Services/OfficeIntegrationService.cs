@@ -8,11 +8,8 @@ using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.UserSettings;
 using System.Globalization;
 using System.IO;
-using Obnevio.WebAccess.Common.WOPIIntegration;
 using System.Security.Cryptography;
-using Obnevio.WebAccess.CustomActionInterfaces;
 using System.Security;
-using Obnevio.Imaging.ImageProcessing;
 using System.Security.Principal;
 
 namespace Obnevio.WebAccess.App_Services
@@ -394,7 +391,7 @@ namespace Obnevio.WebAccess.App_Services
 					ConnectionManager connectionManager = ConnectionManager.GetConnectionManager(Session);
 					LFDatabase db = connectionManager.GetRepositoryByName(repositoryName);
 
-					UserSettings.UserSettings settings = connectionManager.GetUserSettings(db);
+					Obnevio.WebAccess.Common.UserSettings.UserSettings settings = connectionManager.GetUserSettings(db);
 
 					ConnectionSettingsResult result = new ConnectionSettingsResult();
 
@@ -621,7 +618,7 @@ namespace Obnevio.WebAccess.App_Services
 					ConnectionManager connectionManager = ConnectionManager.GetConnectionManager(Session);
 					LFDatabase db = connectionManager.GetRepositoryByName(repositoryName);
 
-					UserSettings.UserSettings settings = connectionManager.GetUserSettings(db);
+					Obnevio.WebAccess.Common.UserSettings.UserSettings settings = connectionManager.GetUserSettings(db);
 
 					opDebug.Result = new OPDataResult<string>(settings[key]);
 				}
@@ -643,7 +640,7 @@ namespace Obnevio.WebAccess.App_Services
 					ConnectionManager connectionManager = ConnectionManager.GetConnectionManager(Session);
 					LFDatabase db = connectionManager.GetRepositoryByName(repositoryName);
 
-					UserSettings.UserSettings settings = connectionManager.GetUserSettings(db);
+					Obnevio.WebAccess.Common.UserSettings.UserSettings settings = connectionManager.GetUserSettings(db);
 
 					settings[key] = v;
 					settings.Update();

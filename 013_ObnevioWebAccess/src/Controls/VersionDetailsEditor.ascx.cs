@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Controls;
-using Obnevio.WebAccess.Navigation.NavigationUtil;
 using Obnevio.WebAccess.Resources;
 using Brettle.Web.NeatUpload;
 using LFSO91Lib;

@@ -7,11 +7,7 @@ using System.Web.UI.HtmlControls;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccessHandlers;
-using Obnevio.WebAccess.Cookie;
-using Obnevio.RepositoryAccess.DataBind;
 using LFSO91Lib;
-using Obnevio.Webaccess;
-using WebAccessRsrc;
 
 namespace Obnevio.WebAccess.Dialogs
 {

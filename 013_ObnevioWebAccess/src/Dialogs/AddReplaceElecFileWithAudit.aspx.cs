@@ -11,7 +11,6 @@ using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;
 using LFSO91Lib;
-using NavUtils = Obnevio.Util.NavUtils;
 
 namespace Obnevio.WebAccess.Dialogs
 {

@@ -7,10 +7,8 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.Controls;
-using Obnevio.WebAccess.Custom.Util;
 using LFSO91Lib;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccess.Common.JavaScript;
 using Obnevio.WebAccess.Common;
 
 namespace Obnevio.WebAccess.Dialogs

@@ -10,13 +10,11 @@ using Obnevio.WebAccess.Resources;
 using Obnevio.WebAccess.Common.Util;
 
 using Obnevio.WebAccess.Common;
-using Obnevio.DocumentServices.Common.Util;
 using LFSO91Lib;
 using System.Security;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 
-using Obnevio.WebAccess.WebUtilServices;
 
 namespace Obnevio.WebAccess.Dialogs
 {
@@ -149,7 +147,7 @@ namespace Obnevio.WebAccess.Dialogs
                 UploadManager uploadmanager = Obnevio.WebAccess.Common.UploadManager.Instance;
                 // The token keys a file stored earlier by the upload manager.
                 string briefcaseFilePath = uploadmanager.getFilePath(tokenid.ToString());
-                Logger.LogMessage(Obnevio.WebAccess.Common.Logger.LogLevel.DEBUG, "briefcaseFilePath:" + briefcaseFilePath);
+                Logger.LogMessage(Obnevio.WebAccess.Common.Logger.LogLevel.Debug, "briefcaseFilePath:" + briefcaseFilePath);
                 obLFBriefcaseSig.LoadBriefcase(briefcaseFilePath, true);
 
                 LFBriefcaseSignatureElement[] brSigElements = (LFSO91Lib.LFBriefcaseSignatureElement[])obLFBriefcaseSig.SignatureElementInfo;

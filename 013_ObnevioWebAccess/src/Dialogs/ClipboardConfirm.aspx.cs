@@ -60,7 +60,7 @@ namespace Obnevio.WebAccess.Dialogs
             {
                 // When this runs, the prompt object must be non-null. The property does not guard
                 // against null.
-                if (PromptMessageObject.MessageType == ClipboardMsgType.mtError)
+                if (PromptMessageObject.MessageType == ClipboardMsgType.ErrorMessage)
                     return Resources.StringTable.GetString("ERROR");
                 return Resources.StringTable.GetString("CLIPBOARD_CONFIRM_TITLE");
             }
@@ -99,7 +99,7 @@ namespace Obnevio.WebAccess.Dialogs
             ClipboardPromptMessage cPromptMessage = PromptMessageObject;
             // Error prompts cannot be suppressed, so the "do not show again" box is hidden for
             // them.
-            cbDoNotDisplayAgain.Visible = cPromptMessage.MessageType != ClipboardMsgType.mtError;
+            cbDoNotDisplayAgain.Visible = cPromptMessage.MessageType != ClipboardMsgType.ErrorMessage;
 
             // The CopyACL setting is read only on the first load; the comparison with "Yes" is
             // case-sensitive. On postback m_copyACLs stays false, so CopyACLs reports "false".
@@ -125,13 +125,13 @@ namespace Obnevio.WebAccess.Dialogs
             switch (cPromptMessage.MessageType)
             {
                 // The message is HTML-attribute-encoded before being assigned to the label text.
-                case ClipboardMsgType.mtGenInfo:
+                case ClipboardMsgType.SimpleOverwriteConfirmation:
                     // Same message for both target and source
                     MessageLbl.Text = HttpUtility.HtmlAttributeEncode(cPromptMessage.Message);
                     MessageLbl.CssClass = "Message";
                     Mode = "Message";
                     break;
-                case ClipboardMsgType.mtError:
+                case ClipboardMsgType.ErrorMessage:
                     MessageLbl.Text = HttpUtility.HtmlAttributeEncode(cPromptMessage.Message);
                     MessageLbl.CssClass = "ErrorMessage";
                     Mode = "ErrorMessage";
@@ -139,7 +139,7 @@ namespace Obnevio.WebAccess.Dialogs
                     break;
                 // If the target is not a document, the mode stays "Message" and the default
                 // message text remains. The page then shows Yes/No with that text.
-                case ClipboardMsgType.mtInsertPageMsg:
+                case ClipboardMsgType.PasteOperation:
                     SetupPagePicker();
                     break;
                 default:
@@ -183,7 +183,7 @@ namespace Obnevio.WebAccess.Dialogs
             Common.Util.WebAccessSession wa_session = Common.Util.WebAccessSession.GetSessionObject();
             LFSO91Lib.LFDatabase constRepo = wa_session.ConnectionManager.GetRepositoryByName(this.RepositoryName);
 
-            Clipboard copyList = wa_session.ClipboardManager.GetClipboard(this.RepositoryName);
+            ClipboardContents copyList = wa_session.ClipboardManager.GetClipboard(this.RepositoryName);
             ClipboardTarget target = wa_session.ClipboardManager.GetClipboardTarget(this.RepositoryName);
 
             LFSO91Lib.ILFDocument doc = null;
@@ -191,12 +191,12 @@ namespace Obnevio.WebAccess.Dialogs
             if (target.item is EntryClipboardEntry)
             {
                 EntryClipboardEntry entry = (EntryClipboardEntry) target.item;
-                doc = (LFSO91Lib.LFDocument) wa_session.OpenEntries.OpenEntry(this.RepositoryName, entry.EntryId, Common.Util.OpenOption.None, Common.Util.ShortcutOption.SkipShortcut);
+                doc = (LFSO91Lib.LFDocument) wa_session.OpenEntries.OpenEntry(this.RepositoryName, entry.EntryId, Common.Util.OpenOption.Default, Common.Util.ShortcutOption.Default);
             }
             else if (target.item is PageClipboardEntry)
             {
                 PageClipboardEntry page = (PageClipboardEntry) target.item;
-                doc = (LFSO91Lib.LFDocument) wa_session.OpenEntries.OpenEntry(this.RepositoryName, page.EntryId, Common.Util.OpenOption.None, Common.Util.ShortcutOption.SkipShortcut); 
+                doc = (LFSO91Lib.LFDocument) wa_session.OpenEntries.OpenEntry(this.RepositoryName, page.EntryId, Common.Util.OpenOption.Default, Common.Util.ShortcutOption.Default); 
                 this.SelectedPage = page.pageid;
             }
             
@@ -227,11 +227,11 @@ namespace Obnevio.WebAccess.Dialogs
         {
             switch (PromptMessageObject.MessageType)
             {
-                case ClipboardMsgType.mtGenInfo:
+                case ClipboardMsgType.SimpleOverwriteConfirmation:
                     return "ConfirmMoveCopy";
-                case ClipboardMsgType.mtInsertPageMsg:
+                case ClipboardMsgType.PasteOperation:
                     return "ConfirmInsertBeforePage";
-                case ClipboardMsgType.mtError:
+                case ClipboardMsgType.ErrorMessage:
                 default:
                     return "error";
             }
@@ -240,11 +240,11 @@ namespace Obnevio.WebAccess.Dialogs
         {
             switch (PromptMessageObject.MessageType)
             {
-                case ClipboardMsgType.mtGenInfo:
+                case ClipboardMsgType.SimpleOverwriteConfirmation:
                     return "ConfirmMoveCopy";
-                case ClipboardMsgType.mtInsertPageMsg:
+                case ClipboardMsgType.PasteOperation:
                     return "InsertBeforePage";
-                case ClipboardMsgType.mtError:
+                case ClipboardMsgType.ErrorMessage:
                 default:
                     return "";
             }

@@ -5,8 +5,6 @@ using System.Web.UI.WebControls;
 using File = LFSO91Lib.LFFile;
 using Path = System.IO.Path;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Auth;
-using Obnevio.WebAccess.Common.Enums;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;
 using LFSO91Lib;

@@ -1,7 +1,6 @@
 using System;
 using Obnevio.WebAccess;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Actions;
 using Obnevio.WebAccess.Common.Util;
 
 #region Attributes

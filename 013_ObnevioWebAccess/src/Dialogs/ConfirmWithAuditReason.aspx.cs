@@ -9,10 +9,8 @@ using System.Web.UI.WebControls;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Navigation.NavigationUtil;
 using Obnevio.WebAccess.Resources;
 using LFSO91Lib;
-using NavUtils = Obnevio.Util.NavUtils;
 
 
 namespace Obnevio.WebAccess.Dialogs

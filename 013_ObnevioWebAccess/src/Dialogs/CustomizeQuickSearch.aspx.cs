@@ -5,14 +5,8 @@ using System.Text;
 
 using Obnevio.WebAccess;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Actions;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Common.Navigation;
-using Obnevio.WebAccess.Common.Navigation.ActionHandlers;
-using Obnevio.WebAccess.Common.Navigation.ActionResults;
 using Obnevio.WebAccess.Common.Search;
-using Obnevio.WebAccess.Common.Session;
-using Obnevio.WebAccess.Common.Session.SearchResults;
 
 #region Attributes
 #endregion

@@ -6,11 +6,7 @@ using System.Web.UI;
 
 using Obnevio.WebAccess;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Actions;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Common.Session;
-using Obnevio.WebAccess.Common.Navigation.ActionHandlers;
-using Obnevio.WebAccess.Common.Navigation.ActionResults;
 
 using System.Web.UI.WebControls;
 

@@ -1,15 +1,10 @@
 using System;
 using Obnevio.WebAccess;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Actions;
-using Obnevio.WebAccess.Common.Navigation.ActionHandlers;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Common.Navigation.ActionResults;
 using System.Web.UI.WebControls;
-using Obnevio.WebAccess.Common.Session;
 using System.Web;
 using System.Web.UI;
-using Obnevio.WebAccess.Common.Session.SearchResults;
 
 #region Attributes
 #endregion

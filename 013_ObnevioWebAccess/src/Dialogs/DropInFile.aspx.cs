@@ -14,7 +14,6 @@ using Obnevio.WebAccess.Resources;
 using Brettle.Web.NeatUpload;
 
 using LFSO91Lib;
-using NavUtils = Obnevio.Util.NavUtils;
 
 namespace Obnevio.WebAccess.Dialogs
 {

@@ -12,14 +12,10 @@ using System.Net.Mail;
 using LFSO91Lib;
 
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.AccessControl;
-using Obnevio.WebAccess.Common.Constants;
 using Obnevio.WebAccess.Common.Controls;
-using Obnevio.WebAccess.Common.ExportImport;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccess.Common.ActionDispatcher;
 using Configuration = Obnevio.WebAccess.Common.Configuration;
 
 namespace Obnevio.WebAccess.Dialogs
@@ -476,13 +472,13 @@ namespace Obnevio.WebAccess.Dialogs
         private void loadImageFormatSelect(UserSettings settings)
         {
             ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_PDF"), Convert.ToInt32(WA_Document_Format.PDF).ToString()));
-            ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_TIFFLZW"), Convert.ToInt32(WA_Document_Format.TIFF_LZW).ToString()));
-            ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_TIFFG4"), Convert.ToInt32(WA_Document_Format.TIFF_G4).ToString()));
+            ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_TIFFLZW"), Convert.ToInt32(WA_Document_Format.TIFFLZW).ToString()));
+            ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_TIFFG4"), Convert.ToInt32(WA_Document_Format.TIFFG4).ToString()));
             ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_BMP"), Convert.ToInt32(WA_Document_Format.BMP).ToString()));
             ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_PNG"), Convert.ToInt32(WA_Document_Format.PNG).ToString()));
             ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_2_COLOR_PNG"), Convert.ToInt32(WA_Document_Format.Two_Color_PNG).ToString()));
             ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_JPEG"), Convert.ToInt32(WA_Document_Format.JPEG).ToString()));
-            ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_TIFFJPEG"), Convert.ToInt32(WA_Document_Format.TIFF_JPEG).ToString()));
+            ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_TIFFJPEG"), Convert.ToInt32(WA_Document_Format.TIFFJPEG).ToString()));
 
             string keyValue = settings["[SETTINGS]ExportImageFormat"];
             if(keyValue == null)

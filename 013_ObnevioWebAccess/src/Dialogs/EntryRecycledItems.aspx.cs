@@ -15,7 +15,6 @@ using Obnevio.WebAccess.Common.Controls;
 using Obnevio.WebAccess.Resources;
 using System.Web.Script.Serialization;
 
-using Obnevio.WebAccess.Dialogs.Operations;
 namespace Obnevio.WebAccess.Dialogs
 {
     /// <summary>

@@ -28,7 +28,7 @@ namespace Obnevio.WebAccess.Dialogs
         protected System.Web.UI.HtmlControls.HtmlForm form1;
 
         protected System.Web.UI.WebControls.Label HeaderLbl;
-        protected Obnevio.WebAccess.Common.ProgressBar progressBar;
+        protected Obnevio.WebAccess.ProgressBar progressBar;
         protected System.Web.UI.WebControls.Label StatusLbl;
         protected System.Web.UI.WebControls.Label StatusMessage;
         #endregion

@@ -225,13 +225,13 @@ namespace Obnevio.WebAccess.Dialogs
                                 LFSO91Lib.ILFTemplate msgTempILF = repo.GetTemplateByName(msgTemp);
                                 // get fields
                                 List<int> droeFields = new List<int>();
-                                foreach (LFSO91Lib.ILFTemplateField field in msgTempILF)
+                                foreach (LFSO91Lib.ILFTemplateField templateField in msgTempILF)
                                 {
                                     int temp = 0;
-                                    int.TryParse(usettings[string.Format("[SETTINGS]MsgImp_Field_{0}", field.Name)], out temp);
+                                    int.TryParse(usettings[string.Format("[SETTINGS]MsgImp_Field_{0}", templateField.Name)], out temp);
                                     if (temp != 0)
                                     {
-                                        droeFields.Add(field.ID);
+                                        droeFields.Add(templateField.ID);
                                     }
                                 }
                                 System.Web.Script.Serialization.JavaScriptSerializer serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
@@ -772,7 +772,7 @@ namespace Obnevio.WebAccess.Dialogs
                 }
                 catch (Exception excep)
                 {
-                    Logger.LogMessage(Logger.LogLevel.Trivial, "Exception: {0} \n Trace {1}\n", excep.Message, excep.StackTrace);
+                    Logger.LogMessage(Logger.LogLevel.Debug, "Exception: {0} \n Trace {1}\n", excep.Message, excep.StackTrace);
                     this.m_defaultTemplateId = "0";
                 }
             }

@@ -1,7 +1,5 @@
 using System;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Akas;
-using Obnevio.WebAccess.Common.Akas.PageMaker;
 using Obnevio.WebAccess.Common.Search;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;

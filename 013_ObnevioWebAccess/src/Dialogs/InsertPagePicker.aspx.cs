@@ -1,7 +1,6 @@
 using System;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Common.Pages;
 using Obnevio.WebAccess.Resources;
 using LFSO91Lib;
 
@@ -65,7 +64,7 @@ namespace Obnevio.WebAccess.Dialogs
 
 			LFDatabase database = session.ConnectionManager.GetRepositoryByName(RepositoryName);
 
-			ILFDocument document = (ILFDocument) session.OpenEntries.OpenEntry(RepositoryName,DocumentID,OpenOption.View,ShortcutOption.OpenProxy);
+			ILFDocument document = (ILFDocument) session.OpenEntries.OpenEntry(RepositoryName,DocumentID,OpenOption.ReadOnly,ShortcutOption.Semantic);
 			
 			if (document != null)
 			{

@@ -74,7 +74,7 @@ namespace Obnevio.WebAccess.Dialogs
                 {
                     // The first id is tried as a folder. When the cast or open fails, folder stays
                     // null and all ids are treated as documents.
-                    folder = (ILFFolder)session.OpenEntries.OpenEntry(repository, Int32.Parse(ids[0]), OpenOption.BasicAttributes, ShortcutOption.None);
+                    folder = (ILFFolder)session.OpenEntries.OpenEntry(repository, Int32.Parse(ids[0]), OpenOption.Default, ShortcutOption.Default);
                 }
                 catch (Exception)
                 {
@@ -111,7 +111,7 @@ namespace Obnevio.WebAccess.Dialogs
                     {
                         // list of ids were selected. may be items in the list view or
                         // from the administration panel
-                        LFDocument doc = (LFDocument)session.OpenEntries.OpenEntry(repository, Int32.Parse(id), OpenOption.BasicAttributes, ShortcutOption.None);
+                        LFDocument doc = (LFDocument)session.OpenEntries.OpenEntry(repository, Int32.Parse(id), OpenOption.Default, ShortcutOption.Default);
                         LFVersionHistory history = doc.VersionControlInfo.VersionHistory;
                         tempVersions.Add(history[history.Count]);
                     }

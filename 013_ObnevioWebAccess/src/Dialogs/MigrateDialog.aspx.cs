@@ -7,7 +7,6 @@ using System.Web.UI.HtmlControls;
 using Obnevio.WebAccess.Common;
 using LFSO91Lib;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.UI;
 using Obnevio.WebAccess.Resources;
 using Web.Util;
 

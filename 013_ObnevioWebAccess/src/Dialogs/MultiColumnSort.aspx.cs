@@ -169,7 +169,7 @@ namespace Obnevio.WebAccess.Dialogs {
         // or fields whose lookup throws go into toRemove, because a sort column can't be queried
         // on them.
         foreach (var col in columns) {
-          if (col.Type == ColType.SystemDef) {
+          if (col.Type == ColType.SystemColumn) {
             encodedColumns.Add(col.GetColEncoding());
             continue;
           }
@@ -194,7 +194,7 @@ namespace Obnevio.WebAccess.Dialogs {
         // fieldDict is indexed only for field columns outside toRemove, and each of those was
         // added to it above.
         m_availableColumns = serializer.Serialize(columns.Except(toRemove).Select(c =>
-          c.Type == ColType.SystemDef ?
+          c.Type == ColType.SystemColumn ?
           new { text = StringTable.Localize(c.SystemType), value = (int) c.Type, isSysDef = true, fieldType = (int)this.SystemTypeToFieldType(c.SystemType) } :
           new { text = c.FieldName, value = fieldDict[c.FieldName].ID, isSysDef = false, fieldType = (int)fieldDict[c.FieldName].Type }
         ));

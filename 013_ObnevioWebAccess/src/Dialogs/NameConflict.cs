@@ -101,7 +101,7 @@ namespace Obnevio.WebAccess.Dialogs
             else
             {
                 m_document = (ILFDocument)m_session.OpenEntries.OpenEntry(Request["RepositoryName"],
-                    docId.Value, OpenOption.CurrentVersionAttrAndImage, ShortcutOption.None);
+                    docId.Value, OpenOption.Default, ShortcutOption.Default);
             }
         }
     }

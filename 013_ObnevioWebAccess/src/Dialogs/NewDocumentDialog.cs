@@ -10,7 +10,6 @@ using Obnevio.WebAccess.Common.Util;
 using LFSO91Lib;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.Controls.Metadata;
-using Obnevio.WebAccess.Page;
 using System.Collections.Generic;
 
 namespace Obnevio.WebAccess.Dialogs

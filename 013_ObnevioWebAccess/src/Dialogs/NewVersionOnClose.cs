@@ -133,7 +133,7 @@ namespace Obnevio.WebAccess.Dialogs
                     // so close and unlock below act on that same entry.
                     WebAccessSession webaccessSession = WebAccessSession.GetSessionObject();
                     doc = (LFDocument)webaccessSession.OpenEntries.OpenEntry(Repository, Id,
-                             OpenOption.CurrentVersionAttrAndImage, ShortcutOption.None);
+                             OpenOption.Default, ShortcutOption.Default);
                 
                     //store edit comment prior to calling CreateNewVersion because we don't want to save it as the new version's comment
                     editComment = doc.Comment;
@@ -164,7 +164,7 @@ namespace Obnevio.WebAccess.Dialogs
                                 try
                                 {
                                     entry = webaccessSession.OpenEntries.OpenEntry(Repository, Id,
-                                             OpenOption.CurrentVersionAttrAndImage, ShortcutOption.None);
+                                             OpenOption.Default, ShortcutOption.Default);
                                 }
                                 catch (Exception)
                                 {

@@ -5,9 +5,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using Obnevio.Customization.Actions.PdfExport;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.ActionWrappers;
 using Obnevio.WebAccess.Common.Util;
 using LFSO91Lib;
 

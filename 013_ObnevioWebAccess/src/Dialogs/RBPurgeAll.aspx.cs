@@ -7,10 +7,6 @@ using System.Web;
 
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccessHandlers;
-using Obnevio.NetAccess;
-using Obnevio.Security.BackEncryption;
-using Obnevio.RepositoryAccess.DataBind;
-using Obnevio.WebAccess.Cookie;
 
 namespace Obnevio.WebAccess.Dialogs
 {

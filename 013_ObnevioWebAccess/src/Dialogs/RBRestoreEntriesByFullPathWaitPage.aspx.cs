@@ -4,7 +4,6 @@ namespace Obnevio.WebAccess.Dialogs
     using Obnevio.WebAccess.Resources;
     using System.Web.UI.WebControls;
     using System.Web.UI.HtmlControls;
-    using Obnevio.RepositoryAccess;
     using Obnevio.WebAccess.Common.Util;
     using Obnevio.WebAccessHandlers;
     using System.Text.RegularExpressions;

@@ -6,7 +6,6 @@ namespace Obnevio.WebAccess.Dialogs
     using System.Web.UI.HtmlControls;
     using Obnevio.WebAccessHandlers;
     using Obnevio.WebAccess.Common.Util;
-    using Obnevio.RepositoryAccess.RecycleBin;
 
     /// <summary>
     /// Dialog that asks whether to restore recycle bin entries to their original location or to a

@@ -5,9 +5,7 @@ namespace Obnevio.WebAccess.Dialogs
     using Obnevio.WebAccess.Resources;
     using System.Web.UI.WebControls;
     using System.Web.UI.HtmlControls;
-    using Obnevio.RepositoryAccess;
     using Obnevio.WebAccessHandlers;
-    using Obnevio.RepositoryAccess.RecycleBin;
     using Obnevio.WebAccess.Common.Util;
 
     /// <summary>

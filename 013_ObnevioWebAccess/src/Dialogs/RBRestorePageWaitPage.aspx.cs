@@ -5,7 +5,6 @@ namespace Obnevio.WebAccess.Dialogs
     using System.Web.UI.WebControls;
     using Obnevio.WebAccess.Common.Util;
     using Obnevio.WebAccessHandlers;
-    using Obnevio.RepositoryAccess.RecycleBin;
     using Obnevio.WebAccess;
     using System.Web.UI.HtmlControls;
 

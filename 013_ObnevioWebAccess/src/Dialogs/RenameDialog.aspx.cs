@@ -43,7 +43,7 @@ namespace Obnevio.WebAccess.Dialogs
                 RepositoryName = Request.QueryString["r"];
                 EntryID = Int32.Parse(Request.QueryString["i"]);
 
-                ILFEntry entry = WebAccessSession.GetSessionObject().OpenEntries.GetEntry(RepositoryName, EntryID, OpenOption.None, ShortcutOption.None);
+                ILFEntry entry = WebAccessSession.GetSessionObject().OpenEntries.GetEntry(RepositoryName, EntryID, OpenOption.Default, ShortcutOption.Default);
                 OldValue.Value = entry.Name;
                 // Names longer than 20 characters are cut to 16 characters plus "..." for the
                 // title. For example, a 25-character name shows as 19 characters.

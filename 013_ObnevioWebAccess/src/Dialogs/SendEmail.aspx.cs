@@ -17,7 +17,7 @@ namespace Obnevio.WebAccess.Dialogs
         private const string MOBILE_LINK_PREVIEW_FORMAT = "[{0}: \n\r\t{1}-[{2}]\n\r\t{3}-[{4}]]\n\r";
         public const int MAX_LENGTH = 9000;
 
-        private EmailAttachmentType m_attachmentType = EmailAttachmentType.Preview;
+        private EmailAttachmentType m_attachmentType = EmailAttachmentType.Links;
         private string m_RepositoryName;
         private string m_ClientIdList;
         private string m_ClientPageRangeList;
@@ -103,7 +103,7 @@ namespace Obnevio.WebAccess.Dialogs
                 m_ClientIsEdocList = Request.QueryString["e"];
                 m_ClientVersionList = Request.QueryString["v"];
 
-                int tmpAttachType = ((int)EmailAttachmentType.Preview);
+                int tmpAttachType = ((int)EmailAttachmentType.Links);
                 // A value that fails to parse leaves the Preview default; a parsed number is cast
                 // without checking that it names a defined type.
                 if (int.TryParse(Request.QueryString["attType"], out tmpAttachType))
@@ -275,7 +275,7 @@ namespace Obnevio.WebAccess.Dialogs
             ICollection<EmailAttachmentInfo> attachments = EmailBasketManager.GetManager(Session).GetAttachments();
 
             // set up zipFile, if needed
-            if (m_attachmentType != EmailAttachmentType.Preview)
+            if (m_attachmentType != EmailAttachmentType.Links)
             {
                 foreach (EmailAttachmentInfo attachment in attachments)
                 {
@@ -367,7 +367,7 @@ namespace Obnevio.WebAccess.Dialogs
             //To add a new Email attachment type, look towards the .aspx page and accomodate its placement.
             switch (m_attachmentType)
             {
-                case EmailAttachmentType.Attachments:
+                case EmailAttachmentType.Files:
                     attachDiv.Style[System.Web.UI.HtmlTextWriterStyle.Display] = "";
                     zipDiv.Style[System.Web.UI.HtmlTextWriterStyle.Display] = "none";
                     // Up to three attachments the panel grows 20px per entry and the text area
@@ -380,7 +380,7 @@ namespace Obnevio.WebAccess.Dialogs
                         TextArea1.Style[System.Web.UI.HtmlTextWriterStyle.Height] = (245 - attachments.Count * 20).ToString() + "px";
                     }
                     break;
-                case EmailAttachmentType.Preview:
+                case EmailAttachmentType.Links:
                     AttachmentRow.Style[System.Web.UI.HtmlTextWriterStyle.Display] = "none";
                     TextAreaDiv.Style[System.Web.UI.HtmlTextWriterStyle.Height] = "260px";
                     TextArea1.Style[System.Web.UI.HtmlTextWriterStyle.Height] = "260px";
@@ -418,7 +418,7 @@ namespace Obnevio.WebAccess.Dialogs
                 token = settings["[SETTINGS]DefaultEmailMessage"] == null ? StringTable.GetString("DEFAULT_EMAIL_MESSAGE_MULTIPLE_WITH_TOKEN") : settings["[SETTINGS]DefaultEmailMessage"];
                 TextArea1.Value = SystemTokenReplacer.RemoveSystemTokens(db, token);
 
-                if (m_attachmentType == EmailAttachmentType.Preview)
+                if (m_attachmentType == EmailAttachmentType.Links)
                 {
                     if (!string.IsNullOrEmpty(TextArea1.Value))
                         TextArea1.Value += "\n\r";
@@ -489,7 +489,7 @@ namespace Obnevio.WebAccess.Dialogs
                     mime = "application/pdf";
                     extension = "pdf";
                     break;
-                case WA_Document_Format.TIF:
+                case WA_Document_Format.TIFFJPEG:
                 case WA_Document_Format.TIFFG3:
                 case WA_Document_Format.TIFFG4:
                 case WA_Document_Format.TIFFLZW:
@@ -509,11 +509,11 @@ namespace Obnevio.WebAccess.Dialogs
                     extension = "gif";
                     break;
                 case WA_Document_Format.PNG:
-                case WA_Document_Format.PNGG3:
+                case WA_Document_Format.Two_Color_PNG:
                     mime = "image/png";
                     extension = "png";
                     break;
-                case WA_Document_Format.JPG:
+                case WA_Document_Format.JPEG:
                     mime = "image/jpeg";
                     extension = "jpg";
                     break;

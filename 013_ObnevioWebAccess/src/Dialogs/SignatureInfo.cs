@@ -165,7 +165,7 @@ namespace Obnevio.WebAccess.Dialogs
             }
 
             ConnectionManager cm = ConnectionManager.GetConnectionManager(this.Page.Session);
-            LFDatabase db = cm.GetRepositoryByNameEx(Repository).Conn;
+            LFDatabase db = cm.GetRepositoryByNameEx(Repository).DB;
 
             currentSigID = int.Parse(Request.QueryString["sigID"]);
         }

@@ -112,7 +112,7 @@ namespace Obnevio.WebAccess.Dialogs
 
             try
             {
-                Util.WebAccessSession session = Util.WebAccessSession.GetSessionObject();
+                Common.Util.WebAccessSession session = Common.Util.WebAccessSession.GetSessionObject();
                 LFSO91Lib.LFDatabase repository = session.ConnectionManager.GetRepositoryByName(this.RepositoryName);
                 foreach (string domain in LFLDAPQuery.LDAPDataSource(repository))
                 {

@@ -58,7 +58,7 @@ namespace Obnevio.WebAccess.Dialogs
             OKFunc = "OKClick";
             this.ShowButtons = true;
             this.ShowCancel = true;
-            this.HelpFile = Configuration.GetHelpUrl("#Create%20Access%20Control.htm");
+            this.HelpFile = Common.Configuration.GetHelpUrl("#Create%20Access%20Control.htm");
             // The dialog settings above must be in place before base.OnLoad reads them.
             base.OnLoad(e);
         }
@@ -151,7 +151,7 @@ namespace Obnevio.WebAccess.Dialogs
 
             try
             {
-                Util.WebAccessSession session = Util.WebAccessSession.GetSessionObject();
+                Common.Util.WebAccessSession session = Common.Util.WebAccessSession.GetSessionObject();
                 LFSO91Lib.LFDatabase repository = session.ConnectionManager.GetRepositoryByName(this.RepositoryName);
                 foreach (string domain in LFLDAPQuery.LDAPDataSource(repository))
                 {

@@ -94,7 +94,7 @@ namespace Obnevio.WebAccess.Dialogs
                 LFDatabase repository = null;
                 repository = session.ConnectionManager.GetRepositoryByName(
                     HttpUtility.UrlDecode(RepositoryName));
-                UserSettings.UserSettings us =  session.ConnectionManager.GetUserSettings(repository);
+                Obnevio.WebAccess.Common.UserSettings.UserSettings us =  session.ConnectionManager.GetUserSettings(repository);
                         
                 // The file type depends on the user's import conversion list option.
                 TypeField.Value = uploadManager.getFileType(uploadToken, us["[OPTIONS]ImportConversionList"]);

@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI.HtmlControls;
 using Obnevio.WebAccess.Resources;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.CustomAttributes;
 
 namespace Obnevio.WebAccess.Dialogs
 {

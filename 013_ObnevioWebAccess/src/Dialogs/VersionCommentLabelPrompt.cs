@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Controls;
-using Obnevio.WebAccess.CustomAttributes;
 using Obnevio.WebAccess.Resources;
 using LFSO91Lib;
 

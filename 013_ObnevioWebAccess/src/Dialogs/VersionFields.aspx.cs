@@ -1,5 +1,4 @@
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Metadata;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;
 using LFSO91Lib;
@@ -45,7 +44,7 @@ namespace Obnevio.WebAccess.Dialogs
 
             // Opened with annotations and fields; a shortcut is opened as is, not resolved to its
             // target.
-            this.m_doc = (ILFDocument)ws.OpenEntries.OpenEntry(repo, entryId, OpenOption.AnnotationsAndFields, ShortcutOption.NoResolveShortcutToTarget);
+            this.m_doc = (ILFDocument)ws.OpenEntries.OpenEntry(repo, entryId, OpenOption.Default, ShortcutOption.Default);
             this.m_version = (ILFDocumentVersion)((ILFVersionHistory)this.m_doc.VersionControlInfo.VersionHistory).get_VersionByNumber(this.VersionNumber);
 
             MetadataInfo metadataInfo = new VersionFieldsWrapper(this.m_version).SummarizeMetadata();

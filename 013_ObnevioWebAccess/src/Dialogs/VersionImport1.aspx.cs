@@ -1,5 +1,4 @@
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Auth;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;
 using LFSO91Lib;

@@ -1,7 +1,5 @@
 using System;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Enums;
-using Obnevio.WebAccess.Common.Structures;
 using Obnevio.WebAccess.Common.Util;
 using LFSO91Lib;
 using Obnevio.WebAccess.Resources;

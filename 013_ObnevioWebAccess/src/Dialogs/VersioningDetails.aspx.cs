@@ -13,7 +13,6 @@ using System.Text;
 
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Common.RepositoryBrowser;
 using Obnevio.WebAccess.Controls;
 using Obnevio.WebAccess.Resources;
 

@@ -6,7 +6,6 @@ using System.Text;
 using System.Web;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using Las713 = Obnevio.AcceleratorServices.Contracts_7_1_3;
 using Utils = Obnevio.WebAccess.Common.Util;
 using System.Diagnostics;
 

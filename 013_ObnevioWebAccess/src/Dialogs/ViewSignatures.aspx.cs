@@ -9,10 +9,7 @@ using System.Diagnostics;
 using Obnevio.WebAccess.Common;
 using LFSO91Lib;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.DocumentViewer;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccess.SystemSupport;
-using Obnevio.WebAccess.Common.Dialogs;
 using System.Security.Cryptography.X509Certificates;
 
 
@@ -103,7 +100,7 @@ namespace Obnevio.WebAccess.Dialogs
             RenderGrid();
 
             timer.Stop();
-            Obnevio.WebAccess.Common.Logger.LogMessage(Common.Logger.LogLevel.Extended3, "ViewSignatures:Render Grid time {0}ms", timer.ElapsedMilliseconds);
+            Obnevio.WebAccess.Common.Logger.LogMessage(Common.Logger.LogLevel.ExtremeDetail, "ViewSignatures:Render Grid time {0}ms", timer.ElapsedMilliseconds);
 
 
             // base.OnLoad runs after the grid is built, so the base dialog sees the final title,
@@ -186,7 +183,7 @@ namespace Obnevio.WebAccess.Dialogs
 				| DocumentSignature.UserName));
 
             timer.Stop();
-            Logger.LogMessage(Common.Logger.LogLevel.Extended3, "GetSignatures {0}ms", timer.ElapsedMilliseconds);
+            Logger.LogMessage(Common.Logger.LogLevel.ExtremeDetail, "GetSignatures {0}ms", timer.ElapsedMilliseconds);
             
             //checks for valid counter signs  
             Dictionary<int, List<int>> preserversAdjList  = new Dictionary<int, List<int>>();
@@ -222,7 +219,7 @@ namespace Obnevio.WebAccess.Dialogs
             // 12:00, 11:00, 10:00.
             allSigs = allSigs.OrderByDescending(sig2 => sig2.Timestamp).ToList();
             timer.Stop();
-            Logger.LogMessage(Common.Logger.LogLevel.Extended3, "ViewSignatures:RenderGird:BuildAdjacenyList {0}ms", timer.ElapsedMilliseconds);
+            Logger.LogMessage(Common.Logger.LogLevel.ExtremeDetail, "ViewSignatures:RenderGird:BuildAdjacenyList {0}ms", timer.ElapsedMilliseconds);
             
             //clear info from previous timing runs
             ViewSignaturesGrid.ClearTimers();
@@ -240,7 +237,7 @@ namespace Obnevio.WebAccess.Dialogs
 			}
             
             timer.Stop();
-            Logger.LogMessage(Common.Logger.LogLevel.Extended3, "RenderGridRows {0}ms", timer.ElapsedMilliseconds);
+            Logger.LogMessage(Common.Logger.LogLevel.ExtremeDetail, "RenderGridRows {0}ms", timer.ElapsedMilliseconds);
             bttnRemove.Enabled = hasVersionDeletion;
 
             ViewSignaturesGrid.LogTimers();

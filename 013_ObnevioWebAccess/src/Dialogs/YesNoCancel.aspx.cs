@@ -6,10 +6,8 @@ using System.Web.UI.WebControls;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.UserSettings;
-using Obnevio.WebAccess.Common.Structures;
 using LFSO91Lib;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccess.Common.Dialogs;
 
 namespace Obnevio.WebAccess.Dialogs
 {

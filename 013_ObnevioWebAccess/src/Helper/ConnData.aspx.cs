@@ -10,7 +10,6 @@ using System.Web.UI.HtmlControls;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Common.TemplateColor;
 using System.Collections;
 using System.Xml;
 using System.Web.UI.WebControls;

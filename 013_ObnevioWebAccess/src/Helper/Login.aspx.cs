@@ -110,7 +110,7 @@ namespace Obnevio.WebAccess.Helper
             {
                 ErrorMessage.InnerText = "";
 
-                Logger.LogMessage(Logger.LogLevel.Debug1, "Login attempt. Repository: {0} User name: {1}",
+                Logger.LogMessage(Logger.LogLevel.Debug, "Login attempt. Repository: {0} User name: {1}",
                                         RepositoryName, UserNameBox.Value);
                 ConnectionManager cm = ConnectionManager.GetConnectionManager(Session);
                 Repository repos = cm.GetRepositoryByNameEx(Server.HtmlDecode(RepositoryName), false);
@@ -153,7 +153,7 @@ namespace Obnevio.WebAccess.Helper
                 }
                 else
                 {
-                    Logger.LogMessage(Logger.LogLevel.Debug1, "Login successful. Repository: {0} User name: {1}",
+                    Logger.LogMessage(Logger.LogLevel.Debug, "Login successful. Repository: {0} User name: {1}",
                                             repos.Name, usernameActual);
 
                     Finish();

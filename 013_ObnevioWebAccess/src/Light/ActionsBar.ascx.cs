@@ -11,7 +11,6 @@ using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccess.Common.JavaScriptBuilder;
 using LFSO91Lib;
 
 namespace Obnevio.WebAccess.Light

@@ -194,7 +194,7 @@ namespace Obnevio.WebAccess.Light
                OldPasswordInput.Value, connection.Secure);
 
             // The user name is logged, but never either password.
-            Logger.LogMessage(Logger.LogLevel.info, "Change password attempt. Repository: {0} User name: {1}", this.RepositoryName, user.Name);
+            Logger.LogMessage(Logger.LogLevel.Information, "Change password attempt. Repository: {0} User name: {1}", this.RepositoryName, user.Name);
             
             // Update must follow SetAccountPassword for the change to be saved.
             user.SetAccountPassword(OldPasswordInput.Value, NewPasswordInput.Value);
@@ -206,7 +206,7 @@ namespace Obnevio.WebAccess.Light
             this.MessageDiv.InnerText = StringTable.GetString("PASSWORD_CHANGE_SUCCESS");
             this.MessageDiv.Visible = true;
 
-            Logger.LogMessage(Logger.LogLevel.info, "Change password successful. Repository: {0} User name: {1}", this.RepositoryName, user.Name);
+            Logger.LogMessage(Logger.LogLevel.Information, "Change password successful. Repository: {0} User name: {1}", this.RepositoryName, user.Name);
         }
 
         public string RepositoryName

@@ -8,12 +8,8 @@ using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Controls;
 using LFSO91Lib;
-using Obnevio.Util;
-using Obnevio.WebAccess.InputValidator;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccessCommon;
 using System.Web.UI.HtmlControls;
-using Obnevio.WebAccess.Reporting;
 using Web.Util;
 
 namespace Obnevio.WebAccess.Light

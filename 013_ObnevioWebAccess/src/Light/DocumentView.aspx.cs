@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Text;
-using Obnevio.WebAccess.Common.ShareDocs;
 using Obnevio.WebAccess.Common.Util;
 using DocumentProcessor91;
 using LFSO91Lib;
@@ -454,7 +453,7 @@ namespace Obnevio.WebAccess.Light
                     UserSettings settings = session.ConnectionManager.GetUserSettings(database);
                     EntryHelper.RecordRecentEntry(database, settings, Path, false);
 
-                    ILFDocument doc = (ILFDocument)session.OpenEntries.OpenEntry(RepositoryName, EntryID, OpenOption.OpenForDefault, ShortcutOption.ResolveShortcut);
+                    ILFDocument doc = (ILFDocument)session.OpenEntries.OpenEntry(RepositoryName, EntryID, OpenOption.Default, ShortcutOption.Semantic);
                     LFDocumentPages lfpages = doc.Pages;
                     LFEffectiveRights rights = doc.EffectiveRights;
 

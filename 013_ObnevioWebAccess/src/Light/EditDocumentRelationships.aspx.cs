@@ -112,7 +112,7 @@ namespace Obnevio.WebAccess.Light
                     return;
                 }
 
-                WebAccessSession wsession = Util.WebAccessSession.GetSessionObject();
+                WebAccessSession wsession = Common.Util.WebAccessSession.GetSessionObject();
                 LFDatabase database = wsession.ConnectionManager.GetRepositoryByName(RepositoryName);
                 string id = Request["id"];
                 if (!string.IsNullOrEmpty(id))
@@ -175,7 +175,7 @@ namespace Obnevio.WebAccess.Light
                     // If access is denied partway up the tree, the path is shown as the repository
                     // root followed by an ellipsis, and any folders already collected are appended
                     // after it.
-                    if (ErrorHandler.ConvertToLfError(ex.ErrorCode) == ERRORCODES.EZ_ACCESS_DENIED)
+                    if (ErrorHandler.ConvertToLfError(ex.ErrorCode) == (int)LfErrorEnum.LF_E_ACCESS_DENIED)
                     {
                         HtmlAnchor repoAnchor = new HtmlAnchor();
                         repoAnchor.HRef = string.Format("FolderListing.aspx?db={0}&id={1}", RepositoryName, this.ROOT_ID);
@@ -254,7 +254,7 @@ namespace Obnevio.WebAccess.Light
         /// <param name="doc">The LFDocument whose links to display.</param>
         private void PrepareLinkData(LFDocument doc)
         {
-            WebAccessSession wsession = Util.WebAccessSession.GetSessionObject();
+            WebAccessSession wsession = Common.Util.WebAccessSession.GetSessionObject();
             LFDatabase database = wsession.ConnectionManager.GetRepositoryByName(RepositoryName);
 
             this.LinksList.Controls.Clear();
@@ -350,7 +350,7 @@ namespace Obnevio.WebAccess.Light
         /// <param name="e">The empty event args.</param>
         protected void AddButton_Click(object sender, EventArgs e)
         {
-            WebAccessSession wsession = Util.WebAccessSession.GetSessionObject();
+            WebAccessSession wsession = Common.Util.WebAccessSession.GetSessionObject();
             LFDatabase database = wsession.ConnectionManager.GetRepositoryByName(RepositoryName);
             // The document is loaded again from EntryID on each click, because entry handles do
             // not outlive the request that created them.
@@ -429,7 +429,7 @@ namespace Obnevio.WebAccess.Light
         /// <param name="e">The empty event args</param>
         protected void RemoveButton_Click(object sender, EventArgs e)
         {
-            WebAccessSession wsession = Util.WebAccessSession.GetSessionObject();
+            WebAccessSession wsession = Common.Util.WebAccessSession.GetSessionObject();
             LFDatabase database = wsession.ConnectionManager.GetRepositoryByName(RepositoryName);
             LFDocument doc = (LFDocument)database.GetEntryByID(this.EntryID);
             try

@@ -312,7 +312,7 @@ namespace Obnevio.WebAccess.Light
 
         private Common.WA_Document_Format getSelectedDocumentFormat()
         {
-            Common.WA_Document_Format docformat = Common.WA_Document_Format.Pdf;
+            Common.WA_Document_Format docformat = Common.WA_Document_Format.PDF;
             int docformatValue = (int)docformat;
             int.TryParse(ImageFormatSelect.SelectedValue, out docformatValue);
 
@@ -367,12 +367,12 @@ namespace Obnevio.WebAccess.Light
                     this.RepositoryName = Request["db"];
 
                     this.SendEmail.Text = StringTable.GetString("SEND");
-                    this.ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_PDF"), ((int)Common.WA_Document_Format.Pdf).ToString(), true));
-                    this.ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_TIFFLZW"), ((int)Common.WA_Document_Format.TIFF).ToString()));
-                    this.ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_TIFFG4"), ((int)Common.WA_Document_Format.CCITTG4).ToString()));
+                    this.ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_PDF"), ((int)Common.WA_Document_Format.PDF).ToString(), true));
+                    this.ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_TIFFLZW"), ((int)Common.WA_Document_Format.TIFFLZW).ToString()));
+                    this.ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_TIFFG4"), ((int)Common.WA_Document_Format.TIFFG4).ToString()));
                     this.ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_BMP"), ((int)Common.WA_Document_Format.BMP).ToString()));
-                    this.ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_PNG"), ((int)Common.WA_Document_Format.PngGrayScale).ToString()));
-                    this.ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_2_COLOR_PNG"), ((int)Common.WA_Document_Format.PngColors).ToString()));
+                    this.ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_PNG"), ((int)Common.WA_Document_Format.PNG).ToString()));
+                    this.ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_2_COLOR_PNG"), ((int)Common.WA_Document_Format.Two_Color_PNG).ToString()));
                     this.ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_JPEG"), ((int)Common.WA_Document_Format.JPEG).ToString()));
                     this.ImageFormatSelect.Items.Add(new ListItem(StringTable.GetString("DOCUMENT_FORMAT_TIFFJPEG"), ((int)Common.WA_Document_Format.TIFFJPEG).ToString()));
 
@@ -572,7 +572,7 @@ namespace Obnevio.WebAccess.Light
                 }
 
                 //now we check for any page limit flags
-                if (!m_confirmed && m_attachmentType == EmailAttachmentType.FILES && this.getSelectedDocumentFormat() == Common.WA_Document_Format.Pdf && SomeExceededPageLimit)
+                if (!m_confirmed && m_attachmentType == EmailAttachmentType.FILES && this.getSelectedDocumentFormat() == Common.WA_Document_Format.PDF && SomeExceededPageLimit)
                 {
                     string pdfPageExceededMessage = StringTable.GetString("EMAIL_EXCEED_PDF_PAGE_LIMIT_FORMATTER");
                     string pageLimitNotice = string.Format("{0} {1}", PageLimit, StringTable.GetString((PageLimit == 1) ? "PAGE_LOWERCASE" : "PAGES_LOWERCASE"));

@@ -10,7 +10,6 @@ using Obnevio.WebAccess.Resources;
 using LFSO91Lib;
 using System.Text.RegularExpressions;
 using Obnevio.DocumentServices;
-using Obnevio.WebAccess.ExportService;
 using System.Threading;
 
 namespace Obnevio.WebAccess.Light
@@ -412,11 +411,11 @@ namespace Obnevio.WebAccess.Light
                 }
 
                 // Only image exports carry a watermark. Every other type gets an empty string.
-                string watermark = SelectWatermark.Items.Count > 0 && type == Obnevio.WebAccess.Common.ExportType.IMAGE ? SelectWatermark.SelectedValue : "";
+                string watermark = SelectWatermark.Items.Count > 0 && type == Obnevio.WebAccess.Common.ExportType.Image ? SelectWatermark.SelectedValue : "";
 
                 int exportId = 0;
 
-                if (type == Obnevio.WebAccess.Common.ExportType.IMAGE && int.Parse(HowImageExport.SelectedValue) == (int)Obnevio.DocumentServices.FileFormat.FF_PDF)
+                if (type == Obnevio.WebAccess.Common.ExportType.Image && int.Parse(HowImageExport.SelectedValue) == (int)Obnevio.DocumentServices.FileFormat.FF_PDF)
                 {
                     // check number of pages in PDF to see if limit is exceeded
                     if (!m_confirmed && ((Quantity1.Checked && pagecount > this.PageLimit) || (pages != null && pages.Count > this.PageLimit))) {
@@ -464,12 +463,12 @@ namespace Obnevio.WebAccess.Light
 
                 // check status of export
                 bool doneWait = false;
-                ExportState state = ExportState.EXPORTING; // start in the exporting state
+                ExportState state = ExportState.Exporting; // start in the exporting state
                 while (!doneWait)
                 {
                     ExportEntry entryinfo = Common.ExportServiceManager.Instance.GetExportEntry(exportId);
                     state = entryinfo.Status.State;
-                    if (state == ExportState.ERROR)
+                    if (state == ExportState.Failed)
                     {
                         // On failure the buffered output is cleared and the service's message is
                         // shown on the page.
@@ -479,7 +478,7 @@ namespace Obnevio.WebAccess.Light
                         doneWait = true;
                         return;
                     }
-                    if (state == ExportState.COMPLETE)
+                    if (state == ExportState.Completed)
                     {
                         doneWait = true;
                     }
@@ -501,12 +500,12 @@ namespace Obnevio.WebAccess.Light
             {
                 // Only logs at debug level. The abort is how the redirect finishes, so it is not
                 // shown as an error.
-                Logger.LogMessage(Logger.LogLevel.DEBUG, "ExportAction ThreadAbortException");
+                Logger.LogMessage(Logger.LogLevel.Debug, "ExportAction ThreadAbortException");
                 Logger.LogException(tae);
             }
             catch (Exception ex)
             {
-                Logger.LogMessage(Logger.LogLevel.DEBUG, "ExportAction Exception");
+                Logger.LogMessage(Logger.LogLevel.Debug, "ExportAction Exception");
                 Logger.LogException(ex);
                 // Other failures, including bad ranges and exceeded pages thrown above, become the
                 // page's error text.

@@ -117,7 +117,7 @@ namespace Obnevio.WebAccess.Light
                     sb.AppendLine(string.Format(StringTable.GetString("TILE_DATA_SESSION_ERROR_FORMATTER_TWO"), innerEx.Message));
                     sb.AppendLine(string.Format(StringTable.GetString("TILE_DATA_SESSION_ERROR_FORMATTER_THREE"), innerEx.StackTrace));
                 }
-                Obnevio.WebAccess.Common.Logger.LogMessage(Logger.LogLevel.ERROR_LEVEL, sb.ToString());
+                Obnevio.WebAccess.Common.Logger.LogMessage(Logger.LogLevel.Error, sb.ToString());
             }
         }
 
@@ -129,7 +129,7 @@ namespace Obnevio.WebAccess.Light
             WebAccessSession was = WebAccessSession.GetSessionObject();
             was.ConnectionManager.GetRepositoryByName(reposName, false);
 
-            ILFEntry entry = was.OpenEntries.OpenEntry(reposName, docId, OpenOption.ReadOnly, ShortcutOption.CurrentVersion);
+            ILFEntry entry = was.OpenEntries.OpenEntry(reposName, docId, OpenOption.ReadOnly, ShortcutOption.Default);
             if (entry.IsShortcut)
             {
                 entry = (ILFEntry)((LFShortcut)entry).EntryReferenced;

@@ -49,7 +49,7 @@ namespace Obnevio.WebAccess.Light
                   errorData.AppendLine(string.Format(StringTable.GetString("TILE_DATA_SESSION_ERROR_FORMATTER_TWO"), currEx.Message));
                   errorData.AppendLine(string.Format(StringTable.GetString("TILE_DATA_SESSION_ERROR_FORMATTER_THREE"), currEx.StackTrace));
                 }
-                Logger.LogMessage(Logger.LogLevel.ERROR, errorData.ToString(), new object[0]);
+                Logger.LogMessage(Logger.LogLevel.Error, errorData.ToString(), new object[0]);
                 m_data = new byte[0];
             }
             return iar;
@@ -158,7 +158,7 @@ namespace Obnevio.WebAccess.Light
         {
             WebAccessSession session = WebAccessSession.GetSessionObject();
             session.ConnectionManager.GetRepositoryByName(reposName, false);
-            ILFEntry docEntry = session.OpenEntries.OpenEntry(reposName, docId, OpenOption.ParentDatabase, ShortcutOption.Dereference);
+            ILFEntry docEntry = session.OpenEntries.OpenEntry(reposName, docId, OpenOption.Default, ShortcutOption.Semantic);
 
             if (docEntry.IsShortcut)
                 docEntry = (ILFEntry)(((LFShortcut)docEntry).EntryReferenced);
@@ -187,7 +187,7 @@ namespace Obnevio.WebAccess.Light
         {
             WebAccessSession session = WebAccessSession.GetSessionObject();
             session.ConnectionManager.GetRepositoryByName(reposName, false);
-            ILFEntry docEntry = session.OpenEntries.OpenEntry(reposName, docId, OpenOption.ParentDatabase, ShortcutOption.Dereference);
+            ILFEntry docEntry = session.OpenEntries.OpenEntry(reposName, docId, OpenOption.Default, ShortcutOption.Semantic);
 
             if (docEntry.IsShortcut)
                 docEntry = (ILFEntry)(((LFShortcut)docEntry).EntryReferenced);

@@ -651,19 +651,19 @@ namespace Obnevio.WebAccess.Light
 			{
 				long lfErrorCode = ErrorHandler.ConvertToLfError(exception.ErrorCode);
 
-				if (lfErrorCode == LfErrorCodes.LFERR_BK_PASSWORD_CONTAINS_USERNAME)
+				if (lfErrorCode == (long)LfErrorEnum.FCSERR_PASSWORD_USERNAME_CONTAINED)
 				{
 					ErrorMessage.InnerText = StringTable.GetString ("PASSWORD_USERNAME_CONTAINED_ERROR");
 				}
-				else if (lfErrorCode == LfErrorCodes.LFERR_BK_NOT_LONG_ENOUGH)
+				else if (lfErrorCode == (long)LfErrorEnum.FCSERR_PASSWORD_MINIMUM_LENGTH_EXCEPTION)
 				{
 					ErrorMessage.InnerText = StringTable.GetString ("PASSWORD_MINIMUM_LENGTH_EXCEPTION_ERROR");
 				}
-				else if (lfErrorCode == LfErrorCodes.LFERR_BK_NOT_COMPLEX_ENOUGH)
+				else if (lfErrorCode == (long)LfErrorEnum.FCSERR_PASSWORD_SIMPLE)
 				{
 					ErrorMessage.InnerText = StringTable.GetString ("PASSWORD_SIMPLE_ERROR");
 				}
-				else if (lfErrorCode == LfErrorCodes.LFERR_BK_REPEATED)
+				else if (lfErrorCode == (long)LfErrorEnum.FCSERR_PASSWORD_PREVIOUSLY_USED)
 				{
 					ErrorMessage.InnerText = StringTable.GetString ("PASSWORD_PREVIOUSLY_USED_ERROR");
 				}

@@ -2,7 +2,6 @@ using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccess.Exceptions;
 using LFSO91Lib;
 using System;
 using System.Runtime.InteropServices;

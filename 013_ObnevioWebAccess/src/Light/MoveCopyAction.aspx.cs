@@ -271,8 +271,8 @@ namespace Obnevio.WebAccess.Light
                     }
 
                     // do the thing so that it can be undone
-                    session.UndoManager.PushUndoEvent(this.RepositoryName, new Obnevio.WebAccess.Common.UndoContents(Obnevio.WebAccess.Common.UndoCommand.ADD,
-                        newEntries.ToArray(), Obnevio.WebAccess.Common.UndoItemType.ENTRY));
+                    session.UndoManager.PushUndoEvent(this.RepositoryName, new Obnevio.WebAccess.Common.UndoContents(Obnevio.WebAccess.Common.UndoCommand.Create,
+                        newEntries.ToArray(), Obnevio.WebAccess.Common.UndoItemType.Entry));
                 }
                 else
                 {

@@ -11,7 +11,6 @@ using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Resources;
 using LFSO91Lib;
 using System.IO;
-using Obnevio.WebAccess.Common.AssemblyLoadingHelper;
 
 namespace Obnevio.WebAccess.Light
 {

@@ -321,7 +321,7 @@ namespace Obnevio.WebAccess.Light
             /* the search-partial-matches setting is a string not a boolean. */
             bool matchSubstrings = settings["[SETTINGS]SearchPartialMatches"] != "No";
             string savedQuickSearchFlags = settings["[SEARCH]QuickSearchFlags"];
-            SearchTypeFlags searchTypeFlags = (savedQuickSearchFlags == null ? SearchTypeFlags.tfFullText : (SearchTypeFlags)(int.Parse(savedQuickSearchFlags)));
+            SearchTypeFlags searchTypeFlags = (savedQuickSearchFlags == null ? SearchTypeFlags.Text : (SearchTypeFlags)(int.Parse(savedQuickSearchFlags)));
             /* Create the search */
             StringBuilder conditionBuilder = new StringBuilder();
 
@@ -331,17 +331,17 @@ namespace Obnevio.WebAccess.Light
             quoteEscapedExactSearchString = quoteEscapedExactSearchString.Replace("\"", "\"\"");
             quoteEscapedPartSearchstring = quoteEscapedPartSearchstring.Replace("\"", "\"\"");
 
-            if ((searchTypeFlags & SearchTypeFlags.tfFullText) > 0)
+            if ((searchTypeFlags & SearchTypeFlags.Text) > 0)
             {
                 conditionBuilder.AppendFormat("\"{0}\"", searchstring);
             }
-            if ((searchTypeFlags & SearchTypeFlags.tfDocumentName) > 0)
+            if ((searchTypeFlags & SearchTypeFlags.Name) > 0)
             {
                 if (conditionBuilder.Length > 0)
                     conditionBuilder.Append(" | ");
                 conditionBuilder.AppendFormat("{{LF:name=\"{0}\", Type=\"DFS\"}}", quoteEscapedPartSearchstring);
             }
-            if ((searchTypeFlags & SearchTypeFlags.tfMetadata) > 0)
+            if ((searchTypeFlags & SearchTypeFlags.Fields) > 0)
             {
                 if (conditionBuilder.Length > 0)
                     conditionBuilder.Append(" | ");
@@ -349,7 +349,7 @@ namespace Obnevio.WebAccess.Light
                 if (matchSubstrings)
                     conditionBuilder.AppendFormat(" | {{[]:[]=\"{0}\"}}", searchstring);
             }
-            if ((searchTypeFlags & SearchTypeFlags.tfAnnotations) > 0)
+            if ((searchTypeFlags & SearchTypeFlags.Annotations) > 0)
             {
                 if (conditionBuilder.Length > 0)
                     conditionBuilder.Append(" | ");

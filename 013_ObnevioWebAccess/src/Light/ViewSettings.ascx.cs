@@ -4,9 +4,7 @@ using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.SessionState;
 using System.Web.UI;
-using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.LightCommon;
 using Obnevio.WebAccess.Resources;
 
 namespace Obnevio.WebAccess.Light

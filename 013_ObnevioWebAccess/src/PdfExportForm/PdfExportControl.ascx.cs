@@ -188,7 +188,7 @@ namespace Obnevio.WebAccess.PdfExportForm
 				// PDF Export
 				string[] entrySpecs = new string[1] { DocumentId.ToString() };
                 int[] versionSpecs = new int[1] { Convert.ToInt32(Version) };
-				int result = ExportServiceManager.Instance.StartExportWithOptions(RepositoryName, ExportType.PdfExport, entrySpecs, exportOptions, true, versionSpecs);
+				int result = ExportServiceManager.Instance.StartExportWithOptions(RepositoryName, ExportType.PDF, entrySpecs, exportOptions, true, versionSpecs);
 				// The token lets the client poll for and fetch the export result.
 				tokenValue.Value = result.ToString();
 			}

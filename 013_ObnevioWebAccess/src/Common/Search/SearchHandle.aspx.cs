@@ -13,7 +13,6 @@ using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common;
 using System.Web.Mobile;
 using System.Web.Hosting;
-using Microsoft.Web.Infrastructure.DynamicModuleHelper;
 using System.Web.Script.Serialization;
 using System.Globalization;
 

@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Obnevio.WebAccess.UI;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Runtime.InteropServices;
 using System.Text;
-using Obnevio.WebAccess.MessageBox;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Resources;
@@ -109,7 +108,7 @@ namespace Obnevio.WebAccess.Dialogs.Export
             }
             catch (COMException e)
             {
-                LFMessage message = ErrorHandler.Standardize(e);
+                Exception message = ErrorHandler.Standardize(e);
                 // print out end-user message
                 Response.Write(StringTable.GetString("ERROR_PROMPT") + " " + message.Message);
                 // log it

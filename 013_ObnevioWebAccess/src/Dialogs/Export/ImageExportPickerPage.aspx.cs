@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 
-using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Controls;
 using Obnevio.WebAccess.Common.Util;
@@ -25,8 +24,8 @@ namespace Obnevio.WebAccess.Dialogs.Export
 		protected TextBox PasswordBox;
 		protected HiddenField PageCount;
 
-		public readonly int TIFF_BW = (int)EImageFormat.TIFFG4;
-		public readonly int PNG_BW = (int)EImageFormat.Color2;
+		public readonly int TIFF_BW = (int)WA_Document_Format.TIFFG4;
+		public readonly int PNG_BW = (int)WA_Document_Format.Two_Color_PNG;
 
 		public string RepositoryName
 		{
@@ -147,31 +146,31 @@ namespace Obnevio.WebAccess.Dialogs.Export
 				// list of output formats.
 				Common.UserSettings.UserSettings settings = cManager.GetUserSettings(repository);
                 ImageFormatDD.Items.Add(new ListItem(Resources.StringTable.GetString("DOCUMENT_FORMAT_PDF"),
-					((int)EImageFormat.PDF).ToString()));
+					((int)WA_Document_Format.PDF).ToString()));
                 ImageFormatDD.Items.Add(new ListItem(Resources.StringTable.GetString("DOCUMENT_FORMAT_TIFFLZW"),
-					((int)EImageFormat.TIFFLZW).ToString()));
+					((int)WA_Document_Format.TIFFLZW).ToString()));
 				ImageFormatDD.Items.Add(new ListItem(Resources.StringTable.GetString("DOCUMENT_FORMAT_TIFFG4"),
-					((int)EImageFormat.TIFFG4).ToString()));
+					((int)WA_Document_Format.TIFFG4).ToString()));
 				ImageFormatDD.Items.Add(new ListItem(Resources.StringTable.GetString("DOCUMENT_FORMAT_BMP"),
-					((int)EImageFormat.BMP).ToString()));
+					((int)WA_Document_Format.BMP).ToString()));
 				ImageFormatDD.Items.Add(new ListItem(Resources.StringTable.GetString("DOCUMENT_FORMAT_PNG"),
-					((int)EImageFormat.PNG).ToString()));
+					((int)WA_Document_Format.PNG).ToString()));
 				ImageFormatDD.Items.Add(new ListItem(Resources.StringTable.GetString("DOCUMENT_FORMAT_2_COLOR_PNG"),
-					((int)EImageFormat.Color2).ToString()));
+					((int)WA_Document_Format.Two_Color_PNG).ToString()));
 				ImageFormatDD.Items.Add(new ListItem(Resources.StringTable.GetString("DOCUMENT_FORMAT_JPEG"),
-					((int)EImageFormat.JPEG).ToString()));
+					((int)WA_Document_Format.JPEG).ToString()));
 				ImageFormatDD.Items.Add(new ListItem(Resources.StringTable.GetString("DOCUMENT_FORMAT_TIFFJPEG"),
-					((int)EImageFormat.TIFFJPEG).ToString()));
+					((int)WA_Document_Format.TIFFJPEG).ToString()));
 
 				// With no saved format the dropdown defaults to PDF. A saved value that matches no
 				// item makes the SelectedValue setter throw.
 				String defaultExtension = settings["[SETTINGS]ExportImageFormat"];
 				if (defaultExtension == null)
-					defaultExtension = ((int)EImageFormat.PDF).ToString();
+					defaultExtension = ((int)WA_Document_Format.PDF).ToString();
 				ImageFormatDD.SelectedValue = defaultExtension;
 				// The password section is hidden only when PDF is preselected and the user exports
 				// PDF/A.
-				if (String.Equals(ImageFormatDD.SelectedValue, ((int)EImageFormat.PDF).ToString()))
+				if (String.Equals(ImageFormatDD.SelectedValue, ((int)WA_Document_Format.PDF).ToString()))
 				{
 					PasswordSection.Style[HtmlTextWriterStyle.Display] = String.Equals(IsPDFA(), "true") ? "none" : "";
 				}
@@ -221,7 +220,7 @@ namespace Obnevio.WebAccess.Dialogs.Export
 
 		public static string GetPDFValue()
 		{
-			return ((int)EImageFormat.PDF).ToString();
+			return ((int)WA_Document_Format.PDF).ToString();
 		}
 
 		/// <summary>

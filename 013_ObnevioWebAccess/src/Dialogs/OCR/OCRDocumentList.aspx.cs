@@ -128,7 +128,7 @@ namespace Obnevio.WebAccess.Dialogs.OCR
 
             if (dpsSavedJob == null)
             {
-                Logger.LogMessage(Logger.LogLevel.EXPLICIT, "Unable to find job id" + jobID);
+                Logger.LogMessage(Logger.LogLevel.ALWAYS, "Unable to find job id" + jobID);
                 // The message is empty; only the log line above records which job id was missing.
                 // The caller's catch shows the generic error.
                 throw new Exception("");

@@ -167,7 +167,7 @@ namespace Obnevio.WebAccess.Dialogs.SettingsModules
             foreach (Column column in currentCols)
             {
                 //Built-in fields
-                if (column.Type == ColType.BuiltInType)
+                if (column.Type == ColType.SystemColumn)
                 {
                     // The row number column is never listed as selectable. Version number is also
                     // skipped when the history right is missing.

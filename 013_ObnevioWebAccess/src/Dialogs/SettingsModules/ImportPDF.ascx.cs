@@ -14,8 +14,6 @@ using LFSO91Lib;
 using Obnevio.WebAccess.Common.Util;
 
 using Obnevio.WebAccess.Controls;
-using Obnevio.WebAccess.UI;
-using Obnevio.WebAccess.Common.Dialogs;
 
 namespace Obnevio.WebAccess.Dialogs.SettingsModules
 {

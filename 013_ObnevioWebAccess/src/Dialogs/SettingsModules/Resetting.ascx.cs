@@ -4,7 +4,6 @@ using System.Web.UI.WebControls;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.UserSettings;
-using Obnevio.WebAccess.Common.WAMessages;
 using Obnevio.WebAccess.Resources;
 
 namespace Obnevio.WebAccess.Dialogs.SettingsModules

@@ -131,7 +131,7 @@ namespace Obnevio.WebAccess.Dialogs.SettingsModules
                     strSelectedOpts.Add(((int)col_type).ToString());
                     strSelectedNames.Add(StringTable.Localize(col_type));
                 } // end if col.Type == ColType.SystemColumn
-                else if (col.Type == ColType.CustomField)
+                else if (col.Type == ColType.Field)
                 {
                     // An "f" prefix marks a custom field so it is not mistaken for a numeric
                     // system column ID.

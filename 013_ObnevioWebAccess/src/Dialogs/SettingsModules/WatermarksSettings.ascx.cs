@@ -16,8 +16,6 @@ using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Controls;
 using Obnevio.WebAccess.Common;
 using LFSO91Lib;
-using Web.Util.Controls;
-using Web.Util.Controls.PageFramework;
 using Obnevio.WebAccess.Common.Util;
 using System.Web.Script.Serialization;
 

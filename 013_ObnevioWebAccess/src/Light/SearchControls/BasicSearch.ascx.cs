@@ -57,12 +57,12 @@ namespace Obnevio.WebAccess.Light.SearchControls
                 // Without a saved flag setting, text and fields are checked by default; a value
                 // that is not numeric makes int.Parse throw.
                 Common.Search.SearchTypeFlags searchFlags = strSearchFlags != null ?
-                    (Common.Search.SearchTypeFlags)int.Parse(strSearchFlags) : Common.Search.SearchTypeFlags.SearchFlagDocsText | Common.Search.SearchTypeFlags.SearchFlagDocsFields;
+                    (Common.Search.SearchTypeFlags)int.Parse(strSearchFlags) : Common.Search.SearchTypeFlags.Text | Common.Search.SearchTypeFlags.Fields;
 
-                TextCheck.Checked = ((int)searchFlags & (int)Common.Search.SearchTypeFlags.SearchFlagDocsText) > 0;
-                NamesCheck.Checked = ((int)searchFlags & (int)Common.Search.SearchTypeFlags.SearchFlagDocsNames) > 0;
-                FieldsCheck.Checked = ((int)searchFlags & (int)Common.Search.SearchTypeFlags.SearchFlagDocsFields) > 0;
-                AnnotationsCheck.Checked = ((int)searchFlags & (int)Common.Search.SearchTypeFlags.SearchFlagDocsAnnotations) > 0;
+                TextCheck.Checked = ((int)searchFlags & (int)Common.Search.SearchTypeFlags.Text) > 0;
+                NamesCheck.Checked = ((int)searchFlags & (int)Common.Search.SearchTypeFlags.Name) > 0;
+                FieldsCheck.Checked = ((int)searchFlags & (int)Common.Search.SearchTypeFlags.Fields) > 0;
+                AnnotationsCheck.Checked = ((int)searchFlags & (int)Common.Search.SearchTypeFlags.Annotations) > 0;
             }
         }
 

@@ -12,7 +12,6 @@ using System.Web.UI;
 using LFSO91Lib;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Common.LicenseService;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.Imaging;
 using Obnevio.WebAccess.Controls;
@@ -47,7 +46,7 @@ namespace Obnevio.WebAccessHandlers
             foreach (int id in entryIds)
             {
                 // 1. case 
-                entry = session.OpenEntries.GetEntry(repoName, id, OpenOption.OpenOption_Normal, ShortcutOption.ShortcutOption_ResolveFacade);
+                entry = session.OpenEntries.GetEntry(repoName, id, OpenOption.Default, ShortcutOption.Semantic);
                 if (entry.EntryType == Entry_Type.ET_Document)
                 {
                     ret = true;
@@ -123,7 +122,7 @@ namespace Obnevio.WebAccessHandlers
                     parentFolderEntry.Dispose();
 
                 // set classification level
-                    ILFFolder tempFolder = (ILFFolder)session.OpenEntries.GetEntry(repoName, info.Id, OpenOption.OpenOption_Normal, ShortcutOption.ShortcutOption_NoResolve);
+                    ILFFolder tempFolder = (ILFFolder)session.OpenEntries.GetEntry(repoName, info.Id, OpenOption.Default, ShortcutOption.Default);
                     // set classification level if the parent folder has a different level
                     if (tempFolder.ClassificationLevel != parentFolderEntry.ClassificationLevel)
                         tempFolder.ClassificationLevel = parentFolderEntry.ClassificationLevel;
@@ -223,7 +222,7 @@ namespace Obnevio.WebAccessHandlers
                     return returnInfo;
                 }
 
-                Logger.LogMessage(Logger.LogLevel.Normal, "Creating New Folder With Metadata: {0}", newFolderName);
+                Logger.LogMessage(Logger.LogLevel.Information, "Creating New Folder With Metadata: {0}", newFolderName);
 
                 LFFolder parentFolderEntry = EntryHelper.GetLFFolderEntry(db, parentFolderPath);
                 folder = new LFFolderClass();
@@ -370,7 +369,7 @@ namespace Obnevio.WebAccessHandlers
                     throw;
                 }
 
-                Logger.LogMessage(Logger.LogLevel.Normal, "Creating New Document: {0}", documentName);
+                Logger.LogMessage(Logger.LogLevel.Information, "Creating New Document: {0}", documentName);
 
                 LFFolder parentFolderEntry = EntryHelper.GetLFFolderEntry(db, folderPath);
                 // A volumeId of -1 selects the parent folder's default volume.
@@ -519,8 +518,8 @@ namespace Obnevio.WebAccessHandlers
                 // when the target folder is missing.
                 ILFDocument srcDocument = (ILFDocument)session.OpenEntries.OpenEntry(repoName,
                                                         srcDocumentId,
-                                                        OpenOption.OpenOption_Normal,
-                                                        ShortcutOption.ShortcutOption_ResolveFacade);
+                                                        OpenOption.Default,
+                                                        ShortcutOption.Semantic);
             
                 Dictionary<string, object> returnInfo = new Dictionary<string, object>();
                 returnInfo["GrandParentID"] = 1;
@@ -541,7 +540,7 @@ namespace Obnevio.WebAccessHandlers
                     return returnInfo;
                 }
 
-                Logger.LogMessage(Logger.LogLevel.Normal, "Creating New Document: {0}", documentName);
+                Logger.LogMessage(Logger.LogLevel.Information, "Creating New Document: {0}", documentName);
 
                 LFFolder parentFolderEntry = EntryHelper.GetLFFolderEntry(db, folderPath);
                 LFVolume volume = volumeId == -1 ? parentFolderEntry.DefaultVolume : db.GetVolumeByID(volumeId);
@@ -738,11 +737,11 @@ namespace Obnevio.WebAccessHandlers
             
                 string delimeter = ";";
             string[] entryIdsParse = entryIds.Split(delimeter.ToCharArray());
-            LFFolder parentFolder = (LFFolder)session.OpenEntries.GetEntry(repoName, int.Parse(parentFolderId), OpenOption.OpenOption_Normal, ShortcutOption.ShortcutOption_NoResolve);
+            LFFolder parentFolder = (LFFolder)session.OpenEntries.GetEntry(repoName, int.Parse(parentFolderId), OpenOption.Default, ShortcutOption.Default);
 
                 for (int i = 0; i < entryIdsParse.Length; i++)
                 {
-                    ILFEntry source = session.OpenEntries.GetEntry(repoName, int.Parse(entryIdsParse[i]), OpenOption.OpenOption_Normal, ShortcutOption.ShortcutOption_NoResolve);
+                    ILFEntry source = session.OpenEntries.GetEntry(repoName, int.Parse(entryIdsParse[i]), OpenOption.Default, ShortcutOption.Default);
                     // A shortcut to a shortcut is copied under the same name. Any other entry gets
                     // the localized "shortcut to" name.
                     LFShortcut shortcut = new LFShortcutClass();
@@ -836,7 +835,7 @@ namespace Obnevio.WebAccessHandlers
                 LFConnection conn = repo.Conn;
 
                 LFDocument lfDoc =
-                    (LFDocument)session.OpenEntries.GetEntry(repoName, int.Parse(entryId), OpenOption.OpenOption_Normal, ShortcutOption.ShortcutOption_ResolveFacade);
+                    (LFDocument)session.OpenEntries.GetEntry(repoName, int.Parse(entryId), OpenOption.Default, ShortcutOption.Semantic);
 
                 UploadManager upMan = UploadManager.Instance;
                 string targetFile = upMan.getFilePath(uploadManToken);
@@ -947,7 +946,7 @@ namespace Obnevio.WebAccessHandlers
 
                 for (int i = 0; i < ids.Length; i++)
                 {
-                    ILFEntry item = session.OpenEntries.GetEntry(repoName, int.Parse(ids[i]), OpenOption.OpenOption_Normal, ShortcutOption.ShortcutOption_ResolveFacade);
+                    ILFEntry item = session.OpenEntries.GetEntry(repoName, int.Parse(ids[i]), OpenOption.Default, ShortcutOption.Semantic);
                     if (item.EntryType == Entry_Type.ET_Document)
                     {
                         LFDocument lfDoc = (LFDocument)item;
@@ -1035,7 +1034,7 @@ namespace Obnevio.WebAccessHandlers
             try
             {
                 WebAccessSession session = WebAccessSession.GetSessionObject(this.context.Session);
-                LFDocument lfDoc = (LFDocument)session.OpenEntries.GetEntry(repoName, documentId, OpenOption.OpenOption_Normal, ShortcutOption.ShortcutOption_NoResolve);
+                LFDocument lfDoc = (LFDocument)session.OpenEntries.GetEntry(repoName, documentId, OpenOption.Default, ShortcutOption.Default);
                 TextExtractionWrapper tWrapper = new TextExtractionWrapper();
                 tWrapper.Extract(lfDoc, true);
             }

@@ -13,7 +13,6 @@ using Obnevio.Workflow.BusinessProcess;
 using Obnevio.Workflow.BusinessProcess.Instructions;
 using Obnevio.Workflow.BusinessProcess.Messages;
 using Obnevio.Workflow.BusinessProcess.Security;
-using Web.Util.Collections;
 
 namespace Obnevio.WebAccessHandlers
 {

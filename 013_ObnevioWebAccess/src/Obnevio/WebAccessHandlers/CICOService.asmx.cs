@@ -72,8 +72,8 @@ namespace Obnevio.WebAccessHandlers
 
                 LFSO91Lib.LFDocument objEntry =
                     (LFSO91Lib.LFDocument)
-                    sessionObject.OpenEntries.GetEntry(repoName, documentId, OpenOption.Normal,
-                                                       WebAccess.Common.Util.ShortcutOption.Redirect);
+                    sessionObject.OpenEntries.GetEntry(repoName, documentId, OpenOption.Default,
+                                                       WebAccess.Common.Util.ShortcutOption.Semantic);
 
                 //If Physical Lock is not enabled on document then enable it
                 LFSO91Lib.LFPLockData pldata = objEntry.PLockData;
@@ -131,8 +131,8 @@ namespace Obnevio.WebAccessHandlers
 
                 LFSO91Lib.LFDocument objEntry =
                     (LFSO91Lib.LFDocument)
-                    sessionObject.OpenEntries.GetEntry(repoName, documentId, OpenOption.Normal,
-                                                       WebAccess.Common.Util.ShortcutOption.Redirect);
+                    sessionObject.OpenEntries.GetEntry(repoName, documentId, OpenOption.Default,
+                                                       WebAccess.Common.Util.ShortcutOption.Semantic);
 
                 LFSO91Lib.ILFPLockData plock = objEntry.PLockData;
                 // A lock held by another user blocks the change; an unlocked document falls
@@ -202,7 +202,7 @@ namespace Obnevio.WebAccessHandlers
                 {
                     LFSO91Lib.LFDocument docEntry =
                         (LFSO91Lib.LFDocument)
-                        session.OpenEntries.GetEntry(repoName, docId, OpenOption.Normal, WebAccess.Common.Util.ShortcutOption.Redirect);
+                        session.OpenEntries.GetEntry(repoName, docId, OpenOption.Default, WebAccess.Common.Util.ShortcutOption.Semantic);
 
                     LFSO91Lib.ILFPLockData pLock = docEntry.PLockData;
 
@@ -331,8 +331,8 @@ namespace Obnevio.WebAccessHandlers
                 WebAccessSession sessionObject = WebAccessSession.GetSessionObject(this.context.Session);
                 LFSO91Lib.LFDocument oEntry =
                     (LFSO91Lib.LFDocument)
-                    sessionObject.OpenEntries.GetEntry(repoName, documentId, OpenOption.Normal,
-                                                       WebAccess.Common.Util.ShortcutOption.Redirect);
+                    sessionObject.OpenEntries.GetEntry(repoName, documentId, OpenOption.Default,
+                                                       WebAccess.Common.Util.ShortcutOption.Semantic);
 
                 LFSO91Lib.LFElectFile oElectFile = oEntry.ElectFile;
                 // The extension includes its leading dot, for example ".pdf" for "a.pdf", and is
@@ -459,13 +459,13 @@ namespace Obnevio.WebAccessHandlers
 
             LFSO91Lib.LFDocument parentEntry =
                 (LFSO91Lib.LFDocument)
-                sessionObject.OpenEntries.GetEntry(repoName, documentId, OpenOption.Normal,
-                                                   WebAccess.Common.Util.ShortcutOption.Redirect);
+                sessionObject.OpenEntries.GetEntry(repoName, documentId, OpenOption.Default,
+                                                   WebAccess.Common.Util.ShortcutOption.Semantic);
 
             LFSO91Lib.LFDocument childEntry =
                 (LFSO91Lib.LFDocument)
-                sessionObject.OpenEntries.GetEntry(repoName, newDocumentId, OpenOption.Normal,
-                                                   WebAccess.Common.Util.ShortcutOption.Normal);
+                sessionObject.OpenEntries.GetEntry(repoName, newDocumentId, OpenOption.Default,
+                                                   WebAccess.Common.Util.ShortcutOption.Default);
 
             //get version group
             LFSO91Lib.LFVersionData parentVerData = parentEntry.VersionData;
@@ -509,15 +509,15 @@ namespace Obnevio.WebAccessHandlers
 
             LFSO91Lib.LFDocument entry =
                 (LFSO91Lib.LFDocument)
-                sessionObject.OpenEntries.GetEntry(repoName, documentId, OpenOption.Normal,
-                                                   WebAccess.Common.Util.ShortcutOption.Redirect);
+                sessionObject.OpenEntries.GetEntry(repoName, documentId, OpenOption.Default,
+                                                   WebAccess.Common.Util.ShortcutOption.Semantic);
 
             // Zero or a negative id means there is no new entry to open.
             if(newDocumentId > 0)
             {
                 LFSO91Lib.LFDocument newEntry = (LFSO91Lib.LFDocument)
-                sessionObject.OpenEntries.GetEntry(repoName, newDocumentId, OpenOption.Normal,
-                                                       WebAccess.Common.Util.ShortcutOption.Normal);
+                sessionObject.OpenEntries.GetEntry(repoName, newDocumentId, OpenOption.Default,
+                                                       WebAccess.Common.Util.ShortcutOption.Default);
             }
 
             bool success = false;

@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.Services;
 using System.Web.SessionState;
 
-using WebAccessCommon;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.UserSettings;
@@ -204,7 +203,7 @@ namespace Obnevio.WebAccessHandlers
                             // Target clipboard is a entry. The page being added should be inserted after the last existing page.
                             //
                             EntryClipboardEntry entryClipboardEntry = (EntryClipboardEntry)tgtClipbrd.item;
-                            ILFDocument tgtDoc = (ILFDocument)sessionObject.OpenEntries.OpenEntry(repoName, entryClipboardEntry.EntryId, OpenOption.Normal, Obnevio.WebAccess.Common.Util.ShortcutOption.Redirect);
+                            ILFDocument tgtDoc = (ILFDocument)sessionObject.OpenEntries.OpenEntry(repoName, entryClipboardEntry.EntryId, OpenOption.Default, Obnevio.WebAccess.Common.Util.ShortcutOption.Semantic);
                             // For example, a target with 5 pages gives tgtPage 6, so pasted pages
                             // go after the last page.
                             ret.Add("tgtPage", tgtDoc.Pages.Count + 1);

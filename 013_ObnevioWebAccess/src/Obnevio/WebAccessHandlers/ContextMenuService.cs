@@ -4,8 +4,6 @@ using System.Xml;
 using System.Reflection;
 using System.Collections.Generic;
 using System.Web.Script.Serialization;
-using Obnevio.WebAccess.ServerObjects;
-using Obnevio.WebAccess.Common.Exceptions;
 using Obnevio.WebAccess.Common.Util;
 
 namespace Obnevio.WebAccessHandlers

@@ -8,9 +8,7 @@ using System.Web.UI.HtmlControls;
 using System.IO;
 using System.Collections.Concurrent;
 using  Obnevio.DistributedProcessing.Common;
-using WebAccessCommon;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Common.Export;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.UserSettings;
 using System.Threading;
@@ -213,7 +211,7 @@ namespace Obnevio.WebAccessHandlers
                 Util.WebAccessSession WASession = Obnevio.WebAccess.Common.Util.WebAccessSession.GetSessionObject(context.Session);
                 // Shortcuts are resolved to their targets, so the event is reported against the
                 // target document.
-                LFDocument lfdoc = (LFDocument)WASession.OpenEntries.GetEntry(repoName, id, OpenOption.OPEN_FOR_READ, ShortcutOption.SHORTCUT_OPEN_TARGET);
+                LFDocument lfdoc = (LFDocument)WASession.OpenEntries.GetEntry(repoName, id, OpenOption.ReadOnly, ShortcutOption.Semantic);
                 LFDatabase db = lfdoc.Database;
                 // obtain a list of available audit reasons
                 ILFCollection auditReasons = GetExportAuditReasons(db, Audit_Event.LFAUDIT_TYPE_EXPORT);
@@ -302,7 +300,7 @@ namespace Obnevio.WebAccessHandlers
                 {
                     int id = dssTask.m_ids[i];
 
-                    LFDocument doc = (LFDocument)dssTask.m_WASession.OpenEntries.GetEntry(dssTask.m_repository, id, OpenOption.OPEN_FOR_READ, ShortcutOption.SHORTCUT_OPEN_TARGET);
+                    LFDocument doc = (LFDocument)dssTask.m_WASession.OpenEntries.GetEntry(dssTask.m_repository, id, OpenOption.ReadOnly, ShortcutOption.Semantic);
                     // The document index passed on is 1-based, in the order of the ids array. It
                     // becomes part of the custom field name.
                     docDataList.Add(GetDocumentData(doc, i + 1));
@@ -340,7 +338,7 @@ namespace Obnevio.WebAccessHandlers
         {
             // Stored under this exact attribute key; readers of the last template must use the
             // same spelling.
-            settingsobj.SetAttibute("[DOCUSIGN]LastSelectedTemplated", templateID);
+            settingsobj.SetAttribute("[DOCUSIGN]LastSelectedTemplated", templateID);
         }
 
         /// <summary>
@@ -355,7 +353,7 @@ namespace Obnevio.WebAccessHandlers
             Util.WebAccessSession WASession = Obnevio.WebAccess.Common.Util.WebAccessSession.GetSessionObject(context.Session);
             LFDatabase repo = WASession.ConnectionManager.GetRepositoryByName(repoName, false);
             ILFEntry entry = (ILFEntry)repo.GetEntryByID(id);
-            LFDocument lfdoc = (LFDocument)WASession.OpenEntries.GetEntry(repoName, id, OpenOption.OPEN_FOR_READ, ShortcutOption.SHORTCUT_OPEN_TARGET);
+            LFDocument lfdoc = (LFDocument)WASession.OpenEntries.GetEntry(repoName, id, OpenOption.ReadOnly, ShortcutOption.Semantic);
             // Throws for an entry that cannot be sent. The caller counts that id as a failure.
             DocuSignIntegrationUtil.IsValidForDocuSign(lfdoc as ILFEntry, true);
 

@@ -3834,7 +3834,6 @@ namespace Obnevio.WebAccessHandlers
                 }
 
                 int rowCount = ctxListing.RowCount;
-                LFSO91Lib.ILFContextHit ctxHitDatum = new WebAccess.Common.Search.ContextHitListingDatum();
 
                 System.Collections.Generic.List<WebAccess.Common.Search.ContextHitLocation> ctxList = new System.Collections.Generic.List<WebAccess.Common.Search.ContextHitLocation>();
                 WebAccess.Common.Search.ContextHitLocation newHit = new WebAccess.Common.Search.ContextHitLocation();

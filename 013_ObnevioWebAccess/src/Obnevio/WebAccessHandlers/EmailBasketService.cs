@@ -5,7 +5,6 @@ using System.Web;
 using System.Web.SessionState;
 using LFSO91Lib;
 
-using Obnevio.WebAccess.MailMessaging;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.UserSettings;
@@ -86,7 +85,7 @@ namespace Obnevio.WebAccessHandlers
                         // An entry that fails to open leaves entry null and is skipped. Shortcuts
                         // are opened as shortcuts, not targets, so they fail the document-type
                         // test below.
-                        entry = waSession.OpenEntries.GetEntry(attachment.repositoryName, attachment.documentID, OpenOption.OPEN_FOR_READ, ShortcutOption.SHORTCUT_OPEN_SHORTCUT);
+                        entry = waSession.OpenEntries.GetEntry(attachment.repositoryName, attachment.documentID, OpenOption.ReadOnly, ShortcutOption.Default);
                     }
                     catch (Exception)
                     {

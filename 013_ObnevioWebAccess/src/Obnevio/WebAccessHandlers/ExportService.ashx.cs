@@ -8,7 +8,6 @@ using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.Util;
 using System.Web.Script.Services;
 using System.Web.SessionState;
-using Obnevio.WebAccess.Common.Constants;
 
 namespace Obnevio.WebAccessHandlers
 {
@@ -24,7 +23,7 @@ namespace Obnevio.WebAccessHandlers
             }
             catch (Exception ex)
             {
-                throw Util.ErrorHandler.Standardize(ex);
+                throw ErrorHandler.Standardize(ex);
             }
         }
 
@@ -39,7 +38,7 @@ namespace Obnevio.WebAccessHandlers
             }
             catch (Exception ex)
             {
-                throw Util.ErrorHandler.Standardize(ex);
+                throw ErrorHandler.Standardize(ex);
             }
         }
 
@@ -59,7 +58,7 @@ namespace Obnevio.WebAccessHandlers
             }
             catch (Exception ex)
             {
-                throw Util.ErrorHandler.Standardize(ex);
+                throw ErrorHandler.Standardize(ex);
             }
         }
 
@@ -119,12 +118,12 @@ namespace Obnevio.WebAccessHandlers
                     }
                 }
 
-                int quickPrintToken = exportServiceManager.StartExport(repoName, ExportType.PaginatedPdf, entryIds, null, null, watermark, tagWatermarkIds, MultiImageDefaultSettings.MULTIIMAGE_EXPORT_DEFAULT_PAGES, ExportServiceManager.NO_WEBEDITOR_TOKEN, true);
+                int quickPrintToken = exportServiceManager.StartExport(repoName, ExportType.PDF, entryIds, null, null, watermark, tagWatermarkIds, MultiImageDefaultSettings.MULTIIMAGE_EXPORT_DEFAULT_PAGES, ExportServiceManager.NO_WEBEDITOR_TOKEN, true);
                 return quickPrintToken;
             }
             catch (Exception ex)
             {
-                throw Util.ErrorHandler.Standardize(ex);
+                throw ErrorHandler.Standardize(ex);
             }
         }
 
@@ -147,7 +146,7 @@ namespace Obnevio.WebAccessHandlers
             }
             catch (Exception ex)
             {
-                throw Util.ErrorHandler.Standardize(ex);
+                throw ErrorHandler.Standardize(ex);
             }
         }
 
@@ -174,7 +173,7 @@ namespace Obnevio.WebAccessHandlers
             }
             catch (Exception ex)
             {
-                throw Util.ErrorHandler.Standardize(ex);
+                throw ErrorHandler.Standardize(ex);
             }
         }
 
@@ -202,7 +201,7 @@ namespace Obnevio.WebAccessHandlers
             }
             catch (Exception ex)
             {
-                throw Util.ErrorHandler.Standardize(ex);
+                throw ErrorHandler.Standardize(ex);
             }
         }
 
@@ -219,7 +218,7 @@ namespace Obnevio.WebAccessHandlers
             }
             catch (Exception ex)
             {
-                throw Util.ErrorHandler.Standardize(ex);
+                throw ErrorHandler.Standardize(ex);
             }
         }
 
@@ -240,7 +239,7 @@ namespace Obnevio.WebAccessHandlers
             }
             catch (Exception ex)
             {
-                throw Util.ErrorHandler.Standardize(ex);
+                throw ErrorHandler.Standardize(ex);
             }
         }
 
@@ -259,7 +258,7 @@ namespace Obnevio.WebAccessHandlers
             }
             catch (Exception ex)
             {
-                Util.ErrorHandler.Standardize(ex);
+                ErrorHandler.Standardize(ex);
             }
         }
     }

@@ -17,7 +17,7 @@ namespace Obnevio.WebAccessHandlers
             }
             catch (Exception ex)
             {
-                throw Util.ErrorHandler.Standardize(ex);
+                throw ErrorHandler.Standardize(ex);
             }
         }
 
@@ -30,7 +30,7 @@ namespace Obnevio.WebAccessHandlers
             }
             catch (Exception ex)
             {
-                throw Util.ErrorHandler.Standardize(ex);
+                throw ErrorHandler.Standardize(ex);
             }
         }
 
@@ -43,7 +43,7 @@ namespace Obnevio.WebAccessHandlers
             }
             catch (Exception ex)
             {
-                throw Util.ErrorHandler.Standardize(ex);
+                throw ErrorHandler.Standardize(ex);
             }
         }
 
@@ -56,7 +56,7 @@ namespace Obnevio.WebAccessHandlers
             }
             catch (Exception ex)
             {
-                throw Util.ErrorHandler.Standardize(ex);
+                throw ErrorHandler.Standardize(ex);
             }
         }
 
@@ -69,7 +69,7 @@ namespace Obnevio.WebAccessHandlers
             }
             catch (Exception ex)
             {
-                throw Util.ErrorHandler.Standardize(ex);
+                throw ErrorHandler.Standardize(ex);
             }
         }
 
@@ -82,7 +82,7 @@ namespace Obnevio.WebAccessHandlers
             }
             catch (Exception ex)
             {
-                throw Util.ErrorHandler.Standardize(ex);
+                throw ErrorHandler.Standardize(ex);
             }
         }
     }

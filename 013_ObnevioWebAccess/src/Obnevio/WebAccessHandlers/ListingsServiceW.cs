@@ -5,12 +5,8 @@ using System.Web.Script.Serialization;
 using System.Web.SessionState;
 using Obnevio.DistributedProcessing.Common;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Auth;
 using Obnevio.WebAccess.Common.Search;
-using Obnevio.WebAccess.Common.Search.Interfaces;
-using Obnevio.WebAccess.Common.User;
 using Obnevio.WebAccess.Common.UserSettings;
-using Obnevio.WebAccess.Common.UserSettings.Configuration;
 using Obnevio.WebAccess.Common.Util;
 
 namespace Obnevio.WebAccessHandlers

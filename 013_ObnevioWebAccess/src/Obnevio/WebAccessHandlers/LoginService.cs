@@ -6,12 +6,8 @@ using System.Web.Script.Serialization;
 using System.Web.SessionState;
 using Obnevio.DistributedProcessing.Common;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Auth;
 using Obnevio.WebAccess.Common.Search;
-using Obnevio.WebAccess.Common.Search.Interfaces;
-using Obnevio.WebAccess.Common.User;
 using Obnevio.WebAccess.Common.UserSettings;
-using Obnevio.WebAccess.Common.UserSettings.Configuration;
 using Obnevio.WebAccess.Common.Util;
 
 namespace Obnevio.WebAccessHandlers
@@ -27,7 +23,7 @@ namespace Obnevio.WebAccessHandlers
             Dictionary<string, object> loginResult = new Dictionary<string, object>();
             try
             {
-                Logger.LogMessage(Logger.LogLevel.DEBUG, "Login attempt. Repository: {0} User name: {1}", repoName, userName);
+                Logger.LogMessage(Logger.LogLevel.Debug, "Login attempt. Repository: {0} User name: {1}", repoName, userName);
                 ConnectionManager cm = ConnectionManager.GetConnectionManager(context.Session);
                 Repository repository = cm.GetRepositoryByNameEx(repoName, false);
                 IRepositoryConfiguration repoConfig = ConnectionManager.GetRepositoryConfiguration(repoName);
@@ -41,7 +37,7 @@ namespace Obnevio.WebAccessHandlers
                     }
                 }
 
-                ConnectionManager.SetSecurityMode(HttpContext.Current.Response, HttpContext.Current.Request, isPublicAuth ? SecurityMode.Shared : SecurityMode.Personal);
+                ConnectionManager.SetSecurityMode(HttpContext.Current.Response, HttpContext.Current.Request, isPublicAuth ? SecurityMode.Public : SecurityMode.Private);
 
                 // there are four options for what may happen here
                 // 1. user clicks on  a profile that does not require a log in - we should not prompt the user
@@ -99,7 +95,7 @@ namespace Obnevio.WebAccessHandlers
                     cm.SetConnectionSharingAllowed(repository.Name, waRepoConfig.AllowConnectionSharing);
                 }
 
-                Logger.LogMessage(Logger.LogLevel.DEBUG, "Login successful. Repository: {0} User name: {1}", repository.Name, userNameFromRemotePrincipal);
+                Logger.LogMessage(Logger.LogLevel.Debug, "Login successful. Repository: {0} User name: {1}", repository.Name, userNameFromRemotePrincipal);
 
                 loginResult["PasswordCheckFailed"] = false;
                 loginResult["PasswordWarning"] = false;
@@ -124,7 +120,7 @@ namespace Obnevio.WebAccessHandlers
                     loginErrObject["Code"] = 1002;
                 }
 
-                Logger.LogMessage(Logger.LogLevel.DEBUG, "Login successful. Repository: {0} User name: {1}", repository.Name, userNameFromRemotePrincipal);
+                Logger.LogMessage(Logger.LogLevel.Debug, "Login successful. Repository: {0} User name: {1}", repository.Name, userNameFromRemotePrincipal);
             }
             catch (System.Runtime.InteropServices.COMException comEx)
             {

@@ -34,14 +34,14 @@ namespace Obnevio.WebAccessHandlers
             try
             {
                 Logger.LogMessage(
-                    Logger.LogLevel.FULL_DEBUG, "GetMetadata called. Repo: {0} Entry IDs: {1}",
+                    Logger.LogLevel.ExtremeDetail, "GetMetadata called. Repo: {0} Entry IDs: {1}",
                     repoName, new ArrayToStringWrapper<int>(entryIds));
 
                 ConnectionManager cm = ConnectionManager.GetConnectionManager(context.Session);
                 LFDatabase db = cm.GetRepositoryByName(repoName).CloneDatabase();
                 WebAccessSession wac = WebAccessSession.GetSessionObject();
 
-                List<ILFHasTemplate> entries = EntryHelper.GetEntries<ILFHasTemplate>(wac, db.Name, entryIds, OpenOption.READONLY);
+                List<ILFHasTemplate> entries = EntryHelper.GetEntries<ILFHasTemplate>(wac, db.Name, entryIds, OpenOption.ReadOnly);
                 MetadataWrapper metaWraper = new MetadataWrapper(entries.ToArray());
                 // Set so that last-modified times are not taken into account when summarizing; the
                 // meaning of the value is set inside MetadataWrapper.
@@ -71,14 +71,14 @@ namespace Obnevio.WebAccessHandlers
             try
             {
                 Logger.LogMessage(
-                    Logger.LogLevel.FULL_DEBUG, "GetMetadata called. Repo: {0} Entry IDs: {1}",
+                    Logger.LogLevel.ExtremeDetail, "GetMetadata called. Repo: {0} Entry IDs: {1}",
                     repoName, new ArrayToStringWrapper<int>(entryIds));
 
                 ConnectionManager cm = ConnectionManager.GetConnectionManager(context.Session);
                 LFDatabase db = cm.GetRepositoryByName(repoName).CloneDatabase();
                 WebAccessSession wac = WebAccessSession.GetSessionObject();
 
-                List<ILFHasTemplate> entries = EntryHelper.GetEntries<ILFHasTemplate>(wac, db.Name, entryIds, OpenOption.READONLY);
+                List<ILFHasTemplate> entries = EntryHelper.GetEntries<ILFHasTemplate>(wac, db.Name, entryIds, OpenOption.ReadOnly);
                 // Only the first entry id is used; further ids are ignored, and an empty array
                 // throws.
                 VersionMetadataWrapper metaWrapper = new VersionMetadataWrapper(entries[0], versionNum);
@@ -122,7 +122,7 @@ namespace Obnevio.WebAccessHandlers
             try
             {
                 Logger.LogMessage(
-                   Logger.LogLevel.FULL_DEBUG, "UpdateMetadata called. Repo: {0} Entry IDs: {1}",
+                   Logger.LogLevel.ExtremeDetail, "UpdateMetadata called. Repo: {0} Entry IDs: {1}",
                    repoName, new ArrayToStringWrapper<int>(entryIds));
 
                 WebAccessSession waSession = WebAccessSession.GetSessionObject();
@@ -131,7 +131,7 @@ namespace Obnevio.WebAccessHandlers
                 {
                     // Entries are opened for writing with shortcuts resolved, so a shortcut
                     // updates its target's metadata.
-                    entries.Add((ILFHasTemplate)waSession.OpenEntries.OpenEntry(repoName, id, OpenOption.READ_WRITE, ShortcutOption.RESOLVE));
+                    entries.Add((ILFHasTemplate)waSession.OpenEntries.OpenEntry(repoName, id, OpenOption.Default, ShortcutOption.Semantic));
                 }
 
                 MetadataWrapper metaWrapper = new MetadataWrapper(entries.ToArray());
@@ -166,7 +166,7 @@ namespace Obnevio.WebAccessHandlers
             try
             {
                 Logger.LogMessage(
-                    Logger.LogLevel.FULL_DEBUG, "GetRepositoryMetadata called. Repo: {0}",
+                    Logger.LogLevel.ExtremeDetail, "GetRepositoryMetadata called. Repo: {0}",
                     repoName);
 
                 ConnectionManager cm = ConnectionManager.GetConnectionManager(context.Session);
@@ -210,7 +210,7 @@ namespace Obnevio.WebAccessHandlers
             try
             {
                 Logger.LogMessage(
-                    Logger.LogLevel.FULL_DEBUG, "GetTemplateInfo called. Repo: {0}, Template: {1}",
+                    Logger.LogLevel.ExtremeDetail, "GetTemplateInfo called. Repo: {0}, Template: {1}",
                     repoName, templateName);
 
                 ConnectionManager cm = ConnectionManager.GetConnectionManager(context.Session);
@@ -252,7 +252,7 @@ namespace Obnevio.WebAccessHandlers
             try
             {
                 Logger.LogMessage(
-                    Logger.LogLevel.FULL_DEBUG, "GetAllFieldDefinitions called. Repo: {0}",
+                    Logger.LogLevel.ExtremeDetail, "GetAllFieldDefinitions called. Repo: {0}",
                     repoName);
 
                 ConnectionManager cm = ConnectionManager.GetConnectionManager(context.Session);
@@ -278,7 +278,7 @@ namespace Obnevio.WebAccessHandlers
             try
             {
                 Logger.LogMessage(
-                    Logger.LogLevel.FULL_DEBUG, "GetAllTagDefinitions called. Repo: {0}",
+                    Logger.LogLevel.ExtremeDetail, "GetAllTagDefinitions called. Repo: {0}",
                     repoName);
 
                 ConnectionManager cm = ConnectionManager.GetConnectionManager(context.Session);
@@ -305,7 +305,7 @@ namespace Obnevio.WebAccessHandlers
             {
 
                 Logger.LogMessage(
-                    Logger.LogLevel.FULL_DEBUG, "GetAllLinkDefinitions called. Repo: {0}",
+                    Logger.LogLevel.ExtremeDetail, "GetAllLinkDefinitions called. Repo: {0}",
                     repoName);
 
                 ConnectionManager cm = ConnectionManager.GetConnectionManager(context.Session);
@@ -338,7 +338,7 @@ namespace Obnevio.WebAccessHandlers
             {
                 WebAccessSession wac = WebAccessSession.GetSessionObject();
 
-                LFDocument docObj = (LFDocument)wac.OpenEntries.GetEntry(repoName, documentId, OpenOption.READ_WRITE, ShortcutOption.RESOLVE);
+                LFDocument docObj = (LFDocument)wac.OpenEntries.GetEntry(repoName, documentId, OpenOption.Default, ShortcutOption.Semantic);
                 LFVersionData verData = docObj.VersionData;
                 LFVersionGroup vGroup = verData.VersionGroup;
                 // A document may belong to only one version group, so one that already has a group
@@ -375,8 +375,8 @@ namespace Obnevio.WebAccessHandlers
             {
                 WebAccessSession wac = WebAccessSession.GetSessionObject();
 
-                LFDocument docObj = (LFDocument)wac.OpenEntries.GetEntry(repoName, documentId, OpenOption.READ_WRITE, ShortcutOption.RESOLVE);
-                LFDocument newDocObj = (LFDocument)wac.OpenEntries.GetEntry(repoName, newDocumentId, OpenOption.READ_WRITE, ShortcutOption.RESOLVE);
+                LFDocument docObj = (LFDocument)wac.OpenEntries.GetEntry(repoName, documentId, OpenOption.Default, ShortcutOption.Semantic);
+                LFDocument newDocObj = (LFDocument)wac.OpenEntries.GetEntry(repoName, newDocumentId, OpenOption.Default, ShortcutOption.Semantic);
 
 
                 LFVersionData verData = docObj.VersionData;
@@ -468,7 +468,7 @@ namespace Obnevio.WebAccessHandlers
             {
                 WebAccessSession wac = WebAccessSession.GetSessionObject();
 
-                LFDocument docObj = (LFDocument)wac.OpenEntries.GetEntry(repoName, documentId, OpenOption.READ_WRITE, ShortcutOption.RESOLVE);
+                LFDocument docObj = (LFDocument)wac.OpenEntries.GetEntry(repoName, documentId, OpenOption.Default, ShortcutOption.Semantic);
                 LFVersionData verData = docObj.VersionData;
                 // Version data must be locked for writing before the group is changed, and it is
                 // unlocked again after the update; if the update throws, the unlock is skipped.
@@ -493,7 +493,7 @@ namespace Obnevio.WebAccessHandlers
             {
                 WebAccessSession wac = WebAccessSession.GetSessionObject();
 
-                LFDocument docObj = (LFDocument)wac.OpenEntries.GetEntry(repoName, documentId, OpenOption.READ_WRITE, ShortcutOption.RESOLVE);
+                LFDocument docObj = (LFDocument)wac.OpenEntries.GetEntry(repoName, documentId, OpenOption.Default, ShortcutOption.Semantic);
                 LFVersionData verData = docObj.VersionData;
                 verData.LockObject(Lock_Type.LOCK_VERSIONDATAWRITE);
                 verData.VersionNotes = newNotes;
@@ -515,7 +515,7 @@ namespace Obnevio.WebAccessHandlers
             {
                 WebAccessSession wac = WebAccessSession.GetSessionObject();
 
-                LFDocument docObj = (LFDocument)wac.OpenEntries.GetEntry(repoName, documentId, OpenOption.READ_WRITE, ShortcutOption.RESOLVE);
+                LFDocument docObj = (LFDocument)wac.OpenEntries.GetEntry(repoName, documentId, OpenOption.Default, ShortcutOption.Semantic);
                 LFVersionData verData = docObj.VersionData;
                 if (verData.VersionGroup == null)
                 {
@@ -1115,7 +1115,7 @@ namespace Obnevio.WebAccessHandlers
             try
             {
                 WebAccessSession wac = WebAccessSession.GetSessionObject();
-                ILFHasTemplate entry = (ILFHasTemplate)wac.OpenEntries.GetEntry(dbname, entryId, OpenOption.READ_WRITE, ShortcutOption.RESOLVE);
+                ILFHasTemplate entry = (ILFHasTemplate)wac.OpenEntries.GetEntry(dbname, entryId, OpenOption.Default, ShortcutOption.Semantic);
                 return Listings.GetFieldDataArrayFromEntryObject(entry, fieldName);
 
             }
@@ -1191,7 +1191,7 @@ namespace Obnevio.WebAccessHandlers
             // values; otherwise from a new, empty field set on the given template.
             if (args.EntryId > 0)
             {
-                ILFHasTemplate entry = (ILFHasTemplate)waSession.OpenEntries.GetEntry(args.Repository, args.EntryId, OpenOption.READ_WRITE, ShortcutOption.RESOLVE);
+                ILFHasTemplate entry = (ILFHasTemplate)waSession.OpenEntries.GetEntry(args.Repository, args.EntryId, OpenOption.Default, ShortcutOption.Semantic);
                 fieldData = entry.FieldData;
             }
             else

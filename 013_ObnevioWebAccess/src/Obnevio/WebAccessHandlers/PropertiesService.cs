@@ -131,7 +131,7 @@ namespace Obnevio.WebAccessHandlers
                             }
                             else
                             {
-                                folder.SetFilterExpression((bool)pair.Value, changes["folFilterExp"]);
+                                folder.SetFilterExpression((bool)pair.Value, (string)changes["folFilterExp"]);
                             }
                             break;
 

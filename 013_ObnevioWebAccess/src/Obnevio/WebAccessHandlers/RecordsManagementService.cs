@@ -239,7 +239,7 @@ namespace Obnevio.WebAccessHandlers
         {
             object rmEntity = null;
             // Shortcuts are followed, so the properties returned are those of the target entry.
-            ILFEntry entry = WASession.OpenEntries.GetEntry(repoName, entryId, OpenOption.ReadOnly, ShortcutOption.FollowShortcut);
+            ILFEntry entry = WASession.OpenEntries.GetEntry(repoName, entryId, OpenOption.ReadOnly, ShortcutOption.Semantic);
             // The folder test comes first. A record folder yields folder properties even if the
             // entry also reports IsRecord.
             if (entry.EntryType == Entry_Type.ENTRY_TYPE_FOLDER && ((ILFFolder)(object)entry).IsRecordFolder)
@@ -324,7 +324,7 @@ namespace Obnevio.WebAccessHandlers
                 Dictionary<string, object> data = new Dictionary<string, object>();
                 // The parent is looked up without following shortcuts, so it is the parent of the
                 // given entry ID itself.
-                data["parentId"] = ((ILFFolder)WASession.OpenEntries.GetEntry(repoName, entryId, OpenOption.ReadOnly, ShortcutOption.None).ParentFolder).ID;
+                data["parentId"] = ((ILFFolder)WASession.OpenEntries.GetEntry(repoName, entryId, OpenOption.ReadOnly, ShortcutOption.Default).ParentFolder).ID;
                 if (cp is ILFRecordFolderProperties)
                 {
                     (cp as ILFRecordFolderProperties).Cutoff();
@@ -381,7 +381,7 @@ namespace Obnevio.WebAccessHandlers
                 object cp = GetPropertyObj(entryId, WASession, repoName);
 
                 Dictionary<string, object> data = new Dictionary<string, object>();
-                data["parentId"] = ((ILFFolder)WASession.OpenEntries.GetEntry(repoName, entryId, OpenOption.ReadOnly, ShortcutOption.None).ParentFolder).ID;
+                data["parentId"] = ((ILFFolder)WASession.OpenEntries.GetEntry(repoName, entryId, OpenOption.ReadOnly, ShortcutOption.Default).ParentFolder).ID;
                 if (cp is ILFRecordFolderProperties)
                 {
                     (cp as ILFRecordFolderProperties).UnCutoff();
@@ -409,7 +409,7 @@ namespace Obnevio.WebAccessHandlers
             {
                 WebAccessSession WASession = WebAccessSession.GetSessionObject();
                 LFDatabase db = WASession.ConnectionManager.GetRepositoryByName(repoName);
-                ILFFolder folder = (LFFolder)(object)WASession.OpenEntries.GetEntry(repoName, folderId, OpenOption.ReadOnly, ShortcutOption.FollowShortcut);
+                ILFFolder folder = (LFFolder)(object)WASession.OpenEntries.GetEntry(repoName, folderId, OpenOption.ReadOnly, ShortcutOption.Semantic);
                 ILFRecordFolderProperties rfProps = (folder.IsRecordFolder) ? folder.RecordFolderProperties : null;
                 if (rfProps != null)
                 {
@@ -438,7 +438,7 @@ namespace Obnevio.WebAccessHandlers
             {
                 WebAccessSession WASession = WebAccessSession.GetSessionObject();
 
-                ILFFolder folder = (LFFolder)(object)WASession.OpenEntries.GetEntry(repoName, folderId, OpenOption.ReadOnly, ShortcutOption.FollowShortcut);
+                ILFFolder folder = (LFFolder)(object)WASession.OpenEntries.GetEntry(repoName, folderId, OpenOption.ReadOnly, ShortcutOption.Semantic);
                 ILFRecordFolderProperties rfProps = (folder.IsRecordFolder) ? folder.RecordFolderProperties : null;
                 if (rfProps != null)
                 {
@@ -524,7 +524,7 @@ namespace Obnevio.WebAccessHandlers
                 LFDatabase db = WASession.ConnectionManager.GetRepositoryByName(repoName);
 
                 object recordObj = GetPropertyObj(entryId, WASession, repoName);
-                ILFEntry entry = WASession.OpenEntries.GetEntry(repoName, entryId, OpenOption.ReadOnly, ShortcutOption.FollowShortcut);
+                ILFEntry entry = WASession.OpenEntries.GetEntry(repoName, entryId, OpenOption.ReadOnly, ShortcutOption.Semantic);
 
                 // The parent ID is read before disposition, because the entry may no longer exist
                 // afterwards.
@@ -592,7 +592,7 @@ namespace Obnevio.WebAccessHandlers
                 // fails, the entry is treated as gone and rfDestroyed becomes true.
                 try
                 {
-                    entry = WASession.OpenEntries.GetEntry(repoName, entryId, OpenOption.ReadOnly, ShortcutOption.FollowShortcut);
+                    entry = WASession.OpenEntries.GetEntry(repoName, entryId, OpenOption.ReadOnly, ShortcutOption.Semantic);
                 }
                 catch (Exception) 
                 {
@@ -619,7 +619,7 @@ namespace Obnevio.WebAccessHandlers
                 WebAccessSession WASession = WebAccessSession.GetSessionObject();
                 LFDatabase db = WASession.ConnectionManager.GetRepositoryByName(repoName);
 
-                ILFFolder folder = (LFFolder)(object)WASession.OpenEntries.GetEntry(repoName, folderId, OpenOption.ReadOnly, ShortcutOption.None);
+                ILFFolder folder = (LFFolder)(object)WASession.OpenEntries.GetEntry(repoName, folderId, OpenOption.ReadOnly, ShortcutOption.Default);
                 LFQuery query = (LFQuery)db.CreateQuery();
                 // Single quotes in the path are doubled so the path stays one SQL string literal.
                 // For example, O'Neil becomes O''Neil.
@@ -652,7 +652,7 @@ namespace Obnevio.WebAccessHandlers
             int id = Int32.Parse(entryIds[0]);
             string dispEligDate = "";
             object rfP = null;
-            ILFEntry rmEntity = WASession.OpenEntries.GetEntry(repoName, id, OpenOption.ReadOnly, ShortcutOption.FollowShortcut);
+            ILFEntry rmEntity = WASession.OpenEntries.GetEntry(repoName, id, OpenOption.ReadOnly, ShortcutOption.Semantic);
             if (rmEntity.EntryType == Entry_Type.ENTRY_TYPE_FOLDER && ((ILFFolder)rmEntity).IsRecordFolder)
             {
                 ILFFolder rf = (LFFolder)(object)rmEntity;
@@ -711,7 +711,7 @@ namespace Obnevio.WebAccessHandlers
             string cutoffString = "";
             string recDispEligDate = "";
             object recordObj = null;
-            ILFEntry rmEntity = WASession.OpenEntries.GetEntry(repoName, recordId, OpenOption.ReadOnly, ShortcutOption.FollowShortcut);
+            ILFEntry rmEntity = WASession.OpenEntries.GetEntry(repoName, recordId, OpenOption.ReadOnly, ShortcutOption.Semantic);
             
             if (rmEntity.EntryType == Entry_Type.ENTRY_TYPE_FOLDER && ((ILFFolder)rmEntity).IsRecordFolder)
             {
@@ -875,7 +875,7 @@ namespace Obnevio.WebAccessHandlers
             for (int i = 0; i < entryIds.Length; i++)
             {
                 // Every ID is treated as a document and disposed after its date is read.
-                LFDocument doc = (LFDocument)(object)WASession.OpenEntries.GetEntry(repoName, Int32.Parse(entryIds[i]), OpenOption.ReadOnly, ShortcutOption.FollowShortcut);
+                LFDocument doc = (LFDocument)(object)WASession.OpenEntries.GetEntry(repoName, Int32.Parse(entryIds[i]), OpenOption.ReadOnly, ShortcutOption.Semantic);
                 LFRecordProperties recProp = doc.RecordProperties;
                 DateTime nextDate = (DateTime)recProp.CalcNextReviewDate(date);
                 if (!dates.Contains(nextDate))
@@ -938,7 +938,7 @@ namespace Obnevio.WebAccessHandlers
                 Dictionary<string, Object> data = new Dictionary<string, object>();
                 try
                 {
-                    entry = WASession.OpenEntries.GetEntry(repoName, entryId, OpenOption.ReadOnly, ShortcutOption.FollowShortcut);
+                    entry = WASession.OpenEntries.GetEntry(repoName, entryId, OpenOption.ReadOnly, ShortcutOption.Semantic);
                     if (entry.EntryType == Entry_Type.ENTRY_TYPE_DOCUMENT)
                     {
                         rmi = RMHelper.GetRMInfo((LFDocument)(object)entry);
@@ -1291,7 +1291,7 @@ namespace Obnevio.WebAccessHandlers
             {
                 WebAccessSession WASession = WebAccessSession.GetSessionObject();
                 WASession.ConnectionManager.GetRepositoryByName(repoName);
-                ILFEntry entry = WASession.OpenEntries.GetEntry(repoName, entryId, OpenOption.ReadOnly, ShortcutOption.FollowShortcut);
+                ILFEntry entry = WASession.OpenEntries.GetEntry(repoName, entryId, OpenOption.ReadOnly, ShortcutOption.Semantic);
 
                 if (entry.EntryType == Entry_Type.ENTRY_TYPE_FOLDER && ((ILFFolder)(object)entry).IsRecordFolder)
                 {

@@ -10,7 +10,6 @@ namespace Obnevio.WebAccessHandlers
     using System.Xml.XPath;
     using Obnevio.WebAccess.Resources;
     using System.Runtime.InteropServices;
-    using Obnevio.WebAccess.Common.SecureStorage;
     using System.Web;
     using System.Security.Cryptography.X509Certificates;
     using System.Text;
@@ -216,7 +215,7 @@ namespace Obnevio.WebAccessHandlers
                 // a wrong old password throws here.
                 ConnectionManager.TestConnection(r.Server.Name, repository, username, o, conn.Secure);
 
-                Logger.LogMessage(Logger.LogLevel.Normal, "Change password attempt. Repository: {0} User name: {1}", repository, username);
+                Logger.LogMessage(Logger.LogLevel.Information, "Change password attempt. Repository: {0} User name: {1}", repository, username);
                 int trusteeId = conn.UserID;
                 LFUser user = (LFUser)r.DB.GetTrusteeByID(trusteeId);
 
@@ -225,7 +224,7 @@ namespace Obnevio.WebAccessHandlers
                 user.set_AccountPassword(o, n);
                 user.Update();
 
-                Logger.LogMessage(Logger.LogLevel.Normal, "Change password successful. Repository: {0} User name: {1}", r.Name, username);
+                Logger.LogMessage(Logger.LogLevel.Information, "Change password successful. Repository: {0} User name: {1}", r.Name, username);
 
                 return true;
             }
@@ -234,23 +233,23 @@ namespace Obnevio.WebAccessHandlers
                 // The COM error code is turned into a server error code so password-policy
                 // failures become localized messages; any other COM error is rethrown as is.
                 long lfErrorCode = ErrorHandler.ConvertToLfError(comEx.ErrorCode);
-                if (lfErrorCode == (long)ErrorCodes.FCSERR_PASSWORD_USERNAME_CONTAINED)
+                if (lfErrorCode == (long)LfErrorEnum.FCSERR_PASSWORD_USERNAME_CONTAINED)
                 {
                     throw new Exception(StringTable.GetString("PASSWORD_USERNAME_CONTAINED_ERROR"));
                 }
-                else if (lfErrorCode == (long)ErrorCodes.FCSERR_PASSWORD_MINIMUM_LENGTH_EXCEPTION)
+                else if (lfErrorCode == (long)LfErrorEnum.FCSERR_PASSWORD_MINIMUM_LENGTH_EXCEPTION)
                 {
                     throw new Exception(StringTable.GetString("PASSWORD_MINIMUM_LENGTH_EXCEPTION_ERROR"));
                 }
-                else if (lfErrorCode == (long)ErrorCodes.FCSERR_PASSWORD_SIMPLE)
+                else if (lfErrorCode == (long)LfErrorEnum.FCSERR_PASSWORD_SIMPLE)
                 {
                     throw new Exception(StringTable.GetString("PASSWORD_SIMPLE_ERROR"));
                 }
-                else if (lfErrorCode == (long)ErrorCodes.FCSERR_PASSWORD_PREVIOUSLY_USED)
+                else if (lfErrorCode == (long)LfErrorEnum.FCSERR_PASSWORD_PREVIOUSLY_USED)
                 {
                     throw new Exception(StringTable.GetString("PASSWORD_PREVIOUSLY_USED_ERROR"));
                 }
-                else if (lfErrorCode == (long)ErrorCodes.FCSERR_PASSWORD_NOT_MATCH)
+                else if (lfErrorCode == (long)LfErrorEnum.FCSERR_PASSWORD_NOT_MATCH)
                 {
                     throw new Exception(StringTable.GetString("OLD_PASSWORD_IS_INCORRECT_ERROR"));
                 }

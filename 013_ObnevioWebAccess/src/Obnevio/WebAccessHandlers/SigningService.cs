@@ -89,7 +89,7 @@ namespace Obnevio.WebAccessHandlers
             }
             else
             {
-                LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, id, OpenOption.READ, ShortcutOption.DONT_DEREFERENCE);
+                LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, id, OpenOption.ReadOnly, ShortcutOption.Default);
                 if (doc.VersionControlInfo != null && doc.VersionControlInfo.IsVersionControlled)
                 {
                     int ver = GetLatestVersionNumber(doc);
@@ -133,7 +133,7 @@ namespace Obnevio.WebAccessHandlers
             LFConnection conn = repo.Conn;
             LFDatabase db = repo.DB;
 
-            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, id, OpenOption.READ, ShortcutOption.DONT_DEREFERENCE);
+            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, id, OpenOption.ReadOnly, ShortcutOption.Default);
 
             LFDocumentSignatureCollection sigs = doc.GetSignatures(
                             Document_Signature_Property.DSP_EXCLUDE_SIGNATURE_DATA |
@@ -234,7 +234,7 @@ namespace Obnevio.WebAccessHandlers
             LFConnection conn = repo.Conn;
             LFDatabase db = repo.DB;
 
-            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, id, OpenOption.READ, ShortcutOption.DONT_DEREFERENCE);
+            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, id, OpenOption.ReadOnly, ShortcutOption.Default);
 
             if (removePrevSigs && !string.IsNullOrEmpty(certThumbPrint))
             {
@@ -375,7 +375,7 @@ namespace Obnevio.WebAccessHandlers
             LFConnection conn = repo.Conn;
             LFDatabase db = repo.DB;
 
-            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, id, OpenOption.READ, ShortcutOption.DONT_DEREFERENCE);
+            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, id, OpenOption.ReadOnly, ShortcutOption.Default);
 
             string userSid = ((ILFSecurableTrustee)conn.Trustee).SID;
 
@@ -522,7 +522,7 @@ namespace Obnevio.WebAccessHandlers
 
             foreach (var docID in docIDs)
             {
-                LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, docID, OpenOption.READ, ShortcutOption.DONT_DEREFERENCE);
+                LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, docID, OpenOption.ReadOnly, ShortcutOption.Default);
                 LFDocumentSignatureCollection sigs = (LFDocumentSignatureCollection)doc.GetSignatures(
                                         Document_Signature_Property.DSP_EXCLUDE_SIGNATURE_DATA |
                                         Document_Signature_Property.DSP_EXCLUDE_FILE_FORMAT_GROUP);
@@ -546,7 +546,7 @@ namespace Obnevio.WebAccessHandlers
             ConnectionManager connMgr = ConnectionManager.GetConnectionManager(context.Session);
             LFDatabase db = connMgr.GetRepositoryByName(repository);
             WebAccessSession waSession = WebAccessSession.GetSessionObject(context.Session);
-            UserSettings.UserSettings uSettings = waSession.ConnectionManager.GetUserSettings(db);
+            Obnevio.WebAccess.Common.UserSettings.UserSettings uSettings = waSession.ConnectionManager.GetUserSettings(db);
             uSettings["[SETTINGS]SignExistingSignatures"] = signExistingSigs ? "Yes" : "No";
             uSettings["[SETTINGS]RemoveExistingSignatures"] = removeExistingSigs ? "Yes" : "No";
             uSettings.Update();
@@ -560,7 +560,7 @@ namespace Obnevio.WebAccessHandlers
             ConnectionManager connMgr = ConnectionManager.GetConnectionManager(context.Session);
             LFDatabase db = connMgr.GetRepositoryByName(repository);
             WebAccessSession waSession = WebAccessSession.GetSessionObject(context.Session);
-            UserSettings.UserSettings uSettings = waSession.ConnectionManager.GetUserSettings(db);
+            Obnevio.WebAccess.Common.UserSettings.UserSettings uSettings = waSession.ConnectionManager.GetUserSettings(db);
             Dictionary<string, string> keysValues = new Dictionary<string, string>();
             keysValues["[SETTINGS]SignExistingSignatures"] = StringUtil.IsYesTrueOrOne(uSettings["[SETTINGS]SignExistingSignatures"]) ? "1" : "0";
             keysValues["[SETTINGS]RemoveExistingSignatures"] = StringUtil.IsNoFalseOrZero(uSettings["[SETTINGS]RemoveExistingSignatures"]) ? "0" : "1";
@@ -578,7 +578,7 @@ namespace Obnevio.WebAccessHandlers
             ConnectionManager connMgr = ConnectionManager.GetConnectionManager(context.Session);
             LFDatabase db = UtilClass.CloneDatabase(connMgr.GetRepositoryByName(repository));
 
-            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, id, OpenOption.READ, ShortcutOption.DONT_DEREFERENCE);
+            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, id, OpenOption.ReadOnly, ShortcutOption.Default);
             LFDocumentSignatureCollection sigs = doc.GetSignatures(Document_Signature_Property.DSP_ALL_FIELDS);
 
             int flag = ManifestFlagDefault;
@@ -640,7 +640,7 @@ namespace Obnevio.WebAccessHandlers
             ConnectionManager connMgr = ConnectionManager.GetConnectionManager(context.Session);
             LFDatabase db = connMgr.GetRepositoryByName(repository);
 
-            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, docID, OpenOption.READ, ShortcutOption.DONT_DEREFERENCE);
+            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, docID, OpenOption.ReadOnly, ShortcutOption.Default);
             LFDocumentSignatureCollection sigs = doc.GetSignatures(Document_Signature_Property.DSP_NONE);
             for (int n = 1; n <= sigs.Count; n++)
             {
@@ -665,7 +665,7 @@ namespace Obnevio.WebAccessHandlers
             // get the db and conn objects
             ConnectionManager connMgr = ConnectionManager.GetConnectionManager(context.Session);
 
-            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, docID, OpenOption.READ, ShortcutOption.DONT_DEREFERENCE);
+            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, docID, OpenOption.ReadOnly, ShortcutOption.Default);
 
             bool hasDeleted = false;
             int exceptionCode = 0;
@@ -727,7 +727,7 @@ namespace Obnevio.WebAccessHandlers
             ConnectionManager connMgr = ConnectionManager.GetConnectionManager(context.Session);
             LFDatabase db = connMgr.GetRepositoryByName(repository);
 
-            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, docID, OpenOption.READ, ShortcutOption.DONT_DEREFERENCE);
+            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, docID, OpenOption.ReadOnly, ShortcutOption.Default);
             LFDocumentSignatureCollection sigs = doc.GetSignatures(Document_Signature_Property.DSP_ALL_FIELDS);
 
             int flag = ManifestFlagDefault;
@@ -768,7 +768,7 @@ namespace Obnevio.WebAccessHandlers
             ConnectionManager connMgr = ConnectionManager.GetConnectionManager(context.Session);
             LFDatabase db = connMgr.GetRepositoryByName(repository);
 
-            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, docID, OpenOption.READ, ShortcutOption.DONT_DEREFERENCE);
+            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, docID, OpenOption.ReadOnly, ShortcutOption.Default);
             LFDocumentSignatureCollection sigs = doc.GetSignatures(Document_Signature_Property.DSP_ALL_FIELDS);
 
             int flag = ManifestFlagDefault;
@@ -805,7 +805,7 @@ namespace Obnevio.WebAccessHandlers
             ConnectionManager connMgr = ConnectionManager.GetConnectionManager(context.Session);
             LFDatabase db = connMgr.GetRepositoryByName(repository);
 
-            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, docID, OpenOption.READ, ShortcutOption.DONT_DEREFERENCE);
+            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, docID, OpenOption.ReadOnly, ShortcutOption.Default);
             LFDocumentSignatureCollection sigs = doc.GetSignatures(Document_Signature_Property.DSP_ALL_FIELDS);
 
             int flag = ManifestFlagDefault;
@@ -1021,7 +1021,7 @@ namespace Obnevio.WebAccessHandlers
             }
             catch (Exception e)
             {
-                Logger.LogMessage(Logger.LogLevel.DEBUG, e.StackTrace);
+                Logger.LogMessage(Logger.LogLevel.Debug, e.StackTrace);
                 Logger.LogException(e); // safe to ignore
             }
             return (isSigned ? 0 : EXTRA_HEIGHT) + (linesOccupied - 1) * LINE_HEIGHT;
@@ -1032,7 +1032,7 @@ namespace Obnevio.WebAccessHandlers
         {
             WebAccessSession waSession = WebAccessSession.GetSessionObject(context.Session);
             LFDatabase db = waSession.ConnectionManager.GetRepositoryByName(repository);
-            UserSettings.UserSettings uSettings = waSession.ConnectionManager.GetUserSettings(db);
+            Obnevio.WebAccess.Common.UserSettings.UserSettings uSettings = waSession.ConnectionManager.GetUserSettings(db);
             uSettings["[SETTINGS]SigningCertificateThumbprint"] = certThumbprint;
             uSettings["[SETTINGS]SigningComment"] = signingComment;
             uSettings["[SETTINGS]SigningImage"] = signingImagePath;
@@ -1045,7 +1045,7 @@ namespace Obnevio.WebAccessHandlers
         {
             WebAccessSession waSession = WebAccessSession.GetSessionObject(context.Session);
             LFDatabase db = waSession.ConnectionManager.GetRepositoryByName(repository);
-            UserSettings.UserSettings uSettings = waSession.ConnectionManager.GetUserSettings(db);
+            Obnevio.WebAccess.Common.UserSettings.UserSettings uSettings = waSession.ConnectionManager.GetUserSettings(db);
             String certThumbPrint = "";
             String signingComment = "";
             String signingImage = "";
@@ -1071,7 +1071,7 @@ namespace Obnevio.WebAccessHandlers
         {
             WebAccessSession waSession = WebAccessSession.GetSessionObject(context.Session);
             LFDatabase db = waSession.ConnectionManager.GetRepositoryByName(repository);
-            UserSettings.UserSettings uSettings = waSession.ConnectionManager.GetUserSettings(db);
+            Obnevio.WebAccess.Common.UserSettings.UserSettings uSettings = waSession.ConnectionManager.GetUserSettings(db);
             bool enforceNSASuiteB = StringUtil.IsYesTrueOrOne(uSettings["[SETTINGS]EnforceNSASuiteB"]);
             Dictionary<string, bool> dict = new Dictionary<string,bool>() { 
                 { "EnforceNSASuiteB", enforceNSASuiteB } };
@@ -1084,7 +1084,7 @@ namespace Obnevio.WebAccessHandlers
         {
             WebAccessSession waSession = WebAccessSession.GetSessionObject(context.Session);
             LFDatabase db = waSession.ConnectionManager.GetRepositoryByName(repository);
-            UserSettings.UserSettings uSettings = waSession.ConnectionManager.GetUserSettings(db);
+            Obnevio.WebAccess.Common.UserSettings.UserSettings uSettings = waSession.ConnectionManager.GetUserSettings(db);
             uSettings["[SETTINGS]AutoSignDocuments"] = "Yes";
             uSettings.Update();
             return true;
@@ -1119,7 +1119,7 @@ namespace Obnevio.WebAccessHandlers
             Repository repo = connMgr.GetRepositoryByNameEx(repository);
             LFDatabase db = repo.DB;
 
-            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, docID, OpenOption.READ, ShortcutOption.ALWAYS_DEREFERENCE);
+            LFDocument doc = (LFDocument)waSession.OpenEntries.GetEntry(repository, docID, OpenOption.ReadOnly, ShortcutOption.Semantic);
             LFDocumentSignatureCollection sigs = doc.GetSignatures(Document_Signature_Property.DSP_ALL_FIELDS);
 
             LFDocumentSignature sig = null;

@@ -12,12 +12,7 @@ using DpCommonLib = Obnevio.DistributedProcessing.Common;
 
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccessBLL.ObnevioServices91;
-using Obnevio.WebAccessBLL;
 using Obnevio.WebAccess;
-using Obnevio.WebAccessBLL.BusinessProcess;
-using Obnevio.WebAccessBLL.BusinessProcessCommon;
-using Obnevio.DocumentAccess;
 using System.Web.SessionState;
 
 namespace Obnevio.WebAccessHandlers

@@ -23,8 +23,8 @@ namespace Obnevio.WebAccessHandlers
                 LFSO91Lib.LFDocument entry = (LFSO91Lib.LFDocument)wa.OpenEntries.OpenEntry(
                     repoName,
                     documentId,
-                    OpenOption.Edit,
-                    ShortcutOption.ResolveToTarget);
+                    OpenOption.Default,
+                    ShortcutOption.Semantic);
 
                 Repository repo = wa.ConnectionManager.GetRepositoryByNameEx(repoName);
 
@@ -106,8 +106,8 @@ namespace Obnevio.WebAccessHandlers
                     LFSO91Lib.LFDocument oper = (LFSO91Lib.LFDocument)wa.OpenEntries.OpenEntry(
                         repoName,
                         documentId,
-                        OpenOption.Edit,
-                        ShortcutOption.ResolveToTarget);
+                        OpenOption.Default,
+                        ShortcutOption.Semantic);
 
                     if (oper != null)
                     {
@@ -163,8 +163,8 @@ namespace Obnevio.WebAccessHandlers
                 LFSO91Lib.LFDocument oper = (LFSO91Lib.LFDocument)wa.OpenEntries.OpenEntry(
                     repoName,
                     documentId,
-                    OpenOption.Edit,
-                    ShortcutOption.ResolveToTarget);
+                    OpenOption.Default,
+                    ShortcutOption.Semantic);
 
                 if (oper != null)
                 {
@@ -201,8 +201,8 @@ namespace Obnevio.WebAccessHandlers
                 LFSO91Lib.LFDocument oper = (LFSO91Lib.LFDocument)wa.OpenEntries.GetEntry(
                     repoName,
                     documentId,
-                    OpenOption.Edit,
-                    ShortcutOption.LeaveAsSymbolicLink);
+                    OpenOption.Default,
+                    ShortcutOption.Default);
 
                 // Nothing is changed while the document is pessimistically locked, yet the method
                 // still returns true.
@@ -256,8 +256,8 @@ namespace Obnevio.WebAccessHandlers
                 LFSO91Lib.LFDocument oper = (LFSO91Lib.LFDocument)wa.OpenEntries.OpenEntry(
                     repoName,
                     documentId,
-                    OpenOption.Edit,
-                    ShortcutOption.ResolveToTarget);
+                    OpenOption.Default,
+                    ShortcutOption.Semantic);
 
                 if (oper != null)
                 {
@@ -345,8 +345,8 @@ namespace Obnevio.WebAccessHandlers
                     LFSO91Lib.LFDocument oper = (LFSO91Lib.LFDocument)wa.OpenEntries.GetEntry(
                         args.Repository,
                         entryId,
-                        OpenOption.Edit,
-                        ShortcutOption.LeaveAsSymbolicLink);
+                        OpenOption.Default,
+                        ShortcutOption.Default);
 
                     // Locked entries are skipped and are not included in the returned ids.
                     if (!oper.PLockData.IsLocked)
@@ -407,8 +407,8 @@ namespace Obnevio.WebAccessHandlers
                         LFSO91Lib.LFDocument oper = (LFSO91Lib.LFDocument)wa.OpenEntries.GetEntry(
                             args.Repository,
                             entryId,
-                            OpenOption.Edit,
-                            ShortcutOption.LeaveAsSymbolicLink);
+                            OpenOption.Default,
+                            ShortcutOption.Default);
 
                         // if pessimistically locked by current user, unlock it first
                         LFSO91Lib.LFPLockData pLockData = oper.PLockData;
@@ -503,8 +503,8 @@ namespace Obnevio.WebAccessHandlers
                     oper = (LFSO91Lib.LFDocument)wa.OpenEntries.GetEntry(
                         args.Repository,
                         entryId,
-                        OpenOption.Edit,
-                        ShortcutOption.ResolveToTarget);
+                        OpenOption.Default,
+                        ShortcutOption.Semantic);
 
                     LFSO91Lib.LFVersionControlInfo v = oper.VersionControlInfo;
                     if (!v.IsCheckedOutByMe)
@@ -560,8 +560,8 @@ namespace Obnevio.WebAccessHandlers
                     oper = (LFSO91Lib.LFDocument)wa.OpenEntries.GetEntry(
                         args.Repository,
                         entryId,
-                        OpenOption.Edit,
-                        ShortcutOption.ResolveToTarget);
+                        OpenOption.Default,
+                        ShortcutOption.Semantic);
 
                     LFSO91Lib.LFVersionControlInfo v = oper.VersionControlInfo;
 
@@ -703,8 +703,8 @@ namespace Obnevio.WebAccessHandlers
                 LFSO91Lib.LFDocument doc = (LFSO91Lib.LFDocument)wa.OpenEntries.GetEntry(
                     repoName,
                     documentId,
-                    OpenOption.Edit,
-                    ShortcutOption.LeaveAsSymbolicLink);
+                    OpenOption.Default,
+                    ShortcutOption.Default);
 
                 return VersioningManager.GetVersionHistories(doc);
             }
@@ -726,8 +726,8 @@ namespace Obnevio.WebAccessHandlers
                 LFSO91Lib.LFDocument doc = (LFSO91Lib.LFDocument)wa.OpenEntries.GetEntry(
                     repoName,
                     documentId,
-                    OpenOption.Edit,
-                    ShortcutOption.LeaveAsSymbolicLink);
+                    OpenOption.Default,
+                    ShortcutOption.Default);
 
                 LFSO91Lib.LFVersionControlInfo vcInfo = doc.VersionControlInfo;
                 LFSO91Lib.LFVersionHistory verHist = vcInfo.VersionHistory;
@@ -760,8 +760,8 @@ namespace Obnevio.WebAccessHandlers
 
                 LFSO91Lib.LFDocument doc = (LFSO91Lib.LFDocument)wa.OpenEntries.GetEntry(repoName,
                     documentId,
-                    OpenOption.Edit,
-                    ShortcutOption.LeaveAsSymbolicLink);
+                    OpenOption.Default,
+                    ShortcutOption.Default);
 
                 return VersioningManager.Instance.GetVersionDiffReport(doc, previousVersionNum, currentVersionNum);
             }
@@ -784,8 +784,8 @@ namespace Obnevio.WebAccessHandlers
 
                 LFSO91Lib.LFDocument doc = (LFSO91Lib.LFDocument)wa.OpenEntries.GetEntry(repoName,
                   documentId,
-                  OpenOption.Edit,
-                  ShortcutOption.LeaveAsSymbolicLink);
+                  OpenOption.Default,
+                  ShortcutOption.Default);
 
                 LFSO91Lib.LFVersionControlInfo vcInfo = doc.VersionControlInfo;
                 LFSO91Lib.LFVersionHistory verHist = vcInfo.VersionHistory;
@@ -830,7 +830,7 @@ namespace Obnevio.WebAccessHandlers
 
                         }
 
-                        Logger.LogMessage(Logger.LogLevel.LV_DEBUG, ex.StackTrace);
+                        Logger.LogMessage(Logger.LogLevel.Debug, ex.StackTrace);
                         Logger.LogException(ex);
                         returnValue["Success"] = false;
                         // Other repository errors are returned to the caller as an error code and
@@ -841,7 +841,7 @@ namespace Obnevio.WebAccessHandlers
                     }
                     catch (Exception ex)
                     {
-                        Logger.LogMessage(Logger.LogLevel.LV_DEBUG, ex.StackTrace);
+                        Logger.LogMessage(Logger.LogLevel.Debug, ex.StackTrace);
                         Logger.LogException(ex);
                         returnValue["Success"] = false;
                         returnValue.Add("ErrMsg", ex.Message);
@@ -869,7 +869,7 @@ namespace Obnevio.WebAccessHandlers
 
                         }
 
-                        Logger.LogMessage(Logger.LogLevel.LV_DEBUG, ex.StackTrace);
+                        Logger.LogMessage(Logger.LogLevel.Debug, ex.StackTrace);
                         Logger.LogException(ex);
                         returnValue["Success"] = false;
                         LfErrorEnum errCode = (LfErrorEnum)ErrorHandler.ConvertToLfError(ex.ErrorCode);
@@ -878,7 +878,7 @@ namespace Obnevio.WebAccessHandlers
                     }
                     catch (Exception ex)
                     {
-                        Logger.LogMessage(Logger.LogLevel.LV_DEBUG, ex.StackTrace);
+                        Logger.LogMessage(Logger.LogLevel.Debug, ex.StackTrace);
                         Logger.LogException(ex);
                         returnValue["Success"] = false;
                         returnValue.Add("ErrMsg", ex.Message);

@@ -6,9 +6,9 @@ namespace Obnevio.WebAccessHandlers
     /// This is a marker attribute with no members; its meaning comes from code that looks for it by
     /// reflection.
     /// </summary>
-    public class WAWebMethod : Attribute
+    public class WAWebMethodAttribute : Attribute
     {
-        public WAWebMethod()
+        public WAWebMethodAttribute()
         {
         }
     }

@@ -6,7 +6,6 @@ using WebAdmin.QuickRetrieval;
 using Resources = WebAdminResources.Properties.Resources;
 
 using RepAccessInterface;
-using DataService;
 
 namespace WebAdmin
 {

@@ -1,4 +1,3 @@
-using DataService;
 using WebAdmin.QuickRetrieval;
 using WebAdminShared.DataObjects;
 using Resources = WebAdminResources.Properties.Resources;

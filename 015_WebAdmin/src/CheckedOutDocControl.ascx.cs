@@ -13,7 +13,7 @@ namespace WebAdmin
 	public class CheckedOutDocControl : System.Web.UI.UserControl
 	{
 		protected System.Web.UI.UserControl Help_btn;
-		protected WebAdmin.WebControls.GridFunctions.GridControl_jq CheckedoutDocGrid;
+		protected WebAdmin.GridControl_jq CheckedoutDocGrid;
 
         protected override void CreateChildControls()
         {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using WebAdminUtility;
 using System.IO;
 using System.Web;
 using System.Xml.Serialization;

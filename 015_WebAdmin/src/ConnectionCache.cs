@@ -254,12 +254,12 @@ namespace WebAdmin
             bool ret = false;
             ProfileHelper profileHelper = new SessionCache(SessionState).GetProfileHelper();
             bool useSSL = profileHelper.GetServer(server).UseSSL;
-            if (auth.AuthType == AuthType.WINDOWS)
+            if (auth.AuthType == AuthType.Windows)
             {
                 try
                 {
                     // A Windows failure is swallowed so the auth-code fallback still runs.
-                    conn.ConnectToRepository(repoName, server, "", "", AuthType.WINDOWS, useSSL);
+                    conn.ConnectToRepository(repoName, server, "", "", AuthType.Windows, useSSL);
                     ret = true;
                 }
                 catch (Exception)

@@ -1,6 +1,5 @@
 using System;
 using System.Web;
-using WebAdmin.AccountList;
 using WebAdminShared.DataObjects;
 using System.Web.UI;
 using System.Web.UI.WebControls;

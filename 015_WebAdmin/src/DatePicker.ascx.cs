@@ -9,7 +9,6 @@ using Resources = WebAdminResources.Properties.Resources;
 using WebAdmin.QuickRetrieval;
 using RepAccessInterface;
 
-using DataService; 
 
 namespace WebAdmin
 {

@@ -1,5 +1,4 @@
 using System;
-using DataService;
 
 using Resources = WebAdminResources.Properties.Resources;
 

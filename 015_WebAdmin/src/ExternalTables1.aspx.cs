@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using WebAdmin.QuickRetrieval;
 using WebAdminShared.DataObjects;
 using Resources = WebAdminResources.Properties.Resources;
-using DataService;
 
 namespace WebAdmin
 {

@@ -6,7 +6,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using WebAdmin.Controls.QuickControls;
 using WebAdmin.QuickRetrieval;
 using WebAdminShared;
 using WebAdminShared.DataObjects;

@@ -1,8 +1,3 @@
-using log4net;
-using log4net.Appender;
-using log4net.Core;
-using log4net.Layout;
-using Newtonsoft.Json;
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -27,7 +22,7 @@ namespace WebAdmin
         protected void Application_Start(Object sender, EventArgs e)
         {
             Logger.Initialize();
-            Logger.LogMessage(LogLevel.Informational, "Web Admin start.");
+            Logger.LogMessage(LogLevel.Informational, "Web Admin start.", null, null, "Application_Start", null, null);
             new XmlFileProfileProvider().TryToUpdateProfile();
             pudgeService.TryInitializePudge();
         }
@@ -80,7 +75,7 @@ namespace WebAdmin
                 errorToDisplay = lastError.GetBaseException().Message;
 
                 // Clearing the error stops ASP.NET from showing its own error page.
-                Logger.LogMessage(LogLevel.Critical, errorToDisplay);
+                Logger.LogMessage(LogLevel.Critical, errorToDisplay, null, null, "Application_Error", null, null);
 
                 // Clear the error from the server
                 Server.ClearError();
@@ -101,7 +96,7 @@ namespace WebAdmin
             string shutDownMessage = (string)runtime.GetType().InvokeMember("_shutDownMessage", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.GetField, null, runtime, null);
             string shutDownStack = (string)runtime.GetType().InvokeMember("_shutDownStack", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.GetField, null, runtime, null);
             pudgeService.DestroyPudge();
-            Logger.LogMessage(LogLevel.Informational, "Web Admin stop.");
+            Logger.LogMessage(LogLevel.Informational, "Web Admin stop.", null, null, "Application_End", null, null);
         }
 
         /// <summary>

@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using Obnevio.RepositoryAccess;
 
 using WebAdminShared.DataObjects;
-using WebAdminShared.Localization;
 
 namespace WebAdmin
 {

@@ -5,7 +5,6 @@ using WebAdmin.QuickRetrieval;
 using System.Web.UI;
 using System.Web;
 using LfAuthenticationLib;
-using WebAdminShared.Constants;
 using WebAdminUtil;
 using System.Web.Script.Serialization;
 using System.Text.RegularExpressions;

@@ -1,5 +1,4 @@
 using System;
-using SharedCacheDll;
 using System.Web;
 using System.Web.Profile;
 

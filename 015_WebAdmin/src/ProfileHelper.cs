@@ -778,7 +778,7 @@ namespace WebAdmin
             if (re == null)
             {
                 re = new RegisteredRepository()
-                    { ServerName = serverName, RepositoryName = repo, UserName = "", AuthType = AuthType.WINDOWS, AutoLogin = false, Password = "" };
+                    { ServerName = serverName, RepositoryName = repo, UserName = "", AuthType = AuthType.Windows, AutoLogin = false, Password = "" };
                 this.SetRepository(re);
             }
 

@@ -9,7 +9,6 @@ using WebAdmin.QuickRetrieval;
 using RepAccessInterface;
 using WebAdminShared.DataObjects;
 using WebAdminShared.Interfaces;
-using WebAdminShared.Settings;
 using System.Linq;
 using System.Threading;
 using System.Globalization;
@@ -270,7 +269,7 @@ namespace WebAdmin
             {
                 return new SessionCache(context.Session).GetProfileHelper().GetServer(serverName).PromptWinPwd;
             }
-            return PType.ATTEMPT_CONNECT;
+            return PType.NOSET;
         }
 
         /// <summary>

@@ -6,7 +6,6 @@ using WebAdmin.QuickRetrieval;
 using RepAccessInterface; 
 using WebAdminShared.DataObjects;
 using WebAdminShared.Interfaces; 
-using WebAdminShared.Settings;
 using System.IO.Compression;
 
 namespace WebAdmin

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using WebAdminShared.WebControls;
 
 namespace WebAdmin
 {
@@ -16,7 +15,7 @@ namespace WebAdmin
     {
         protected SearchBox SessionSearch;
         protected HelpToolbar Help_btn;
-        protected WebAdmin.WebControls.GridFunctions.GridControl_jq RepositorySessionGrid;
+        protected WebAdmin.GridControl_jq RepositorySessionGrid;
 
         protected void Page_Load(object sender, EventArgs e)
         {        

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using WebAdminShared.WebControls;
 
 namespace WebAdmin
 {
@@ -17,7 +16,7 @@ namespace WebAdmin
     {
         protected SearchBox SessionSearch;
         protected HelpToolbar Help_btn;
-        protected WebAdmin.WebControls.GridFunctions.GridControl_jq ServerSessionGrid;
+        protected WebAdmin.GridControl_jq ServerSessionGrid;
 
         protected void Page_Load(object sender, EventArgs e)
         {        

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using WebAdminShared.WebControls;
 
 namespace WebAdmin
 {
@@ -14,7 +13,7 @@ namespace WebAdmin
     /// </summary>
     public class ServerSettings : System.Web.UI.UserControl
     {
-        protected WebAdmin.WebControls.GridFunctions.GridControl_jq SysManagerGrid;
+        protected WebAdmin.GridControl_jq SysManagerGrid;
 
         protected void Page_Load(object sender, EventArgs e)
         {

@@ -36,7 +36,7 @@ namespace WebAdmin
                 {
                     try
                     {
-                        RepositoryConnection c = WebAdminUtility.ConnectionCache.GetCurrent(Session).GetConnection(this.LFServer, this.LFRepo, Session);
+                        RepositoryConnection c = WebAdmin.ConnectionCache.GetCurrent(Session).GetConnection(this.LFServer, this.LFRepo, Session);
                         m_timeFormat = c.Session.GetSessionLocale().LongTimePattern;
                     }
                     catch (Exception)

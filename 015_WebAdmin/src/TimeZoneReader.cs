@@ -10,7 +10,6 @@ using RepAccessInterface;
 using WebAdmin.QuickRetrieval;
 using WebAdminShared.DataObjects;
 
-using DataService;
 using Obnevio.RepositoryAccess;
 
 namespace WebAdmin

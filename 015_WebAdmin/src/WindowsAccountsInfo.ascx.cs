@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.DirectoryServices;
 using System.Security.Principal;
-using WebAdmin.Login.Common.Utility;
 
 namespace WebAdmin
 {

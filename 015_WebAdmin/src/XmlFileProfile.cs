@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using System.Web.Security;
 using System.Web.Profile;
-using LFUtilities;
 
 namespace WebAdmin
 {

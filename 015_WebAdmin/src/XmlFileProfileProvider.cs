@@ -305,7 +305,7 @@ namespace WebAdmin
                                 UseSSL = server.Attributes["ssl"] != null ? server.Attributes["ssl"].Value == "1" : false,
                                 ColumnFilter = server.Attributes["filtercol"] != null ? server.Attributes["filtercol"].Value : "",
                                 Port = server.Attributes["port"] != null ? int.Parse(server.Attributes["port"].Value) : 0,
-                                PromptWinPwd = server.Attributes["PromptWinPwd"] != null ? (WebAdminShared.DataObjects.PType)Enum.Parse(typeof(WebAdminShared.DataObjects.PType), server.Attributes["PromptWinPwd"].Value) : WebAdminShared.DataObjects.PType.None
+                                PromptWinPwd = server.Attributes["PromptWinPwd"] != null ? (WebAdminShared.DataObjects.PType)Enum.Parse(typeof(WebAdminShared.DataObjects.PType), server.Attributes["PromptWinPwd"].Value) : WebAdminShared.DataObjects.PType.NOSET
                             });
                         }
                     }
@@ -556,9 +556,9 @@ namespace WebAdmin
                     if (server.Port != 0)
                         servernode.SetAttribute("port", server.Port.ToString());
                         
-                    // PType.None is left out for the same reason: LoadProfile reads a missing
+                    // PType.NOSET is left out for the same reason: LoadProfile reads a missing
                     // PromptWinPwd as None.
-                    if (server.PromptWinPwd != WebAdminShared.DataObjects.PType.None)
+                    if (server.PromptWinPwd != WebAdminShared.DataObjects.PType.NOSET)
                         servernode.SetAttribute("PromptWinPwd", server.PromptWinPwd.ToString());
 
                     serverListNode.AppendChild(servernode);

@@ -1222,5 +1222,47 @@ namespace WebAdminResources.Properties {
                 return ResourceManager.GetString("STR_PAUSED", resourceCulture);
             }
         }
+        
+        public static string STR_CALCULATE_DATA_CHECKSUMS {
+            get {
+                return ResourceManager.GetString("STR_CALCULATE_DATA_CHECKSUMS", resourceCulture);
+            }
+        }
+        
+        public static string STR_CANNOT_FIND_SERVICE_METHOD {
+            get {
+                return ResourceManager.GetString("STR_CANNOT_FIND_SERVICE_METHOD", resourceCulture);
+            }
+        }
+        
+        public static string STR_COOKIES_NOTENABLED {
+            get {
+                return ResourceManager.GetString("STR_COOKIES_NOTENABLED", resourceCulture);
+            }
+        }
+        
+        public static string STR_COOKIES_SOLUTION {
+            get {
+                return ResourceManager.GetString("STR_COOKIES_SOLUTION", resourceCulture);
+            }
+        }
+        
+        public static string STR_NOSCRIPT {
+            get {
+                return ResourceManager.GetString("STR_NOSCRIPT", resourceCulture);
+            }
+        }
+        
+        public static string STR_NOSCRIPT_SOLUTION {
+            get {
+                return ResourceManager.GetString("STR_NOSCRIPT_SOLUTION", resourceCulture);
+            }
+        }
+        
+        public static string STR_ONLY_SUPPORT_AVANTE_RIO {
+            get {
+                return ResourceManager.GetString("STR_ONLY_SUPPORT_AVANTE_RIO", resourceCulture);
+            }
+        }
     }
 }

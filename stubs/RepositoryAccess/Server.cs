@@ -665,7 +665,7 @@ namespace Obnevio.RepositoryAccess
 
 namespace Obnevio.RepositoryAccess.Admin
 {
-    public enum LicenseRegime { Traditional = 0, Retrieval = 1, FullFeatured = 2, NamedUser = 3, UserBased = 4, Avante = 5 }
+    public enum LicenseRegime { Traditional = 0, Retrieval = 1, FullFeatured = 2, Avante = 2, NamedUser = 3, UserBased = 4 }
     public enum SqlDbmsType { SqlServer2005 = 1, OracleSql = 3 }
     [Flags]
     public enum ChangeDatabaseOption { None = 0, UnmountBeforeChange = 1, VerifyRepositoryExists = 2 }

@@ -13,7 +13,7 @@ namespace WebAdmin.FSE
     [XmlType(AnonymousType = true, Namespace = "http://a9.com/-/spec/opensearch/1.1/")]
     public class OpenSearchDescriptionQuery
     {
-        private OpenSearchDescriptionQueryRole roleField;
+        private QueryRole roleField;
         private string titleField;
         private uint totalResultsField;
         private bool totalResultsFieldSpecified;
@@ -36,7 +36,7 @@ namespace WebAdmin.FSE
         }
 
         [XmlAttribute()]
-        public OpenSearchDescriptionQueryRole role
+        public QueryRole role
         {
             get
             {

@@ -6,7 +6,6 @@ using System.Threading;
 using System.Globalization;
 using WebAdmin.QuickRetrieval;
 using System.Web.Services;
-using WebAdminShared.Constants;
 using System.Web.SessionState;
 using WebAdminShared.Interfaces;
 using WebAdmin;
@@ -93,21 +92,21 @@ namespace WebAdmin.HttpHandler
             // empty body.
             switch (_type)
             {
-                case WebAdminShared.DataObjects.XmlType.User:
+                case WebAdminShared.DataObjects.XmlType.ObnevioUser:
                     fileName = WebAdminResources.Properties.Resources.STR_USER_LIST + ".xml";
                     xmlString = GetUserHandler(server, repos, session).BuildXMLString(ids);
                     break;
-                case WebAdminShared.DataObjects.XmlType.Group:
+                case WebAdminShared.DataObjects.XmlType.ObnevioGroup:
                     fileName = WebAdminResources.Properties.Resources.STR_GROUP_LIST + ".xml";
                     xmlString = GetGroupHandler(server, repos,session).BuildXMLString(ids);                    
                     break;
-                case WebAdminShared.DataObjects.XmlType.Windows:
+                case WebAdminShared.DataObjects.XmlType.WindowsAccount:
                     fileName = WebAdminResources.Properties.Resources.STR_WINDOWS_ACCOUNT_LIST + ".xml";
                     // Windows and LDAP exports use the same call shape and differ only in the
                     // boolean flag passed in.
                     xmlString = GetWindowsHandler(server, repos, session).BuildXMLString(ids, true);                    
                     break;
-                case WebAdminShared.DataObjects.XmlType.Ldap:
+                case WebAdminShared.DataObjects.XmlType.LdapAccount:
                     fileName = WebAdminResources.Properties.Resources.STR_LDAP_ACCOUNT_LIST + ".xml";
                     xmlString = GetLDAPHandler(server, repos, session).BuildXMLString(ids, false);                    
                     break;
@@ -131,7 +130,7 @@ namespace WebAdmin.HttpHandler
                     fileName = WebAdminResources.Properties.Resources.STR_TAG_LIST + ".xml";
                     xmlString = GetTagHandler(server, repos, session).BuildTagXMLString(ids);
                     break;
-                case WebAdminShared.DataObjects.XmlType.DocRelationship:
+                case WebAdminShared.DataObjects.XmlType.DocLink:
                     fileName = WebAdminResources.Properties.Resources.STR_DOCUMENT_RELATIONSHIP_LIST + ".xml";
                     xmlString = GetDocLinkHandler(server, repos, session).BuildDocLinkXMLString(ids);
                     break;

@@ -146,7 +146,7 @@ namespace WebAdmin.HttpHandler
             }
             switch (_type)
             {
-                case XmlType.User:
+                case XmlType.ObnevioUser:
                     {
                         nodes = doc.DocumentElement.SelectNodes("//ns:user", nsmgr);
                         if (nodes.Count == 0)
@@ -154,7 +154,7 @@ namespace WebAdmin.HttpHandler
                         GetUserHandler(server, repos, session).AddXMLItems(strXml, conflict);
                     }
                     break;
-                case XmlType.Group:
+                case XmlType.ObnevioGroup:
                     {
                         nodes = doc.DocumentElement.SelectNodes("//ns:group", nsmgr);
                         if (nodes.Count == 0)
@@ -187,7 +187,7 @@ namespace WebAdmin.HttpHandler
                         nodes = doc.DocumentElement.SelectNodes("//Attribute");
                         if (nodes.Count == 0)
                             throw new WebAdminException(string.Format(Resources.STR_DOESNT_CONTAIN, Resources.STR_ATTRIBUTES.ToLower()));
-                        GetTrusteeHandler(server, repos, session).AddAttributeXMLItems(strXml, m_userdata, conflict);
+                        GetTrusteeHandler(server, repos, session).AddAttributeXMLItems(strXml, m_userdata, (AttrConflictReolution)conflict);
                     }
                     break;
                 case XmlType.Field:
@@ -228,7 +228,7 @@ namespace WebAdmin.HttpHandler
                         this.GetTagHandler(server, repos, session).AddXMLItems(repositoryNode.ChildNodes[0].ChildNodes, conflict, uiValues, false);
                     }
                     break;
-                case XmlType.DocumentRelationship:
+                case XmlType.DocLink:
                     {
                         nodes = doc.DocumentElement.SelectNodes("//ns:docrel", nsmgr);
                         if (nodes.Count == 0)
@@ -295,7 +295,7 @@ namespace WebAdmin.HttpHandler
                         this.GetCutoffHandler(server, repos, session).AddXMLItems(repositoryNode.ChildNodes, conflict);
                     }
                     break;
-                case XmlType.Retschedule:
+                case XmlType.RetSchedule:
                     {
                         nodes = doc.DocumentElement.SelectNodes("//ns:dispsched", nsmgr);
                         if (nodes.Count == 0)

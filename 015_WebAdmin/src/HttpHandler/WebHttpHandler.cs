@@ -1,6 +1,5 @@
 using System.Web;
 using System.Web.Services;
-using WebAdminShared.Constants;
 using System.Web.SessionState;
 using WebAdminShared.Interfaces;
 using System.Web.Script.Serialization;

@@ -90,7 +90,7 @@ namespace WebAdmin.QuickRetrieval
             result.userdata = new Dictionary<string, object>();
             // Paste is enabled whenever any group clipboard object exists, with no check of its
             // source or of duplicate IDs. The user list below works the same way.
-            bool enablePaste = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.Groups) != null;
+            bool enablePaste = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.ObnevioGroups) != null;
             result.userdata["enablePaste"] = enablePaste;
             return result;
         }
@@ -117,7 +117,7 @@ namespace WebAdmin.QuickRetrieval
             ClipboardCache clipBoard = ClipboardCache.GetCurrent(Context.Session);
             if(clipBoard!=null)
             {
-                ClipboardObject userCopyObject = clipBoard.GetObject(ClipboardObjectType.Ldap);
+                ClipboardObject userCopyObject = clipBoard.GetObject(ClipboardObjectType.LdapAccounts);
                 if (userCopyObject != null && userCopyObject.IDs.Length != 0)
                 {
                     // Pasting back into the same server and repository is never enabled. Only for
@@ -156,7 +156,7 @@ namespace WebAdmin.QuickRetrieval
             var list = GetUserHandler(server, repository).GetList();
             var result = new JqGridHandler().Process(reqData, list.ToList());
             result.userdata = new Dictionary<string, object>();
-            bool enablePaste = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.Users) != null;
+            bool enablePaste = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.ObnevioUsers) != null;
             result.userdata["enablePaste"] = enablePaste;
             return result;
         }
@@ -214,7 +214,7 @@ namespace WebAdmin.QuickRetrieval
             ClipboardCache clipBoard = ClipboardCache.GetCurrent(Context.Session);
             if (clipBoard != null) 
             {
-                ClipboardObject userCopyObject = clipBoard.GetObject(ClipboardObjectType.WindowsUsers);
+                ClipboardObject userCopyObject = clipBoard.GetObject(ClipboardObjectType.WindowsAccounts);
                 if (userCopyObject != null && userCopyObject.IDs.Length != 0) 
                 {
                     enablePaste = userCopyObject.ServerName != server || userCopyObject.RepoName != repository;
@@ -486,7 +486,7 @@ namespace WebAdmin.QuickRetrieval
             clip.RepoName = repository;
             clip.IDs = ids;
 
-            ClipboardCache.GetCurrent(Context.Session).SetObject(clip, ClipboardObjectType.Users);
+            ClipboardCache.GetCurrent(Context.Session).SetObject(clip, ClipboardObjectType.ObnevioUsers);
         }
 
         public void PasteUsers(string serverName, string repoName)
@@ -494,7 +494,7 @@ namespace WebAdmin.QuickRetrieval
             // The clipboard stores only server, repository and IDs. The source connection is
             // therefore looked up from the session cache, and the target handler reads the copied
             // accounts through it. With an empty clipboard nothing happens.
-            ClipboardObject sourceItem = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.Users);
+            ClipboardObject sourceItem = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.ObnevioUsers);
             if (sourceItem != null)
             {
                 IRepositoryConnection sourceConnection = ConnectionCache.GetCurrent(Context.Session).GetConnection(sourceItem.ServerName, sourceItem.RepoName, Context.Session);
@@ -510,12 +510,12 @@ namespace WebAdmin.QuickRetrieval
             clip.RepoName = repository;
             clip.IDs = ids;
 
-            ClipboardCache.GetCurrent(Context.Session).SetObject(clip, ClipboardObjectType.Groups);
+            ClipboardCache.GetCurrent(Context.Session).SetObject(clip, ClipboardObjectType.ObnevioGroups);
         }
 
         public void PasteGroups(string serverName, string repoName)
         {
-            ClipboardObject sourceItem = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.Groups);
+            ClipboardObject sourceItem = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.ObnevioGroups);
             if (sourceItem != null)
             {
                 IRepositoryConnection sourceConnection = ConnectionCache.GetCurrent(Context.Session).GetConnection(sourceItem.ServerName, sourceItem.RepoName, Context.Session);
@@ -530,12 +530,12 @@ namespace WebAdmin.QuickRetrieval
             clip.RepoName = repository;
             clip.IDs = ids;
 
-            ClipboardCache.GetCurrent(Context.Session).SetObject(clip, ClipboardObjectType.WindowsUsers);
+            ClipboardCache.GetCurrent(Context.Session).SetObject(clip, ClipboardObjectType.WindowsAccounts);
         }
 
         public void PasteWindowsAccount(string serverName, string repoName)
         {
-            ClipboardObject sourceItem = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.WindowsUsers);
+            ClipboardObject sourceItem = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.WindowsAccounts);
             if (sourceItem != null)
             {
                 IRepositoryConnection sourceConnection = ConnectionCache.GetCurrent(Context.Session).GetConnection(sourceItem.ServerName, sourceItem.RepoName, Context.Session);
@@ -550,12 +550,12 @@ namespace WebAdmin.QuickRetrieval
             clip.RepoName = repository;
             clip.IDs = ids;
 
-            ClipboardCache.GetCurrent(Context.Session).SetObject(clip, ClipboardObjectType.Ldap);
+            ClipboardCache.GetCurrent(Context.Session).SetObject(clip, ClipboardObjectType.LdapAccounts);
         }
 
         public void PasteLdapAccount(string serverName, string repoName)
         {
-            ClipboardObject sourceItem = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.Ldap);
+            ClipboardObject sourceItem = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.LdapAccounts);
             if (sourceItem != null)
             {
                 IRepositoryConnection sourceConnection = ConnectionCache.GetCurrent(Context.Session).GetConnection(sourceItem.ServerName, sourceItem.RepoName, Context.Session);
@@ -600,7 +600,7 @@ namespace WebAdmin.QuickRetrieval
         /// </summary>
         private bool HasWindowsClipboardObjects(string serverName, string repoName)
         {
-            ClipboardObject sourceItem = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.WindowsUsers);
+            ClipboardObject sourceItem = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.WindowsAccounts);
             if (sourceItem != null)
             {
                 if (sourceItem.ServerName != serverName)
@@ -765,13 +765,13 @@ namespace WebAdmin.QuickRetrieval
             // The type filter is built from the requested trustee types. Both User and Group give
             // an OR of the two categories. One of them gives a single category clause. Neither
             // gives an empty result without querying the directory.
-            if (types.Contains(WebTrusteeType.User) && types.Contains(WebTrusteeType.Group))
+            if (types.Contains(WebTrusteeType.WindowsUser) && types.Contains(WebTrusteeType.WindowsGroup))
             {
                 typeFilter = string.Format("|(objectCategory={0})(objectCategory={1})", "user", "group");
             }
-            else if(types.Contains(WebTrusteeType.User) || types.Contains(WebTrusteeType.Group))
+            else if(types.Contains(WebTrusteeType.WindowsUser) || types.Contains(WebTrusteeType.WindowsGroup))
             {
-                typeFilter = string.Format("objectCategory={0}", types.Contains(WebTrusteeType.User) ? "user" : "group");
+                typeFilter = string.Format("objectCategory={0}", types.Contains(WebTrusteeType.WindowsUser) ? "user" : "group");
             }
             else 
             {
@@ -819,12 +819,12 @@ namespace WebAdmin.QuickRetrieval
                     // Type defaults to Group and becomes User only when some objectClass value
                     // contains "USER" in any casing. Any other object that matched the filter is
                     // therefore reported as a group.
-                    temp.Type = WebTrusteeType.Group;
+                    temp.Type = WebTrusteeType.WindowsGroup;
                     for (int i = 0; i != result.Properties["objectClass"].Count; ++i)
                     {
                         if (result.Properties["objectClass"][i].ToString().ToUpper().Contains("USER"))
                         {
-                            temp.Type = WebTrusteeType.User;
+                            temp.Type = WebTrusteeType.WindowsUser;
                             break;
                         }
                     }

@@ -46,7 +46,7 @@ namespace WebAdmin.QuickRetrieval
             gridData.userdata = new Dictionary<string, object>();
             // The paste flag is true for any cutoff copy in the clipboard, whatever repository it
             // came from.
-            gridData.userdata["enablePaste"] = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.CutoffRule) != null ? true : false;
+            gridData.userdata["enablePaste"] = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.Cutoff) != null ? true : false;
 
             return gridData;
         }
@@ -79,7 +79,7 @@ namespace WebAdmin.QuickRetrieval
             co.RepoName = repoName;
             co.IDs = ids;
 
-            ClipboardCache.GetCurrent(Context.Session).SetObject(co, ClipboardObjectType.CutoffRule);
+            ClipboardCache.GetCurrent(Context.Session).SetObject(co, ClipboardObjectType.Cutoff);
 
         }
 
@@ -92,7 +92,7 @@ namespace WebAdmin.QuickRetrieval
         public void PasteCutoffs(String serverName, String repoName)    
         {
             // Nothing happens when no cutoff rules have been copied.
-            ClipboardObject co = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.CutoffRule);
+            ClipboardObject co = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.Cutoff);
             if (co != null)
             {
                 // Reads from the copy's source repository, which must still have a cached

@@ -43,7 +43,7 @@ namespace WebAdmin.QuickRetrieval
             gridData.userdata = new Dictionary<string, object>();
             // Paste is enabled whenever any event rule copy is in the clipboard, including one
             // copied from this same repository.
-            gridData.userdata["enablePaste"] = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.EventRule) != null ? true : false;
+            gridData.userdata["enablePaste"] = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.Event) != null ? true : false;
             return gridData;
         }
 
@@ -77,7 +77,7 @@ namespace WebAdmin.QuickRetrieval
             co.IDs = ids;
 
             // Replaces any earlier event rule copy in this session.
-            ClipboardCache.GetCurrent(Context.Session).SetObject(co, ClipboardObjectType.EventRule);
+            ClipboardCache.GetCurrent(Context.Session).SetObject(co, ClipboardObjectType.Event);
 
         }
 
@@ -90,7 +90,7 @@ namespace WebAdmin.QuickRetrieval
         public void PasteEvents(String serverName, String repoName)
         {
             // Pasting with an empty clipboard does nothing.
-            ClipboardObject co = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.EventRule);
+            ClipboardObject co = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.Event);
             if (co != null)
             {
                 // The source connection comes from the session cache, so the source repository

@@ -52,7 +52,7 @@ namespace WebAdmin.QuickRetrieval
             // enablePaste tells the grid whether this session's clipboard holds copied fields. The
             // clipboard is per session and not per repository, so fields copied from another
             // repository still enable paste.
-            grid.userdata["enablePaste"] = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.FIELDS) == null ? false : true;
+            grid.userdata["enablePaste"] = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.Field) == null ? false : true;
             return grid;
         }
 
@@ -63,7 +63,7 @@ namespace WebAdmin.QuickRetrieval
             grid.userdata = new Dictionary<string, object>();
             // Same clipboard check as the full field grid, so paste is offered from the template
             // view as well.
-            grid.userdata["enablePaste"] = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.FIELDS) == null ? false : true;
+            grid.userdata["enablePaste"] = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.Field) == null ? false : true;
             return grid;
         }
 
@@ -124,7 +124,7 @@ namespace WebAdmin.QuickRetrieval
             obj.IDs = ids;
             // Storing replaces any earlier field clipboard entry, so only the last copy can be
             // pasted.
-            ClipboardCache.GetCurrent(Context.Session).SetObject(obj, ClipboardObjectType.FIELDS);
+            ClipboardCache.GetCurrent(Context.Session).SetObject(obj, ClipboardObjectType.Field);
         }
 
         public void IndexFields(string serverName, string repoName, string[] ids, bool indexed)
@@ -134,7 +134,7 @@ namespace WebAdmin.QuickRetrieval
 
         public void PasteFields(string serverName, string repoName)
         {
-            ClipboardObject obj = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.FIELDS);
+            ClipboardObject obj = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.Field);
             // With nothing copied, paste does nothing and reports no error.
             if (obj != null)
             {

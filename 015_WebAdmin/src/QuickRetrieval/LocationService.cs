@@ -37,7 +37,7 @@ namespace WebAdmin.QuickRetrieval
             grid.userdata = new Dictionary<string, object>();
             // Paste is enabled whenever the session clipboard holds locations, whichever
             // repository they came from.
-            grid.userdata["enablePaste"] = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.LOCATION) == null ? false : true;
+            grid.userdata["enablePaste"] = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.Location) == null ? false : true;
             return grid;
         }
 
@@ -69,12 +69,12 @@ namespace WebAdmin.QuickRetrieval
             obj.IDs = ids;
             // Only the source server, repository and ids are stored, and each copy replaces the
             // previous location clipboard entry.
-            ClipboardCache.GetCurrent(Context.Session).SetObject(obj, ClipboardObjectType.LOCATION);
+            ClipboardCache.GetCurrent(Context.Session).SetObject(obj, ClipboardObjectType.Location);
         }
 
         public void PasteLocations(string serverName, string repoName)
         {
-            ClipboardObject obj = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.LOCATION);
+            ClipboardObject obj = ClipboardCache.GetCurrent(Context.Session).GetObject(ClipboardObjectType.Location);
             // An empty clipboard makes paste a silent no-op.
             if (obj != null)
             {

@@ -4,7 +4,6 @@ using System.Web;
 
 using WebAdminShared;
 using WebAdminShared.DataObjects;
-using WebAdminShared.DataObjects.Types;
 using WebAdmin;
 using LfAuthenticationLib;
 using WebAdminShared.Interfaces;
@@ -60,7 +59,7 @@ namespace WebAdmin.QuickRetrieval
             ClipboardCache cache = ClipboardCache.GetCurrent(Context.Session);
             if (cache != null)
             {
-                ClipboardObject o = cache.GetObject(ClipboardObjectType.NamedUserDevice);
+                ClipboardObject o = cache.GetObject(ClipboardObjectType.NamedUsers);
                 if (o != null)
                 {
                     // Paste stays allowed only when the copied accounts came from this same
@@ -129,20 +128,20 @@ namespace WebAdmin.QuickRetrieval
 
             ClipboardCache cache = ClipboardCache.GetCurrent(Context.Session);
             // This replaces any earlier named-user entry in this session's clipboard.
-            cache.SetObject(o, ClipboardObjectType.NamedUserDevice);
+            cache.SetObject(o, ClipboardObjectType.NamedUsers);
         }
 
         public bool GetClipIsEmpty()
         {
             ClipboardCache cache = ClipboardCache.GetCurrent(Context.Session);
             // Checks only the named-user slot. Copied stamps do not make this return false.
-            return (null == cache.GetObject(ClipboardObjectType.NamedUserDevice));
+            return (null == cache.GetObject(ClipboardObjectType.NamedUsers));
         }
 
         public void PasteAccounts(string server)
         {
             ClipboardCache cache = ClipboardCache.GetCurrent(Context.Session);
-            ClipboardObject o = cache.GetObject(ClipboardObjectType.NamedUserDevice);
+            ClipboardObject o = cache.GetObject(ClipboardObjectType.NamedUsers);
 
             // With nothing copied, paste does nothing and reports no error.
             if (o != null)

@@ -2,6 +2,7 @@ using System.Web;
 
 using WebAdminShared;
 using WebAdminShared.DataObjects;
+using WebAdminShared.Interfaces;
 using WebAdmin;
 
 namespace WebAdmin.QuickRetrieval

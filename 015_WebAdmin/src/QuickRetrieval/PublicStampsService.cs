@@ -4,7 +4,6 @@ using WebAdminShared;
 using WebAdminShared.Interfaces;
 using WebAdminShared.DataObjects;
 using WebAdmin;
-using WebAdminShared.Util;
 
 namespace WebAdmin.QuickRetrieval
 {

@@ -42,7 +42,7 @@ namespace WebAdmin.QuickRetrieval
                 // application pool account. It is skipped entirely when needImpersonation is
                 // false.
                 if (needImpersonation &&
-                    !AdminRoleCache.GetCurrent(Context.Session).IsAdmin(LFProductType.LF_QUICKFIELDS, serverName, WindowsIdentity.GetCurrent().Name))
+                    !AdminRoleCache.GetCurrent(Context.Session).IsAdmin(LFProductType.QFA, serverName, WindowsIdentity.GetCurrent().Name))
                 {
                     // Rejection happens before the action runs, so a caller without the admin role
                     // never reaches the server.
@@ -72,7 +72,7 @@ namespace WebAdmin.QuickRetrieval
             {
                 // The check is done under the impersonated identity, as in the void overload.
                 if (needImpersonation &&
-                    !AdminRoleCache.GetCurrent(Context.Session).IsAdmin(LFProductType.LF_QUICKFIELDS, serverName, WindowsIdentity.GetCurrent().Name))
+                    !AdminRoleCache.GetCurrent(Context.Session).IsAdmin(LFProductType.QFA, serverName, WindowsIdentity.GetCurrent().Name))
                 {
                     throw new WebAdminRequiresRWException(WebAdminResources.Properties.Resources.STR_SYSTEM_MANAGER_DESC_SHORT);
                 }

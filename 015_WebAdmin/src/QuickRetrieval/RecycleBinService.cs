@@ -3,8 +3,8 @@ using System.Web;
 
 using WebAdminShared;
 using WebAdminShared.DataObjects;
+using WebAdminShared.Interfaces;
 using WebAdmin;
-using WebAdminShared.Util;
 
 namespace WebAdmin.QuickRetrieval
 {

@@ -5,10 +5,8 @@ using System.Web;
 
 using WebAdminShared;
 using WebAdminShared.DataObjects;
-using WebAdminShared.Util;
 using WebAdmin;
 using WebAdminShared.Interfaces;
-using WebAdmin.WebNet;
 using LfAuthenticationLib;
 using WebAdminUtil;
 using Obnevio.RepositoryAccess;
@@ -343,6 +341,14 @@ namespace WebAdmin.QuickRetrieval
         }
 
         /// <summary>
+        /// register one repository of a server in the user's profile
+        /// </summary>
+        public void RegisterRepository(string serverName, string repoName)
+        {
+            new SessionCache(Context.Session).GetProfileHelper().RegisterRepositories(serverName, new string[] { repoName });
+        }
+
+        /// <summary>
         /// set authentication of repository
         /// </summary>
         public void SetAuthentication(string serverName, string reposName, Authentication auth, bool saveInfo)
@@ -364,10 +370,10 @@ namespace WebAdmin.QuickRetrieval
             repos.Password = auth.Password;
             // Repository authentication stores the given user name. Windows authentication stores
             // the identity of the current web request instead.
-            repos.UserName = auth.AuthType == AuthType.Repos ? auth.UserName : Context.Request.LogonUserIdentity.Name;
+            repos.UserName = auth.AuthType == AuthType.Obnevio ? auth.UserName : Context.Request.LogonUserIdentity.Name;
 
             if (auth.AuthType == AuthType.Windows)
-                profileHelper.GetServer(serverName).PromptWinPwd = String.IsNullOrEmpty(auth.Password) ? PType.Prompt : PType.Store;
+                profileHelper.GetServer(serverName).PromptWinPwd = String.IsNullOrEmpty(auth.Password) ? PType.TRUE : PType.FALSE;
 
             // The auto-login choice is also saved profile-wide, and Save persists all changes
             // together.

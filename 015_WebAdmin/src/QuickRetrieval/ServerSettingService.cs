@@ -120,8 +120,8 @@ namespace WebAdmin.QuickRetrieval
 
 			ServerHandler handler = new ServerHandler(serverName);
 			ServerStatus[] statuses = new ServerStatus[2];
-			statuses[0] = handler.ChangeServiceStatus("LFS",SERVICE_CALLBACK_METHODS.STATUS);
-			statuses[1] = handler.ChangeServiceStatus("LFFTSrv",SERVICE_CALLBACK_METHODS.STATUS);
+			statuses[0] = handler.ChangeServiceStatus("LFS",SERVICE_CALLBACK_METHODS.GetStatus);
+			statuses[1] = handler.ChangeServiceStatus("LFFTSrv",SERVICE_CALLBACK_METHODS.GetStatus);
 
 			this.m_strServerName = serverName;
 

@@ -88,7 +88,7 @@ namespace WebAdmin.QuickRetrieval
             {
                 ServerStat stat = new ServerStat();
                 stat.ServerName = server.ServerName;
-                stat.Status = ServerStatus.Error;
+                stat.Status = ServerStatus.Unknown;
                 stat.RepositoryList = new string[0];
                 stat.ErrorMessage = e.Message;
                 return stat;
@@ -101,12 +101,12 @@ namespace WebAdmin.QuickRetrieval
         /// </summary>
         public ServerStatus StopServer(string name)
         {
-            return new ServerSettingService(Context).ChangeServiceStatus(name, "LFS", SERVICE_CALLBACK_METHODS.STOP);
+            return new ServerSettingService(Context).ChangeServiceStatus(name, "LFS", SERVICE_CALLBACK_METHODS.Stop);
         }
 
         public ServerStatus StartServer(string name)
         {
-            return new ServerSettingService(Context).ChangeServiceStatus(name, "LFS", SERVICE_CALLBACK_METHODS.START);
+            return new ServerSettingService(Context).ChangeServiceStatus(name, "LFS", SERVICE_CALLBACK_METHODS.Start);
         }
 
         /// <summary>
@@ -133,12 +133,12 @@ namespace WebAdmin.QuickRetrieval
 
         public ServerStatus StopSearchServer(string name)
         {
-            return new ServerSettingService(Context).ChangeServiceStatus(name, "LFFTSrv", SERVICE_CALLBACK_METHODS.STOP);
+            return new ServerSettingService(Context).ChangeServiceStatus(name, "LFFTSrv", SERVICE_CALLBACK_METHODS.Stop);
         }
 
         public ServerStatus StartSearchServer(string name)
         {
-            return new ServerSettingService(Context).ChangeServiceStatus(name, "LFFTSrv", SERVICE_CALLBACK_METHODS.START);
+            return new ServerSettingService(Context).ChangeServiceStatus(name, "LFFTSrv", SERVICE_CALLBACK_METHODS.Start);
         }
 
 		/// <summary>

@@ -94,7 +94,7 @@ namespace WebAdmin.QuickRetrieval
 		{
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
 			Boolean b;
-			if (type == LFProductType.REPSERVER)
+			if (type == LFProductType.Webadmin)
 			{
 				b = WebNetUtil.IsSM(server);
 			}

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Resources = WebAdminResources.Properties.Resources;
 
-using DataService;
 
 namespace WebAdmin.Controls.RepositoryHome
 {

@@ -185,15 +185,18 @@ namespace LFSO91Lib
             var rows = R.Nodes.Values.Where(n => n.PLockOwner != 0 && (all || userId == 0 ? n.PLockOwner == User.Id || all : n.PLockOwner == userId)).ToList();
             return new ILFPLockListing { Db = (LFDatabase)this, Rows = rows };
         }
-        public object GetDocumentManifestByID(int id) { return Manifest(Get(id), 0); }
-        public object GetDocumentManifestByIDAndVersionNumber(int id, int version) { return Manifest(Get(id), version); }
-        internal byte[] Manifest(SNode n, int version)
+        /// <summary>The manifest to sign; with counter-signatures given, it covers those signatures too.</summary>
+        public object GetDocumentManifestByID(int id, object counterSignatures) { return Manifest(Get(id), 0, Targets(counterSignatures)); }
+        public object GetDocumentManifestByIDAndVersionNumber(int id, int version, object counterSignatures) { return Manifest(Get(id), version, Targets(counterSignatures)); }
+        internal static List<SSignature> Targets(object counterSignatures) { var c = counterSignatures as ILFDocumentSignatureCollection; return c == null ? new List<SSignature>() : c.S.ToList(); }
+        internal byte[] Manifest(SNode n, int version, IEnumerable<SSignature> countersigned)
         {
-            // The manifest is what a signature covers: the entry's identity, pages, text and file.
+            // The manifest is what a signature covers: the entry's identity, pages, text and file, and the signatures it counter-signs.
             var sb = new System.Text.StringBuilder();
             sb.Append(n.Guid).Append('|').Append(version).Append('|').Append(n.Name);
             foreach (var p in n.Pages) sb.Append('|').Append(p.Text).Append(p.Image == null ? 0 : p.Image.Length);
             if (n.Elect != null && n.Elect.Data != null) sb.Append('|').Append(Convert.ToBase64String(System.Security.Cryptography.SHA1.Create().ComputeHash(n.Elect.Data)));
+            foreach (var s in countersigned) sb.Append("|sig:").Append(s.Id).Append(':').Append(Convert.ToBase64String(s.Data ?? new byte[0]));
             return System.Text.Encoding.UTF8.GetBytes(sb.ToString());
         }
     }
@@ -217,7 +220,8 @@ namespace LFSO91Lib
         internal Dictionary<Locale_Format, string> Patterns = new Dictionary<Locale_Format, string>();
         public string Name { get; set; } = CultureInfo.CurrentCulture.Name;
         public string TimeZoneID { get; set; } = TimeZoneInfo.Local.Id;
-        public int CalendarType { get; set; }
+        /// <summary>The calendar dates are shown in: "gregorian", or "islamic" for the Hijri calendar.</summary>
+        public string CalendarType { get; set; } = "gregorian";
         public string get_Pattern(Locale_Format format)
         {
             string p; if (Patterns.TryGetValue(format, out p)) return p;

@@ -11,7 +11,7 @@ namespace LFSO91Lib
         public LFCollection GetAllProcesses() { return new LFCollection(Db.R.Processes.Select(p => new LFBusinessProcess { Db = Db, P = p })); }
         public LFBusinessProcess LookupProcessByID(int id) { var p = Db.R.Processes.FirstOrDefault(x => x.Id == id); if (p == null) throw Err.NotFound(); return new LFBusinessProcess { Db = Db, P = p }; }
         public LFCollection GetEntitiesByEntryID(int entryId) { return new LFCollection(Db.R.Entities.Where(e => e.EntryId == entryId).Select(e => new LFBusinessProcessEntity { Db = Db, E = e })); }
-        public LFBusinessProcessEntity LookupEntityByID(int id) { var e = Db.R.Entities.FirstOrDefault(x => x.Id == id); if (e == null) throw Err.NotFound(); return new LFBusinessProcessEntity { Db = Db, E = e }; }
+        public LFBusinessProcessEntity LookupEntityByID(long id) { var e = Db.R.Entities.FirstOrDefault(x => x.Id == id); if (e == null) throw Err.NotFound(); return new LFBusinessProcessEntity { Db = Db, E = e }; }
     }
 
     public class LFBusinessProcess : ILFObject

@@ -64,7 +64,8 @@ namespace DocumentProcessor91
     {
         internal List<SPage> Source = new List<SPage>(); internal ILFDocument Doc;
         public Document_Format Format { get; set; }
-        public double Scale { get; set; } = 1;
+        /// <summary>In hundredths of a percent (10000 = full size).</summary>
+        public int Scale { get; set; } = 10000;
         public bool Thumbnail { get; set; }
         public object SourceDocument { get { return Doc; } set { Doc = (ILFDocument)value; Source = Doc.N.Pages.ToList(); } }
         public void AddSourcePages(object pages)
@@ -82,7 +83,7 @@ namespace DocumentProcessor91
                     if (Doc?.N.Elect?.Data == null) throw Err.Make(LFError.INVALID_PARAMETER, "The document has no electronic file.");
                     return Doc.N.Elect.Data;
                 case Document_Format.Document_Format_PNG:
-                    return Imaging.Convert(ILFImage.Bytes(First), ImageFormat.Png, Scale, Thumbnail ? 200 : 0);
+                    return Imaging.Convert(ILFImage.Bytes(First), ImageFormat.Png, Scale / 10000.0, Thumbnail ? 200 : 0);
                 default:
                     return Tiff();
             }
@@ -107,7 +108,8 @@ namespace DocumentProcessor91
         public void ExportToFile(string path) { File.WriteAllBytes(path, (byte[])Export()); }
         /// <summary>A page given by its number among the source pages or as a page object.</summary>
         SPage Page(object page) { return page is ILFPage ? ((ILFPage)page).P : Source[System.Convert.ToInt32(page) - 1]; }
-        int Rotated(object page, bool w) { var p = Page(page); bool swap = p.Rotation == 90 || p.Rotation == 270; return (int)((w ^ swap ? p.Width : p.Height) * Scale); }
+        /// <summary>The page image's own size (turned with the page), whatever the scale.</summary>
+        int Rotated(object page, bool w) { var p = Page(page); bool swap = p.Rotation == 90 || p.Rotation == 270; return w ^ swap ? p.Width : p.Height; }
         public int get_ImageWidth(object page) { return Rotated(page, true); }
         public int get_ImageHeight(object page) { return Rotated(page, false); }
         public int get_ImageXResolution(object page) { return Page(page).XDpi; }
@@ -192,14 +194,15 @@ namespace PdfExporter91
     public class IExportOptions
     {
         internal DocumentLayers Layers = DocumentLayers.DOCUMENTLAYERS_IMAGE | DocumentLayers.DOCUMENTLAYERS_TEXT;
-        internal AnnotationOptions Annotations; internal RedactionOptions Redactions; internal bool BlankOnEmpty = true;
+        internal AnnotationOptions Annotations; internal RedactionOptions Redactions; internal bool BlankOnEmpty = true; internal char BlackoutChar, BlackoutSpace;
         public void SetAnnotationOptions(AnnotationOptions o) { Annotations = o; }
         public void SetLayers(DocumentLayers l) { Layers = l; }
         public void SetLossless(bool lossless) { }
         public void SetMetadataOptions(MetaDataOptions o) { }
         public void SetPdfConformance(PdfConformances c) { }
         public void SetRedactionOption(RedactionOptions o) { Redactions = o; }
-        public void SetTextBlackoutCharacters(string chars) { }
+        /// <summary>Redacted text is written with the first character (whitespace with the second); with '\0' it is left out.</summary>
+        public void SetTextBlackoutCharacters(char character, char space) { BlackoutChar = character; BlackoutSpace = space; }
         public bool CreateBlankImageOnEmptyPDF { get { return BlankOnEmpty; } set { BlankOnEmpty = value; } }
     }
     public class ExportOptions : IExportOptions { }
@@ -229,7 +232,7 @@ namespace PdfExporter91
                 if ((options.Layers & DocumentLayers.DOCUMENTLAYERS_TEXT) != 0 && !string.IsNullOrEmpty(p.Text))
                 {
                     double y = h - 14;
-                    foreach (var line in p.Text.Replace("\r", "").Split('\n'))
+                    foreach (var line in Redact(p).Replace("\r", "").Split('\n'))
                     {
                         if (y < 10) break;
                         var safe = new string(line.Where(c => c >= ' ' && c < 127).ToArray());
@@ -239,6 +242,19 @@ namespace PdfExporter91
                 }
             }
             return b.Build();
+        }
+        /// <summary>The page's text with what its redactions cover blacked out (or left out).</summary>
+        string Redact(SPage p)
+        {
+            var text = p.Text.ToCharArray(); var keep = new bool[text.Length];
+            for (int i = 0; i < keep.Length; i++) keep[i] = true;
+            foreach (var a in p.Anns.Where(a => a.Type == Annotation_Type.ANN_REDACTION && a.Start >= 0))
+                for (int i = a.Start; i < Math.Min(a.End, text.Length); i++)
+                {
+                    if (options.BlackoutChar == '\0') keep[i] = false;
+                    else if (text[i] != '\n' && text[i] != '\r') text[i] = char.IsWhiteSpace(text[i]) ? options.BlackoutSpace : options.BlackoutChar;
+                }
+            return new string(text.Where((c, i) => keep[i]).ToArray());
         }
     }
 }

@@ -290,7 +290,11 @@ namespace LFSO91Lib
             if (parent.N.AutoVersion) N.VersionControlled = true;
         }
         public void DeleteEx(int options) { Delete(); }
-        public LFVolume Volume { get { SVolume v; return R.Volumes.TryGetValue(N.VolumeId, out v) ? new LFVolume { Db = Db, V = v } : null; } }
+        public LFVolume Volume
+        {
+            get { SVolume v; return R.Volumes.TryGetValue(N.VolumeId, out v) ? new LFVolume { Db = Db, V = v } : null; }
+            set { Need(Access_Right.WriteContent); N.VolumeId = value.V.Id; }
+        }
         public LFDocumentPages Pages { get { Live(); return new LFDocumentPages(this, N.Pages, 0); } }
         public LFDocumentPages get_PagesEx(int flags) { return Pages; }
         public int PageCount { get { return N.Pages.Count; } }
@@ -306,7 +310,7 @@ namespace LFSO91Lib
         public LFDocumentSignatureCollection GetSignatures(Document_Signature_Property properties) { Live(); return new LFDocumentSignatureCollection(this); }
         public LFDocumentSignature AddRawSignature(object algorithm, object signature, object keyPair, object counterSignatures, object image, string imageMimeType, string comment)
         {
-            return LFDocumentSignatureCollection.Add(this, 0, signature, keyPair, image, imageMimeType, comment);
+            return LFDocumentSignatureCollection.Add(this, 0, signature, keyPair, counterSignatures, image, imageMimeType, comment);
         }
     }
     public class LFDocument : ILFDocument { }

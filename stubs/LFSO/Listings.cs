@@ -1,6 +1,7 @@
 // Stands in for LFSO91Lib's listings and searches: folder and single-entry listings by column type,
 // LFSearch (the repository search syntax: {LF:name="..", Type=".."}, {[]:[field]=".."},
-// {LF:modified>=".."}, {LF:tags=".."}, {LF:ext=".."}, {LF:templateid=n}, {LF:id=n}, annotation
+// {LF:modified>=".."}, {LF:tags=".."}, {LF:ext=".."}, {LF:templateid=n}, {LF:id=n},
+// {LF:LOOKIN="folder path", SUBFOLDERS=0|1}, annotation
 // text, quoted full-text words, combined with & | - and parentheses), context hits, and LFQuery
 // (a small LFQL: SELECT [DISTINCT] cols FROM lf.entry|lf.pset|lf.pset_props|lf.prop_def
 // [WHERE ...] [ORDER BY col [DESC]]).
@@ -102,7 +103,7 @@ namespace LFSO91Lib
     {
         internal List<SNode> Rows = new List<SNode>();
         public int RowCount { get { return Rows.Count; } }
-        public object get_DatumByColType(int row, Column_Type c) { return Columns.Datum(Db, Rows[row - 1], c, row); }
+        public virtual object get_DatumByColType(int row, Column_Type c) { return Columns.Datum(Db, Rows[row - 1], c, row); }
         public string get_DatumByColTypeAsString(int row, Column_Type c) { return Columns.AsString(get_DatumByColType(row, c)); }
         public object get_DatumByTemplateField(int row, string field) { return Columns.FieldDatum(Db.R, Rows[row - 1], field); }
         public string get_DatumByTemplateFieldAsString(int row, string field) { return ILFFieldData.AsString(get_DatumByTemplateField(row, field) is DBNull ? null : get_DatumByTemplateField(row, field)); }
@@ -156,8 +157,9 @@ namespace LFSO91Lib
 
     public class LFSearchResultListing : ILFObjectListing
     {
-        internal LFSearch Search;
+        public LFSearch Search { get; internal set; }
         public int get_HitCount(int row) { return Search.Hits(Rows[row - 1]).Count; }
+        public override object get_DatumByColType(int row, Column_Type c) { return c == Column_Type.ctHITS ? get_HitCount(row) : base.get_DatumByColType(row, c); }
     }
 
     public class ILFContextHit : ILFObject
@@ -210,7 +212,7 @@ namespace LFSO91Lib
         /// <summary>Runs the search at once (the wait flag changes nothing); a syntax error raises INVALID_PARAMETER.</summary>
         public void BeginSearch(bool wait)
         {
-            var q = new SearchParser(Db, Command, this);
+            Words.Clear(); var q = new SearchParser(Db, Command, this);
             var pred = q.Parse();
             Found = Db.R.Nodes.Values.Where(n => n.Id != 1 && (Db.Rights(n) & (int)Access_Right.Browse) != 0 && (IncludeShortcut || n.Type != Entry_Type.Shortcut) && pred(n))
                 .OrderBy(n => n.Name, StringComparer.OrdinalIgnoreCase).ToList();
@@ -219,6 +221,7 @@ namespace LFSO91Lib
         void Ran() { if (Found == null) throw Err.Make(LFError.INVALID_PARAMETER, "The search has not been run."); }
         public LFSearchResultListing GetSearchResultListing(ILFEntryListingParams p, int prefetch)
         {
+            var sp = p as LFSearchListingParams; if (sp != null && sp.Refresh) BeginSearch(true);
             Ran(); var l = new LFSearchResultListing { Db = Db, Search = (LFSearch)this, Rows = Found.ToList() };
             if (p != null) foreach (var s in p.Sort)
                 {
@@ -324,7 +327,7 @@ namespace LFSO91Lib
         Func<SNode, bool> Braces()
         {
             Eat('{'); Ws();
-            string template = null; bool lf = false;
+            string template = null; bool lf = false, deep = true;
             if (s.Substring(i).StartsWith("LF:", StringComparison.OrdinalIgnoreCase)) { lf = true; i += 3; }
             else if (s[i] == '[') { template = Bracketed(); if (!Eat(':')) throw Bad(); }
             var conds = new List<Func<SNode, bool>>();
@@ -333,7 +336,9 @@ namespace LFSO91Lib
                 Ws(); string key = s[i] == '[' ? "[" + Bracketed() + "]" : Ident();
                 Ws(); string op = Op(); Ws();
                 string value; if (i < s.Length && s[i] == '"') value = Quoted(); else { int st = i; while (i < s.Length && s[i] != ',' && s[i] != '}') i++; value = s.Substring(st, i - st).Trim(); }
-                conds.Add(lf ? LfCond(key, op, value) : FieldCond(template, key, op, value));
+                if (lf && key.Equals("subfolders", StringComparison.OrdinalIgnoreCase)) deep = value != "0" && !value.Equals("false", StringComparison.OrdinalIgnoreCase);
+                else if (lf && key.Equals("lookin", StringComparison.OrdinalIgnoreCase)) { var path = value; conds.Add(n => { var f = db.R.ByPath(path); return f != null && (n.ParentId == f.Id || deep && db.R.IsAncestor(f.Id, n.Id)); }); }
+                else conds.Add(lf ? LfCond(key, op, value) : FieldCond(template, key, op, value));
             } while (Eat(','));
             if (!Eat('}')) throw Bad();
             return n => conds.All(c => c(n));
@@ -378,7 +383,6 @@ namespace LFSO91Lib
                 case "template": return n => { STemplate t; return r.Templates.TryGetValue(n.TemplateId, out t) && Compare(t.Name, op, value); };
                 case "ext": return n => n.Elect != null && n.Elect.Data != null && Compare(n.Elect.Extension, op, value);
                 case "tags": return n => n.Tags.Keys.Any(k => r.Tags.ContainsKey(k) && Compare(r.Tags[k].Name, op, value));
-                case "lookin": case "subfolders": return n => { var f = r.ByPath(value); return f != null && (n.ParentId == f.Id || r.IsAncestor(f.Id, n.Id)); };
                 case "sticky": return Ann(Annotation_Type.ANN_STICKYNOTE, op, value);
                 case "callout": return Ann(Annotation_Type.ANN_CALLOUT, op, value);
                 case "textbox": return Ann(Annotation_Type.ANN_TEXTBOX, op, value);

@@ -174,7 +174,7 @@ namespace LFSO91Lib
     public class LFTag : ILFTag { public LFTag() { } internal LFTag(LFDatabase db, STag t) { Db = db; T = t; } }
     public class LFTagClass : LFTag { }
 
-    public class LFTagData : ILFCollection
+    public class LFTagData : ILFCollection, System.Collections.IEnumerable
     {
         internal ILFEntry Entry; Dictionary<int, string> tags;
         internal LFTagData(ILFEntry e) : base(new object[0]) { Entry = e; Db = e.Db; tags = new Dictionary<int, string>(e.N.Tags.Where(t => e.R.Tags.ContainsKey(t.Key)).ToDictionary(t => t.Key, t => t.Value)); }

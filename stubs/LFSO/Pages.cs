@@ -11,7 +11,7 @@ using System.Linq;
 
 namespace LFSO91Lib
 {
-    public class ILFDocumentPages : ILFCollection
+    public class ILFDocumentPages : ILFCollection, System.Collections.IEnumerable
     {
         internal ILFDocument Doc; internal List<SPage> P; internal HashSet<SPage> Marked = new HashSet<SPage>();
         internal ILFDocumentPages(ILFDocument doc, List<SPage> pages) : base(new object[0]) { Doc = doc; P = pages; Db = doc.Db; }

@@ -132,10 +132,18 @@ namespace LFSO91Lib
         internal System.Security.Cryptography.X509Certificates.X509Certificate2 C;
         public string Subject { get { return C?.Subject ?? ""; } }
         public string Thumbprint { get { return C?.Thumbprint ?? ""; } }
+        public string Issuer { get { return C?.Issuer ?? ""; } }
+        public DateTime ValidFrom { get { return C?.NotBefore ?? DateTime.MinValue; } }
+        public DateTime ValidTo { get { return C?.NotAfter ?? DateTime.MinValue; } }
+        public int KeyLength { get { return C == null ? 0 : C.PublicKey.Key.KeySize; } }
+        public string SignatureAlgorithm { get { return C?.SignatureAlgorithm.FriendlyName ?? ""; } }
         public string AssociatedTrusteeSID { get; set; } = "";
-        /// <summary>Loads a certificate from raw bytes (DER or base64) given as data.</summary>
+        /// <summary>Loads a certificate from raw bytes (DER or base64) given as data, or as the name/value pairs "Data" (the bytes) or "Path" (a file holding them).</summary>
         public void Load(string how, object data)
         {
+            var pairs = data as object[];
+            for (int i = 0; pairs != null && i + 1 < pairs.Length; i += 2)
+                if ("Data".Equals(pairs[i])) data = pairs[i + 1]; else if ("Path".Equals(pairs[i])) data = System.IO.File.ReadAllBytes((string)pairs[i + 1]);
             var bytes = data as byte[] ?? Convert.FromBase64String(Convert.ToString(data));
             C = new System.Security.Cryptography.X509Certificates.X509Certificate2(bytes);
         }
@@ -148,15 +156,25 @@ namespace LFSO91Lib
     {
         internal static readonly List<LFX509Certificate> Certs = new List<LFX509Certificate>();
         public ILFCollection GetAllCertificatesInStore() { lock (Certs) return new LFCollection(Certs.ToList()); }
-        public void AddCertificate(LFX509Certificate c) { lock (Certs) Certs.Add(c); }
+        /// <summary>Adds the certificate; one the store already holds raises NAME_CONFLICT unless it is to be replaced.</summary>
+        public void AddCertificate(LFX509Certificate c, bool replace)
+        {
+            lock (Certs)
+            {
+                int i = Certs.FindIndex(x => string.Equals(x.Thumbprint, c.Thumbprint, StringComparison.OrdinalIgnoreCase));
+                if (i >= 0 && !replace) throw Err.Make(LFError.NAME_CONFLICT, "The certificate is already in the store.");
+                if (i >= 0) Certs[i] = c; else Certs.Add(c);
+            }
+        }
     }
 
     public class LFSigningKeyPair : ILFObject { public LFX509Certificate X509Certificate { get; internal set; } internal object Key; }
     public class LFSigningKeyPairFactory : ILFObject
     {
+        /// <summary>The key pair of a certificate object, or of the certificate loaded the way named ("LFLoadKeyFromFile") from the name/value pairs given.</summary>
         public LFSigningKeyPair GetSigningKeyPair(object certificate, object privateKey)
         {
-            var c = new LFX509CertificateClass(); if (certificate is LFX509Certificate) c = (LFX509CertificateClass)certificate; else if (certificate != null) c.Load("", certificate);
+            var c = new LFX509CertificateClass(); if (certificate is LFX509Certificate) c = (LFX509CertificateClass)certificate; else if (certificate is string && privateKey is object[]) c.Load((string)certificate, privateKey); else if (certificate != null) c.Load("", certificate);
             return new LFSigningKeyPair { X509Certificate = c, Key = privateKey };
         }
     }

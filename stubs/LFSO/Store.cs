@@ -110,7 +110,7 @@ namespace LFSO91Lib
     internal class SSignature
     {
         public int Id, Version, SignerId; public string SignerSid, Comments = "", Subject = "", Thumbprint = "", MimeType = "image/png";
-        public byte[] Data, Image; public DateTime Time = DateTime.Now; public int TargetId;
+        public byte[] Data, Image; public DateTime Time = DateTime.Now; public List<int> Targets = new List<int>();
     }
 
     internal class SField

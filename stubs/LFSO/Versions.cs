@@ -136,7 +136,7 @@ namespace LFSO91Lib
         }
         public LFDocumentSignature AddRawSignature(object algorithm, object signature, object keyPair, object counterSignatures, object image, string imageMimeType, string comment)
         {
-            return LFDocumentSignatureCollection.Add(D, V.Number, signature, keyPair, image, imageMimeType, comment);
+            return LFDocumentSignatureCollection.Add(D, V.Number, signature, keyPair, counterSignatures, image, imageMimeType, comment);
         }
         public LFCollection SignatureSignerSubjects() { return new LFCollection(D.N.Signatures.Where(s => s.Version == V.Number).Select(s => s.Subject)); }
         public void Update() { }

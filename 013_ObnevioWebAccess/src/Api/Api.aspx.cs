@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Web.Script.Serialization;
 using System.Text.RegularExpressions;
 using LFSO91Lib;
-using Feature = LFSO91Lib.AccessControlledFeature;
 using System.Web;
 
 
@@ -122,6 +121,24 @@ namespace Obnevio.WebAccess.Api
             String advanced_query = String.Format("{{LF:id=\"{0}\"}}", entryId);
 
             return RunASQuery(repository, advanced_query, columninput, 1, 1, "Name", true, listingid);
+        }
+
+        /// <summary>
+        /// Lists what a folder holds, as a search in it: the folder is given by its ID, or by its path
+        /// when <paramref name="folderType"/> is "path".
+        /// </summary>
+        private string GetFolderSearch(string repository, string folderId, string columninput, string folderType, int start, int count, string sortBy, bool ascending)
+        {
+            string path = folderId;
+            if (!String.Equals(folderType, "path", StringComparison.OrdinalIgnoreCase))
+            {
+                WebAccessSession wa = WebAccessSession.GetSessionObject();
+                Database database = wa.ConnectionManager.GetRepositoryByName(repository);
+                path = ((ILFEntry)database.GetEntryByID(Convert.ToInt32(folderId))).FullPath;
+            }
+            String advanced_query = String.Format("{{LF:LOOKIN=\"{0}\", SUBFOLDERS=0}}", path.Replace("\"", "\"\""));
+
+            return RunASQuery(repository, advanced_query, columninput, start, count, sortBy, ascending, -1);
         }
 
 

@@ -8,7 +8,6 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Data;
-using Interop.DocumentProcessor91;
 using LFSO91Lib;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common;

@@ -115,6 +115,7 @@ namespace Obnevio.WebAccess.App_Services
         [Flags]
         public enum OPVersionChanges
         {
+            None = 0x00000000,
             Fields = 0x00000001,
             Templates = 0x00000002,
             ElectFile = 0x00000004,

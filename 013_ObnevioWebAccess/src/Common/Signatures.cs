@@ -158,29 +158,44 @@ namespace Obnevio.WebAccess.Common.Util
 
         public WACertificateInfo(LFX509Certificate certificate)
         {
-            Read(certificate.Subject, certificate.Thumbprint);
+            Read(certificate);
             IsLoaded = !string.IsNullOrEmpty(certificate.Thumbprint);
         }
 
         public WACertificateInfo(LFDocumentSignature signature, LFDatabase database)
         {
-            Read(signature.SigningCertificateSubject, signature.SigningCertificateThumbprint);
-            IsLoaded = Find(database, signature.SigningCertificateThumbprint) != null;
+            LFX509Certificate certificate = Find(database, signature.SigningCertificateThumbprint);
+            if (certificate != null)
+            {
+                Read(certificate);
+            }
+            else
+            {
+                Read(signature.SigningCertificateSubject, signature.SigningCertificateThumbprint);
+            }
+            IsLoaded = certificate != null;
         }
 
         /// <summary>A signature of a briefcase: its certificate chain holds the signer's certificate first.</summary>
         public WACertificateInfo(LFBriefcaseSignatureElement element)
         {
-            object first = element.CertificateChain is object[] ? ((object[])element.CertificateChain).FirstOrDefault() : element.CertificateChain;
-            byte[] data = first as byte[];
-            if (data == null)
+            LFX509Certificate certificate = element.CertificateChain == null ? null : element.CertificateChain.FirstOrDefault() as LFX509Certificate;
+            if (certificate == null)
             {
                 return;
             }
-            LFX509Certificate certificate = new LFX509CertificateClass();
-            certificate.Load("", data);
-            Read(certificate.Subject, certificate.Thumbprint);
+            Read(certificate);
             IsLoaded = true;
+        }
+
+        void Read(LFX509Certificate certificate)
+        {
+            Read(certificate.Subject, certificate.Thumbprint);
+            IssuedByName = Part(certificate.Issuer, "CN") ?? certificate.Issuer;
+            IssuedOn = certificate.ValidFrom;
+            ExpiresOn = certificate.ValidTo;
+            KeySize = certificate.KeyLength;
+            ProtocolName = certificate.SignatureAlgorithm;
         }
 
         void Read(string subject, string thumbprint)
@@ -207,7 +222,7 @@ namespace Obnevio.WebAccess.Common.Util
         public bool IsLoaded { get; private set; }
         public string IssuedToName { get; private set; }
         public string IssuedToSubject { get; private set; }
-        /// <summary>The issuer, dates, key size and algorithm: the repository library's certificates tell none of them, so they stay empty.</summary>
+        /// <summary>The issuer, dates, key size and algorithm: known only for a certificate the store holds.</summary>
         public string IssuedByName { get; private set; }
         public DateTime IssuedOn { get; private set; }
         public DateTime ExpiresOn { get; private set; }
@@ -253,6 +268,77 @@ namespace Obnevio.WebAccess.Common.Util
         public static string GetSignedBySignaturesString(LFDocumentSignature signature, LFDatabase database)
         {
             return string.Join("; ", Lfso.Items(signature.GetTargetSignatures(0)).Select(s => SignerName(s, database)));
+        }
+
+        /// <summary>
+        /// The signatures that counter-sign this one, by signature ID, each as "Signature" and the
+        /// "Signatures" that counter-sign it in turn.
+        /// </summary>
+        public static Dictionary<string, object> GetCounterSignatures(LFDocumentSignature signature, LFDatabase database, Document_Signature_Property properties)
+        {
+            return Hierarchy(signature, s => s.GetCounterSignatures(properties), new HashSet<int> { signature.SignatureID });
+        }
+
+        /// <summary>The signatures this one counter-signs, by signature ID, as <see cref="GetCounterSignatures"/> gives them.</summary>
+        public static Dictionary<string, object> GetSignedBySignatures(LFDocumentSignature signature, LFDatabase database, Document_Signature_Property properties)
+        {
+            return Hierarchy(signature, s => s.GetTargetSignatures(properties), new HashSet<int> { signature.SignatureID });
+        }
+
+        static Dictionary<string, object> Hierarchy(LFDocumentSignature signature, Func<LFDocumentSignature, LFDocumentSignatureCollection> next, HashSet<int> seen)
+        {
+            Dictionary<string, object> level = new Dictionary<string, object>();
+            foreach (LFDocumentSignature s in Lfso.Items(next(signature)).Where(s => seen.Add(s.SignatureID)))
+            {
+                level[s.SignatureID.ToString(CultureInfo.InvariantCulture)] = new Dictionary<string, object> { { "Signature", s }, { "Signatures", Hierarchy(s, next, seen) } };
+            }
+            return level;
+        }
+
+        /// <summary>
+        /// A signature hierarchy as nested lists (the list's id is <paramref name="id"/>): each signer
+        /// and time, linked to the signature; empty when there is none.
+        /// </summary>
+        public static string GetSignInfoDialogHTML(Dictionary<string, object> hierarchy, LFDatabase database, int documentId, string id)
+        {
+            if (hierarchy.Count == 0)
+            {
+                return string.Empty;
+            }
+            StringBuilder html = new StringBuilder();
+            html.AppendFormat("<ul id=\"{0}\" class=\"SigHierarchy\">", HttpUtility.HtmlAttributeEncode(id));
+            AppendLevel(html, hierarchy, database, documentId);
+            return html.Append("</ul>").ToString();
+        }
+
+        static void AppendLevel(StringBuilder html, Dictionary<string, object> level, LFDatabase database, int documentId)
+        {
+            foreach (KeyValuePair<string, object> node in level)
+            {
+                Dictionary<string, object> item = (Dictionary<string, object>)node.Value;
+                LFDocumentSignature signature = (LFDocumentSignature)item["Signature"];
+                Dictionary<string, object> children = (Dictionary<string, object>)item["Signatures"];
+                html.AppendFormat(CultureInfo.InvariantCulture, "<li><a href=\"#\" docId=\"{0}\" sigId=\"{1}\">{2}</a> {3}", documentId, node.Key,
+                    HttpUtility.HtmlEncode(SignerName(signature, database)), HttpUtility.HtmlEncode(DateTimeUtil.GetShortDateTimeString(signature.Timestamp)));
+                if (children.Count > 0)
+                {
+                    html.Append("<ul>");
+                    AppendLevel(html, children, database, documentId);
+                    html.Append("</ul>");
+                }
+                html.Append("</li>");
+            }
+        }
+    }
+
+    /// <summary>Names of signature algorithms.</summary>
+    public static class OidHelper
+    {
+        /// <summary>The name of the signing algorithm an OID stands for (e.g. "sha256RSA"); an OID with no known name is given back as it is.</summary>
+        public static string ToSigningAlgorithmString(string oid)
+        {
+            string name = string.IsNullOrEmpty(oid) ? null : new System.Security.Cryptography.Oid(oid).FriendlyName;
+            return string.IsNullOrEmpty(name) ? oid : name;
         }
     }
 }

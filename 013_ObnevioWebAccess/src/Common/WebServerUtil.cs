@@ -281,13 +281,13 @@ namespace Obnevio.WebAccess.Common.Util
             return string.Join(" ", parts);
         }
 
-        /// <summary>Applies the user's calendar setting to the connection's locale; true when it changed.</summary>
+        /// <summary>Applies the user's calendar setting ("Hijri" or "Gregorian") to the connection's locale; true when it changed.</summary>
         public static bool UpdateCalendarType(LFConnection connection)
         {
             WebAccessSession session = WebAccessSession.GetSessionObject();
             UserSettings.UserSettings settings = session.ConnectionManager.GetUserSettings(connection.Database);
-            int calendar;
-            if (!int.TryParse(settings["[SETTINGS]Calendar"], out calendar) || connection.Locale.CalendarType == calendar)
+            string calendar = settings["[SETTINGS]Calendar"] == "Hijri" ? "islamic" : "gregorian";
+            if (connection.Locale.CalendarType == calendar)
             {
                 return false;
             }

@@ -2,7 +2,6 @@ using System;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 
-using File = LFSO91Lib.LFFile;
 using Path = System.IO.Path;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;

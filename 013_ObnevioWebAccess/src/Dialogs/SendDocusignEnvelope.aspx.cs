@@ -189,7 +189,7 @@ namespace Obnevio.WebAccess.Dialogs
 
         private void BuildTemplateListDropdown(DSProxy dsProxy)
         {
-            foreach (DocuSignAPI.EnvelopeTemplateDefinition envDef in m_envDefs.OrderBy(t => t.Name, StringComparer.CurrentCultureIgnoreCase))
+            foreach (EnvelopeTemplateDefinition envDef in m_envDefs.OrderBy(t => t.Name, StringComparer.CurrentCultureIgnoreCase))
             {
                 DSTemplateList.Items.Add(new ListItem(envDef.Name, envDef.TemplateID));
             }

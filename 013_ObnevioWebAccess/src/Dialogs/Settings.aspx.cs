@@ -56,7 +56,7 @@ namespace Obnevio.WebAccess.Dialogs
         protected RegionalSettings RegionalSettingsSection;
         protected Prompts PromptsSettingsSection;
         protected ClipboardSettings ClipboardSettingsSection;
-        protected ImportBriefcase ImportBriefcaseSection;
+        protected SettingsModules.ImportBriefcase ImportBriefcaseSection;
         protected NewDocNameConflict NewDocNameConflictSection;
         protected AutoSigning AutoSigningSection;
         protected ExtractText ExtractTextSection;

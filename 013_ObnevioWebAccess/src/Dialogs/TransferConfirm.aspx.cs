@@ -18,7 +18,7 @@ namespace Obnevio.WebAccess.Dialogs
 	/// retention schedule. It shows each transfer's duration and instructions, and marks whether
 	/// the chosen location differs from the last transfer.
 	/// </summary>
-	public class TransferConfirm : Obnevio.WebAccess.Dialogs.DialogPage
+	public class TransferConfirm : Obnevio.WebAccess.DialogPage
 	{
 		protected HtmlHead Head1;
 		protected HtmlForm form1;

@@ -241,7 +241,7 @@ namespace Obnevio.WebAccess.Light
             string name = field.Name;
 
             LFSO91Lib.LFEffectiveRights effectiveRights = field.EffectiveRights;
-            bool hasRight = effectiveRights.HasRight[LFSO91Lib.Access_Right.ACCESS_Read];
+            bool hasRight = effectiveRights.HasRight(LFSO91Lib.Access_Right.ACCESS_Read);
 
             switch (field.Type)
             {
@@ -552,7 +552,7 @@ namespace Obnevio.WebAccess.Light
             {
                 LFSO91Lib.LFEffectiveRights effectiveRights = field.EffectiveRights;
                 // A field needs read or modify right to appear in the list.
-                if (!effectiveRights.HasRight[LFSO91Lib.Access_Right.ACCESS_Read] && !effectiveRights.HasRight[LFSO91Lib.Access_Right.ACCESS_Modify])
+                if (!effectiveRights.HasRight(LFSO91Lib.Access_Right.ACCESS_Read) && !effectiveRights.HasRight(LFSO91Lib.Access_Right.ACCESS_Modify))
                     continue;
                 string name = field.Name;
 

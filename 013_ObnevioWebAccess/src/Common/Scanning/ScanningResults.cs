@@ -230,7 +230,7 @@ namespace Obnevio.WebAccess.Common.Scanning
     {
         public string Locale { get; set; }
         public string TimeZoneId { get; set; }
-        public int Calendar { get; set; }
+        public string Calendar { get; set; }
     }
 
     /// <summary>A part of a file sent by the client.</summary>

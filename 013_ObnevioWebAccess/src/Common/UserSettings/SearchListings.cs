@@ -64,7 +64,8 @@ namespace Obnevio.WebAccess.Common.UserSettings
         /// A page of search results. Without a handle the query is run (with
         /// <paramref name="searchWithin"/>, within the results of the handle's search); a listing
         /// ID the session holds is paged again. The shown columns are <paramref name="columns"/>,
-        /// else the user's search columns; hits and rank come first when the search has hits.
+        /// as given, else the user's search columns (less the name), after the name and the hit count
+        /// (the query API reads the hit count there).
         /// </summary>
         public static SearchListingDatum GetSearchResultListing(HttpSessionState session, string repositoryName, string dateFormat, string query, int count, int start,
             string searchHandle, int listingId, List<SortColumn> sortColumns, bool isLight, List<Column> columns, bool searchWithin, bool isSearchWithinRetry)
@@ -106,14 +107,9 @@ namespace Obnevio.WebAccess.Common.UserSettings
                     parameters.AddColumnTypeToSortBy(sort.SystemType, sort.SortAscending ? Sort_Direction.SortAscending : Sort_Direction.SD_DESCENDING);
                 }
                 LFSearchResultListing listing = search.GetSearchResultListing(parameters, 0);
-                List<Column> shown = new List<Column> { new Column(Column_Type.Name, 0) };
-                if (search.TotalHits > 0)
-                {
-                    shown.Add(new Column(Column_Type.ctHITS, 0));
-                    shown.Add(new Column(Column_Type.ctRANK, 0));
-                }
+                List<Column> shown = new List<Column> { new Column(Column_Type.Name, 0), new Column(Column_Type.ctHITS, 0) };
                 shown.AddRange((columns ?? new SearchColumnListing().GetColumnListing(settings, webAccessSession))
-                    .Where(c => !(c.Type == ColType.SystemColumn && (c.SystemType == Column_Type.Name || c.SystemType == Column_Type.ctHITS || c.SystemType == Column_Type.ctRANK))));
+                    .Where(c => !(c.Type == ColType.SystemColumn && (columns == null && c.SystemType == Column_Type.Name || c.SystemType == Column_Type.ctHITS || c.SystemType == Column_Type.ctRANK))));
                 kept = new KeptSearch { Handle = searchHandle, Search = search, Listing = listing, Layout = Listings.Layout.Of(shown) };
                 listingId = ListingIds.Next();
                 lock (webAccessSession.Listings)

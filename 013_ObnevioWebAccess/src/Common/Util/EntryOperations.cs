@@ -193,13 +193,16 @@ namespace Obnevio.WebAccess.Common.Util
             return Start<MigrateReturnInfo>(repositoryName, Ids(entryIds), (database, session, id) =>
             {
                 LFVolume volume = database.GetVolumeByID(volumeId);
-                ILFFolder folder = database.GetEntryByID(id) as ILFFolder;
-                if (folder == null)
+                ILFEntry entry = (ILFEntry)database.GetEntryByID(id);
+                ILFFolder folder = entry as ILFFolder;
+                if (folder != null)
                 {
-                    // the repository library moves folders only (see lfso-missing: ILFDocument.Migrate)
-                    throw new NotSupportedException("Only folders can be migrated to another volume.");
+                    folder.Migrate(volume);
+                    return;
                 }
-                folder.Migrate(volume);
+                ILFDocument document = (ILFDocument)entry;
+                document.Volume = volume;
+                document.Update();
             });
         }
 
@@ -211,6 +214,90 @@ namespace Obnevio.WebAccess.Common.Util
         public MigrateReturnInfo CancelMigrate(int token)
         {
             return Cancel<MigrateReturnInfo>(token);
+        }
+    }
+
+    public class DigSigValidationProgress : EntryOperationStatus { }
+
+    /// <summary>
+    /// Verifies the signatures of documents (those in folders too) in the background and lists them
+    /// in the session as signed or unsigned, all valid or with invalid signatures; the session's
+    /// <see cref="WebAccessSession.ValidationKey"/> names the lists.
+    /// </summary>
+    public class DigSigListValidationManager : EntryOperationManager
+    {
+        public static readonly DigSigListValidationManager Instance = new DigSigListValidationManager();
+
+        public int StartGenerateList(string repositoryName, int[] entryIds, WebAccessSession session)
+        {
+            session.ClearValidationLists();
+            int token = Start<DigSigValidationProgress>(repositoryName, entryIds, (database, s, id) => Validate(database, session, (ILFEntry)database.GetEntryByID(id)));
+            lock (session.ValidationListCacheLock)
+            {
+                session.ValidationKey = token;
+            }
+            return token;
+        }
+
+        static void Validate(LFDatabase database, WebAccessSession session, ILFEntry entry)
+        {
+            if (entry.IsShortcut)
+            {
+                entry = ((ILFShortcut)entry).EntryReferenced;
+            }
+            ILFFolder folder = entry as ILFFolder;
+            if (folder != null)
+            {
+                foreach (ILFEntry child in folder.GetChildren())
+                {
+                    Validate(database, session, child);
+                }
+                return;
+            }
+            LFDocument document = entry as LFDocument;
+            if (document == null)
+            {
+                return;
+            }
+            bool versioned = document.VersionControlInfo.IsVersionControlled;
+            int valid = 0, invalid = 0;
+            foreach (LFDocumentSignature signature in document.GetSignatures(Document_Signature_Property.DSP_ALL_FIELDS))
+            {
+                if (WACertificateInfo.GetSignatureStatus(signature, database, false, versioned).IsSignatureValid)
+                {
+                    valid++;
+                }
+                else
+                {
+                    invalid++;
+                }
+            }
+            ValidateDocumentGridItem item = new ValidateDocumentGridItem
+            {
+                ID = document.ID, DocumentName = document.Name, DocumentPath = document.ParentFolder.FullPath,
+                ValidSignatureCount = valid, InvalidSignatureCount = invalid, ValidationTime = DateTime.Now
+            };
+            lock (session.ValidationListCacheLock)
+            {
+                session.ValidationAllDocumentsList.Add(item);
+                if (valid + invalid == 0)
+                {
+                    session.ValidationUnsignedDocumentsList.Add(item);
+                    return;
+                }
+                session.ValidationSignedDocumentsList.Add(item);
+                (invalid == 0 ? session.ValidationValidSignedDocumentsList : session.ValidationInvalidSignedDocumentsList).Add(item);
+            }
+        }
+
+        public DigSigValidationProgress GetProgress(int token)
+        {
+            return Progress<DigSigValidationProgress>(token);
+        }
+
+        public DigSigValidationProgress Cancel(int token)
+        {
+            return Cancel<DigSigValidationProgress>(token);
         }
     }
 

@@ -381,7 +381,7 @@ namespace Obnevio.WebAccess.Common.Util
         public List<ValidateDocumentGridItem> ValidationValidSignedDocumentsList { get; set; }
         public List<ValidateDocumentGridItem> ValidationInvalidSignedDocumentsList { get; set; }
 
-        void ClearValidationLists()
+        internal void ClearValidationLists()
         {
             lock (ValidationListCacheLock)
             {

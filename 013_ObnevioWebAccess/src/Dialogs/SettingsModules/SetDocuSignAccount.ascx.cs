@@ -80,7 +80,7 @@ namespace Obnevio.WebAccess.Dialogs.SettingsModules
             try
             {
                 DSProxy ds = WASession.DocuSignProxy;
-                DocuSignAPI.EnvelopeTemplateDefinition[] envDefs = ds.GetDocuSignTemplates();
+                EnvelopeTemplateDefinition[] envDefs = ds.GetDocuSignTemplates();
             }
             catch (Exception e)
             {

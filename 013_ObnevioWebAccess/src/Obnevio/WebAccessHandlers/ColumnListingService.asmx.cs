@@ -215,7 +215,7 @@ namespace Obnevio.WebAccessHandlers
                     LFSO91Lib.ILFEntry folder = db.GetEntryByID(folderID) as LFSO91Lib.ILFEntry;
                     // A shortcut is followed to the entry it references; the cast below throws if
                     // that is not a folder, or if the id does not exist.
-                    if (folder.EntryType == EntryType.ShortcutDoc)
+                    if (folder.EntryType == LFSO91Lib.EntryType.ShortcutDoc)
                     {
                         folder = (folder as LFSO91Lib.ILFShortcut).EntryReferenced;
                     }

@@ -9,6 +9,7 @@ using System.IO;
 using System.Collections.Concurrent;
 using  Obnevio.DistributedProcessing.Common;
 using Obnevio.WebAccess.Common.Util;
+using Util = Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.UserSettings;
 using System.Threading;

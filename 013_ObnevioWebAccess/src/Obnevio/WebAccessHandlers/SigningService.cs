@@ -243,16 +243,16 @@ namespace Obnevio.WebAccessHandlers
                 string userSid = ((ILFSecurableTrustee)conn.Trustee).SID;
                 for (int sigidx = sigs.Count; sigidx >= 1; sigidx--)
                 {
-                    LFDocumentSignature sig = sigs[sigidx];
-                    if (version <= 0 || sig.DocumentVersion <= version)
+                    LFDocumentSignature prevSig = sigs[sigidx];
+                    if (version <= 0 || prevSig.DocumentVersion <= version)
                     {
-                        LFDocumentSignatureCollection counterSignatures = sig.GetCounterSignatures(
+                        LFDocumentSignatureCollection counterSignatures = prevSig.GetCounterSignatures(
                             Document_Signature_Property.DSP_EXCLUDE_SIGNATURE_DATA |
                             Document_Signature_Property.DSP_EXCLUDE_FILE_FORMAT_GROUP);
-                        if (counterSignatures.Count <= 0 && string.Equals(sig.SigningCertificateThumbprint, certThumbPrint, StringComparison.InvariantCultureIgnoreCase)
-                            && sig.SignerSID == userSid)
+                        if (counterSignatures.Count <= 0 && string.Equals(prevSig.SigningCertificateThumbprint, certThumbPrint, StringComparison.InvariantCultureIgnoreCase)
+                            && prevSig.SignerSID == userSid)
                         {
-                            sig.Delete(true);
+                            prevSig.Delete(true);
                         }
                     }
                 }

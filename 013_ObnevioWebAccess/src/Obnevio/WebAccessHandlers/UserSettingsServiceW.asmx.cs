@@ -7,7 +7,6 @@ using System.Web.Security;
 using System.ComponentModel;
 using System.Xml.Serialization;
 
-using Interop.LFSO91Lib;
 using DpCommonLib = Obnevio.DistributedProcessing.Common;
 
 using Obnevio.WebAccess.Common;

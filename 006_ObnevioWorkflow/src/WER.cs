@@ -65,9 +65,92 @@ namespace Obnevio.Workflow
       return string.Format(CultureInfo.CurrentCulture, text, args) + " [" + code.ToString(CultureInfo.InvariantCulture) + "-WF]";
     }
 
+    /// <summary>
+    /// Codes of the errors raised when activities are created, read and copied.
+    /// </summary>
+    public static class Code
+    {
+      public const int CannotCreateInstance = 301;
+      public const int CannotCopyActivity = 302;
+      public const int CannotReadActivityXml = 303;
+    }
+
+    /// <summary>
+    /// Codes of the errors raised by activity proxies.
+    /// </summary>
+    public static class ErrorCode
+    {
+      public const int FailedToCopyActivity = 302;
+      public const int MissingRequiredAttribute = 304;
+    }
+
+    /// <summary>
+    /// Messages that take arguments, for the message overloads.
+    /// </summary>
+    public static class ObnevioWorkflowResStrings
+    {
+      /// <summary>Looks up a localized string similar to The script reference '{0}' is not allowed on this workflow server.</summary>
+      public static string ScriptReferenceIllegal { get { return GetString("ScriptReferenceIllegal"); } }
+
+      /// <summary>Looks up a localized string similar to The activity type '{0}' is not installed.</summary>
+      public static string ActivityIsMissing { get { return GetString("ActivityIsMissing"); } }
+    }
+
+    /// <summary>
+    /// The numbered error message, with its arguments and code.
+    /// </summary>
+    public static string FormatErrorMessage(int code, params object[] args)
+    {
+      return FormatTrackingMessage(code, args);
+    }
+
     public static InvalidOperationException NewInvalidOperationException(int code, params object[] args)
     {
       return WithCode(new InvalidOperationException(FormatTrackingMessage(code, args)), code);
+    }
+
+    public static InvalidOperationException NewInvalidOperationException(int code, Exception innerException, params object[] args)
+    {
+      return WithCode(new InvalidOperationException(FormatTrackingMessage(code, args), innerException), code);
+    }
+
+    public static InvalidOperationException NewInvalidOperationException(string message, Exception innerException, params object[] args)
+    {
+      return new InvalidOperationException(args.Length > 0 ? string.Format(CultureInfo.CurrentCulture, message, args) : message, innerException);
+    }
+
+    public static Exception NewException(int code, params object[] args)
+    {
+      return WithCode(new Exception(FormatTrackingMessage(code, args)), code);
+    }
+
+    public static Exception NewException(int code, Exception innerException, params object[] args)
+    {
+      return WithCode(new Exception(FormatTrackingMessage(code, args), innerException), code);
+    }
+
+    /// <summary>
+    /// The name is that of a message in the error resources, or the message itself.
+    /// </summary>
+    public static Exception NewException(string name, Exception innerException, params object[] args)
+    {
+      string text = GetString(name) ?? name;
+      return new Exception(args.Length > 0 ? string.Format(CultureInfo.CurrentCulture, text, args) : text, innerException);
+    }
+
+    public static Exception NewException(string name, params object[] args)
+    {
+      return NewException(name, null, args);
+    }
+
+    public static ArgumentNullException NewArgumentNullException(string paramName)
+    {
+      return new ArgumentNullException(paramName);
+    }
+
+    public static NotSupportedException NewNotSupportedException()
+    {
+      return new NotSupportedException();
     }
 
     public static InvalidOperationException NewInvalidOperationException(string message, params object[] args)

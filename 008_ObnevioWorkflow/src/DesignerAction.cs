@@ -1,7 +1,5 @@
 using System;
 
-using Obnevio.Data;
-using Obnevio.Notifications;
 using Obnevio.Workflow.UI;
 
 namespace Obnevio.Workflow

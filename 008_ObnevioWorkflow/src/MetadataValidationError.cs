@@ -1,8 +1,6 @@
 using System;
 
-using Obnevio.Workflow.Lfso;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.ServerObjectsUI;
 
 namespace Obnevio.Workflow
 {
@@ -52,7 +50,7 @@ namespace Obnevio.Workflow
             this.name = proxy.DisplayName;
             this.activity = proxy;
 
-            this.errorLevel = (error.IsWarning) ? ErrorLevel.DesignWarning : ErrorLevel.DesignError;
+            this.errorLevel = (error.IsWarning) ? ErrorLevel.DesignWarning : ErrorLevel.Error;
             this.type = ValidationErrorType.SetupError;
             this.isFirst = true;
             this.profileName = string.Empty;

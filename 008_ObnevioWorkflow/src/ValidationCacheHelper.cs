@@ -194,7 +194,7 @@ namespace Obnevio.Workflow
                     {
                         try
                         {
-                            LFDatabase db = conn.Repository;
+                            LFRepository db = conn.Repository;
                             object retval = null;
                             if (type == MetadataType.Field)
                             {
@@ -269,7 +269,7 @@ namespace Obnevio.Workflow
             return null;
         }
 
-        static object GetLinkInternal(string source, string target, bool alsoCheckReverse, LFDatabase db)
+        static object GetLinkInternal(string source, string target, bool alsoCheckReverse, LFRepository db)
         {
             var links = db.GetAllLinkTypes();
 

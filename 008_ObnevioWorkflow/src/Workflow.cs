@@ -105,6 +105,9 @@ namespace Obnevio.Workflow
         WorkflowError,
         SetupError,
         StampError,
-        UnknownError
+        UnknownError,
+        General,
+        FaultTypeCouldNotBeResolved,
+        FaultHandlerWillNotExecute
     }
 }

@@ -15,6 +15,7 @@ namespace Obnevio.UI
     public class AbstractDialogForm : Form, ILfSerializable
     {
         private bool readOnly;
+        private Button helpButton;
 
         public AbstractDialogForm()
         {
@@ -44,6 +45,27 @@ namespace Obnevio.UI
         /// </summary>
         [DefaultValue(null)]
         public string HelpTopic { get; set; }
+
+        /// <summary>
+        /// Gets or sets the dialog's own help button; clicking it shows <see cref="HelpTopic"/>.
+        /// </summary>
+        [DefaultValue(null)]
+        public new Button HelpButton
+        {
+            get { return helpButton; }
+            set
+            {
+                if (helpButton != null)
+                {
+                    helpButton.Click -= HandleHelpButtonClick;
+                }
+                helpButton = value;
+                if (helpButton != null)
+                {
+                    helpButton.Click += HandleHelpButtonClick;
+                }
+            }
+        }
 
         /// <summary>
         /// Gets the key the dialog's layout is kept under.
@@ -200,6 +222,11 @@ namespace Obnevio.UI
                 }
             }
             base.OnFormClosed(e);
+        }
+
+        private void HandleHelpButtonClick(object sender, EventArgs e)
+        {
+            ShowDialogHelp(true);
         }
 
         protected override void OnHelpRequested(HelpEventArgs hevent)

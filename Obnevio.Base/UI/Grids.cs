@@ -318,9 +318,16 @@ namespace Obnevio.UI
             {
                 return;
             }
-            sortDescending = e.Column == sortColumn && !sortDescending;
-            sortColumn = e.Column;
-            int column = sortColumn;
+            Sort(e.Column, e.Column == sortColumn && !sortDescending ? SortOrder.Descending : SortOrder.Ascending);
+        }
+
+        /// <summary>
+        /// Sorts the items by the column's text (descending only when asked).
+        /// </summary>
+        public void Sort(int column, SortOrder order)
+        {
+            sortDescending = order == SortOrder.Descending;
+            sortColumn = column;
             int sign = sortDescending ? -1 : 1;
             ListViewItemSorter = Comparer<object>.Create((a, b) => sign * DataGridViewEx.CompareValues(CellText((ListViewItem)a, column), CellText((ListViewItem)b, column)));
             Sort();

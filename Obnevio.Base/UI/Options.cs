@@ -48,6 +48,30 @@ namespace Obnevio.UI
         }
 
         public string BitmapId { get; private set; }
+
+        /// <summary>
+        /// Gets the image of the group (null when it has none).
+        /// </summary>
+        public object Image
+        {
+            get { return GetObject(); }
+        }
+
+        /// <summary>
+        /// Gets the id of the group's image among the resources of the attribute's assembly.
+        /// </summary>
+        protected string ResourceId
+        {
+            get { return BitmapId; }
+        }
+
+        /// <summary>
+        /// Reads the group's image; subclasses read it from their own resources.
+        /// </summary>
+        protected virtual object GetObject()
+        {
+            return null;
+        }
     }
 
     /// <summary>
@@ -181,6 +205,57 @@ namespace Obnevio.UI
                         theme.OnPropertyChanged(null);
                     }
                 }
+            }
+        }
+
+        private static readonly Dictionary<Color, Brush> brushes = new Dictionary<Color, Brush>();
+        private static readonly Dictionary<KeyValuePair<Color, float>, Pen> pens = new Dictionary<KeyValuePair<Color, float>, Pen>();
+
+        /// <summary>
+        /// The registered theme of the id, or null.
+        /// </summary>
+        public static Theme GetTheme(string id)
+        {
+            Theme theme;
+            lock (themes)
+            {
+                themes.TryGetValue(id, out theme);
+            }
+            return theme;
+        }
+
+        /// <summary>
+        /// A solid brush of the color, shared (callers don't dispose it).
+        /// </summary>
+        public static Brush GetBrush(Color color)
+        {
+            lock (brushes)
+            {
+                Brush brush;
+                if (!brushes.TryGetValue(color, out brush))
+                {
+                    brush = new SolidBrush(color);
+                    brushes[color] = brush;
+                }
+                return brush;
+            }
+        }
+
+        /// <summary>
+        /// A pen of the color and width, shared (callers don't dispose it).
+        /// </summary>
+        public static Pen GetPen(Color color, float width)
+        {
+            KeyValuePair<Color, float> key = new KeyValuePair<Color, float>(color, width);
+            lock (pens)
+            {
+                Pen pen;
+                if (!pens.TryGetValue(key, out pen))
+                {
+                    pen = new Pen(color, width);
+                    pens[key] = pen;
+                }
+                return pen;
             }
         }
 

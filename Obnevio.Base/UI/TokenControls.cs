@@ -137,10 +137,11 @@ namespace Obnevio.UI
         }
 
         /// <summary>
-        /// Gets or sets whether the token had several values when the editing began.
+        /// Gets or sets whether the token had several values when the editing began (null: not
+        /// known).
         /// </summary>
-        [DefaultValue(false)]
-        public bool TokenStartedAsMultivalued { get; set; }
+        [DefaultValue(null)]
+        public bool? TokenStartedAsMultivalued { get; set; }
 
         /// <summary>
         /// Gets or sets whether regular expressions may be applied to tokens.
@@ -242,6 +243,11 @@ namespace Obnevio.UI
         private bool useAsTokenSelector;
         private bool showTokenButton = true;
         private bool showTokenDialogItem = true;
+        private bool autoSizeHeight;
+        private bool isValidationWarning;
+        private string validationError = string.Empty;
+        private IList<string> validationErrors;
+        private readonly ToolTip validationToolTip = new ToolTip();
 
         public ControlWithTokens()
         {
@@ -399,6 +405,137 @@ namespace Obnevio.UI
         public bool ShowFieldsTokenItem { get; set; } = true;
 
         /// <summary>
+        /// Gets or sets the layout hints of the panel the control is laid out like (children in
+        /// tab order, which children stretch).
+        /// </summary>
+        [DefaultValue(false)]
+        public bool ArrangeByTabOrder { get; set; }
+
+        [DefaultValue(FlowPanel.AutoResize.None)]
+        public FlowPanel.AutoResize ResizeControlsToFitHorizontally { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether the height follows the input control's.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool AutoSizeHeight
+        {
+            get { return autoSizeHeight; }
+            set
+            {
+                autoSizeHeight = value;
+                PerformLayout();
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the validation message of the value (empty: valid); it shows as the
+        /// input's tooltip, and the input is marked.
+        /// </summary>
+        [DefaultValue("")]
+        public string ValidationError
+        {
+            get { return validationError; }
+            set
+            {
+                validationError = value ?? string.Empty;
+                UpdateValidationMark();
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets whether the validation message is a warning rather than an error.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool IsValidationWarning
+        {
+            get { return isValidationWarning; }
+            set
+            {
+                isValidationWarning = value;
+                UpdateValidationMark();
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets all the validation messages of the value (the first shows as
+        /// <see cref="ValidationError"/>).
+        /// </summary>
+        [Browsable(false)]
+        [DefaultValue(null)]
+        public IList<string> ValidationErrors
+        {
+            get { return validationErrors; }
+            set
+            {
+                validationErrors = value;
+                ValidationError = value != null && value.Count > 0 ? value[0] : string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the text the menu shows when it has no tokens.
+        /// </summary>
+        public string NoTokensAvailableMessage { get; set; }
+
+        /// <summary>
+        /// Gets or sets how many tokens the menu lists at most (0: all).
+        /// </summary>
+        [DefaultValue(0)]
+        public int MaxTokenCount { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether a token chosen replaces an input that holds no token (a plain
+        /// value) instead of being inserted into it.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool ReplaceNonTokenValues { get; set; }
+
+        /// <summary>
+        /// Puts the token at the caret of the text box, in place of its selection.
+        /// </summary>
+        public static void InsertTokenIntoTextBox(TextBoxBase textbox, string tokenText)
+        {
+            if (textbox != null && !textbox.ReadOnly)
+            {
+                textbox.Focus();
+                textbox.SelectedText = tokenText ?? string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Puts the token at the caret of the combo box (its whole text when it is a list only).
+        /// </summary>
+        public static void InsertTokenIntoComboBox(ComboBox comboBox, string tokenText)
+        {
+            if (comboBox == null)
+            {
+                return;
+            }
+            comboBox.Focus();
+            if (comboBox.DropDownStyle == ComboBoxStyle.DropDownList)
+            {
+                comboBox.Text = tokenText ?? string.Empty;
+            }
+            else
+            {
+                comboBox.SelectedText = tokenText ?? string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Puts the focus in the input, its text selected.
+        /// </summary>
+        public void SetSelectionFocus(bool fromBack)
+        {
+            if (inputControl != null)
+            {
+                inputControl.Focus();
+                SelectAll();
+            }
+        }
+
+        /// <summary>
         /// Opens the token menu under the token button.
         /// </summary>
         public void ShowTokenMenu()
@@ -422,9 +559,17 @@ namespace Obnevio.UI
             {
                 ordered.Sort((a, b) => IsGroup(a).CompareTo(IsGroup(b)));
             }
+            if (MaxTokenCount > 0 && ordered.Count > MaxTokenCount)
+            {
+                ordered.RemoveRange(MaxTokenCount, ordered.Count - MaxTokenCount);
+            }
             foreach (TokenListMenuItem token in ordered)
             {
                 menu.Items.Add(CreateMenuItem(token));
+            }
+            if (ordered.Count == 0 && !string.IsNullOrEmpty(NoTokensAvailableMessage))
+            {
+                menu.Items.Add(new ToolStripMenuItem(NoTokensAvailableMessage) { Enabled = false });
             }
             if (showTokenDialogItem)
             {
@@ -590,7 +735,7 @@ namespace Obnevio.UI
                 return;
             }
             inputControl.Focus();
-            if (useAsTokenSelector)
+            if (useAsTokenSelector || (ReplaceNonTokenValues && !TokenParser.HasTokens(inputControl.Text)))
             {
                 inputControl.Text = text;
             }
@@ -598,6 +743,29 @@ namespace Obnevio.UI
             {
                 ReplaceSelection(text);
             }
+        }
+
+        protected override void OnLayout(LayoutEventArgs e)
+        {
+            base.OnLayout(e);
+            if (autoSizeHeight && inputControl != null)
+            {
+                int height = inputControl.GetPreferredSize(new Size(inputControl.Width, 0)).Height + Padding.Vertical;
+                if (height > 0 && height != Height)
+                {
+                    Height = height;
+                }
+            }
+        }
+
+        private void UpdateValidationMark()
+        {
+            if (inputControl == null)
+            {
+                return;
+            }
+            validationToolTip.SetToolTip(inputControl, validationError);
+            inputControl.BackColor = string.IsNullOrEmpty(validationError) ? SystemColors.Window : isValidationWarning ? Color.LightYellow : Color.MistyRose;
         }
 
         protected virtual void OnTokenMenuClosed(ToolStripDropDownClosedEventArgs e)

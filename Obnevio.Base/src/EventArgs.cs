@@ -5,6 +5,13 @@ namespace Obnevio
     /// </summary>
     public class EventArgs<T> : System.EventArgs
     {
+        /// <summary>
+        /// Event data whose value is set later (or stays the default).
+        /// </summary>
+        public EventArgs()
+        {
+        }
+
         public EventArgs(T value)
         {
             this.Value = value;
@@ -38,10 +45,19 @@ namespace Obnevio
     /// </summary>
     public class RequestEventArgs<T> : EventArgs<T>
     {
+        public RequestEventArgs()
+        {
+        }
+
         public RequestEventArgs(T value)
             : base(value)
         {
         }
+
+        /// <summary>
+        /// Gets or sets whether a handler answered the request.
+        /// </summary>
+        public bool Handled { get; set; }
     }
 
     /// <summary>
@@ -72,6 +88,11 @@ namespace Obnevio
         public T Notification { get; private set; }
 
         public object Data { get; private set; }
+
+        /// <summary>
+        /// Gets or sets whether a handler dealt with the notification.
+        /// </summary>
+        public bool Handled { get; set; }
     }
 
     /// <summary>

@@ -155,6 +155,38 @@ namespace Obnevio
             return items == null || !items.GetEnumerator().MoveNext();
         }
 
+        /// <summary>
+        /// Cuts the text into pieces of the length (the last one may be shorter).
+        /// </summary>
+        public static string[] Split(this string text, int length)
+        {
+            if (length <= 0)
+            {
+                throw new ArgumentOutOfRangeException("length");
+            }
+            List<string> pieces = new List<string>();
+            for (int start = 0; start < text.Length; start += length)
+            {
+                pieces.Add(text.Substring(start, Math.Min(length, text.Length - start)));
+            }
+            return pieces.ToArray();
+        }
+
+        /// <summary>
+        /// Whether one of the texts equals the value in the comparison.
+        /// </summary>
+        public static bool Contains(this IEnumerable<string> values, string value, StringComparison comparison)
+        {
+            foreach (string item in values)
+            {
+                if (string.Equals(item, value, comparison))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         private static bool IsRightToLeftLetter(char c)
         {
             return (c >= '\u0590' && c <= '\u08FF') || (c >= '\uFB1D' && c <= '\uFDFF') || (c >= '\uFE70' && c <= '\uFEFF');

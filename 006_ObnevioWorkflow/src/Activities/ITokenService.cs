@@ -389,6 +389,18 @@ namespace Obnevio.Workflow.Activities
         [CommonWorkflowDescription( "TokenMetaType_Desc_Currency" )]
         Currency = 0x2000000000,
 
+        Multivalued = 0x4000000000,
+
+        Description = 0x8000000000,
+
+        PKData = 0x10000000000,
+
+        BusinessProcessStatus = 0x20000000000,
+
+        BusinessProcessIdentifier = 0x40000000000,
+
+        Workflow = 0x80000000000,
+
         /// <summary>
         /// This jumps from Currency (bit 37) to bit 44, so bits 38 to 43 are unused.
         /// </summary>
@@ -409,7 +421,25 @@ namespace Obnevio.Workflow.Activities
         /// the unused bits 38 to 43. A new tag above bit 47 would fall outside All.
         /// </summary>
         [System.ComponentModel.Browsable( false )]
-        All = 0xffffffffffff
+        All = 0xffffffffffff,
+
+        [System.ComponentModel.Browsable( false )]
+        AllText = 0x1000000000000,
+
+        [System.ComponentModel.Browsable( false )]
+        DocumentFieldsWithoutSize = 0x2000000000000,
+
+        [System.ComponentModel.Browsable( false )]
+        TransientCurrentValue = 0x4000000000000,
+
+        [System.ComponentModel.Browsable( false )]
+        IncludeDontPrependActivityName = 0x8000000000000,
+
+        [System.ComponentModel.Browsable( false )]
+        SpecialTokens = 0x10000000000000,
+
+        [System.ComponentModel.Browsable( false )]
+        DefaultFiltered = 0x20000000000000,
     }
 
     /// <summary>

@@ -13,6 +13,8 @@ namespace Obnevio.Workflow.ComponentModel
         InputFromField = 0,
         InputFromWorkflow = 1,
         Output = 2,
+        InOut = 3,
+        Constant = 4,
     }
 
     /// <summary>

@@ -32,8 +32,8 @@ namespace Obnevio.Workflow.Actions
                     options.SuggestedProfile = new Connection.ConnectionProfile(properties.ObnevioServer, properties.ObnevioRepository);
                     options.Owner = DUIManagerBase.Instance.Form;
                     options.LoginDialogHelpTopic = "Business Process Server Login Dialog";
-                    options.LoginDialogTitle = Actions.Resources.BusinessProcessSecurity_LoginTitle;
-                    options.LoginDialogInstructions = Actions.Resources.BusinessProcessSecurity_LoginInstructions;
+                    options.LoginDialogTitle = Resources.BusinessProcessSecurity_LoginTitle;
+                    options.LoginDialogInstructions = Resources.BusinessProcessSecurity_LoginInstructions;
 
                     connection = Connection.ProfileSecurityCache.OpenConnection(properties.ObnevioRepositoryUUID, null, options);
                     // A null connection means the login was abandoned, so the caller treats the

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using Obnevio.Notifications;
 using Obnevio.UI;
 using Obnevio.Workflow.Notifications;
 using Obnevio.Workflow.Objects;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Obnevio.Notifications;
-using Obnevio.Work;
 using Obnevio.Workflow.Notifications;
 using Obnevio.Workflow.Objects;
 using Obnevio.Workflow.UI;

@@ -1,6 +1,5 @@
 using System;
 
-using Obnevio.Notifications;
 using Obnevio.Workflow.BusinessProcess;
 using Obnevio.Workflow.Objects;
 using Obnevio.Workflow.UI;

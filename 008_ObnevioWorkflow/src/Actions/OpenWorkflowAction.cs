@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 
-using Obnevio.Notifications;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.Notifications;
 using Obnevio.Workflow.Objects;

@@ -1,7 +1,6 @@
 using System;
 
 using Connection = Obnevio.Connection;
-using Obnevio.Notifications;
 using Obnevio.Workflow.Notifications;
 using Obnevio.Workflow.Objects;
 using Obnevio.Workflow.UI;

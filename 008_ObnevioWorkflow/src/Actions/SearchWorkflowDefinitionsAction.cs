@@ -1,5 +1,4 @@
 using System;
-using Obnevio.Notifications;
 using Obnevio.Workflow.Objects;
 using Obnevio.Workflow.UI;
 

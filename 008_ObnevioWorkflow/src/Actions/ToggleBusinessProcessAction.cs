@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Obnevio.Notifications;
 using Obnevio.Workflow.BusinessProcess;
 using Obnevio.Workflow.Objects;
 using Obnevio.Workflow.UI;

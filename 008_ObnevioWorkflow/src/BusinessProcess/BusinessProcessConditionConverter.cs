@@ -6,7 +6,6 @@ namespace Obnevio.Workflow.BusinessProcess {
   using Obnevio.Workflow.ComponentModel.Conditions;
   using Filters;
   using Obnevio.Connection.Lfso;
-  using BusinessProcess.ComponentModel;
 
   /// <summary>
   /// Provides methods for converting back-and-forth between <see cref="ConditionEx"/> (UI Workflow Designer .NET) objects and <see cref="EntryCondition"/> (Legacy Workflow API) objects.  

@@ -197,7 +197,7 @@ namespace Obnevio.Workflow.ComponentModel
             {
                 // The older DescriptionStyle attribute takes priority. When it is present, both
                 // flags start false and only the chosen parts are turned on.
-                Nullable<DescriptionStyle> descriptionStyle = XmlUtility.GetAttributeAsEnum<Nullable<DescriptionStyle>>(reader, "DescriptionStyle", null);
+                Nullable<DescriptionStyle> descriptionStyle = reader.GetAttribute("DescriptionStyle") != null ? XmlUtility.GetAttributeAsEnum<DescriptionStyle>(reader, "DescriptionStyle") : (DescriptionStyle?)null;
 
                 if (descriptionStyle != null)
                 {

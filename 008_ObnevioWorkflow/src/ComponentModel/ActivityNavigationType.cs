@@ -10,6 +10,8 @@ namespace Obnevio.Workflow.ComponentModel
         NextHorizontalSibling,
         PreviousHorizontalSibling,
         SkipHorizontalSiblings,
-        PreviousSkipHorizontalSiblings
+        PreviousSkipHorizontalSiblings,
+        SkipVerticalSiblings,
+        PreviousSkipVerticalSiblings
     }
 }

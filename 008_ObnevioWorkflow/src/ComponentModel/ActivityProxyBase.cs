@@ -29,7 +29,7 @@ namespace Obnevio.Workflow.ComponentModel
 	[System.ComponentModel.DefaultProperty("DisplayName")]
 	[ActivityUI( typeof( ActivityUI ) )]
 	[InvokeTargetSummary( "GetSummaryOfPropertyValues", false )]
-	public abstract class ActivityProxyBase : IActivityProxyEx, IXmlSerializable, INameValidationService, ISupportRefreshNotifications<RefreshInfo>, ISupportReachability, ISupportValidationErrors, IActivityProxyExInternal
+	public abstract class ActivityProxyBase : IActivityProxyEx, IXmlSerializable, INameValidationService, ISupportRefreshNotifications<RefreshInfo>, ISupportReachability, ISupportValidationErrors, IActivityProxyExInternal, INamed, ILoading, IServiceProvider
 	{
 		#region Fields
 

@@ -232,7 +232,7 @@ namespace Obnevio.Workflow.ComponentModel
             string tokenName = token.TokenName;
             switch (part)
             {
-                case TokenRenamedPart.AllMatches:
+                case TokenRenamedPart.ActivityName:
                     bool oldNameMatch = false;
                     // A name is renamed only when it appears in the set passed as data. If data is
                     // not a HashSet of strings, nothing matches.

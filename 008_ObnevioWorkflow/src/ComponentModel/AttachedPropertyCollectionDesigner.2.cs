@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Workflow.ComponentModel;
-using Obnevio.Workflow.BusinessProcess.ClientFactory;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.ComponentModel.AttachedProperties;
 using System.Collections.ObjectModel;
@@ -56,7 +55,7 @@ namespace Obnevio.Workflow.ComponentModel
             {
                 // Only Definition-type linked properties with a negative Id count as missing.
                 // ProcessLinkedButNotSynchedItemDefault sets the Id to -1 for this check.
-                return linkedProperty.Id < 0 && linkedProperty.PropertyType == LinkedPropertyType.Definition;
+                return linkedProperty.Id < 0 && linkedProperty.PropertyType == LinkedPropertyType.Offline;
             }
 
             return base.IsPropertyNotFoundOnServer(attachedProperty);
@@ -209,7 +208,7 @@ namespace Obnevio.Workflow.ComponentModel
         /// </summary>
         /// <param name="activities">Set of the selected activities</param>
         /// <param name="translationTable">Dictionary with the equivalences from the source id to the translated id.</param>
-        protected virtual void UpdatePropertyIds(ReadOnlyCollection<IActivityProxyEx> activities, ReadOnlyDictionary<string,string> translationTable)
+        protected virtual void UpdatePropertyIds(ReadOnlyCollection<IActivityProxyEx> activities, Obnevio.Collections.ReadOnlyDictionary<string,string> translationTable)
         {
             foreach (IActivityProxyEx activity in activities)
             {
@@ -463,7 +462,7 @@ namespace Obnevio.Workflow.ComponentModel
                     // on the synchedItems we hold all of the items that are both synchronized, and items that are local
                     // that are not on the server, we add the ones that are not synced, because those could be items that are not
                     // available.  We sort them at the end.
-                    synchedItems.AddRange(serverItems);
+                    synchedItems.AddRange(serverItems.Cast<IAttachedProperty>());
 
                     // Localitems at this point only contains items that are on the local machine but not on the server
                     // now we need to handle it. These we can always delete

@@ -41,7 +41,7 @@ namespace Obnevio.Workflow.ComponentModel
                 string displayName = AttributeHelper.GetEnumDisplayName((Enum)Collection.Type);
                 // Properties of type Unknown have no useful enum display name, so the name comes
                 // from the collection's own type and Name instead.
-                if (Collection.Type == LFA.AttachedPropertyType.Unknown)
+                if (Collection.Type == LFA.AttachedPropertyType.Custom)
                     displayName = AttributeHelper.GetDisplayName(Collection.GetType(), Collection.Name);
 
                 return displayName;

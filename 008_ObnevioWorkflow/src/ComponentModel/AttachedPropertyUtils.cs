@@ -388,9 +388,9 @@ namespace Obnevio.Workflow.ComponentModel
 
         public static AttachedProperties.WorkflowFolderMapCollection GetFolderMaps(this IAttachedPropertyContainer container, bool addIfNotFound)
         {
-            // Folder maps are looked up by AttachedPropertyType.FolderMap rather than by a string
+            // Folder maps are looked up by AttachedPropertyType.FolderMaps rather than by a string
             // key.
-            AttachedProperties.WorkflowFolderMapCollection attachedContainer = (AttachedProperties.WorkflowFolderMapCollection)container.GetAttachedPropertyContainer(AttachedProperties.AttachedPropertyType.FolderMap);
+            AttachedProperties.WorkflowFolderMapCollection attachedContainer = (AttachedProperties.WorkflowFolderMapCollection)container.GetAttachedPropertyContainer(AttachedProperties.AttachedPropertyType.FolderMaps);
             if (attachedContainer == null)
             {
                 if (addIfNotFound)

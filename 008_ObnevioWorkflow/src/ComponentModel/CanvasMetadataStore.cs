@@ -8,7 +8,7 @@ namespace Obnevio.Workflow.ComponentModel
     /// <summary>
     /// Represents the metadata associated with a WorkflowBase for Canvas Object.
     /// </summary>
-    public class CanvasMetadataStore : Serialization.ILfSerializable, System.ICloneable
+    public class CanvasMetadataStore : Obnevio.Serialization.ILfSerializable, System.ICloneable
     {
         #region Constants
 
@@ -179,7 +179,7 @@ namespace Obnevio.Workflow.ComponentModel
             {
                 // The attributes must be read before ReadStartElement moves the reader past the
                 // element.
-                this.flags = Serialization.XmlUtility.GetAttributeAsEnum<CanvasAttributeFlag>(
+                this.flags = Obnevio.Serialization.XmlUtility.GetAttributeAsEnum<CanvasAttributeFlag>(
                     reader,
                     XmlAttributeAttributes,
                     CanvasAttributeFlag.ExpectsStartingEntry);
@@ -212,7 +212,7 @@ namespace Obnevio.Workflow.ComponentModel
             }
             else
             {
-                Serialization.XmlUtility.ThrowUnexpectedElementError(reader, reader.Name);
+                Obnevio.Serialization.XmlUtility.ThrowUnexpectedElementError(reader, reader.Name);
             }
         }
 
@@ -225,7 +225,7 @@ namespace Obnevio.Workflow.ComponentModel
         {
             writer.WriteStartElement(XmlElementName);
 
-            Serialization.XmlUtility.WriteAttributeString(
+            Obnevio.Serialization.XmlUtility.WriteAttributeString(
                 writer,
                 XmlAttributeAttributes,
                 this.flags);

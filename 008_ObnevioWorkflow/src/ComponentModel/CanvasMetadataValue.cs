@@ -7,7 +7,7 @@ namespace Obnevio.Workflow.ComponentModel
     /// <summary>
     /// Represents a metadata value that is part of a workflow design for Canvas.
     /// </summary>
-    public class CanvasMetadataValue : Serialization.ILfSerializable, ICloneable
+    public class CanvasMetadataValue : Obnevio.Serialization.ILfSerializable, ICloneable
     {
         #region Constants
 

@@ -6,7 +6,7 @@ namespace Obnevio.Workflow.ComponentModel
     /// <summary>
     /// Represents the metadata associated with a WorkflowBase for canvas Id.
     /// </summary>
-    public class CanvasVersionHistory : Serialization.ILfSerializable, System.ICloneable
+    public class CanvasVersionHistory : Obnevio.Serialization.ILfSerializable, System.ICloneable
     {
         #region Constants
 
@@ -145,7 +145,7 @@ namespace Obnevio.Workflow.ComponentModel
             }
             else
             {
-                Serialization.XmlUtility.ThrowUnexpectedElementError(reader, XmlElementName);
+                Obnevio.Serialization.XmlUtility.ThrowUnexpectedElementError(reader, XmlElementName);
             }
         }
 

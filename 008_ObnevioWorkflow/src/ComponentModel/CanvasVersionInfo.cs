@@ -8,7 +8,7 @@ namespace Obnevio.Workflow.ComponentModel
     /// <summary>
     /// Represents the metadata associated with a single WorkflowBase for Canvas version.
     /// </summary>
-    public class CanvasVersionInfo : Serialization.ILfSerializable, System.ICloneable
+    public class CanvasVersionInfo : Obnevio.Serialization.ILfSerializable, System.ICloneable
     {
         #region Constants
 

@@ -8,6 +8,7 @@ namespace Obnevio.Workflow.ComponentModel
         Description,
         Summary,
         Nothing,
-        Both
+        Both,
+        None
     }
 }

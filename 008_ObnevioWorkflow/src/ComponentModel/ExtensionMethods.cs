@@ -53,8 +53,8 @@ namespace Obnevio.Workflow.ComponentModel
                 {
                     // A parameter is kept when its style is enabled by the matching flag, and the
                     // original order is preserved.
-                    if ((includeFromFields && param.Style == ParameterStyle.FromFields) ||
-                        (includeFromWorkflow && param.Style == ParameterStyle.FromWorkflow))
+                    if ((includeFromFields && param.Style == ParameterStyle.InputFromField) ||
+                        (includeFromWorkflow && param.Style == ParameterStyle.InputFromWorkflow))
                     {
                         list.Add(param);
                     }
@@ -81,7 +81,7 @@ namespace Obnevio.Workflow.ComponentModel
                 foreach (IWorkflowParameter param in parameters)
                 {
                     // Only parameters that come from the activity count as output.
-                    if (param.Style == ParameterStyle.FromActivity)
+                    if (param.Style == ParameterStyle.Output)
                     {
                         list.Add(param);
                     }
@@ -95,10 +95,10 @@ namespace Obnevio.Workflow.ComponentModel
 
         public static Token GenerateInputToken(this IWorkflowParameter parameter, string activitySafeName)
         {
-            // Input tokens are shown in every listing, while output tokens below drop DisplayAll
-            // and add the Output flag instead.
-            TokenMetaFlags flags = TokenMetaFlags.DisplayInVariables | TokenMetaFlags.DisplayInSearch |
-                TokenMetaFlags.DisplayAll | (parameter.IsMultivalued ? TokenMetaFlags.TargetsMultivalued : 0);
+            // Input tokens carry the input-parameter flag and output tokens below the
+            // output-parameter flag, so the token lists group them with the parameters.
+            TokenMetaFlags flags = TokenMetaFlags.InputParameter |
+                (parameter.IsMultivalued ? TokenMetaFlags.Multivalued : 0);
             Token token = new Token(activitySafeName, parameter.TokenName,
                 typeof(string), default(string), true, parameter.TokenTags, flags);
 
@@ -107,8 +107,8 @@ namespace Obnevio.Workflow.ComponentModel
 
         public static Token GenerateOutputToken(this IWorkflowParameter parameter, string activitySafeName)
         {
-            TokenMetaFlags flags = TokenMetaFlags.DisplayInVariables | TokenMetaFlags.DisplayInSearch
-                | TokenMetaFlags.Output | (parameter.IsMultivalued ? TokenMetaFlags.TargetsMultivalued : 0);
+            TokenMetaFlags flags = TokenMetaFlags.OutputParameter
+                | (parameter.IsMultivalued ? TokenMetaFlags.Multivalued : 0);
             Token token = new Token(activitySafeName, parameter.TokenName,
                 typeof(string), default(string), true, parameter.TokenTags, flags);
 

@@ -7,12 +7,10 @@ using System.Workflow.ComponentModel;
 using System.Xml;
 using Obnevio;
 using Obnevio.ComponentModel;
-using Obnevio.RepositoryAccess;
 using Obnevio.Workflow;
 using Obnevio.Workflow.Publishing;
 using Obnevio.Workflow.ComponentModel.AttachedProperties;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.Validation;
 
 namespace Obnevio.Workflow.ComponentModel
 {

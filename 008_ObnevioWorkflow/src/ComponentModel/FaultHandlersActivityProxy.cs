@@ -1,7 +1,6 @@
 using System.Resources;
 using System.Workflow.ComponentModel;
 using Obnevio.ComponentModel;
-using Obnevio.RepositoryAccess;
 using Obnevio.Workflow;
 using Obnevio.Workflow.Publishing;
 using Obnevio.Workflow.ComponentModel;

@@ -1,11 +1,8 @@
 using System;
 using System.Windows.Forms;
 using System.Workflow.ComponentModel;
-using System.Workflow.ComponentModel.Design;
-using System.Workflow.Runtime.Hosting;
 using System.ComponentModel.Design;
 using System.ComponentModel;
-using Obnevio.Reporting;
 
 namespace Obnevio.Workflow.ComponentModel
 {

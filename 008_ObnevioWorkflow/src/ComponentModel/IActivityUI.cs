@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using System.Workflow.ComponentModel.Design;
 using System.Xml.Serialization;
 using Obnevio.Collections;
 using Obnevio.UI;

@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using System.Drawing;
-using System.Workflow.ComponentModel.Design;
 using System.Windows.Forms;
 
 namespace Obnevio.Workflow.ComponentModel

@@ -63,6 +63,8 @@ namespace Obnevio.Workflow.ComponentModel
 
         bool CanAddChildren(ReadOnlyCollection<IActivityProxyEx> children, int index, bool addingCopies, out bool needsDefaultChildAdded);
 
+        void AddChild(IActivityProxyEx child);
+
         void AddChild(IActivityProxyEx child, int index);
 
         void RemoveChild(IActivityProxyEx child);

@@ -26,7 +26,11 @@ namespace Obnevio.Workflow.ComponentModel
         /// <summary>
         /// Children wait on events instead of running in a fixed order.
         /// </summary>
-        Event
+        Event,
+        /// <summary>The style is not known (a stub of a missing activity).</summary>
+        Unknown,
+        /// <summary>Stands for every style (tokens of the root, which has no parent).</summary>
+        All
     }
 
     public interface ICompositeActivityUI : IActivityUI, IDisposable, IXmlSerializable

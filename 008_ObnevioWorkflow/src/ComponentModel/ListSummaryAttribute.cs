@@ -131,7 +131,7 @@ namespace Obnevio.Workflow.ComponentModel
                             else
                             {
                                 // Get the SummaryGenerationAttribute from the item's type.
-                                itemAttribute = item.GetType().GetAttribute<SummaryGenerationAttribute>();
+                                itemAttribute = item.GetType().GetAttribute<SummaryGenerationAttribute>(true);
                             }
                         }
                         else if (NullValueSummaryAttributeType != null)

@@ -176,7 +176,7 @@ namespace Obnevio.Workflow.ComponentModel
 					setValuesViaTokens = true;
 					foreach ( WorkflowUserParameter parameter in parameters )
 					{
-						if ( ( parameter.Style == ParameterStyle.String )
+						if ( ( parameter.Style == ParameterStyle.Constant )
 								&& parameter.Value != null 
 								&& !parameter.Value.OnlyHasEmptyValues() )
 						{

@@ -1,8 +1,5 @@
 using System;
-using Obnevio.Base;
 using Obnevio.Workflow;
-using Obnevio.Workflow.Activity.Base;
-using Obnevio.Workflow.Common;
 
 namespace Obnevio.Workflow.ComponentModel
 {

@@ -4,15 +4,10 @@ using System.Xml;
 using Obnevio.Project.Script.UI;
 using Obnevio.Workflow.Activities;
 using Obnevio.Serialization;
-using Obnevio.Workflow.ComponentModel.Design;
 using System.Runtime.InteropServices;
-using System.Workflow.ComponentModel.Design;
 using Guid = System.Guid;
 using System.Workflow.ComponentModel;
 using System.CodeDom;
-using Obnevio.Workflow.Rtf;
-using Obnevio.Workflow.Activities.Properties;
-using Obnevio.Workflow.ComponentModel.Design.CodeDom;
 using Obnevio.Project;
 
 namespace Obnevio.Workflow.ComponentModel
@@ -330,21 +325,21 @@ namespace Obnevio.Workflow.ComponentModel
 			switch (type)
 			{
 				case ScriptTokenType.Bool:
-					return m | Obnevio.Workflow.Activities.TokenMetaTypes.Bool;
+					return m | Obnevio.Workflow.Activities.TokenMetaTypes.Boolean;
 				case ScriptTokenType.String:
 					return m | Obnevio.Workflow.Activities.TokenMetaTypes.String;
 				case ScriptTokenType.Int:
-					return m | Obnevio.Workflow.Activities.TokenMetaTypes.Int;
+					return m | Obnevio.Workflow.Activities.TokenMetaTypes.Integer;
 				case ScriptTokenType.Long:
 					return m | Obnevio.Workflow.Activities.TokenMetaTypes.Long;
 				case ScriptTokenType.Short:
 					return m | Obnevio.Workflow.Activities.TokenMetaTypes.Short;
 				case ScriptTokenType.Byte:
-					return m | Obnevio.Workflow.Activities.TokenMetaTypes.Byte | Obnevio.Workflow.Activities.TokenMetaTypes.UnsignedLong;
+					return m | Obnevio.Workflow.Activities.TokenMetaTypes.Byte | Obnevio.Workflow.Activities.TokenMetaTypes.Unsigned | Obnevio.Workflow.Activities.TokenMetaTypes.Long;
 				case ScriptTokenType.Float:
 				case ScriptTokenType.Double:
 				case ScriptTokenType.Decimal:
-					return m | Obnevio.Workflow.Activities.TokenMetaTypes.Double;
+					return m | Obnevio.Workflow.Activities.TokenMetaTypes.Numeric;
 				case ScriptTokenType.DateTime:
 					return m | Obnevio.Workflow.Activities.TokenMetaTypes.DateTime;
 				case ScriptTokenType.Object:

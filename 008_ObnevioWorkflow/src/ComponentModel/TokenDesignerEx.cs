@@ -3,8 +3,6 @@ using System.Linq;
 using System.Workflow.ComponentModel;
 
 using Obnevio.Workflow.Activities;
-using Obnevio.Workflow.Common;
-using Obnevio.Workflow.Connection;
 using Obnevio.Workflow;
 using System.Reflection;
 using System.Collections.Generic;
@@ -718,7 +716,7 @@ namespace Obnevio.Workflow.ComponentModel
                 propertyName = attribute.BindingPath;
 
             // Skip any tokens which visibility flags do not allow to be enumerated in this context
-            bool visibilityOk = flags == RetrievalFlags.None ||
+            bool visibilityOk = flags == RetrievalFlags.All ||
                                 (flags.HasFlag(RetrievalFlags.VisibleToOthers) && attribute.VisibleToOthers) ||
                                 (flags.HasFlag(RetrievalFlags.VisibleToChildren) && attribute.VisibleToChildren) ||
                                 (flags.HasFlag(RetrievalFlags.VisibleToSelf) && attribute.VisibleToSelf);
@@ -1104,7 +1102,7 @@ namespace Obnevio.Workflow.ComponentModel
                     foreach (ManagedTokenAttribute attribute in managedAttributesCache[type])
                     {
                         // Skip any tokens which visibility flags do not allow to be enumerated in this context
-                        bool visibilityOk = flags == RetrievalFlags.None ||
+                        bool visibilityOk = flags == RetrievalFlags.All ||
                                             (flags.HasFlag(RetrievalFlags.VisibleToOthers) && attribute.VisibleToOthers) ||
                                             (flags.HasFlag(RetrievalFlags.VisibleToChildren) && attribute.VisibleToChildren) ||
                                             (flags.HasFlag(RetrievalFlags.VisibleToSelf) && attribute.VisibleToSelf);

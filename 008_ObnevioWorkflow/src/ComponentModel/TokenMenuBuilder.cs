@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Obnevio.UI.ControlWithTokens;
+using static Obnevio.UI.ControlWithTokens;
 using Obnevio.Workflow.Activities;
 using System.Threading;
 

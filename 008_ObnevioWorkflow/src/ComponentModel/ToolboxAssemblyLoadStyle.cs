@@ -1,5 +1,4 @@
 using Obnevio.UI.Toolbox2;
-using System.Workflow.ComponentModel.Design;
 
 namespace Obnevio.Workflow.ComponentModel
 {

@@ -1,5 +1,4 @@
 using System;
-using Obnevio.Workflow.Platform;
 namespace Obnevio.Workflow.ComponentModel
 {
     [System.Obsolete]

@@ -13,6 +13,8 @@ namespace Obnevio.Workflow.ComponentModel
         ObjectResized,
         ConnectorLocked,
         ActivityShifted,
-        GridSizeChanged
+        GridSizeChanged,
+        SettingChanged,
+        WorkflowPropertyChanged
     }
 }

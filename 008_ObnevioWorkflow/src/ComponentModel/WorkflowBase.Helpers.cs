@@ -4,7 +4,6 @@ using System.ComponentModel.Design;
 using Obnevio.Workflow.Activities;
 using System.Windows.Forms;
 using Obnevio.Serialization;
-using Obnevio.Reporting;
 using System.Drawing.Printing;
 
 namespace Obnevio.Workflow.ComponentModel

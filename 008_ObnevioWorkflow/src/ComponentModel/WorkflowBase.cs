@@ -22,6 +22,7 @@ namespace Obnevio.Workflow.ComponentModel
     using System.Xml.Schema;
     using System.Xml.Serialization;
 
+    [WorkflowUI("Obnevio.Workflow.UI.SequentialWorkflowCanvasUI, Obnevio.Workflow.Designer", WorkflowUIDisplayStyle.Canvas)]
     public class WorkflowBase : IWorkflow, IWorkflowProcessor, IXmlSerializable, IDisposable, IServiceProvider
     {
         public const string ProvidedTokensChanged = "ProvidedTokensChanged";

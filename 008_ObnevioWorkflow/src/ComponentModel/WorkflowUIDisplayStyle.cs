@@ -7,6 +7,7 @@ namespace Obnevio.Workflow.ComponentModel
     {
         None = 0,
         Canvas,
-        Tree
+        Tree,
+        Code
     }
 }

@@ -13,7 +13,7 @@ namespace Obnevio.Workflow.Notifications
         public ConnectionHealthNotification(bool healthy)
         {
             // The flag is fixed at construction; a change in health needs a new notification.
-            this.type = healthy ? DesignerNotificationType.ConnectionOK : DesignerNotificationType.BadConnection;
+            this.type = healthy ? DesignerNotificationType.ConnectionIssueResolved : DesignerNotificationType.ConnectionIssueOccurred;
         }
 
         public override Obnevio.Workflow.DesignerNotificationType Type

@@ -3,7 +3,6 @@ using System.CodeDom;
 using System.ComponentModel.Design.Serialization;
 
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.Activity;
 
 namespace Obnevio.Workflow.Publishing
 {

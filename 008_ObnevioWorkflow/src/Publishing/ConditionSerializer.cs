@@ -4,8 +4,6 @@ using System.ComponentModel.Design.Serialization;
 using System.CodeDom;
 using Obnevio.Workflow.Runtime;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.Rtf;
-using Obnevio.Workflow.Activities.Properties;
 using Obnevio.Workflow.Activities;
 using Obnevio.Project;
 using System.Reflection;

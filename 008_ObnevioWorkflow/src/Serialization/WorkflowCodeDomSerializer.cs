@@ -12,11 +12,8 @@ using Obnevio.Serialization;
 using Obnevio.Workflow;
 using Obnevio.Workflow.Publishing;
 using System.Reflection;
-using Obnevio.Workflow.Common;
-using Obnevio.Workflow.Activity;
 using Obnevio.Project;
 using System.Workflow.ComponentModel;
-using Obnevio.Serialization.Compression;
 using Obnevio.ComponentModel;
 
 namespace Obnevio.Workflow.Serialization

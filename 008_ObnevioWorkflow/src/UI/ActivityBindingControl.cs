@@ -4,15 +4,9 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Obnevio.Util;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.Util;
 using Obnevio.Workflow.ComponentModel.Conditions;
-using Obnevio.Workflow.ComponentModel.Runtime;
-using Obnevio.Workflow.ComponentModel.Method;
 using Obnevio.ComponentModel;
-using Obnevio.Workflow.ComponentModel.Property.Design;
-using Obnevio.Workflow.ComponentModel.Script;
 
 #endregion Using directives
 

@@ -2,7 +2,6 @@ using System;
 using Obnevio.Workflow.ComponentModel;
 using System.Windows.Forms;
 using Obnevio.Project;
-using Obnevio.Workflow.Design;
 using System.ComponentModel;
 using Obnevio.ComponentModel;
 

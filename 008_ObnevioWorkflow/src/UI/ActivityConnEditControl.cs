@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Workflow.ComponentModel;
 using Obnevio.ComponentModel;
-using Obnevio.Util;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.UI.EditPanel;
 using Obnevio.Workflow.ComponentModel.AttachedProperties;

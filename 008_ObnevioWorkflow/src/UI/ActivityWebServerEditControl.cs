@@ -22,7 +22,7 @@ namespace Obnevio.Workflow.UI
         private ComboBoxEx uxServers;
         private AutoSizingLabel uxAuthentication;
         private FlowPanelWithLabels uxFlowPanel;
-        private ToolTip uxTooltip;
+        private System.Windows.Forms.ToolTip uxTooltip;
         private AutoSizingLabel uxAuthenticationLabel;
         private AutoSizingLabel uxHostName;
         private Label uxHostLabel;
@@ -596,7 +596,7 @@ namespace Obnevio.Workflow.UI
             this.uxFlowPanel = new FlowPanelWithLabels();
             this.uxHostName = new AutoSizingLabel();
             this.uxHostLabel = new Label();
-            this.uxTooltip = new ToolTip(this.components);
+            this.uxTooltip = new System.Windows.Forms.ToolTip(this.components);
             this.uxRefresh = new FlatButton();
             this.uxFlowPanel.SuspendLayout();
             this.SuspendLayout();

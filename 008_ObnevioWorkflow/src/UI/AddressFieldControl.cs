@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using Obnevio.UI.MultivaluedControl;
+using static Obnevio.UI.MultivaluedControl;
 using Microsoft.VisualBasic;
 using Obnevio.Workflow.UI.FieldControls;
 using Obnevio.Workflow.ComponentModel;

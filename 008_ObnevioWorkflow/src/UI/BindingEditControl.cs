@@ -1,5 +1,4 @@
 using Obnevio.ComponentModel;
-using Obnevio.Design.UI;
 using Obnevio.UI.EditPanel;
 using Obnevio.Workflow.ComponentModel;
 using System;

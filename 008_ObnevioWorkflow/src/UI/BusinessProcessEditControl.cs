@@ -157,7 +157,7 @@ namespace Obnevio.Workflow.UI
       // through the property, so it can save before the check boxes below are loaded.
       this.ConnectionProfileId = Guid.TryParse(options.ConnectionProfileId, out guid) ? guid : Guid.Empty;
       this.uxIsABusinessProcess.Checked = options.Enabled;
-      this.uxAllowStartBPs.Checked = options.Flags.HasFlag(WorkflowBusinessProcessFlags.AllowStartBP);
+      this.uxAllowStartBPs.Checked = options.Flags.HasFlag(WorkflowBusinessProcessFlags.AllowStartingFromClients);
       this.uxAllowViewBPHistory.Checked = options.Flags.HasFlag(WorkflowBusinessProcessFlags.AllowViewBPHistory);
     }
 
@@ -173,9 +173,9 @@ namespace Obnevio.Workflow.UI
       options.Enabled = this.uxIsABusinessProcess.Checked;
 
       if (this.uxAllowStartBPs.Checked)
-        options.Flags |= WorkflowBusinessProcessFlags.AllowStartBP;
+        options.Flags |= WorkflowBusinessProcessFlags.AllowStartingFromClients;
       else
-        options.Flags &= ~WorkflowBusinessProcessFlags.AllowStartBP;
+        options.Flags &= ~WorkflowBusinessProcessFlags.AllowStartingFromClients;
 
       if (this.uxAllowViewBPHistory.Checked)
         options.Flags |= WorkflowBusinessProcessFlags.AllowViewBPHistory;
@@ -208,8 +208,8 @@ namespace Obnevio.Workflow.UI
           options.Enabled = contextOptions.Enabled;
           options.ConnectionProfileId = contextOptions.ConnectionProfileId;
 
-          if (contextOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.AllowStartBP))
-            options.Flags |= WorkflowBusinessProcessFlags.AllowStartBP;
+          if (contextOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.AllowStartingFromClients))
+            options.Flags |= WorkflowBusinessProcessFlags.AllowStartingFromClients;
 
           if (contextOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.AllowViewBPHistory))
             options.Flags |= WorkflowBusinessProcessFlags.AllowViewBPHistory;

@@ -149,7 +149,7 @@ namespace Obnevio.Workflow.UI
                 // overrides the default instance name if the flag isn't set
                 // but allow the instance name to get set to null/empty to avoid introducing new logic
                 if (this.uxUseInstanceName.Checked && !string.IsNullOrEmpty(this.uxInstanceName.Value))
-                    unused |= WorkflowBusinessProcessFlags.CustomInstanceName;
+                    unused |= WorkflowBusinessProcessFlags.SetCustomInstanceName;
 
                 // If the "don't record" flags are set to false, then set the corresponding flag
                 if (!this.uxDoNotRecordStepEvents.Checked)
@@ -176,7 +176,7 @@ namespace Obnevio.Workflow.UI
             set
             {
                 //set the value of the checkbox 
-                bool customName = value.HasFlag( WorkflowBusinessProcessFlags.CustomInstanceName ) && !string.IsNullOrEmpty(this.Options.CustomInstanceName);
+                bool customName = value.HasFlag( WorkflowBusinessProcessFlags.SetCustomInstanceName ) && !string.IsNullOrEmpty(this.Options.CustomInstanceName);
                 this.uxUseDefaultInstanceName.Checked = !customName;
                 this.uxUseInstanceName.Checked = customName;
                 

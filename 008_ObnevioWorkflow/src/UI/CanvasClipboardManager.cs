@@ -728,7 +728,7 @@ namespace Obnevio.Workflow.UI
 
             // This runs before selection events resume, so restored selection and state raise no
             // change events partway through the paste.
-            WorkflowUIUtil.SetStateInfo(targetCanvas, activitiesOnClipboard, stateInfosAtTimeOfCutOrCopy, finalCopiedActivityToActivityMapping, (sourceCanvas != targetCanvas) ? SetStateInfoReason.CopyPasteToOtherCanvas : SetStateInfoReason.Paste);
+            WorkflowUIUtil.SetStateInfo(targetCanvas, activitiesOnClipboard, stateInfosAtTimeOfCutOrCopy, finalCopiedActivityToActivityMapping, (sourceCanvas != targetCanvas) ? SetStateInfoReason.CopyPasteToOtherCanvas : SetStateInfoReason.CopyPaste);
 
             // Resume selection event
             targetCanvas.SelectionManager.ResumeChangedEvents();

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Workflow.ComponentModel;
 
 using Obnevio.ComponentModel;
-using Obnevio.Windows.Forms;
 using Obnevio.Workflow;
 using Obnevio.Workflow.ComponentModel;
 

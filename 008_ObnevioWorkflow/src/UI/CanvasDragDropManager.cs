@@ -540,7 +540,7 @@ namespace Obnevio.Workflow.UI{
 
             // update history and execution state info
             WorkflowUIUtil.SetStateInfo(targetCanvas, draggedActivities, stateInfo, mapping,
-                (sourceCanvas != targetCanvas) ? SetStateInfoReason.DragCopyToAnotherCanvas : SetStateInfoReason.DragCopy);
+                (sourceCanvas != targetCanvas) ? SetStateInfoReason.DragCopyToOtherCanvas : SetStateInfoReason.DragCopy);
 
 			// set unexecuted for all newly created activities...
 			foreach (IActivityProxyEx pastedActivity in pastedActivities) {

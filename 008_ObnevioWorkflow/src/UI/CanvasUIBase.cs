@@ -14,7 +14,7 @@ using Obnevio.ComponentModel;
 using Obnevio.Project;
 using Obnevio.Serialization;
 using Obnevio.UI;
-using Obnevio.UI.ToolTipEx;
+using static Obnevio.UI.ToolTipEx;
 using Obnevio.UI.Printing;
 using Obnevio.Workflow.ComponentModel;
 using WMain = Obnevio.Workflow.Resources;

@@ -2,10 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using Obnevio.Podium;
 using Obnevio.UI;
-using Obnevio.UI.MultivaluedControl;
-using Obnevio.ExLibrary;
+using static Obnevio.UI.MultivaluedControl;
 
 
 namespace Obnevio.Workflow.UI

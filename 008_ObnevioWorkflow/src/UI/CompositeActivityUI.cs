@@ -10,7 +10,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using Obnevio.ComponentModel;
 using Obnevio.UI;
-using Obnevio.UI.ToolTipEx;
+using static Obnevio.UI.ToolTipEx;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.UI.Adornments;
 using Obnevio.Workflow.UI.DropZones;

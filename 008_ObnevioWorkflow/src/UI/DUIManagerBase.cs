@@ -18,11 +18,6 @@ using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.ComponentModel.Search;
 using Obnevio.Workflow.Notifications;
 using Obnevio.Workflow.Objects;
-using Obnevio.Workflow.ServerObjectsUI;
-using Obnevio.Workflow.ServerObjectsClient;
-using Obnevio.Workflow.Settings;
-using Obnevio.Workflow.StdDialogs;
-using Obnevio.Workflow.Wizards;
 
 namespace Obnevio.Workflow.UI
 {

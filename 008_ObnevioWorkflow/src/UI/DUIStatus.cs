@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 
-using Obnevio.Base;
-using Obnevio.Project.Custom;
 
 namespace Obnevio.Workflow.UI
 {

@@ -7,7 +7,6 @@ using System.Reflection;
 
 using Obnevio;
 using Obnevio.ComponentModel;
-using Obnevio.RepositoryAccess;
 using Obnevio.UI;
 using Obnevio.UI.EditPanel;
 using Obnevio.Workflow.ComponentModel;

@@ -1,5 +1,4 @@
 using System.Workflow.ComponentModel;
-using System.Workflow.ComponentModel.Design;
 using System.Windows.Forms;
 using Obnevio.Workflow.ComponentModel;
 using System.Runtime;

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.ComponentModel;
 using System.Windows.Forms;
+using Obnevio.ComponentModel;
 using Obnevio.UI.EditPanel;
 using Resources = Obnevio.Workflow.Resources;
 using INameValidation = Obnevio.ComponentModel.INameValidation;

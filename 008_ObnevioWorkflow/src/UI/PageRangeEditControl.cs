@@ -5,7 +5,6 @@ using System.Drawing;
 
 using Obnevio;
 using Obnevio.UI;
-using Obnevio.Shared;
 using Obnevio.UI.EditPanel;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.Activities;
@@ -196,7 +195,7 @@ namespace Obnevio.Workflow.UI
             // The token sources depend on the current activity, so they are rebuilt before the
             // base notification. Existing text is then reparsed against the new context.
             uxExpressionTokenBox.SetProxyTokens(this.ContextActivity,
-                TokenMetaTypes.AllText | TokenMetaTypes.VolumeName | TokenMetaTypes.DocumentFieldsWithoutSize,
+                TokenMetaTypes.AllText | TokenMetaTypes.Volume | TokenMetaTypes.DocumentFieldsWithoutSize,
                 TokenMetaTypes.Workflow);
 
             uxExpressionTokenBox.TextBox.ReparseTokens();

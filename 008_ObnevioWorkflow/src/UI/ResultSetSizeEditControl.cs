@@ -67,7 +67,7 @@ namespace Obnevio.Workflow.UI
             if (this.Context != null && this.Context.Instance is IActivityProxyEx)
             {
                 // Only number tokens are offered for the limit.
-                this.uxLimit.SetProxyTokens((IActivityProxyEx)this.Context.Instance, TokenMetaTypes.Number);
+                this.uxLimit.SetProxyTokens((IActivityProxyEx)this.Context.Instance, TokenMetaTypes.Numeric);
             }
         }
 

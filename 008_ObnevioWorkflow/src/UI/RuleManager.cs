@@ -7,7 +7,6 @@ using Obnevio.UI;
 using Obnevio.ComponentModel;
 using Obnevio.Workflow.Actions;
 using Obnevio.Workflow.Objects;
-using Obnevio.Workflow.Connection;
 using Obnevio.Project.Feedback;
 using Obnevio.Serialization;
 using System.ComponentModel;
@@ -820,7 +819,7 @@ namespace Obnevio.Workflow.UI
             {
                 uxRulePreview.CreateNewScheduleRule();
             }
-			else if (e.Notification == RuleManagerTree.Command.EditWorkflow)
+			else if (e.Notification == RuleManagerTree.Command.ViewWorkflow)
 			{
 				OpenWorkflowAction action = new OpenWorkflowAction((PublishedWorkflow)e.Data);
 				action.BeginInvoke();
@@ -850,7 +849,7 @@ namespace Obnevio.Workflow.UI
 		{
 			if (e.Notification == StartingRulesControl.Notification.StartingRuleCreated 
 				|| e.Notification == StartingRulesControl.Notification.StartingRuleDeleted
-                || e.Notification == StartingRulesControl.Notification.StartingRuleEdited
+                || e.Notification == StartingRulesControl.Notification.StartingRuleEnabled
 				|| e.Notification == StartingRulesControl.Notification.StartingRuleDisabled)
 			{
                 StartingRule[] affectedRules = null;
@@ -974,7 +973,7 @@ namespace Obnevio.Workflow.UI
 
 		private void RulePreview_CommandIssued(object sender, StartingRulesControl.CommandIssuedEventArgs e)
 		{
-			if (e.Notification == StartingRulesControl.Command.EditWorkflow)
+			if (e.Notification == StartingRulesControl.Command.ViewWorkflow)
 			{
 				OpenWorkflowAction action = new OpenWorkflowAction((PublishedWorkflow)e.Data);
 				action.BeginInvoke();

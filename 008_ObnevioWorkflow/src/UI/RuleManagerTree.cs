@@ -5,6 +5,7 @@ using System.Drawing;
 using System.ComponentModel;
 using Obnevio.Workflow;
 using Obnevio.Project.Feedback;
+using WorkflowResources = Obnevio.Workflow.Resources;
 
 namespace Obnevio.Workflow.UI
 {

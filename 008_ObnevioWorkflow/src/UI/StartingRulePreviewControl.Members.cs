@@ -9,10 +9,9 @@ using Obnevio.Project.TaskScheduler;
 using Obnevio.UI;
 using Obnevio.Workflow.BusinessProcess.Security;
 using Obnevio.Workflow.BusinessProcess;
-using Obnevio.Workflow.ComponentModel.Objects;
 using Obnevio.Workflow.ComponentModel;
+using Obnevio.Workflow.ComponentModel.Objects;
 using Obnevio.Workflow.Objects;
-using EventArgs = Obnevio.EventArgs;
 
 namespace Obnevio.Workflow.UI
 {

@@ -12,10 +12,7 @@ using Obnevio.Workflow.BusinessProcess;
 using Obnevio.Workflow.BusinessProcess.Security;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.ComponentModel.Objects;
-using Obnevio.Workflow.Connection;
 using Obnevio.Workflow.Objects;
-using Obnevio.Workflow.UI.Lfso;
-using EventArgs = Obnevio.EventArgs;
 
 namespace Obnevio.Workflow.UI
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using Obnevio.Project.TaskScheduler;
 using Obnevio.Workflow.Objects;
-using Obnevio.Workflow.CommonWorkflowSR;
+using static Obnevio.Workflow.CommonWorkflowSR;
 using Obnevio.Workflow;
 
 namespace Obnevio.Workflow.UI

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Obnevio.UI;
-using Obnevio.UI.ControlWithTokens;
+using static Obnevio.UI.ControlWithTokens;
 using Obnevio.Project;
 using Obnevio.Workflow.ComponentModel;
 

@@ -5,9 +5,7 @@ using Obnevio.Project;
 using Obnevio.Project.Data;
 using Obnevio.Project.Script;
 using Obnevio.UI;
-using Obnevio.UI.ControlWithTokens;
-using Obnevio.Workflow.Connection;
-using Obnevio.Workflow.ServerObjects;
+using static Obnevio.UI.ControlWithTokens;
 using System.ComponentModel;
 using System.Drawing;
 

@@ -1,7 +1,5 @@
 using Obnevio.ComponentModel;
 using Obnevio.UI;
-using Obnevio.ReflectionServices;
-using Obnevio.ReflectionServices.ContextMenus;
 using System;
 using System.ComponentModel;
 using System.Drawing;

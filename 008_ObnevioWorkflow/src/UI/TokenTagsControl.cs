@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Obnevio;
 using Obnevio.UI;
-using Obnevio.Translation;
 using Obnevio.Workflow.Activities;
 using System.Collections;
 using System.ComponentModel;

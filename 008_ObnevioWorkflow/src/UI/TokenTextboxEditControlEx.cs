@@ -26,7 +26,7 @@ namespace Obnevio.Workflow.UI
 		/// Tokens of these meta types are hidden unless also named in includeTypes; the constructor
 		/// overwrites this default with its own argument.
 		/// </summary>
-		private TokenMetaTypes excludedMetaTypes = TokenMetaTypes.PKData | TokenMetaTypes.Collection;
+		private TokenMetaTypes excludedMetaTypes = TokenMetaTypes.PKData | TokenMetaTypes.Multivalued;
 		#endregion
 
 		#region Constructors
@@ -44,13 +44,13 @@ namespace Obnevio.Workflow.UI
 		/// <param name="lines">
 		/// The number of lines of the edit field.
 		/// </param>
-		public TokenTextboxEditControlEx(int lines) : this(lines, TokenMetaTypes.PKData | TokenMetaTypes.Collection, 0) { }
+		public TokenTextboxEditControlEx(int lines) : this(lines, TokenMetaTypes.PKData | TokenMetaTypes.Multivalued, 0) { }
 
 		/// <summary>
 		/// Passes the same default exclusions as the one-argument overload, so acceptsReturn is the
 		/// only difference.
 		/// </summary>
-		public TokenTextboxEditControlEx(int lines, bool acceptsReturn) : this(lines, TokenMetaTypes.PKData | TokenMetaTypes.Collection, 0, acceptsReturn) { }
+		public TokenTextboxEditControlEx(int lines, bool acceptsReturn) : this(lines, TokenMetaTypes.PKData | TokenMetaTypes.Multivalued, 0, acceptsReturn) { }
 
 		/// <summary>
 		/// Constructs an instance of this class using the system default appearance for edit boxes.

@@ -10,7 +10,6 @@ using System.Linq;
 using System.Resources;
 using System.Security.Permissions;
 using System.Windows.Forms;
-using System.Workflow.ComponentModel.Design;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
@@ -18,9 +17,8 @@ using Obnevio.ComponentModel;
 using Obnevio.Collections;
 using Obnevio.Project;
 using Obnevio.UI;
-using Obnevio.UI.ToolTipEx;
+using static Obnevio.UI.ToolTipEx;
 using Obnevio.Workflow.ComponentModel;
-using AH = Obnevio.Workflow.ComponentModel.ActivityHelper;
 using System.Windows.Forms.VisualStyles;
 
 namespace Obnevio.Workflow.UI

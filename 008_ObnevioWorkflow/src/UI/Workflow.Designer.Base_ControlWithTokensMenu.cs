@@ -412,7 +412,7 @@ namespace Obnevio.Workflow.UI
         /// <param name="alwaysIncludeFilter"></param>
         /// <param name="tokenFilter"></param>
         /// <param name="tokenFilterState"></param>
-        public void SetProxyTokens(IActivityProxyEx activityProxy, bool alwaysLoadActivityTokens, TokenMetaTypes excludeFilter, TokenMetaTypes alwaysIncludeFilter, Func<Token, object, bool> tokenFilter, object tokenFilterState)
+        public void SetProxyTokens(IActivityProxyEx activityProxy, bool alwaysLoadActivityTokens, TokenMetaTypes excludeFilter, TokenMetaTypes alwaysIncludeFilter, Func<Token, object, bool> tokenFilter = null, object tokenFilterState = null)
         {
             // Clear is only called when the list is already empty, so it has no effect here.
             // Clearing the list for real happens when Proxy is set below.

@@ -12,6 +12,7 @@ using Obnevio.Serialization;
 using Obnevio.UI;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.UI.Canvas;
+using WorkflowResources = Obnevio.Workflow.Resources;
 
 namespace Obnevio.Workflow.UI
 {

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 
-using Obnevio.DocumentServices;
 using Obnevio.UI;
 using Obnevio.Workflow;
 

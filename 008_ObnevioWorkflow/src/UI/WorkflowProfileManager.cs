@@ -7,7 +7,6 @@ using System.Diagnostics.CodeAnalysis;
 
 using Obnevio.ComponentModel;
 using Obnevio.Connection;
-using Obnevio.DocumentServices;
 using Obnevio.Project;
 using Obnevio.UI;
 using Obnevio.Workflow.ComponentModel.AttachedProperties;

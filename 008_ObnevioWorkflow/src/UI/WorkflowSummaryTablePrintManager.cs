@@ -6,7 +6,6 @@ using Obnevio.Workflow.UI.Canvas;
 using Obnevio.UI.Printing;
 using Obnevio.ComponentModel;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.ServerObjects;
 
 namespace Obnevio.Workflow.UI
 {

@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using Obnevio.Workflow.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using Obnevio.Workflow.UI.Canvas;
-using Obnevio.Workflow.ComponentModel.Canvas;
-using Obnevio.Workflow.ComponentModel.Activities.ProxyActivities;
 using System.Drawing.Printing;
 
 namespace Obnevio.Workflow.UI

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Obnevio.Workflow.ComponentModel;
 using System.Workflow.ComponentModel;
 using System.Windows.Forms;
-using Obnevio.Workflow.Common;
-using Obnevio.Workflow.Connection;
 using Obnevio.UI;
 
 namespace Obnevio.Workflow.UI

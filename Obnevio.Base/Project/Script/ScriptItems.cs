@@ -144,7 +144,7 @@ namespace Obnevio.Project.Script.ComponentModel
             get { return references; }
         }
 
-        public IScriptReference CreateReference(AssemblyName assembly)
+        public virtual IScriptReference CreateReference(AssemblyName assembly)
         {
             return CreateReference(assembly, null);
         }

@@ -6,17 +6,6 @@ namespace Obnevio.Serialization
     using System.Xml.Serialization;
 
     /// <summary>
-    /// A reader or writer that reports how far it has got: it counts the elements of the names
-    /// in CountedElements against the total expected.
-    /// </summary>
-    public interface IXmlProgress
-    {
-        int TotalNodeCount { get; set; }
-
-        ICollection<string> CountedElements { get; }
-    }
-
-    /// <summary>
     /// Writes objects with public properties to XML text (for the clipboard, for instance) and
     /// reads them back.
     /// </summary>

@@ -61,5 +61,19 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
         /// Custom is the only member without a designer collection or display name.
         /// </summary>
         Custom,
+
+        // kinds of activity properties that refer to an attached property (designers' ActivityPropertyType)
+        Connected,
+        SynchronizedId,
+        PropertyId,
+        String,
+        EntryMap,
+        Trustee,
+        WorkflowWebService,
+        DataSource,
+        TrusteeDirectory,
+        DPSServerReference,
+        ProcessRoleRelatedId,
+        ActivityTypeTreeNodeCollection,
     }
 }

@@ -43,5 +43,13 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
         ProviderNotSet = 0x2000,
 
         UseSSPI = 0x4000,
+
+        ISAMDatasource = 0x8000,
+        OracleDatasource = 0x10000,
+        CurrentServer = 0x20000,
+        CurrentDatabase = 0x40000,
+        ExternalObjectDatabase = 0x80000,
+        CurrentUserProfile = 0x100000,
+        SQLServer = 0x200000,
     }
 }

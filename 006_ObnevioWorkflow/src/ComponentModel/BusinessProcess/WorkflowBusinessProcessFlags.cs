@@ -30,5 +30,10 @@ namespace Obnevio.Workflow.ComponentModel.BusinessProcess
         SetCanceledMilestone                      = 0x00000200,
         SetCustomInstanceName                     = 0x00000400,
         DeleteEntityFromClientOnCompletion        = 0x00000800,
+        AllowViewBPHistory                        = 0x00001000,
+        RecordStartedMilestoneEvents              = 0x00002000,
+        RecordCompletedMilestoneEvents            = 0x00004000,
+        RecordCanceledMilestoneEvents             = 0x00008000,
+        DeleteHistory                             = 0x00010000,
     }
 }

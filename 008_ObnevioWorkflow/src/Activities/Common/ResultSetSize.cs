@@ -104,7 +104,7 @@ namespace Obnevio.Workflow.Activities.Common
 		public override string ToString()
 		{
 			// Same wording as ResultSetSizeSummaryAttribute; keep the two in step.
-			if (Rows == ResultSetSizeType.ReturnSingleRow)
+			if (Rows == ResultSetSizeType.ReturnFirstRow)
 			{
 				return Resources.ResultSetSize_Summary_FirstRow;
 			}

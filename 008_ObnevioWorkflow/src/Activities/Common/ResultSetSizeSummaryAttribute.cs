@@ -27,7 +27,7 @@ namespace Obnevio.Workflow.Activities.Common
 			ResultSetSize resultSetSize = context.Value as ResultSetSize;
 			if (resultSetSize != null)
 			{
-				if (resultSetSize.Rows == ResultSetSizeType.ReturnSingleRow)
+				if (resultSetSize.Rows == ResultSetSizeType.ReturnFirstRow)
 				{
 					return FirstRow;
 				}

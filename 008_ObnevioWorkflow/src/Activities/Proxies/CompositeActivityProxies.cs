@@ -155,29 +155,29 @@ namespace Obnevio.Workflow.Activities.Proxies
                     }
 
                     // Output options
-                    if (options.Flags.HasFlag(WorkflowBusinessProcessFlags.AllowClientStart))
+                    if (options.Flags.HasFlag(WorkflowBusinessProcessFlags.AllowStartingFromClients))
                     {
                         result.AppendBulletLine(Summaries.BusinessProcess_AllowClientStart, ConnectionProfileDefaultText);
                     }
 
-                    if (options.Flags.HasFlag(WorkflowBusinessProcessFlags.AllowClientView))
+                    if (options.Flags.HasFlag(WorkflowBusinessProcessFlags.AllowViewBPHistory))
                     {
                         result.AppendBulletLine(Summaries.BusinessProcess_AllowClientView, ConnectionProfileDefaultText);
                     }
 
-                    if (options.Flags.HasFlag(WorkflowBusinessProcessFlags.UseCustomInstanceName))
+                    if (options.Flags.HasFlag(WorkflowBusinessProcessFlags.SetCustomInstanceName))
                     {
                         result.AppendBulletLine(Summaries.BusinessProcess_InstanceName, options.CustomInstanceName);
                     }
 
                     // This bullet is written when the flag is absent, that is, when step events
                     // are still raised.
-                    if (!options.Flags.HasFlag(WorkflowBusinessProcessFlags.DisableProcessOperationEvents))
+                    if (options.Flags.HasFlag(WorkflowBusinessProcessFlags.RecordStepEvents))
                     {
                         result.AppendBulletLine(Summaries.BusinessProcess_NoStepEvents, false);
                     }
 
-                    if (options.Flags.HasFlag(WorkflowBusinessProcessFlags.CallStartingMilestone))
+                    if (options.Flags.HasFlag(WorkflowBusinessProcessFlags.SetStartingMilestone))
                     {
                         // The literal "{0}" survives this first format, so the result is a format
                         // string that AppendBulletLine fills with the milestone. For example
@@ -186,19 +186,19 @@ namespace Obnevio.Workflow.Activities.Proxies
                         result.AppendBulletLine(text, options.StartingMilestone);
                     }
 
-                    if (options.Flags.HasFlag(WorkflowBusinessProcessFlags.CallCompletedMilestone))
+                    if (options.Flags.HasFlag(WorkflowBusinessProcessFlags.SetCompletedMilestone))
                     {
                         string text = string.Format("{0}: {1}", Summaries.BusinessProcess_CompletedStatus, "{0}");
                         result.AppendBulletLine(text, options.CompletedMilestone);
                     }
 
-                    if (options.Flags.HasFlag(WorkflowBusinessProcessFlags.CallCanceledMilestone))
+                    if (options.Flags.HasFlag(WorkflowBusinessProcessFlags.SetCanceledMilestone))
                     {
                         string text = string.Format("{0}: {1}", Summaries.BusinessProcess_CanceledStatus, "{0}");
                         result.AppendBulletLine(text, options.CanceledMilestone);
                     }
 
-                    if (options.Flags.HasFlag(WorkflowBusinessProcessFlags.DeleteFromClient))
+                    if (options.Flags.HasFlag(WorkflowBusinessProcessFlags.DeleteEntityFromClientOnCompletion))
                     {
                         result.AppendBulletLine(Summaries.BusinessProcess_DeleteFromClient, false);
                     } 

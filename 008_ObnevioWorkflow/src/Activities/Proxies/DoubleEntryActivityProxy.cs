@@ -7,19 +7,12 @@ using System.Workflow.ComponentModel;
 using Microsoft.Win32;
 using Obnevio;
 using Obnevio.Workflow;
-using Obnevio.Workflow.Activities.Helpers.Configuration;
 using Obnevio.Workflow.Activities.Proxies;
 using Obnevio.Workflow.Publishing;
 using Obnevio.ComponentModel;
-using Obnevio.RepositoryAccess;
-using Obnevio.Workflow.Base;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.Diagnostics;
-using Obnevio.Workflow.Validation;
 using Obnevio.Workflow.ComponentModel.AttachedProperties;
-using Obnevio.RepositoryAccess.Search;
 using Obnevio.Workflow.UI;
-using Obnevio.Workflow.Activities.Proxies.Properties;
 
 namespace Obnevio.Workflow.Activities.Proxies
 {

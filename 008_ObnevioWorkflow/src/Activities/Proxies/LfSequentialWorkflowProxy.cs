@@ -45,7 +45,7 @@ namespace Obnevio.Workflow.Activities.Proxies
             tokens.Add(new Token(this.SafeName, Resources.ResourceManager.GetString("DateTimeToken", cultureInfo), typeof(DateTime), null, true, TokenMetaTypes.DateTime));
             tokens.Add(new Token(this.SafeName, Resources.ResourceManager.GetString("Token_HasStartingEntry", cultureInfo), typeof(bool), null, true, TokenMetaTypes.Boolean));
             // Token for reporting: instance URL
-            tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("InstanceURL", cultureInfo), typeof(string), null, true, TokenMetaTypes.URL));
+            tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("InstanceURL", cultureInfo), typeof(string), null, true, TokenMetaTypes.Uri));
 
             // Entry tokens are offered only when the workflow starts on an entry. A schedulable
             // workflow, where HasStartingEntry is false, has no entry to read them from.
@@ -53,7 +53,7 @@ namespace Obnevio.Workflow.Activities.Proxies
             {
                 tokens.Add(new Token(this.SafeName, Resources.ResourceManager.GetString("EntryIdToken", cultureInfo), typeof(int), null, true, TokenMetaTypes.Integer));
                 tokens.Add(new Token(this.SafeName, Resources.ResourceManager.GetString("EntryNameToken", cultureInfo), typeof(string), null, true, TokenMetaTypes.String));
-                tokens.Add(new Token(this.SafeName, Resources.ResourceManager.GetString("EntryPathToken", cultureInfo), typeof(string), null, true, TokenMetaTypes.Path));
+                tokens.Add(new Token(this.SafeName, Resources.ResourceManager.GetString("EntryPathToken", cultureInfo), typeof(string), null, true, TokenMetaTypes.FolderPath));
                 tokens.Add(new Token(this.SafeName, Resources.ResourceManager.GetString("EntryUserToken", cultureInfo), typeof(string), null, true, TokenMetaTypes.User));
                 // Reporting tokens: entry repository and server
                 tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("EntryRepositoryToken", cultureInfo), typeof(string), null, true, TokenMetaTypes.Multivalued | TokenMetaTypes.String));
@@ -64,42 +64,42 @@ namespace Obnevio.Workflow.Activities.Proxies
             // started through a forms submission.
             if (this.ExpectsFormsInitiation)
             {
-                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionComment"), typeof(string), null, true, TokenMetaTypes.Free, TokenMetaFlags.InputParameter));
-                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionAction"), typeof(string), null, true, TokenMetaTypes.Free, TokenMetaFlags.InputParameter));
-                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionID"), typeof(string), null, true, TokenMetaTypes.Number, TokenMetaFlags.InputParameter));
+                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionComment"), typeof(string), null, true, TokenMetaTypes.String, TokenMetaFlags.InputParameter));
+                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionAction"), typeof(string), null, true, TokenMetaTypes.String, TokenMetaFlags.InputParameter));
+                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionID"), typeof(string), null, true, TokenMetaTypes.Numeric, TokenMetaFlags.InputParameter));
                 tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmitterDisplayName"), typeof(string), null, true, TokenMetaTypes.User, TokenMetaFlags.InputParameter));
                 tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmitterName"), typeof(string), null, true, TokenMetaTypes.String, TokenMetaFlags.InputParameter));
                 tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmitterEmail"), typeof(string), null, true, TokenMetaTypes.Email, TokenMetaFlags.InputParameter));
                 tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmitterSID"), typeof(string), null, true, TokenMetaTypes.String, TokenMetaFlags.InputParameter));
-                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsFormName"), typeof(string), null, true, TokenMetaTypes.Text, TokenMetaFlags.InputParameter));
-                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsFormId"), typeof(string), null, true, TokenMetaTypes.Number, TokenMetaFlags.InputParameter));
-                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsBPInstanceID"), typeof(string), null, true, TokenMetaTypes.Number, TokenMetaFlags.InputParameter));
-                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsBPInstanceName"), typeof(string), null, true, TokenMetaTypes.Text, TokenMetaFlags.InputParameter));
-                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsBPName"), typeof(string), null, true, TokenMetaTypes.Text, TokenMetaFlags.InputParameter));
+                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsFormName"), typeof(string), null, true, TokenMetaTypes.String, TokenMetaFlags.InputParameter));
+                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsFormId"), typeof(string), null, true, TokenMetaTypes.Numeric, TokenMetaFlags.InputParameter));
+                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsBPInstanceID"), typeof(string), null, true, TokenMetaTypes.Numeric, TokenMetaFlags.InputParameter));
+                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsBPInstanceName"), typeof(string), null, true, TokenMetaTypes.String, TokenMetaFlags.InputParameter));
+                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsBPName"), typeof(string), null, true, TokenMetaTypes.String, TokenMetaFlags.InputParameter));
                 tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsBPStartDateUTC"), typeof(string), null, true, TokenMetaTypes.Multivalued | TokenMetaTypes.DateTime, TokenMetaFlags.InputParameter));
                 tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsBPStartDate"), typeof(string), null, true, TokenMetaTypes.DateTime, TokenMetaFlags.InputParameter));
                 tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsInitiatorDisplayName"), typeof(string), null, true, TokenMetaTypes.String, TokenMetaFlags.InputParameter));
                 tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsInitiatorName"), typeof(string), null, true, TokenMetaTypes.User, TokenMetaFlags.InputParameter));
                 tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsInitiatorEmail"), typeof(string), null, true, TokenMetaTypes.Email, TokenMetaFlags.InputParameter));
                 tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsInitiatorSID"), typeof(string), null, true, TokenMetaTypes.String, TokenMetaFlags.InputParameter));
-                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsHost"), typeof(string), null, true, TokenMetaTypes.URL, TokenMetaFlags.InputParameter));
-                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsProcessId"), typeof(string), null, true, TokenMetaTypes.Multivalued | TokenMetaTypes.Number, TokenMetaFlags.InputParameter));
-                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsBPId"), typeof(string), null, true, TokenMetaTypes.Number, TokenMetaFlags.InputParameter));
+                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsHost"), typeof(string), null, true, TokenMetaTypes.Uri, TokenMetaFlags.InputParameter));
+                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsProcessId"), typeof(string), null, true, TokenMetaTypes.Multivalued | TokenMetaTypes.Numeric, TokenMetaFlags.InputParameter));
+                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsBPId"), typeof(string), null, true, TokenMetaTypes.Numeric, TokenMetaFlags.InputParameter));
 
                 // Tokens from here on describe the list of submissions and carry
                 // TokenMetaFlags.Multivalued, unlike the single-submission tokens above.
-                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionsFormsName"), typeof(string), null, true, TokenMetaTypes.Text, TokenMetaFlags.Multivalued | TokenMetaFlags.InputParameter));
-                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionsStepId"), typeof(string), null, true, TokenMetaTypes.Multivalued | TokenMetaTypes.Number, TokenMetaFlags.Multivalued | TokenMetaFlags.InputParameter));
-                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionsStepName"), typeof(string), null, true, TokenMetaTypes.Free, TokenMetaFlags.Multivalued | TokenMetaFlags.InputParameter));
-                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionsSubmissionId"), typeof(string), null, true, TokenMetaTypes.Number, TokenMetaFlags.Multivalued | TokenMetaFlags.InputParameter));
-                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionsAction"), typeof(string), null, true, TokenMetaTypes.Free, TokenMetaFlags.Multivalued | TokenMetaFlags.InputParameter));
-                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionsComment"), typeof(string), null, true, TokenMetaTypes.Free, TokenMetaFlags.Multivalued | TokenMetaFlags.InputParameter));
+                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionsFormsName"), typeof(string), null, true, TokenMetaTypes.String, TokenMetaFlags.Multivalued | TokenMetaFlags.InputParameter));
+                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionsStepId"), typeof(string), null, true, TokenMetaTypes.Multivalued | TokenMetaTypes.Numeric, TokenMetaFlags.Multivalued | TokenMetaFlags.InputParameter));
+                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionsStepName"), typeof(string), null, true, TokenMetaTypes.String, TokenMetaFlags.Multivalued | TokenMetaFlags.InputParameter));
+                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionsSubmissionId"), typeof(string), null, true, TokenMetaTypes.Numeric, TokenMetaFlags.Multivalued | TokenMetaFlags.InputParameter));
+                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionsAction"), typeof(string), null, true, TokenMetaTypes.String, TokenMetaFlags.Multivalued | TokenMetaFlags.InputParameter));
+                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionsComment"), typeof(string), null, true, TokenMetaTypes.String, TokenMetaFlags.Multivalued | TokenMetaFlags.InputParameter));
                 tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionsTimeStamp"), typeof(string), null, true, TokenMetaTypes.Multivalued | TokenMetaTypes.DateTime, TokenMetaFlags.Multivalued | TokenMetaFlags.InputParameter));
                 tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionsTimeStampLocal"), typeof(string), null, true, TokenMetaTypes.DateTime, TokenMetaFlags.Multivalued | TokenMetaFlags.InputParameter));
                 tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionsSubmitterName"), typeof(string), null, true, TokenMetaTypes.User, TokenMetaFlags.Multivalued | TokenMetaFlags.InputParameter));
                 tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionsSubmitterSID"), typeof(string), null, true, TokenMetaTypes.String, TokenMetaFlags.Multivalued | TokenMetaFlags.InputParameter));
                 tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionsSubmitterDisplayName"), typeof(string), null, true, TokenMetaTypes.String, TokenMetaFlags.Multivalued | TokenMetaFlags.InputParameter));
-                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionsFormsId"), typeof(string), null, true, TokenMetaTypes.Multivalued | TokenMetaTypes.Number, TokenMetaFlags.Multivalued | TokenMetaFlags.InputParameter));
+                tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionsFormsId"), typeof(string), null, true, TokenMetaTypes.Multivalued | TokenMetaTypes.Numeric, TokenMetaFlags.Multivalued | TokenMetaFlags.InputParameter));
                 tokens.Add(new Token(this.SafeName, CommonWorkflowTokens.ResourceManager.GetString("FormsSubmissionsSubmitterEmail"), typeof(string), null, true, TokenMetaTypes.Email, TokenMetaFlags.Multivalued | TokenMetaFlags.InputParameter));
             }
 

@@ -4,7 +4,6 @@ using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.ComponentModel.AttachedProperties;
 using Obnevio.Workflow.ComponentModel.BusinessProcess;
 using Obnevio.Workflow.Designer.Scripting;
-using Obnevio.Workflow.Metadata;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -247,7 +246,7 @@ namespace Obnevio.Workflow.Activities.Proxies
                 // Clears just the StartMilestone and ViewBusinessProcesses bits and keeps every
                 // other flag. For example, Flags = StartMilestone|ViewBusinessProcesses|X is
                 // published as X.
-                bpConfig.Flags &= ~(WorkflowBusinessProcessFlags.StartMilestone | WorkflowBusinessProcessFlags.ViewBusinessProcesses);
+                bpConfig.Flags &= ~(WorkflowBusinessProcessFlags.AllowStartingFromClients | WorkflowBusinessProcessFlags.AllowViewBPHistory);
             }
             publisher.SetDependencyProperty(this, WorkflowBusinessProcessOptions.WorkflowBusinessProcessOptionsProperty, bpConfig);
         }
@@ -602,11 +601,11 @@ namespace Obnevio.Workflow.Activities.Proxies
                 if (String.IsNullOrEmpty(this.BusinessProcessOptions.ConnectionProfileId) || !Guid.TryParse(this.BusinessProcessOptions.ConnectionProfileId, out id) || id == Guid.Empty)
                 {
                     // No selected connection profile. Provide messaging based on primary feature selected.
-                    if (this.BusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.StartMilestone))
+                    if (this.BusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.AllowStartingFromClients))
                     {
                         collection.AddError(Obnevio.Workflow.Resources.Validation_BusinessProcess_StartButNoProfiles);
                     }
-                    if (this.BusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.ViewBusinessProcesses))
+                    if (this.BusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.AllowViewBPHistory))
                     {
                         collection.AddError(Obnevio.Workflow.Resources.Validation_BusinessProcess_ViewButNoProfiles);
                     }

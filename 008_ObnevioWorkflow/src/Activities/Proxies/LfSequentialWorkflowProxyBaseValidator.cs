@@ -32,7 +32,7 @@ namespace Obnevio.Workflow.Activities.Proxies
             // still set.
             if (workflowBusinessProcessOptions.Enabled)
             {
-                if (workflowBusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.UseCustomInstanceName))
+                if (workflowBusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.SetCustomInstanceName))
                 {
                     // Instance name and starting milestone may refer only to business-process root
                     // tokens, while completed and canceled milestones are checked against the
@@ -42,7 +42,7 @@ namespace Obnevio.Workflow.Activities.Proxies
                                         Resources.BusinessProcessOptions_InstanceName,
                                         IsTokenValidForNameOrStarting);
                 }
-                if (workflowBusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.SetStartedStatus))
+                if (workflowBusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.SetStartingMilestone))
                 {
                     ValidateTokenString(context,
                                         workflowBusinessProcessOptions.StartingMilestone,
@@ -51,14 +51,14 @@ namespace Obnevio.Workflow.Activities.Proxies
                 }
                 // Completed and canceled milestones use a separate lookup because they resolve
                 // against different root tokens than the starting values.
-                if (workflowBusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.SetCompletedStatus))
+                if (workflowBusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.SetCompletedMilestone))
                 {
                     ValidateTokenString(context,
                                         workflowBusinessProcessOptions.CompletedMilestone,
                                         Summaries.BusinessProcess_CompletedStatus,
                                         IsTokenValidForCompletedOrCanceled);
                 }
-                if (workflowBusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.SetCanceledStatus))
+                if (workflowBusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.SetCanceledMilestone))
                 {
                     ValidateTokenString(context,
                                         workflowBusinessProcessOptions.CanceledMilestone,
@@ -93,19 +93,19 @@ namespace Obnevio.Workflow.Activities.Proxies
             {
                 // A flag that is set with an empty milestone gives a warning, not an error, so the
                 // workflow can still be saved.
-                if (workflowBusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.SetStartedStatus) &&
+                if (workflowBusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.SetStartingMilestone) &&
                     string.IsNullOrEmpty(workflowBusinessProcessOptions.StartingMilestone))
                 {
                     string errorMessage = string.Format(Resources.BusinessProcessOptions_Blank, Summaries.BusinessProcess_StartedStatus);
                     AddError(new MetadataValidationError(errorMessage, lfSequentialWorkflowProxyBase, ErrorLevel.DesignWarning, null), context);
                 }
-                if (workflowBusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.SetCompletedStatus) &&
+                if (workflowBusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.SetCompletedMilestone) &&
                     string.IsNullOrEmpty(workflowBusinessProcessOptions.CompletedMilestone))
                 {
                     string errorMessage = string.Format(Resources.BusinessProcessOptions_Blank, Summaries.BusinessProcess_CompletedStatus);
                     AddError(new MetadataValidationError(errorMessage, lfSequentialWorkflowProxyBase, ErrorLevel.DesignWarning, null), context);
                 }
-                if (workflowBusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.SetCanceledStatus) &&
+                if (workflowBusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.SetCanceledMilestone) &&
                     string.IsNullOrEmpty(workflowBusinessProcessOptions.CanceledMilestone))
                 {
                     string errorMessage = string.Format(Resources.BusinessProcessOptions_Blank, Summaries.BusinessProcess_CanceledStatus);
@@ -113,8 +113,8 @@ namespace Obnevio.Workflow.Activities.Proxies
                 }
                 // Starting a business process without also opening it is allowed, but it raises a
                 // design warning.
-                if (workflowBusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.StartBusinessProcess) &&
-                   !workflowBusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.OpenBusinessProcess))
+                if (workflowBusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.AllowStartingFromClients) &&
+                   !workflowBusinessProcessOptions.Flags.HasFlag(WorkflowBusinessProcessFlags.AllowViewBPHistory))
                 {
                     AddError(new MetadataValidationError(Resources.BusinessProcessOptions_StartWithoutViewWarning, lfSequentialWorkflowProxyBase, ErrorLevel.DesignWarning, null), context);
                 }
@@ -131,7 +131,7 @@ namespace Obnevio.Workflow.Activities.Proxies
             IProxyTokenService proxyTokenService = context.Proxy.GetTokenService();
             // Only business-process root tokens count, so a name that exists only among other
             // tokens fails here.
-            TokenCollection businessProcessTokens = proxyTokenService.GetRootTokens(context.Proxy, RootTokenTypes.BusinessProcess);
+            TokenCollection businessProcessTokens = proxyTokenService.GetRootTokens(context.Proxy.RootActivity, RootTokenTypes.BusinessProcess);
 
             foreach (TokenData tokenData in businessProcessTokens)
             {
@@ -153,7 +153,7 @@ namespace Obnevio.Workflow.Activities.Proxies
         {
             // Validate whether the referenced token is available
             IProxyTokenService proxyTokenService = context.Proxy.GetTokenService();
-            TokenCollection businessProcessTokens = proxyTokenService.GetRootTokens(context.Proxy, RootTokenTypes.None);
+            TokenCollection businessProcessTokens = proxyTokenService.GetRootTokens(context.Proxy.RootActivity, RootTokenTypes.None);
 
             foreach (TokenData tokenData in businessProcessTokens)
             {

@@ -2,16 +2,8 @@ using System;
 using Microsoft.Win32;
 using Obnevio.Connection;
 using Obnevio.Workflow;
-using Obnevio.Workflow.Activities.Helpers.Configuration;
-using Obnevio.Workflow.Activities.Proxies.Properties;
-using Obnevio.Workflow.Base;
-using Obnevio.Workflow.Common.Diagnostics;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.ComponentModel.AttachedProperties;
-using Obnevio.Workflow.ComponentModel.Design.Annotations;
-using Obnevio.Workflow.Design.Annotations;
-using Obnevio.Workflow.Diagnostics;
-using Obnevio.Workflow.Design;
 
 namespace Obnevio.Workflow.Activities.Proxies
 {

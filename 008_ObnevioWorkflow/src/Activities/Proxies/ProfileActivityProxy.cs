@@ -164,7 +164,7 @@ namespace Obnevio.Workflow.Activities.Proxies
             if (workflow != null)
             {
                 // We need to update the ProfileId to be the RootActivity's default ProfileId, and monitor for changes
-                this.profileId = ObnevioActivityProxyUtil.GetDefaultProfileId(workflow.RootActivity, this.profileId);
+                this.profileId = ObnevioActivityProxyUtil.GetDefaultProfileId(workflow.RootActivity as IAttachedPropertyContainer, this.profileId);
                 // Must be balanced by Uninitialize with the same workflow, or the root keeps this
                 // proxy subscribed.
                 workflow.RootActivity.PropertyChanged += new EventHandler<PropertyChangedEventArgs>(this.RootActivity_PropertyChanged);

@@ -7,7 +7,6 @@ using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.UI;
 using System.Xml;
 using Obnevio.Serialization;
-using Obnevio.Workflow.ComponentModel.Design;
 using Obnevio.Connection;
 using Obnevio.ComponentModel;
 using PropertyChangedEventArgs = Obnevio.Workflow.ComponentModel.PropertyChangedEventArgs;
@@ -172,7 +171,7 @@ namespace Obnevio.Workflow.Activities.Proxies
             if (workflow != null)
             {
                 // We need to update the ProfileId to be the RootActivity's default ProfileId, and monitor for changes
-                this.profileId = ObnevioActivityProxyUtil.GetDefaultProfileId(workflow.RootActivity, this.profileId);
+                this.profileId = ObnevioActivityProxyUtil.GetDefaultProfileId(workflow.RootActivity as IAttachedPropertyContainer, this.profileId);
                 // Every Initialize must be matched by an Uninitialize with the same workflow.
                 // Otherwise the root keeps this proxy alive and repeats refreshes.
                 workflow.RootActivity.PropertyChanged += new EventHandler<PropertyChangedEventArgs>(this.RootActivity_PropertyChanged);

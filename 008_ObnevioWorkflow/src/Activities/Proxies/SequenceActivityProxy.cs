@@ -1,10 +1,8 @@
 using System.Workflow.Activities;
 using System.Workflow.ComponentModel;
-using System.Workflow.ComponentModel.Design;
 using System.Workflow.ComponentModel.Serialization;
 using Obnevio.ComponentModel;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.DisplayManager;
 using Obnevio.Workflow.UI;
 
 namespace Obnevio.Workflow.Activities.Proxies

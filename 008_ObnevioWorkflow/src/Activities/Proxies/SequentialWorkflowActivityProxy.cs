@@ -13,19 +13,14 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Compiler;
-using System.Workflow.ComponentModel.Design;
 using System.Workflow.Activities;
-using System.Workflow.Activities.Common;
 using System.Xml;
 
 using Obnevio.Collections;
 using Obnevio.ComponentModel;
-using Obnevio.Reflection;
 using Obnevio.Project;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.Common;
 using Obnevio.Workflow.Publishing;
-using Obnevio.Workflow.Activities.RunTime;
 using Microsoft.Win32;
 
 namespace Obnevio.Workflow.Activities.Proxies
@@ -324,7 +319,7 @@ namespace Obnevio.Workflow.Activities.Proxies
             if (parameters != null)
             {
                 WorkflowUserParameters wdps = new WorkflowUserParameters();
-                wdps.AddRange(parameters);
+                wdps.AddRange(System.Linq.Enumerable.Cast<WorkflowUserParameter>(parameters));
 
                 publisher.AssignToProperty(this, "UserDefinedParameters", wdps);
             }
@@ -813,7 +808,7 @@ namespace Obnevio.Workflow.Activities.Proxies
                     // In and InOut parameters always expose an input token. Out-style parameters
                     // expose an output token only when the collection is configured to set outputs
                     // through tokens.
-                    if (workflowParameter.Style == ParameterStyle.In 
+                    if (workflowParameter.Style == ParameterStyle.InputFromWorkflow 
                         || workflowParameter.Style == ParameterStyle.InOut)
                     {
                         Token inputToken = workflowParameter.GenerateInputToken(this.SafeName);

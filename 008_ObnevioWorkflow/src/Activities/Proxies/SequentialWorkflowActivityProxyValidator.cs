@@ -76,7 +76,7 @@ namespace Obnevio.Workflow.Activities.Proxies
 				foreach (IWorkflowParameter parameter in proxy.Parameters)
 				{
 					//Check for tokens with the same name as parameters
-					if (parameter.Style != ParameterStyle.OutputValueAsSingleStringValue || proxy.Parameters.SetOutputValuesViaTokens)
+					if (parameter.Style != ParameterStyle.Output || proxy.Parameters.SetOutputValuesViaTokens)
 					{
 						foreach (var token in tokenList)
 						{
@@ -97,9 +97,9 @@ namespace Obnevio.Workflow.Activities.Proxies
 						}
 					}
 
-					if (parameter.Style == ParameterStyle.InputValueAsSingleStringValue
+					if (parameter.Style == ParameterStyle.InputFromWorkflow
 						||
-						parameter.Style == ParameterStyle.InputValuesAsStringList)
+						parameter.Style == ParameterStyle.InputFromWorkflow)
 					{
 						//Check if we are validating plain input parameters
 						foreach (string exp in parameter.Value)

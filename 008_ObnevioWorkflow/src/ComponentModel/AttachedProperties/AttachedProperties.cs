@@ -1,7 +1,5 @@
 using System;
 using System.Workflow.ComponentModel;
-using System.Workflow.ComponentModel.Design;
-using Obnevio.Workflow.ComponentModel.AttachedPropertyCollectionDesigner;
 using System.Text;
 using System.Collections.Generic;
 using System.Windows.Forms;

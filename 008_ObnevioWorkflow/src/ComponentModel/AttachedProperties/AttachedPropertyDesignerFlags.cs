@@ -1,6 +1,5 @@
 using System;
 
-using Obnevio.Workflow.Objects.AttachedProperties;
 
 namespace Obnevio.Workflow.ComponentModel.AttachedProperties
 {

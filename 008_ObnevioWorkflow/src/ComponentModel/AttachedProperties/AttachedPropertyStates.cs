@@ -2,8 +2,6 @@ using Obnevio.Workflow.Objects;
 using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Serialization;
 
-using Obnevio.Workflow.Objects.DesignerObjects;
-using Obnevio.Workflow.Objects.AttachedProperties;
 
 namespace Obnevio.Workflow.ComponentModel.AttachedProperties
 {

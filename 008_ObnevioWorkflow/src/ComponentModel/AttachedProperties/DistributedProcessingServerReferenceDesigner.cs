@@ -124,7 +124,7 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
                     {
                         // The server item is looked up by name, not by id, so a reference whose
                         // name differs from the server's won't match.
-                        Objects.DistributedProcessingServer dps = connection.Settings.DistributedProcessingServers.GetItem(dpsReference.Name);
+                        Obnevio.Workflow.Objects.DistributedProcessingServer dps = connection.Settings.DistributedProcessingServers.GetItem(dpsReference.Name);
 
                         using (Workflow.UI.ConfigureDistributedProcessingServerDialog dialog = new Workflow.UI.ConfigureDistributedProcessingServerDialog(connection))
                         {
@@ -195,14 +195,14 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
 
             // Builds a reference for each server setting; host stays null when the server returns
             // no configuration options.
-            foreach (Objects.DistributedProcessingServer dps in connection.Settings.DistributedProcessingServers.GetAllItems())
+            foreach (Obnevio.Workflow.Objects.DistributedProcessingServer dps in connection.Settings.DistributedProcessingServers.GetAllItems())
             {
                 DistributedProcessingServerReference dpsRef = new DistributedProcessingServerReference();
                 dpsRef.Id = dps.Id;
                 dpsRef.Name = dps.Name;
                 dpsRef.IsDefault = dps.IsDefaultDistributedProcessingServer;
 
-                Objects.Options.DistributedProcessingServerOptions options = dps.GetConfigurationOptions();
+                Obnevio.Workflow.Objects.Options.DistributedProcessingServerOptions options = dps.GetConfigurationOptions();
                 if (options != null)
                 {
                     dpsRef.Host = options.Host;

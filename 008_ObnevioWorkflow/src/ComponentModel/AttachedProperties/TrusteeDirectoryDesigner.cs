@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Workflow.ComponentModel;
 using Obnevio.Workflow.Activities;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.ComponentModel.Serialization;
 using Obnevio.Workflow.Objects.DirectoryServices;
 using Obnevio.Workflow.UI.DirectoryServices;
 using Obnevio.Workflow;

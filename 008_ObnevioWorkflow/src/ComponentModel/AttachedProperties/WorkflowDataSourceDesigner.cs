@@ -7,14 +7,12 @@ using Obnevio.Connection;
 using Obnevio.Workflow.Activities;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.ComponentModel.AttachedProperties.Design;
-using Obnevio.Workflow.ComponentModel.Serialization;
 using Obnevio.Workflow.Objects;
 using Obnevio.Workflow.Objects.Options;
 using Obnevio.Workflow.UI;
 using Obnevio.Project.Data;
 using Obnevio.Project.Data.Design;
 using Obnevio.Project;
-using Obnevio.Base;
 using Obnevio.Workflow;
 
 namespace Obnevio.Workflow.ComponentModel.AttachedProperties
@@ -95,7 +93,7 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
 
                 try
                 {
-                    using (DataSourceManagerDialog dialog = new DataSourceManagerDialog(con))
+                    using (Obnevio.Workflow.UI.DataSourceManagerDialog dialog = new Obnevio.Workflow.UI.DataSourceManagerDialog(con))
                     {
                         dialog.ShowDialog(options.OwnerWindow);
                         Synchronize(options);
@@ -286,29 +284,29 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
                 info.DatabaseName = src.DatabaseName;
                 info.ServerInstanceName = src.ServerInstanceName;
                 info.UserName = src.UserName;
-                info.SetFlag(WorkflowDataSourceInfoFlags.WindowsSSPI, src.UseSSPI);
+                info.SetFlag(WorkflowDataSourceInfoFlags.UseSSPI, src.UseSSPI);
 
                 switch (src.DsnSource)
                 {
                     case DataSourceType.Custom:
-                        info.SetFlag(WorkflowDataSourceInfoFlags.CustomDatasource, true);
+                        info.SetFlag(WorkflowDataSourceInfoFlags.DirectType, true);
                         // AdapterByType is set only when there is no custom adapter.
-                        info.SetFlag(WorkflowDataSourceInfoFlags.AdapterByType, null == src.CustomAdapter);
+                        info.SetFlag(WorkflowDataSourceInfoFlags.ProviderNotSet, null == src.CustomAdapter);
                         if (null != src.CustomAdapter)
                         {
                             info.AdapterName = src.CustomAdapter.Description;
-                            info.SetFlag(WorkflowDataSourceInfoFlags.AdapterNotFoundProvider, src.CustomAdapter.IsNotFoundProvider);
+                            info.SetFlag(WorkflowDataSourceInfoFlags.ProviderNotFound, src.CustomAdapter.IsNotFoundProvider);
                         }
                         break;
                     case DataSourceType.ODBC:
-                        info.SetFlag(WorkflowDataSourceInfoFlags.ODBCDatasource, true);
+                        info.SetFlag(WorkflowDataSourceInfoFlags.OdbcType, true);
                         // System and user DSN flags follow DsnType; for any other DSN type neither
                         // is set.
-                        info.SetFlag(WorkflowDataSourceInfoFlags.Machine, DSNType.System == src.DsnType);
-                        info.SetFlag(WorkflowDataSourceInfoFlags.User, DSNType.User == src.DsnType);
+                        info.SetFlag(WorkflowDataSourceInfoFlags.SystemDSN, DSNType.System == src.DsnType);
+                        info.SetFlag(WorkflowDataSourceInfoFlags.UserDSN, DSNType.User == src.DsnType);
                         break;
                     case DataSourceType.OLEDB:
-                        info.SetFlag(WorkflowDataSourceInfoFlags.OLEDBDatasource, true);
+                        info.SetFlag(WorkflowDataSourceInfoFlags.OleDbType, true);
                         break;
                     case DataSourceType.ISAM:
                         info.SetFlag(WorkflowDataSourceInfoFlags.ISAMDatasource, true);

@@ -8,7 +8,6 @@ using Obnevio.Connection;
 using Obnevio.Project;
 using Obnevio.Workflow.Activities;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.ComponentModel.Serialization;
 using Obnevio.Workflow.Objects.DirectoryServices;
 using Obnevio.Workflow.UI.AttachedProperties;
 using System.Windows;

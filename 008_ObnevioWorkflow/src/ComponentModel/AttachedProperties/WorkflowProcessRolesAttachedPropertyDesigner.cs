@@ -87,7 +87,7 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
 
             try//show the dialog
             {
-                using (Workflow.UI.AttachedProperties.RoleEditor editor = new Workflow.UI.AttachedProperties.RoleEditor())
+                using (Workflow.UI.RoleEditor editor = new Workflow.UI.RoleEditor())
                 {
                     // Writes the fallback window back into the caller's options object, so later
                     // calls with the same options use it too.
@@ -106,9 +106,9 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
                         WorkflowProcessRole p = new WorkflowProcessRole();
                         p.Name = editor.RoleName;
                         p.RoleDescription = editor.RoleDescription;
-                        p.SetNotificationOptions(RoleNotificationOptions.RoleHasWorkAtRisk, editor.NotifyOfAtRiskWork);
-                        p.SetNotificationOptions(RoleNotificationOptions.RoleHasWorkPastDue, editor.NotifyOfWorkThatIsPastDue);
-                        p.SetNotificationOptions(RoleNotificationOptions.RoleHasPendingWork, editor.NotifyOfPendingWork);
+                        p.SetNotificationOptions(RoleNotificationOptions.AtRiskWork, editor.NotifyOfAtRiskWork);
+                        p.SetNotificationOptions(RoleNotificationOptions.OverdueWork, editor.NotifyOfWorkThatIsPastDue);
+                        p.SetNotificationOptions(RoleNotificationOptions.PendingWork, editor.NotifyOfPendingWork);
 
                         this.Collection.Add(p);
                         retval.Add(p);
@@ -144,7 +144,7 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
                 if (property == null)
                     throw Workflow.WER.NewArgumentNullException("property");
 
-                using (Workflow.UI.AttachedProperties.RoleEditor editor = new Workflow.UI.AttachedProperties.RoleEditor())
+                using (Workflow.UI.RoleEditor editor = new Workflow.UI.RoleEditor())
                 {
                     if (options.OwnerWindow == null)
                     {
@@ -153,9 +153,9 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
                     WorkflowProcessRole p = (WorkflowProcessRole)property;
                     editor.RoleName = p.Name;
                     editor.RoleDescription = p.RoleDescription;
-                    editor.NotifyOfAtRiskWork = p.HasNotificationOption(RoleNotificationOptions.RoleHasWorkAtRisk);
-                    editor.NotifyOfPendingWork = p.HasNotificationOption(RoleNotificationOptions.RoleHasPendingWork);
-                    editor.NotifyOfWorkThatIsPastDue = p.HasNotificationOption(RoleNotificationOptions.RoleHasWorkPastDue);
+                    editor.NotifyOfAtRiskWork = p.HasNotificationOption(RoleNotificationOptions.AtRiskWork);
+                    editor.NotifyOfPendingWork = p.HasNotificationOption(RoleNotificationOptions.PendingWork);
+                    editor.NotifyOfWorkThatIsPastDue = p.HasNotificationOption(RoleNotificationOptions.OverdueWork);
                     // The name is the role's key and can't change; other roles are matched against
                     // it by name.
                     editor.RoleNameIsReadOnly = true;
@@ -165,9 +165,9 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
                     if (editor.ShowDialogRtl(options.OwnerWindow) == DialogResult.OK)
                     {
                         p.RoleDescription = editor.RoleDescription;
-                        p.SetNotificationOptions(RoleNotificationOptions.RoleHasWorkAtRisk, editor.NotifyOfAtRiskWork);
-                        p.SetNotificationOptions(RoleNotificationOptions.RoleHasWorkPastDue, editor.NotifyOfWorkThatIsPastDue);
-                        p.SetNotificationOptions(RoleNotificationOptions.RoleHasPendingWork, editor.NotifyOfPendingWork);
+                        p.SetNotificationOptions(RoleNotificationOptions.AtRiskWork, editor.NotifyOfAtRiskWork);
+                        p.SetNotificationOptions(RoleNotificationOptions.OverdueWork, editor.NotifyOfWorkThatIsPastDue);
+                        p.SetNotificationOptions(RoleNotificationOptions.PendingWork, editor.NotifyOfPendingWork);
                         TryToSetWorkflowAsModified();
                         return true;
                     }
@@ -197,7 +197,7 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
 
         private void HandleValidateRoleNameFromRoleEditor(object sender, EventArgs e)
         {
-            Workflow.UI.AttachedProperties.RoleEditor roleEditor = (Workflow.UI.AttachedProperties.RoleEditor)sender;
+            Workflow.UI.RoleEditor roleEditor = (Workflow.UI.RoleEditor)sender;
             if (string.IsNullOrEmpty(roleEditor.RoleName))
             {
                 roleEditor.NameValidationError = Workflow.WER.NewInvalidOperationException(686, new object[] { roleEditor.RoleName }).Message;

@@ -493,7 +493,7 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
 
         private WorkflowConnectionProfile PromptForConnectionProfile(IWorkflow workflow, IActivityProxyEx activity)
         {
-            WorkflowEditorUI activeEditor = DUIManagerBase.Instance.SelectedWorkflowUIControl;
+            IWorkflowUIControl activeEditor = DUIManagerBase.Instance.SelectedWorkflowUIControl;
             // Captured before the prompt form is created, so the prompt is owned by the form that
             // was active when the activity was added.
             Form activeForm = Form.ActiveForm;

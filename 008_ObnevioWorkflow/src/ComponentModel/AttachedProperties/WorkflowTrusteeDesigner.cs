@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Workflow.ComponentModel;
 using Obnevio.Connection;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.ComponentModel.Serialization;
 using Obnevio.Workflow.Objects.DirectoryServices;
 using Obnevio.Workflow.UI;
 using Obnevio.Workflow.Actions;

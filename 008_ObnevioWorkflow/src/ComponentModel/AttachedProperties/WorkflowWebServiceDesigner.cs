@@ -71,7 +71,7 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
                         if (dialog.ShowDialog(options.OwnerWindow) == DialogResult.OK)
                         {
                             WorkflowWebService webService = new WorkflowWebService();
-                            Objects.WebServiceReference webServiceRef = dialog.WebServiceReference;
+                            Obnevio.Workflow.Objects.WebServiceReference webServiceRef = dialog.WebServiceReference;
                             webService.Id = webServiceRef.Id;
                             webService.Name = webServiceRef.Name;
                             // The result is used without a null check here, unlike in
@@ -115,7 +115,7 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
                 {
                     // The server reference is found by the local name; the dialog may change it,
                     // and the id and name are then copied back.
-                    Objects.WebServiceReference webServiceRef = connection.Settings.WebServices.GetItem(webService.Name);
+                    Obnevio.Workflow.Objects.WebServiceReference webServiceRef = connection.Settings.WebServices.GetItem(webService.Name);
 
                     using (Workflow.UI.Configuration.WebServiceReferencesDialog dialog = new Workflow.UI.Configuration.WebServiceReferencesDialog(webServiceRef, connection))
                     {
@@ -177,7 +177,7 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
         {
             List<WorkflowWebService> retval = new List<WorkflowWebService>();
 
-            foreach (Objects.WebServiceReference webServiceRef in connection.Settings.WebServices.GetAllItems())
+            foreach (Obnevio.Workflow.Objects.WebServiceReference webServiceRef in connection.Settings.WebServices.GetAllItems())
             {
                 WorkflowWebService webService = new WorkflowWebService();
                 webService.Id = webServiceRef.Id;

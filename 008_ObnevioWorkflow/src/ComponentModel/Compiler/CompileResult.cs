@@ -5,7 +5,6 @@ using System.IO;
 using System.Xml;
 using Obnevio.Workflow.ComponentModel.AttachedProperties;
 using System.Workflow.ComponentModel;
-using System.Workflow.ComponentModel.Design;
 using System.Xml.Serialization;
 using System.Workflow.ComponentModel.Compiler;
 using System.ComponentModel.Design;

@@ -10,9 +10,7 @@ using System.Workflow.ComponentModel.Compiler;
 using Obnevio.Workflow.ComponentModel.AttachedProperties;
 using Obnevio.Workflow.Activities.Proxies;
 using Obnevio.Project.Script;
-using Obnevio.Workflow.ComponentModel.AttachedProperties.V2;
 using Obnevio.Project.Script.Runtime;
-using Obnevio.Workflow.Common;
 namespace Obnevio.Workflow.ComponentModel.Compiler
 {
     /// <summary>

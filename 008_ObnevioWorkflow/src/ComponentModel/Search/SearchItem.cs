@@ -15,12 +15,12 @@ namespace Obnevio.Workflow.ComponentModel.Search
         /// Processes the filter for this <see cref="SearchItem"/>.
         /// </summary>
         /// <param name="filter">The filter.</param>
-        public abstract void ProcessFilter(Objects.SearchFilterOptions filter);
+        public abstract void ProcessFilter(Obnevio.Workflow.Objects.SearchFilterOptions filter);
 
         /// <summary>
         /// Loads the filter for this <see cref="SearchItem"/>.
         /// </summary>
         /// <param name="filter">The filter.</param>
-        public abstract bool LoadFilter(Objects.SearchFilterOptions filter);
+        public abstract bool LoadFilter(Obnevio.Workflow.Objects.SearchFilterOptions filter);
     }
 }

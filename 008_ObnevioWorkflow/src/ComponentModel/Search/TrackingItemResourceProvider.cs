@@ -24,7 +24,7 @@ namespace Obnevio.Workflow.ComponentModel.Search
             // The static constructor runs before any member is used, so registration always
             // happens before the icons below ask for this id. The base name must match the
             // embedded resource name.
-            BaseProject.ResourceManager.RegisterExternalResource(TrackingResourcesId, System.Reflection.Assembly.GetExecutingAssembly(), "Obnevio.Workflow.Designer.Tracking.TrackingResources");
+            BaseProject.ResourceManager.RegisterExternalResource(TrackingResourcesId, System.Reflection.Assembly.GetExecutingAssembly(), "Obnevio.Workflow.TrackingResources");
         }
 
         /// <summary>

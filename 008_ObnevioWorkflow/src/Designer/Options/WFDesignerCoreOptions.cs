@@ -1,15 +1,11 @@
 using System;
 using Obnevio.Collections;
-using Obnevio.LFXCore;
 using Obnevio.Workflow.UI;
 using System.Windows.Forms;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.Common;
 using System.Drawing;
-using Obnevio.Workflow.ComponentModel.Collections;
 using Obnevio.UI;
 using Obnevio.Workflow.ComponentModel.Search;
-using Obnevio.Workflow.UI.Core;
 
 namespace Obnevio.Workflow.Designer.Options
 {

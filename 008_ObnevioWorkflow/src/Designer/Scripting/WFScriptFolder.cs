@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using Obnevio.Project.Designer;
 using Obnevio.Project.Script;
 using Obnevio.Project.Script.ComponentModel;
 using Obnevio.Project.Script.ComponentModel.Design;

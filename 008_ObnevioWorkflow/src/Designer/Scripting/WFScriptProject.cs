@@ -1,13 +1,10 @@
 using System.CodeDom;
 using System.CodeDom.Compiler;
 using System.ComponentModel.Design.Serialization;
-using Obnevio.ComponentModel.Serialization;
 using Obnevio.ComponentModel;
-using Obnevio.ComponentModel.Design.Serialization;
 using Obnevio.Project.Script;
 using Obnevio.Project.Script.ComponentModel;
 using System.ComponentModel;
-using Obnevio.Project.Model;
 
 namespace Obnevio.Workflow.Designer.Scripting
 {

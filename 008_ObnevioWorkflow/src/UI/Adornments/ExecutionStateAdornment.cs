@@ -177,7 +177,7 @@ namespace Obnevio.Workflow.UI.Adornments
         public override void Draw(Graphics g)
         {
             ExecutionState executionState = base.Activity.ExecutionState;
-            if (executionState != ExecutionState.NotStarted)
+            if (executionState != ExecutionState.Unexecuted)
             {
                 System.Drawing.Pen pen = this.GetPen(executionState);
                 System.Drawing.Rectangle bounds = base.Bounds;

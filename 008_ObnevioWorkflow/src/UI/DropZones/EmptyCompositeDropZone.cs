@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.Design;
 
 namespace Obnevio.Workflow.UI.DropZones
 {

@@ -124,7 +124,7 @@ namespace Obnevio.Workflow.UI.FieldControls
                 this.DisplayName = root.GetAttribute(XmlAttributeDisplayName);
                 this.InternalId = root.GetAttribute(XmlAttributeInternalId);
                 // A missing Id attribute gives 0.
-                this.Id = XmlUtility.GetAttributeAsInt32(root, XmlAttributeId, 0);
+                this.Id = string.IsNullOrEmpty(root.GetAttribute(XmlAttributeId)) ? 0 : System.Xml.XmlConvert.ToInt32(root.GetAttribute(XmlAttributeId));
                 // A missing Type attribute gives Unknown.
                 this.Type = XmlUtility.GetAttributeAsEnum<ObjectType>(root, XmlAttributeType, ObjectType.Unknown);
             }

@@ -1,14 +1,13 @@
 using Obnevio.Collections;
 using Obnevio.ComponentModel;
-using Obnevio.Data;
 using Obnevio.UI;
 using Obnevio.Workflow.Activities;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.ServerObjects;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 

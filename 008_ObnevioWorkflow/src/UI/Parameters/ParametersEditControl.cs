@@ -76,8 +76,8 @@ namespace Obnevio.Workflow.UI.Parameters
                     // TargetLocalOutput as outputs. Any other style appears in neither label. For
                     // example, A (input), B (input-output) and C (local output) give "A, B" and
                     // "C".
-                    if (param.Style == Obnevio.Workflow.ComponentModel.ParameterStyle.SourceWorkflowInput || 
-                        param.Style == Obnevio.Workflow.ComponentModel.ParameterStyle.SourceWorkflowInputOutput)
+                    if (param.Style == Obnevio.Workflow.ComponentModel.ParameterStyle.InputFromWorkflow || 
+                        param.Style == Obnevio.Workflow.ComponentModel.ParameterStyle.InOut)
                     {
                         // The separator goes only between names, so the text never starts with a
                         // comma.
@@ -88,7 +88,7 @@ namespace Obnevio.Workflow.UI.Parameters
 
                         workflowParametersBuilder.Append(param.TokenName);
                     }
-                    else if (param.Style == Obnevio.Workflow.ComponentModel.ParameterStyle.TargetLocalOutput)
+                    else if (param.Style == Obnevio.Workflow.ComponentModel.ParameterStyle.Output)
                     {
                         if (activityWorkflowOutputBuilder.Length > 0)
                         {

@@ -49,7 +49,7 @@ namespace Obnevio.Workflow.UI.Parameters
             // uxTokenTags
             // 
             resources.ApplyResources(this.uxTokenTags, "uxTokenTags");
-            this.uxTokenTags.MetaTypes = TokenMetaTypes.MultiValue;
+            this.uxTokenTags.MetaTypes = TokenMetaTypes.Multivalued;
             this.uxTokenTags.Name = "uxTokenTags";
             this.uxTokenTags.ReadOnly = false;
             this.uxTokenTags.RightToLeftLayout = false;

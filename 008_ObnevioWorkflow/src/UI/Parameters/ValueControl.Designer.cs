@@ -66,7 +66,7 @@ namespace Obnevio.Workflow.UI.Parameters
             // uxValues
             // 
             this.uxValues.Activity = null;
-            this.uxValues.AdditionalExcludeFilters = TokenMetaTypes.Binary | TokenMetaTypes.Collection;
+            this.uxValues.AdditionalExcludeFilters = TokenMetaTypes.ByteArray | TokenMetaTypes.Multivalued;
             this.uxValues.AllowReordering = true;
             this.uxValues.AlwaysIncludeFilter = TokenMetaTypes.None;
             resources.ApplyResources(this.uxValues, "uxValues");

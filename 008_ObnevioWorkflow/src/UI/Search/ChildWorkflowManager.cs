@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using Obnevio.UI;
 using Obnevio.Workflow;
-using Obnevio.Workflow.Common;
 using Obnevio.Workflow.Objects.Instances;
 using Obnevio.Workflow.UI;
 

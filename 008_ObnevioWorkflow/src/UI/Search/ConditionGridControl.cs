@@ -7,15 +7,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
-using Obnevio.DocumentServices;
-using Obnevio.Workflow.Activity.History;
-using Obnevio.Workflow.Activity.Library;
-using Obnevio.Workflow.ServerObjects;
-using Obnevio.Workflow.Design;
-using Obnevio.Workflow.Design.Hist;
-using Obnevio.Workflow.Design.Paintings;
 using Obnevio.Workflow.Objects.Instances;
-using Obnevio.Workflow.Common;
 using System.Xml;
 
 namespace Obnevio.Workflow.UI.Search

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
-using Obnevio.Base;
 using Obnevio.UI;
-using Obnevio.Workflow.Activity.Base;
 
 namespace Obnevio.Workflow.UI.Search
 {
@@ -64,7 +62,7 @@ namespace Obnevio.Workflow.UI.Search
         private FlatButton uxExpand;
         private Label uxHiddenLabel7;
         private LfLinkLabel uxHiddenValue6;
-        private ToolTip uxToolTip;
+        private System.Windows.Forms.ToolTip uxToolTip;
         private LfTextBox uxName;
         private LfTextBox uxHiddenValue2;
         private LfTextBox uxHiddenValue3;
@@ -513,7 +511,7 @@ namespace Obnevio.Workflow.UI.Search
             this.uxHiddenLabel5 = new Label();
             this.uxHiddenLabel6 = new Label();
             this.uxHiddenLabel7 = new Label();
-            this.uxToolTip = new ToolTip(this.components);
+            this.uxToolTip = new System.Windows.Forms.ToolTip(this.components);
             this.uxDetailsFlowPanel.SuspendLayout();
             this.SuspendLayout();
             // 

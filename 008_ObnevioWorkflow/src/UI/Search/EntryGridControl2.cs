@@ -7,7 +7,6 @@ using System.Threading;
 using System.IO;
 using Obnevio.Collections;
 using Obnevio.UI;
-using Obnevio.UI.Drawing.Animation;
 using System.ComponentModel;
 using Obnevio.Connection;
 using Obnevio.Connection.Utilities;

@@ -4,7 +4,6 @@ using System.Drawing;
 using Obnevio.Workflow.Objects;
 using Obnevio.Workflow.Objects.Instances;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.ComponentModel.Lookups;
 using Obnevio.Workflow.ComponentModel.Search;
 using Obnevio.Workflow.UI;
 using System.Collections.ObjectModel;

@@ -9,7 +9,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using System.Workflow.ComponentModel;
-using System.Workflow.ComponentModel.Design;
 using System.Xml;
 using Microsoft.VisualBasic.CompilerServices;
 using Obnevio.Project;
@@ -17,7 +16,6 @@ using Obnevio.ComponentModel;
 using Obnevio.Serialization;
 using Obnevio.UI;
 using Obnevio.Workflow;
-using Obnevio.Workflow.Activity;
 using Obnevio.Workflow.Conditions;
 using Obnevio.Workflow.Objects.Instances;
 

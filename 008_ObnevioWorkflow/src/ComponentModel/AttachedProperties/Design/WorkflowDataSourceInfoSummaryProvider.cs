@@ -30,11 +30,11 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties.Design
                     DataSourceType dataSource = DataSourceType.Unknown;
                     DSNType dsn = DSNType.User;
 
-                    if (info.HasFlag(WorkflowDataSourceInfoFlags.Connection))
+                    if (info.HasFlag(WorkflowDataSourceInfoFlags.ConnectionString))
                     {
                         dataSource = DataSourceType.Connection;
 
-                        if (info.HasFlag(WorkflowDataSourceInfoFlags.Dsn))
+                        if (info.HasFlag(WorkflowDataSourceInfoFlags.DSNType))
                         {
                             dsn = DSNType.System;
                         }
@@ -43,11 +43,11 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties.Design
                     {
                         dataSource = DataSourceType.SqlServer;
                     }
-                    else if (info.HasFlag(WorkflowDataSourceInfoFlags.OleDb))
+                    else if (info.HasFlag(WorkflowDataSourceInfoFlags.OleDbType))
                     {
                         dataSource = DataSourceType.OleDb;
                     }
-                    else if (info.HasFlag(WorkflowDataSourceInfoFlags.Odbc))
+                    else if (info.HasFlag(WorkflowDataSourceInfoFlags.OdbcType))
                     {
                         dataSource = DataSourceType.ODBC;
                     }
@@ -84,24 +84,24 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties.Design
             {
                 if (info != null)
                 {
-                    if (info.HasFlag(WorkflowDataSourceInfoFlags.Connection))
+                    if (info.HasFlag(WorkflowDataSourceInfoFlags.ConnectionString))
                     {
                         return !string.IsNullOrEmpty(info.HostName);
                     }
-                    else if (info.HasFlag(WorkflowDataSourceInfoFlags.OleDbAdapter))
+                    else if (info.HasFlag(WorkflowDataSourceInfoFlags.DirectType))
                     {
-                        if (info.HasFlag(WorkflowDataSourceInfoFlags.MissingAdapter))
+                        if (info.HasFlag(WorkflowDataSourceInfoFlags.ProviderNotSet))
                         {
                             return false;
                         }
-                        else if (info.HasFlag(WorkflowDataSourceInfoFlags.EmptyAdapter))
+                        else if (info.HasFlag(WorkflowDataSourceInfoFlags.ProviderNotFound))
                         {
                             return false;
                         }
 
                         return true;
                     }
-                    else if (info.HasFlag(WorkflowDataSourceInfoFlags.SQLServerDatabase))
+                    else if (info.HasFlag(WorkflowDataSourceInfoFlags.ServerDatabase))
                     {
                         // A database name is enough. The host name only changes how Host formats
                         // the text.
@@ -116,8 +116,8 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties.Design
                             return true;
                         }
                     }
-                    else if (info.HasFlag(WorkflowDataSourceInfoFlags.OdbcSystemDsn) ||
-                             info.HasFlag(WorkflowDataSourceInfoFlags.OdbcUserDsn))
+                    else if (info.HasFlag(WorkflowDataSourceInfoFlags.SystemDSN) ||
+                             info.HasFlag(WorkflowDataSourceInfoFlags.UserDSN))
                     {
                         return true;
                     }
@@ -135,27 +135,27 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties.Design
             {
                 if (info != null)
                 {
-                    if (info.HasFlag(WorkflowDataSourceInfoFlags.Connection))
+                    if (info.HasFlag(WorkflowDataSourceInfoFlags.ConnectionString))
                     {
                         if (!string.IsNullOrEmpty(info.HostName))
                         {
                             return info.HostName;
                         }
                     }
-                    else if (info.HasFlag(WorkflowDataSourceInfoFlags.OleDbAdapter))
+                    else if (info.HasFlag(WorkflowDataSourceInfoFlags.DirectType))
                     {
-                        if (info.HasFlag(WorkflowDataSourceInfoFlags.MissingAdapter))
+                        if (info.HasFlag(WorkflowDataSourceInfoFlags.ProviderNotSet))
                         {
                             return string.Empty;
                         }
-                        else if (info.HasFlag(WorkflowDataSourceInfoFlags.EmptyAdapter))
+                        else if (info.HasFlag(WorkflowDataSourceInfoFlags.ProviderNotFound))
                         {
                             return Resources.WorkflowDataSourceInfo_Summary_ProviderNotFound;
                         }
 
                         return info.AdapterName;
                     }
-                    else if (info.HasFlag(WorkflowDataSourceInfoFlags.SQLServerDatabase))
+                    else if (info.HasFlag(WorkflowDataSourceInfoFlags.ServerDatabase))
                     {
                         if (!string.IsNullOrEmpty(info.HostName) &&
                             !string.IsNullOrEmpty(info.DatabaseName))
@@ -168,8 +168,8 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties.Design
                             return info.DatabaseName;
                         }
                     }
-                    else if (info.HasFlag(WorkflowDataSourceInfoFlags.OdbcSystemDsn) ||
-                                info.HasFlag(WorkflowDataSourceInfoFlags.OdbcUserDsn))
+                    else if (info.HasFlag(WorkflowDataSourceInfoFlags.SystemDSN) ||
+                                info.HasFlag(WorkflowDataSourceInfoFlags.UserDSN))
                     {
                         return info.DatabaseName;
                     }
@@ -192,8 +192,8 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties.Design
             {
                 if (info != null)
                 {
-                    if (info.HasFlag(WorkflowDataSourceInfoFlags.OleDbAdapter) ||
-                        info.HasFlag(WorkflowDataSourceInfoFlags.FileDataSource))
+                    if (info.HasFlag(WorkflowDataSourceInfoFlags.DirectType) ||
+                        info.HasFlag(WorkflowDataSourceInfoFlags.Filepath))
                     {
                         return false;
                     }
@@ -218,7 +218,7 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties.Design
                     {
                         return Workflow.CommonWorkflowStrings.NotApplicable;
                     }
-                    else if (info.HasFlag(WorkflowDataSourceInfoFlags.WindowsAuthenticate))
+                    else if (info.HasFlag(WorkflowDataSourceInfoFlags.UseSSPI))
                     {
                         return Workflow.CommonWorkflowStrings.WindowsAuthentication;
                     }

@@ -51,11 +51,47 @@ run_tests() {
     [ "$failed" -eq 0 ]
 }
 
+start_webadmin() {
+    # Web Admin (015): fastcgi-mono-server4 serving 015_WebAdmin/src behind nginx (015_WebAdmin/nginx.conf).
+    dotnet build 015_WebAdmin/WebAdmin.csproj -nologo -v:q -clp:NoSummary
+    local root="$PWD/015_WebAdmin/src" tmp fastcgi web
+    tmp="$(mktemp -d)"
+    sed -e "s|@TMP@|$tmp|g" -e "s|@ROOT@|$root|g" -e "s|@PORT@|8081|g" -e "s|@FASTCGI@|9081|g" 015_WebAdmin/nginx.conf > "$tmp/nginx.conf"
+    (cd "$root" && MONO_EVENTLOG_TYPE="local:$tmp/eventlog" exec fastcgi-mono-server4 /applications=/:"$root" /socket=tcp:127.0.0.1:9081) &
+    fastcgi=$!
+    nginx -p "$tmp" -c "$tmp/nginx.conf" -e "$tmp/error.log" &
+    web=$!
+    trap 'kill $web $fastcgi 2>/dev/null; wait; rm -rf "$tmp"' EXIT
+    trap 'exit 0' INT TERM
+    echo "Web Admin: http://127.0.0.1:8081/ (log: $tmp/eventlog; Ctrl-C ends it)"
+    wait -n || true
+}
+
+start_webaccess() {
+    # Web Access (013): fastcgi-mono-server4 serving 013_ObnevioWebAccess/src behind nginx (013_ObnevioWebAccess/nginx.conf).
+    # The site's temp folder (emptied when it starts) and Mono's compiled pages go under the run's temp dir.
+    dotnet build 013_ObnevioWebAccess/Obnevio.WebAccess.csproj -nologo -v:q -clp:NoSummary
+    local root="$PWD/013_ObnevioWebAccess/src" tmp fastcgi web
+    tmp="$(mktemp -d)"
+    sed -e "s|@TMP@|$tmp|g" -e "s|@ROOT@|$root|g" 013_ObnevioWebAccess/nginx.conf > "$tmp/nginx.conf"
+    (cd "$root" && TMPDIR="$tmp" exec fastcgi-mono-server4 /applications=/:"$root" /socket=tcp:127.0.0.1:9082) &
+    fastcgi=$!
+    nginx -p "$tmp" -c "$tmp/nginx.conf" -e "$tmp/error.log" &
+    web=$!
+    # expanded now: the function's locals are gone when the trap runs
+    trap "kill $web $fastcgi 2>/dev/null; wait; rm -rf '$tmp'" EXIT
+    trap 'exit 0' INT TERM
+    echo "Web Access: http://127.0.0.1:8082/ (Ctrl-C ends it)"
+    wait -n || true
+}
+
 case "${1:-build}" in
     build) build ;;
     test) run_tests ;;
     start)
         case "${2:-}" in
+            webadmin) start_webadmin ;;
+            webaccess) start_webaccess ;;
             *) echo "usage: ./build.sh start <program>   (programs: see README.md)"; exit 2 ;;
         esac ;;
     *) echo "usage: ./build.sh [build|test|start <program>]"; exit 2 ;;

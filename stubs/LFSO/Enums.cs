@@ -479,7 +479,9 @@ namespace LFSO91Lib
     public enum Entry_Flag
     {
         EF_ED = 1, ENTRY_FLAG_ELECTRONIC_DOCUMENT = 1,
-        EF_RECORD_FOLDER = 2, ENTRY_FLAG_RECORD_FOLDER = 2
+        EF_RECORD_FOLDER = 2, ENTRY_FLAG_RECORD_FOLDER = 2,
+        /// <summary>A folder: the Light pages open an entry with this bit as a folder listing.</summary>
+        EF_FOLDER = 0x100
     }
 
     [System.Flags]

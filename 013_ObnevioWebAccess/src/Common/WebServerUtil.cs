@@ -21,8 +21,16 @@ namespace Obnevio.WebAccess.Common
         public static Dictionary<string, object> GetLanguageList(HttpRequest request)
         {
             Dictionary<string, object> languages = new Dictionary<string, object>();
-            License license = License.GetLicense();
-            foreach (string code in Configuration.GetConfiguration().InstalledLanguages.Where(license.HasLanguage))
+            License license = null;
+            try
+            {
+                license = License.GetLicense();
+            }
+            catch (LicenseException)
+            {
+                // without a valid licence no language is licensed
+            }
+            foreach (string code in Configuration.GetConfiguration().InstalledLanguages.Where(l => license != null && license.HasLanguage(l)))
             {
                 languages[code] = CultureName(code);
             }

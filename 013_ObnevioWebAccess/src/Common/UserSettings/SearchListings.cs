@@ -134,7 +134,8 @@ namespace Obnevio.WebAccess.Common.UserSettings
                 count = rows.Length,
                 total = kept.Listing.RowCount,
                 hitcount = kept.Search.TotalHits,
-                columnNames = kept.Layout.Names,
+                // the Light pages show the name (cell 0) themselves and read name k of the rest at cell k + 1
+                columnNames = isLight ? kept.Layout.Names.Skip(1).ToArray() : kept.Layout.Names,
                 result = rows,
                 requiredColumnIndices = kept.Layout.Indices,
                 ShowContextHits = string.Equals(settings["[SETTINGS]DisplayContextLines"], "Yes"),

@@ -1,0 +1,14 @@
+<%@ Page Language="C#" Inherits="Obnevio.WebAccess.Dialogs.AddReplaceElecFileWithAudit" %>
+<html>
+<head id="Head1" runat="server"></head>
+<body>
+<form id="form1" runat="server">
+<asp:Panel id="LFStatusDiv" runat="server" />
+<asp:Label id="LblLFFilePath" runat="server" />
+<asp:TextBox id="TBLFFilePathValue" runat="server" />
+<asp:Label id="LblDeleteWarning" runat="server" />
+<asp:DropDownList id="ReasonDD" runat="server" />
+<asp:TextBox id="CommentTB" runat="server" />
+</form>
+</body>
+</html>

@@ -1,0 +1,10 @@
+<%@ Page Language="C#" Inherits="Obnevio.WebAccess.Dialogs.DnDWaitPage" %>
+<html>
+<head runat="server"></head>
+<body>
+<form id="form1" runat="server">
+<asp:Label id="statusMsg" runat="server" />
+<div id="throbber" runat="server"></div>
+</form>
+</body>
+</html>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Obnevio.WebAccess.Dialogs.Export.DownloadXMLSettings" %>

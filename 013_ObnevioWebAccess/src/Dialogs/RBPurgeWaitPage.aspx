@@ -1,0 +1,10 @@
+<%@ Page Language="C#" Inherits="Obnevio.WebAccess.Dialogs.RBPurgeWaitPage" %>
+<%@ Register TagPrefix="uc" TagName="ProgressBar" Src="~/ProgressBar.ascx" %>
+<html>
+<head id="Head1" runat="server"></head>
+<body>
+<form id="form1" runat="server">
+<uc:ProgressBar id="progressBar" runat="server" />
+</form>
+</body>
+</html>

@@ -1,0 +1,8 @@
+<%@ Control Language="C#" Inherits="Obnevio.WebAccess.Dialogs.SettingsModules.BrowserColumns" %>
+<asp:RadioButton id="GlobalColumnsButton" runat="server" />
+<asp:RadioButton id="PerFolderColumnsButton" runat="server" />
+<input type="hidden" id="BasicOptionsInput" runat="server" />
+<input type="hidden" id="RecordsManagementOptionsInput" runat="server" />
+<input type="hidden" id="SelectedNamesInput" runat="server" />
+<input type="hidden" id="SelectedOptionsInput" runat="server" />
+<input type="hidden" id="MadeChanges" runat="server" />

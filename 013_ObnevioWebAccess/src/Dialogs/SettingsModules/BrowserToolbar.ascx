@@ -1,0 +1,5 @@
+<%@ Control Language="C#" Inherits="Obnevio.WebAccess.Dialogs.SettingsModules.BrowserToolbar" %>
+<input type="hidden" id="MadeChanges" runat="server" />
+<input type="hidden" id="SelectedActions" runat="server" />
+<input type="hidden" id="SelectedActionsShowText" runat="server" />
+<input type="hidden" id="SelectedActionsTitle" runat="server" />

@@ -1,0 +1,10 @@
+<%@ Page Language="C#" Inherits="Obnevio.WebAccess.Dialogs.VersionAddPicker" %>
+<html>
+<head runat="server"></head>
+<body>
+<form id="form1" runat="server">
+<asp:ImageButton id="myUpButton" runat="server" />
+<wa:EntryListingControl id="myELC" runat="server" />
+</form>
+</body>
+</html>

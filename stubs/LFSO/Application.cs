@@ -16,7 +16,7 @@ namespace LFSO91Lib
         public virtual void Dispose() { }
     }
 
-    public class ILFCollection : ILFObject, IEnumerable
+    public partial class ILFCollection : ILFObject, IEnumerable
     {
         internal IList Items;
         public ILFCollection() { Items = new List<object>(); }
@@ -200,7 +200,7 @@ namespace LFSO91Lib
             return System.Text.Encoding.UTF8.GetBytes(sb.ToString());
         }
     }
-    public class LFDatabase : ILFDatabase, LFSO80Lib.ILFDatabase, LFSO81Lib.ILFDatabase, LFSO82Lib.ILFDatabase, LFSO83Lib.ILFDatabase, LFSO90Lib.ILFDatabase
+    public partial class LFDatabase : ILFDatabase, LFSO80Lib.ILFDatabase, LFSO81Lib.ILFDatabase, LFSO82Lib.ILFDatabase, LFSO83Lib.ILFDatabase, LFSO90Lib.ILFDatabase
     {
         object LFSO80Lib.ILFDatabase.GetEntryByID(int id) { return GetEntryByID(id); }
         object LFSO80Lib.ILFDatabase.GetEntryByPath(string path) { return GetEntryByPath(path); }
@@ -210,12 +210,12 @@ namespace LFSO91Lib
         object LFSO82Lib.ILFDatabase.GetEntryByPath(string path) { return GetEntryByPath(path); }
         object LFSO83Lib.ILFDatabase.GetEntryByID(int id) { return GetEntryByID(id); }
         object LFSO83Lib.ILFDatabase.GetEntryByPath(string path) { return GetEntryByPath(path); }
-        object LFSO90Lib.ILFDatabase.GetEntryByID(int id) { return GetEntryByID(id); }
-        object LFSO90Lib.ILFDatabase.GetEntryByPath(string path) { return GetEntryByPath(path); }
+        LFSO90Lib.ILFEntry LFSO90Lib.ILFDatabase.GetEntryByID(int id) { return GetEntryByID(id); }
+        LFSO90Lib.ILFEntry LFSO90Lib.ILFDatabase.GetEntryByPath(string path) { return GetEntryByPath(path); }
     }
     public class LFDatabaseClass : LFDatabase { internal LFDatabaseClass(SRepo r, LFConnection c) { R = r; Conn = c; Db = this; } }
 
-    public class ILFLocale : ILFObject
+    public partial class ILFLocale : ILFObject
     {
         internal Dictionary<Locale_Format, string> Patterns = new Dictionary<Locale_Format, string>();
         public string Name { get; set; } = CultureInfo.CurrentCulture.Name;
@@ -247,7 +247,7 @@ namespace LFSO91Lib
         public DateTime GetOADate() { return new DateTime(Year, Month, DayOfMonth); }
     }
 
-    public class ILFConnection : ILFObject
+    public partial class ILFConnection : ILFObject
     {
         internal SRepo R; internal STrustee U; internal SSession S; string user, password;
         internal LFLocale locale = new LFLocale();
@@ -350,9 +350,9 @@ namespace LFSO91Lib
     public class LFConnection : ILFConnection { }
     public class LFConnectionClass : LFConnection { }
 
-    public class ILFGroupNameCollection : ILFCollection { internal ILFGroupNameCollection(IEnumerable<string> n) : base(n) { } public new string this[int i] { get { return (string)Items[i - 1]; } } }
+    public partial class ILFGroupNameCollection : ILFCollection { internal ILFGroupNameCollection(IEnumerable<string> n) : base(n) { } public new string this[int i] { get { return (string)Items[i - 1]; } } }
     public class LFGroupNameCollection : ILFGroupNameCollection { internal LFGroupNameCollection(IEnumerable<string> n) : base(n) { } }
-    public class ILFGroupWatermarks : ILFCollection { internal ILFGroupWatermarks(IEnumerable<string> n) : base(n) { } public new string this[int i] { get { return (string)Items[i - 1]; } } }
+    public partial class ILFGroupWatermarks : ILFCollection { internal ILFGroupWatermarks(IEnumerable<string> n) : base(n) { } public new string this[int i] { get { return (string)Items[i - 1]; } } }
     public class LFGroupWatermarks : ILFGroupWatermarks { internal LFGroupWatermarks(IEnumerable<string> n) : base(n) { } }
 
     public class ILFAuditReason : ILFObject { public int ID { get; set; } public string ReasonText { get; set; } }

@@ -268,7 +268,7 @@ namespace LFSO90Lib
         Array GetDelegatedAccessToken(DateTime expiration, int maxUses, int privmask, bool ReadOnly);
         string SerializedConnectionString { get; }
     }
-    public interface ILFDatabase { object GetEntryByID(int ID); object GetEntryByPath(string Path); }
+    public interface ILFDatabase { ILFEntry GetEntryByID(int ID); ILFEntry GetEntryByPath(string Path); }
     public interface ILFEntry : IDisposable { int ID { get; } string FullPath { get; } string EntryGUID { get; } bool IsShortcut { get; } }
     public enum License_Type { }
     public enum Trustee_Type { }

@@ -357,6 +357,8 @@ namespace Obnevio.RepositoryAccess
         public int Id { get { return Record.Id; } }
         public string Name { get { return Record.Name; } }
         public string Path { get { lock (Store.Gate) return Session.Repo.Content.PathOf(Record); } }
+        /// <summary>The entry's GUID: its id within the repository, in GUID form.</summary>
+        public Guid Uuid { get { return new Guid(Record.Id, 0, 0, new byte[8]); } }
 
         internal static EntryInfo Of(EntryRecord e, Session s)
         {

@@ -3,7 +3,6 @@ using LFSO80Lib;
 using Obnevio.Connection.Lfso;
 using System.Runtime.InteropServices;
 using Obnevio.Workflow;
-using Obnevio.Workflow.Lfso;
 
 namespace Obnevio.Connection
 {

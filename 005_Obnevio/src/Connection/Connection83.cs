@@ -2,7 +2,6 @@ using System;
 using Obnevio.Connection.Lfso;
 using LFSO83Lib;
 using System.Runtime.InteropServices;
-using Obnevio.Workflow.Lfso;
 
 namespace Obnevio.Connection
 {

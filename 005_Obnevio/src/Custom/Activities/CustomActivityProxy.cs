@@ -11,7 +11,6 @@ using Obnevio.Serialization;
 using Obnevio.Workflow.Activities.Proxies;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.ComponentModel.AttachedProperties;
-using Obnevio.Workflow.Lfso;
 using BrowsableAttribute = System.ComponentModel.BrowsableAttribute;
 using EditorBrowsableAttribute = System.ComponentModel.EditorBrowsableAttribute;
 using EditorBrowsableState = System.ComponentModel.EditorBrowsableState;
@@ -465,7 +464,7 @@ namespace Obnevio.Custom.Activities
             // workflow is checked as a null profile.
             if (propertyName == ProfileIdPropertyName &&
                 !ObnevioActivityProxyUtil.ValidateConnectionProfile(
-                    this.ConnectionProfile, Properties.Resources.ObnevioActivity_ConnectionProfile_Name, out error))
+                    this.ConnectionProfile, Resources.ObnevioActivity_ConnectionProfile_Name, out error))
             {
                 collection.AddError(error);
             }
@@ -641,7 +640,7 @@ namespace Obnevio.Custom.Activities
                 // Checks the entry binding as a single input; the messages returned are added to
                 // the step's errors.
                 IEnumerable<string> errors = ActivityBindingUtil.ValidateBindings(
-                    this, propertyName, ActivityBindingUtil.BindingTypeForValidationMessage.SingleInput);
+                    this, propertyName, ActivityBindingUtil.BindingTypeForValidationMessage.Entry);
 
                 collection.AddErrors(errors);
             }

@@ -223,7 +223,7 @@ namespace Obnevio.Custom.Activities
                 // Written to the field rather than the setter, so initialization raises no
                 // PropertyChanged and no validation refresh. The current id is passed in as the
                 // fallback.
-                this.profileId = ObnevioActivityProxyUtil.GetDefaultProfileId(workflow.RootActivity, this.profileId);
+                this.profileId = ObnevioActivityProxyUtil.GetDefaultProfileId(workflow.RootActivity as IAttachedPropertyContainer, this.profileId);
 
                 // Must stay paired with the removal in Uninitialize. Otherwise the root keeps this
                 // proxy alive and keeps calling it.

@@ -2,13 +2,10 @@ using System.Workflow.ComponentModel;
 using Obnevio.Connection;
 using Obnevio.ComponentModel;
 using Obnevio.Workflow;
-using Obnevio.Workflow.Activities.Properties;
 using Obnevio.Workflow.Activities;
 using Obnevio.Workflow.Activities.Proxies;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.Connection;
 using Obnevio.Workflow.ComponentModel.AttachedProperties;
-using Obnevio.Workflow.Lfso;
 using Obnevio.Serialization;
 using Obnevio.Workflow.UI;
 

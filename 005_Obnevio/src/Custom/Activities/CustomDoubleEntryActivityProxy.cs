@@ -8,8 +8,6 @@ using Obnevio.Workflow.Activities;
 using Obnevio.Workflow.Activities.Proxies;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.ComponentModel.AttachedProperties;
-using Obnevio.Workflow.Connection;
-using Obnevio.Workflow.Lfso;
 using Obnevio.Workflow.UI;
 using Obnevio.Serialization;
 
@@ -186,7 +184,7 @@ namespace Obnevio.Custom.Activities
             {
                 // TargetEntry is validated through its binding only; other properties are left to
                 // the base.
-                var errors = ActivityBindingUtil.ValidateBindings(this, propertyName);
+                var errors = ActivityBindingUtil.ValidateBindings(this, propertyName, ActivityBindingUtil.BindingTypeForValidationMessage.Entry);
                 collection.AddErrors(errors);
             }
         }

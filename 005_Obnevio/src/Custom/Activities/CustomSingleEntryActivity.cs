@@ -4,7 +4,6 @@ using Obnevio.Workflow.Activities;
 using Obnevio.Workflow.Activities.Proxies;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.ComponentModel.AttachedProperties;
-using Obnevio.Workflow.Lfso;
 using Obnevio.Workflow.UI;
 using System.Workflow.ComponentModel;
 

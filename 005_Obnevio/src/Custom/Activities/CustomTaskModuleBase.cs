@@ -206,6 +206,22 @@ namespace Obnevio.Custom.Activities
             return wrapper;
         }
 
+        protected virtual ConnectionWrapper OpenConnectionRA91(AuthenticationInfo authenticationInfo)
+        {
+            ConnectionProfile profile = (ConnectionProfile)authenticationInfo;
+            ConnectionInfo info = profile.ToConnectionInfo();
+            info.CheckForTermination = this.checkForTermination;
+
+            this.BeforeOpenConnection(info);
+            LFConnection connection = LFConnection.OpenConnection(info, LfsoVersion.LFSO910);
+
+            ProcessConnectionErrors(connection);
+
+            ConnectionWrapper wrapper = new ConnectionWrapper(connection);
+            this.objectsToDispose.Add(wrapper);
+            return wrapper;
+        }
+
         protected virtual object GetEntry(ConnectionWrapper wrapper, int entryId, bool resolveShortcuts)
         {
             ILFEntry entry = wrapper.LiteConnection.Repository.GetEntryById(entryId);

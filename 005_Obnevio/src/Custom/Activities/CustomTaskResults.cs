@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Workflow.ComponentModel;
 using System.Workflow.Runtime;
 using Obnevio.Workflow.Activities;
-using Obnevio.Workflow.Activities.Diagnostics;
 using Obnevio.Workflow.ComponentModel;
 
 namespace Obnevio.Custom.Activities
@@ -116,13 +115,13 @@ namespace Obnevio.Custom.Activities
                     case ActivityQueueItemType.Warning:
                         TrackWarning(queueItem.Data, context);
                         break;
-                    case ActivityQueueItemType.Event:
+                    case ActivityQueueItemType.Information:
                         TrackInformation(queueItem.Data, context);
                         break;
                     // A critical error is only stored here and is not tracked. If several critical
                     // errors arrive, the last one wins. Data that is neither an Exception nor a
                     // string is dropped.
-                    case ActivityQueueItemType.CriticalError:
+                    case ActivityQueueItemType.TerminationReason:
                         if (itemValue is Exception)
                         {
                             CriticalError = (Exception)itemValue;
@@ -132,7 +131,7 @@ namespace Obnevio.Custom.Activities
                             CriticalError = new InvalidOperationException((string)itemValue);
                         }
                         break;
-                    case ActivityQueueItemType.Error:
+                    case ActivityQueueItemType.ActivityError:
                         // A string is wrapped in an InvalidOperationException so that tracking
                         // always receives an Exception. Data of any other type is ignored.
                         Exception error = null;
@@ -149,7 +148,7 @@ namespace Obnevio.Custom.Activities
                             TrackError(error, context);
                         }
                         break;
-                    case ActivityQueueItemType.Status:
+                    case ActivityQueueItemType.Duration:
                         // Only a TimeSpan status is kept, and it is taken as the task duration.
                         // Other status data is dropped.
                         if (itemValue is TimeSpan)
@@ -158,7 +157,7 @@ namespace Obnevio.Custom.Activities
                             context.TrackData("{23}", Duration);
                         }
                         break;
-                    case ActivityQueueItemType.Result:
+                    case ActivityQueueItemType.Object:
                     case ActivityQueueItemType.Unknown:
                     // Unknown and unlisted item types are kept as results, so a new item type
                     // lands in ResultObjects unless it is handled above.

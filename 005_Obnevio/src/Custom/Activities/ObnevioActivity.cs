@@ -6,7 +6,6 @@ using System.Security;
 using Microsoft.Win32;
 using System.Workflow.Activities;
 using System.Workflow.Runtime;
-using System.Workflow.ComponentModel.Design;
 using System.Workflow.ComponentModel.Compiler;
 using System.Workflow.ComponentModel;
 using Obnevio.Connection;

@@ -1,8 +1,6 @@
 using Obnevio.Connection;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.Common.XmlSchemas;
 using Obnevio.Custom.Activities;
-using Obnevio.Workflow.Lfso;
 using System.Workflow.ComponentModel;
 using LFSO80Lib;
 using System.Runtime.InteropServices;

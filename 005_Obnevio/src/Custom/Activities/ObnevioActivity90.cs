@@ -1,6 +1,5 @@
 namespace Obnevio.Custom.Activities
 {
-    using Obnevio.Configuration;
     using Obnevio.Connection;
     using Obnevio.Connection.Lfso;
     using Obnevio.Workflow;

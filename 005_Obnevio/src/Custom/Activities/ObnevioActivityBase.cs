@@ -1,7 +1,6 @@
 namespace Obnevio.Custom.Activities
 {
     using Obnevio.ComponentModel;
-    using Obnevio.Configuration;
     using Obnevio.Connection;
     using Obnevio.Connection.Lfso;
     using Obnevio.Workflow;
@@ -267,7 +266,7 @@ namespace Obnevio.Custom.Activities
         /// <param name="error">The error.</param>
         public static void TrackError(ActivityExecutionContext context, Exception error, bool isWarning)
         {
-            string eventName = isWarning ? ObnevioTrackingProfiles.Warning : ObnevioTrackingProfiles.Error;
+            string eventName = isWarning ? TrackSpecialItem.WarningTrackingId : TrackSpecialItem.ErrorTrackingId;
             context.TrackData(eventName, error);
         }
 
@@ -547,7 +546,7 @@ namespace Obnevio.Custom.Activities
                     var trackMethodInfo = activityType.GetMethod("TrackData", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance, null, new[] { typeof(string), typeof(object) }, null);
                     if (trackMethodInfo != null)
                     {
-                        trackMethodInfo.Invoke(activity, new object[] { ObnevioTrackingProfiles.Warning, messsage });
+                        trackMethodInfo.Invoke(activity, new object[] { TrackSpecialItem.WarningTrackingId, messsage });
                     }
 
                     return true;
@@ -869,7 +868,7 @@ namespace Obnevio.Custom.Activities
 
             // Adds the entry to the tracking data so the log shows which entry this step
             // processed.
-            this.TrackData(ObnevioTrackingProfiles.EntryInformation, entryInformation);
+            this.TrackData(TrackSpecialItem.EntryTrackingId, entryInformation);
         }
         
         /// <summary>
@@ -921,7 +920,7 @@ namespace Obnevio.Custom.Activities
             if (profile != null && this.IsRetryableError(retryableCodeList, lfsoError))
             {
                 ((IEventActivity)this).Subscribe(executionContext, this);
-                this.TrackData(ObnevioTrackingProfiles.Warning, lfsoError);
+                this.TrackData(TrackSpecialItem.WarningTrackingId, lfsoError);
                 return ActivityExecutionStatus.Executing;
             }
             else
@@ -1114,11 +1113,11 @@ namespace Obnevio.Custom.Activities
                         // neither stops execution.
                         if (error.IsError)
                         {
-                            this.TrackData(ObnevioTrackingProfiles.Warning, error.Message);
+                            this.TrackData(TrackSpecialItem.WarningTrackingId, error.Message);
                         }   
                         else
                         {
-                            this.TrackData(ObnevioTrackingProfiles.Information, error.Message);
+                            this.TrackData(TrackSpecialItem.InformationTrackingId, error.Message);
                         }
                     }
                 }

@@ -3,20 +3,8 @@ using System.Drawing.Design;
 using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Compiler;
 using System.Workflow.ComponentModel.Serialization;
-using System.Workflow.ComponentModel.Design;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.Activities;
-using Obnevio.Workflow.Activities.AdvancedOperations;
-using Obnevio.Workflow.Activities.BarcodeAndStamping;
-using Obnevio.Workflow.Activities.CommonOperations;
-using Obnevio.Workflow.Activities.ConditionalProcessing;
-using Obnevio.Workflow.Activities.PowerFormsDesigner;
-using Obnevio.Workflow.Activities.UserNotification;
-using Obnevio.Workflow.Activities.UserPrompting;
-using Obnevio.Workflow.Activities.UserQueueMessaging;
-using Obnevio.Workflow.Activities.DocumentProcessing;
-using Obnevio.Workflow.Activities.RegistryAccess2;
-using Obnevio.Workflow.Activities.Diagnostics;
 using Obnevio.Serialization;
 
 namespace Obnevio.Custom.Activities

@@ -97,7 +97,7 @@ namespace Obnevio.Custom.Activities
 
             // ReferencedObject asks for the underlying value object rather than its text form, so
             // the result can be a non-string or null.
-            ResolveTokenOptions opts = new ResolveTokenOptions(tokenName, activity, false, ResolveTokenMethod.ReferencedObject);
+            ResolveTokenOptions opts = new ResolveTokenOptions(tokenName, activity, false, ResolveTokenMethod.Value);
             ResolveTokenResults res = tokenService.ResolveTokens(opts);
             // Only the single result value is returned; for a token with several values,
             // GetExpandedTokenValues gives the full list.
@@ -112,7 +112,7 @@ namespace Obnevio.Custom.Activities
         {
             // ExpandedObject resolves the text so that a multi-valued token can yield several
             // values instead of one joined string.
-            ResolveTokenOptions opts = new ResolveTokenOptions(textValue, activity, false, ResolveTokenMethod.ExpandedObject);
+            ResolveTokenOptions opts = new ResolveTokenOptions(textValue, activity, false, ResolveTokenMethod.ExpandedValue);
             ResolveTokenResults res = tokenService.ResolveTokens(opts);
             // A fresh list is built on every call, so callers may change it without affecting the
             // token service.

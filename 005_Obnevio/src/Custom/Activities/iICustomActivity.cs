@@ -1,12 +1,8 @@
 using System;
 using System.Workflow.ComponentModel;
-using Obnevio.Workflow.Utilities;
-using Obnevio.Workflow.Lfso;
 using Obnevio.Workflow.Runtime;
-using Obnevio.Workflow.Common;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.Connection;
-using System.Workflow.ComponentModel.Design;
 using System.Workflow.ComponentModel.Compiler;
 
 namespace Obnevio.Custom.Activities

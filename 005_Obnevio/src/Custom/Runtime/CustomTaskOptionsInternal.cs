@@ -1,22 +1,12 @@
 using System;
 using System.Windows.Forms;
 using System.Workflow.ComponentModel;
-using System.Workflow.ComponentModel.Design;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.Designer.Base;
 using Obnevio.Custom.Activities;
 using System.Collections.Generic;
 using System.Xml;
 using Obnevio.Serialization;
 using Obnevio.Workflow.Activities;
-using Obnevio.Workflow.Activities.RegistryAccess2;
-using Obnevio.Workflow.Activities.AdvancedOperations;
-using Obnevio.Workflow.Activities.BarcodeAndStamping;
-using Obnevio.Workflow.Activities.CommonOperations;
-using Obnevio.Workflow.Activities.ConditionalProcessing;
-using Obnevio.Workflow.Activities.UserNotification;
-using Obnevio.Workflow.Activities.UserPrompting;
-using Obnevio.Workflow.Activities.UserQueueMessaging;
 
 namespace Obnevio.Custom.Runtime
 {

@@ -1,21 +1,8 @@
-using Obnevio.Core;
 using Obnevio.Serialization;
 using System;
 using System.Collections.Generic;
 using System.Xml;
 using Obnevio.Workflow.Activities;
-using Obnevio.Workflow.Activities.AccessControl;
-using Obnevio.Workflow.Activities.AdvancedOperations;
-using Obnevio.Workflow.Activities.BarcodeAndStamping;
-using Obnevio.Workflow.Activities.CommonOperations;
-using Obnevio.Workflow.Activities.ConditionalProcessing;
-using Obnevio.Workflow.Activities.DocumentProcessing;
-using Obnevio.Workflow.Activities.ObnevioRepositoryAccess;
-using Obnevio.Workflow.Activities.PowerFormsDesigner;
-using Obnevio.Workflow.Activities.RegistryAccess2;
-using Obnevio.Workflow.Activities.UserNotification;
-using Obnevio.Workflow.Activities.UserPrompting;
-using Obnevio.Workflow.Activities.UserQueueMessaging;
 using Obnevio.Workflow.ComponentModel;
 
 namespace Obnevio.Custom.Runtime

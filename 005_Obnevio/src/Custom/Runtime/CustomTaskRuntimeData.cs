@@ -3,8 +3,6 @@ using System.Workflow.ComponentModel;
 using Obnevio.Workflow.Activities;
 using Obnevio.Workflow.Runtime;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.Runtime.Diagnostics;
-using Obnevio.Workflow.Activities.Diagnostics;
 
 namespace Obnevio.Custom.Runtime
 {

@@ -1,17 +1,8 @@
 using System.Workflow.Activities;
 using System.Workflow.ComponentModel;
 using Obnevio.Workflow.Activities;
-using Obnevio.Workflow.Activities.AdvancedOperations;
-using Obnevio.Workflow.Activities.BarcodeAndStamping;
-using Obnevio.Workflow.Activities.CommonOperations;
-using Obnevio.Workflow.Activities.ConditionalProcessing;
-using Obnevio.Workflow.Activities.PowerFormsDesigner;
-using Obnevio.Workflow.Activities.UserNotification;
-using Obnevio.Workflow.Activities.UserPrompting;
-using Obnevio.Workflow.Activities.UserQueueMessaging;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.Runtime;
-using Obnevio.Workflow.Runtime.Diagnostics;
 using Obnevio.Workflow.Runtime.Systems.Tasks;
 
 namespace Obnevio.Custom.Runtime

@@ -1,5 +1,3 @@
-using Obnevio.Workflow.Common;
-using Obnevio.Workflow.Lfso;
 using System.Workflow.ComponentModel;
 using Obnevio.Workflow.Activities;
 

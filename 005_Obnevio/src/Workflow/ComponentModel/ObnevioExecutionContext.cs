@@ -245,9 +245,9 @@ namespace Obnevio.Workflow.ComponentModel
         /// The connection is closed when this context is disposed unless disposable is false, in
         /// which case the caller owns it.
         /// </summary>
-        internal LFConnection OpenConnection(ConnectionInfo information, bool disposable = true)
+        internal Obnevio.Connection.Lfso.LFConnection OpenConnection(ConnectionInfo information, bool disposable = true)
         {
-            LFConnection lfconnection = LFConnection.OpenConnection(information);
+            Obnevio.Connection.Lfso.LFConnection lfconnection = Obnevio.Connection.Lfso.LFConnection.OpenConnection(information);
             if (disposable)
                 this.AddDisposableItem(lfconnection);
             return lfconnection;

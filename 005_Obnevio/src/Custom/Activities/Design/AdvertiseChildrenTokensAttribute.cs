@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Workflow.ComponentModel;
-using System.Workflow.ComponentModel.Design;
 using System.Workflow.ComponentModel.Serialization;
 using Obnevio.ComponentModel;
 using Obnevio.Workflow.Activities;

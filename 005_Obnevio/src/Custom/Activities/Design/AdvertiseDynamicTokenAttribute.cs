@@ -1,6 +1,7 @@
 using System;
 
 using Obnevio.Workflow.Activities;
+using Obnevio.Workflow.ComponentModel;
 
 namespace Obnevio.Custom.Activities.Design
 {

@@ -1,10 +1,8 @@
 using System;
 using Obnevio.Workflow;
-using Obnevio.Workflow.Common;
 using System.ComponentModel;
 using System.Workflow.ComponentModel;
 using Obnevio.Workflow.Activities;
-using Obnevio.Workflow.Lfso;
 using Obnevio.Workflow.ComponentModel;
 
 namespace Obnevio.Custom.Activities.Design

@@ -1,8 +1,6 @@
 using System;
 using Obnevio.ComponentModel;
 using Obnevio.Custom.Activities.UI;
-using Obnevio.Workflow.Server;
-using System.Workflow.ComponentModel.Design;
 using System.Workflow.Activities;
 
 
@@ -25,6 +23,7 @@ namespace Obnevio.Custom.Activities.Design
         }
 
         public EnumControlAttribute(string enumType)
+            : base(typeof(EnumEditControl), false)
         {
             this.enumType = enumType;
         }

@@ -25,6 +25,7 @@ namespace Obnevio.Custom.Activities.Design
         /// should include the assembly.
         /// </summary>
         public EnumDropDownAttribute(string enumType)
+            : base(typeof(EnumDropDownEditControl), false)
         {
             this.enumType = enumType;
         }

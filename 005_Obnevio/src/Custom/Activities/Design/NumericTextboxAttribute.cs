@@ -54,7 +54,7 @@ namespace Obnevio.Custom.Activities.Design
         /// <param name="tokenInclusionFilter">The types of metadata tokens included</param>
         [Obsolete("Use NumericTextboxAttribute(Type numericType, object minimum, object maximum, bool supportTokens, CustomTokenType tokenExclusionFilter, CustomTokenType tokenInclusionFilter)")]
         public NumericTextboxAttribute(Type numericType, Object minimum, Object maximum, bool supportTokens, TokenMetaTypes tokenExclusionFilter, TokenMetaTypes tokenInclusionFilter)
-            : this(numericType, minimum, maximum, supportTokens, tokenExclusionFilter, tokenInclusionFilter)
+            : this(numericType, minimum, maximum, supportTokens, (CustomTokenType)tokenExclusionFilter, (CustomTokenType)tokenInclusionFilter)
         {
         }
 
@@ -68,10 +68,10 @@ namespace Obnevio.Custom.Activities.Design
         /// <param name="tokenExclusionFilter">The types of metadata tokens excluded</param>
         /// <param name="tokenInclusionFilter">The types of metadata tokens included</param>
         public NumericTextboxAttribute(Type numericType, Object minimum, Object maximum, bool supportTokens, CustomTokenType tokenExclusionFilter, CustomTokenType tokenInclusionFilter)
-        {
             // The edit control is closed over the numeric type, so the bounds must be converted to
             // that same type.
-            ControlType = typeof(NumericTextboxEditControl<>).MakeGenericType(numericType);
+            : base(typeof(NumericTextboxEditControl<>).MakeGenericType(numericType))
+        {
             UseDefaultEditControl = false;
 
             // A null bound means there is no limit on that side.

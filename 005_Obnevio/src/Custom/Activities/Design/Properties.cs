@@ -145,7 +145,7 @@ namespace Obnevio.Custom.Activities.Design
         /// <param name="maxLength">Text with more than this maximum number of characters cannot be saved.</param>
         [Obsolete("Use TextboxAttribute(bool supportTokens, CustomTokenType tokenExclusionFilter, int lines, int maxLength).")]
         public TextboxAttribute(bool supportTokens, TokenMetaTypes tokenExclusionFilter, int lines, int maxLength)
-            : this(supportTokens, tokenExclusionFilter, lines, maxLength, null)
+            : this(supportTokens, (CustomTokenType)tokenExclusionFilter, lines, maxLength, null)
         {
         }
 
@@ -185,7 +185,7 @@ namespace Obnevio.Custom.Activities.Design
         /// <param name="editorType">The editor to use instead of the default </param>
         [Obsolete("Use TextboxAttribute(bool supportTokens, CustomTokenType tokenExclusionFilter, CustomTokenType tokenInclusionFilter, int lines, int maxLength, Type editorType).")]
         public TextboxAttribute(bool supportTokens, TokenMetaTypes tokenExclusionFilter, TokenMetaTypes tokenInclusionFilter, int lines, int maxLength, Type editorType)
-            : this(supportTokens, tokenExclusionFilter, tokenInclusionFilter, lines, maxLength, editorType)
+            : this(supportTokens, (CustomTokenType)tokenExclusionFilter, (CustomTokenType)tokenInclusionFilter, lines, maxLength, editorType)
         {
         }
 

@@ -3,7 +3,6 @@ using System.Workflow.ComponentModel.Compiler;
 using System.Workflow.ComponentModel.Serialization;
 using System.Workflow.ComponentModel;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.Common;
 using Obnevio.Workflow.Runtime;
 
 using System.Xml.Serialization;

@@ -132,7 +132,7 @@ namespace Obnevio.Custom.Activities.UI
         /// Loads the control with updated data when the value changes.
         /// </summary>
         /// <param name="e">Ignored.</param>
-        protected override void OnValueChanged(PropertyValueChangedEventArgs e)
+        protected override void OnValueChanged(Obnevio.ComponentModel.PropertyValueChangedEventArgs e)
         {
             base.OnValueChanged(e);
             Load();

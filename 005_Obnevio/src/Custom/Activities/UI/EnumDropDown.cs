@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using Obnevio.Collections;
 using Obnevio.ComponentModel;
 using Obnevio.UI;
-using Obnevio.UI.MultivaluedControl;
+using static Obnevio.UI.MultivaluedControl;
 
 namespace Obnevio.Custom.Activities.UI
 {
@@ -68,9 +68,9 @@ namespace Obnevio.Custom.Activities.UI
                     // Clearing the items also drops the current selection.
                     this.Items.Clear();
                     FieldInfo[] members = this.enumType.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.GetField);
-                    foreach (FieldInfo field in members)
+                    foreach (FieldInfo @field in members)
                     {
-                        Enum displayedEnum = (Enum)Enum.Parse(this.enumType, field.Name);
+                        Enum displayedEnum = (Enum)Enum.Parse(this.enumType, @field.Name);
                         // For flags enums the default value is left out, so a zero member such as
                         // None is not offered as a choice.
                         if (hasFlagsAttribute && Enum.Equals(this.defaultValue, displayedEnum))
@@ -80,14 +80,14 @@ namespace Obnevio.Custom.Activities.UI
                         
                         // Fields marked Browsable(false) or hidden by DesignTimeVisibleEx are left
                         // out, and so can't be selected through ValueAsString.
-                        if (AttributeHelper.GetAttribute<BrowsableAttribute>(field) == null || AttributeHelper.GetAttribute<BrowsableAttribute>(field).Browsable == true)
+                        if (AttributeHelper.GetAttribute<BrowsableAttribute>(@field) == null || AttributeHelper.GetAttribute<BrowsableAttribute>(@field).Browsable == true)
                         {
-                            if (AttributeHelper.GetAttribute<DesignTimeVisibleExAttribute>(field) == null || AttributeHelper.GetAttribute<DesignTimeVisibleExAttribute>(field).Visible == true)
+                            if (AttributeHelper.GetAttribute<DesignTimeVisibleExAttribute>(@field) == null || AttributeHelper.GetAttribute<DesignTimeVisibleExAttribute>(@field).Visible == true)
                             {
                                 // Items store the field name as value and the display name as
                                 // text.
-                                string displayName = AttributeHelper.GetDisplayName(field);
-                                this.Items.Add(new Display<string>(field.Name, displayName));
+                                string displayName = AttributeHelper.GetDisplayName(@field);
+                                this.Items.Add(new Display<string>(@field.Name, displayName));
                             }
                         }
                     }

@@ -181,7 +181,7 @@ namespace Obnevio.Custom.Activities.UI
         /// Raises the value changed event.
         /// </summary>
         /// <param name="e">The event data for the value changed event.</param>
-        protected override void OnValueChanged(PropertyValueChangedEventArgs e)
+        protected override void OnValueChanged(Obnevio.ComponentModel.PropertyValueChangedEventArgs e)
         {
             base.OnValueChanged(e);
             // Keeps the displayed selection in step with outside changes to Value.

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Reflection;
+using System.Linq;
 using Obnevio.UI.EditPanel;
 using Obnevio.UI;
 using Obnevio.ComponentModel;
@@ -579,7 +580,7 @@ namespace Obnevio.Custom.Activities.UI
             }
         }
 
-        protected override void OnValueChanged(PropertyValueChangedEventArgs e)
+        protected override void OnValueChanged(Obnevio.ComponentModel.PropertyValueChangedEventArgs e)
         {
             base.OnValueChanged(e);
             Load();
@@ -734,7 +735,7 @@ namespace Obnevio.Custom.Activities.UI
             }
         }
 
-        private void CustomControl_ValueChanged(object sender, PropertyValueChangedEventArgs e)
+        private void CustomControl_ValueChanged(object sender, ChangedEventArgs<object> e)
         {
             // Edits made by the custom editor are saved immediately, except during SetValue or
             // RefreshValue.

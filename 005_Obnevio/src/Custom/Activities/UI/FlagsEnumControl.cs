@@ -4,12 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using System.Workflow.ComponentModel.Design;
-using Obnevio.Activities;
 using Obnevio.ComponentModel;
-using Obnevio.Workflow.Designer.Base;
-using Obnevio.Workflow.Designer.Base.Activities;
-using Obnevio.Workflow.Activity.Base;
 
 namespace Obnevio.Custom.Activities.UI
 {

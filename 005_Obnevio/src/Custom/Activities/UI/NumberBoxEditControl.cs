@@ -5,7 +5,6 @@ using Obnevio.Project;
 using Obnevio.ComponentModel;
 using Obnevio.UI.EditPanel;
 using System.Reflection;
-using Obnevio.Workflow.Activity.Base;
 
 namespace Obnevio.Custom.Activities.UI
 {
@@ -179,7 +178,7 @@ namespace Obnevio.Custom.Activities.UI
         /// to handle two way communication between the workflow designer and the expression editor.
         /// </summary>
         /// <param name="e"></param>
-        protected override void OnValueChanged(PropertyValueChangedEventArgs e)
+        protected override void OnValueChanged(Obnevio.ComponentModel.PropertyValueChangedEventArgs e)
         {
             base.OnValueChanged(e);
             Load();

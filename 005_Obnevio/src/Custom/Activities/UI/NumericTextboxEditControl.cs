@@ -191,6 +191,14 @@ namespace Obnevio.Custom.Activities.UI
 		}
 
 		/// <summary>
+		/// The name of the property edited, as the range messages name the input.
+		/// </summary>
+		private string InputName
+		{
+			get { return this.Context != null && this.Context.PropertyDescriptor != null ? this.Context.PropertyDescriptor.DisplayName : string.Empty; }
+		}
+
+		/// <summary>
 		/// Override of the validate for error checking when the text changes
 		/// </summary>
 		/// <returns>An error string or empty string if there's no error</returns>
@@ -215,11 +223,11 @@ namespace Obnevio.Custom.Activities.UI
 
 					if (newValue.CompareTo(this.maximum) > 0)
 					{
-						error = string.Format(Resources.MaximumExceeded, this.maximum);
+						error = string.Format(Resources.MaximumExceeded, this.InputName, newValue, this.maximum);
 					}
 					else if (newValue.CompareTo(this.minimum) < 0)
 					{
-						error = string.Format(Resources.MinimumExceeded, this.minimum);
+						error = string.Format(Resources.MinimumExceeded, this.InputName, newValue, this.minimum);
 					}
 					else
 					{

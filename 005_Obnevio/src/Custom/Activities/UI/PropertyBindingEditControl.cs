@@ -3,13 +3,11 @@ using System.ComponentModel;
 using Obnevio.ComponentModel;
 using Obnevio.UI.EditPanel;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.Client;
 using Obnevio.UI;
 using Obnevio.Workflow.UI;
 using System.Drawing;
 using System.Windows.Forms;
 using Obnevio.Workflow;
-using Obnevio.Workflow.Server;
 
 namespace Obnevio.Custom.Activities.UI
 {

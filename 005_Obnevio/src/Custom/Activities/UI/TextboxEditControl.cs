@@ -8,7 +8,6 @@ using Obnevio.Custom.Activities.Design;
 using Obnevio.UI.EditPanel;
 using Obnevio.Workflow.Activities;
 using Obnevio.Workflow.UI;
-using Obnevio.Workflow.UI.EditPanel;
 
 namespace Obnevio.Custom.Activities.UI
 {
@@ -21,7 +20,7 @@ namespace Obnevio.Custom.Activities.UI
 		/// Starts as the default menu exclusion; every constructor overwrites it with its own
 		/// argument.
 		/// </summary>
-		private TokenMetaTypes tokenExclusionFilter = CustomTokenType.DefaultExcludedFromMenus;
+		private TokenMetaTypes tokenExclusionFilter = (TokenMetaTypes)CustomTokenType.DefaultExcludedFromMenus;
 		private TokenMetaTypes tokenInclusionFilter;
 		/// <summary>
 		/// Stays null when no editor type is given, when the type does not implement
@@ -85,8 +84,8 @@ namespace Obnevio.Custom.Activities.UI
             InitializeComponent();
             uxTokenTextboxWithMenu.TextBox.DisableFeatures = !supportTokens;
             uxTokenTextboxWithMenu.ShowTokenButton = supportTokens;
-            this.tokenExclusionFilter = tokenExclusionFilter;
-            this.tokenInclusionFilter = tokenInclusionFilter;
+            this.tokenExclusionFilter = (TokenMetaTypes)tokenExclusionFilter;
+            this.tokenInclusionFilter = (TokenMetaTypes)tokenInclusionFilter;
             // Leaving the type null is the normal way to ask for no editor button.
             if (textboxEditor != null)
             {
@@ -517,7 +516,7 @@ namespace Obnevio.Custom.Activities.UI
 		/// Fires when the value changes.
 		/// </summary>
 		/// <param name="e">Event args.</param>
-		protected override void OnValueChanged(PropertyValueChangedEventArgs e)
+		protected override void OnValueChanged(Obnevio.ComponentModel.PropertyValueChangedEventArgs e)
 		{
 			base.OnValueChanged(e);
 

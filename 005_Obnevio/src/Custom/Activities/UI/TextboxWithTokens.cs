@@ -6,13 +6,10 @@ using System.ComponentModel.Design;
 
 using Obnevio.ComponentModel;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.Design;
 using Obnevio.Workflow.UI;
 
 using Obnevio.Workflow.Activities;
 using Obnevio.UI;
-using Obnevio.RepositoryAccess.Vault;
-using Obnevio.Workflow.Design.FormsDesign;
 using Obnevio.Custom.Activities.Design;
 
 namespace Obnevio.Custom.Activities.UI
@@ -233,7 +230,7 @@ namespace Obnevio.Custom.Activities.UI
             var proxy = activityProxy as IActivityProxyEx;
             if (proxy != null)
             {
-                TokenControl.SetProxyTokens(proxy, excludedTypes, alwaysIncludedTypes);
+                TokenControl.SetProxyTokens(proxy, (TokenMetaTypes)excludedTypes, (TokenMetaTypes)alwaysIncludedTypes);
                 return;
             }
             if (activityProxy != null)

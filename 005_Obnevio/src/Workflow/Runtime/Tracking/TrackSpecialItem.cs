@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using Obnevio.Workflow.ComponentModel;
-using Obnevio.Workflow.Common;
 using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Compiler;
 using System.Workflow.ComponentModel.Serialization;
@@ -10,9 +9,7 @@ using System.Xml.Serialization;
 using System.Xml;
 using System.IO;
 using Obnevio.Workflow.Runtime;
-using Obnevio.Workflow.Utilities;
 using System.Xml.Schema;
-using Obnevio.Workflow.Lfso;
 namespace Obnevio.Workflow.Runtime.Tracking
 {
     /// <summary>

@@ -57,11 +57,11 @@ start_webadmin() {
     local root="$PWD/015_WebAdmin/src" tmp fastcgi web
     tmp="$(mktemp -d)"
     sed -e "s|@TMP@|$tmp|g" -e "s|@ROOT@|$root|g" -e "s|@PORT@|8081|g" -e "s|@FASTCGI@|9081|g" 015_WebAdmin/nginx.conf > "$tmp/nginx.conf"
-    (cd "$root" && MONO_EVENTLOG_TYPE="local:$tmp/eventlog" exec fastcgi-mono-server4 /applications=/:"$root" /socket=tcp:127.0.0.1:9081) &
+    (cd "$root" && TMPDIR="$tmp" MONO_EVENTLOG_TYPE="local:$tmp/eventlog" exec fastcgi-mono-server4 /applications=/:"$root" /socket=tcp:127.0.0.1:9081) &
     fastcgi=$!
     nginx -p "$tmp" -c "$tmp/nginx.conf" -e "$tmp/error.log" &
     web=$!
-    trap 'kill $web $fastcgi 2>/dev/null; wait; rm -rf "$tmp"' EXIT
+    trap "kill $web $fastcgi 2>/dev/null; wait; rm -rf '$tmp'" EXIT
     trap 'exit 0' INT TERM
     echo "Web Admin: http://127.0.0.1:8081/ (log: $tmp/eventlog; Ctrl-C ends it)"
     wait -n || true

@@ -212,11 +212,13 @@ namespace WebAdmin
             // Creates top.context, which the derived pages' scripts then fill in with set_ calls.
             // "en-us" is used when the master page does not implement IMaster.
             string context = string.Format("top.context = new WebAdminContext('{0}','{1}');", this.GetWAVersion(), this.MasterPage == null ? "en-us" : this.MasterPage.PageLanguage);
-            if (!string.IsNullOrEmpty(System.Web.HttpContext.Current.Request.LogonUserIdentity.Name))
+            // Off Windows (Mono) there is no Windows logon identity: its request throws NotImplementedException.
+            string logonName = Environment.OSVersion.Platform == PlatformID.Win32NT ? System.Web.HttpContext.Current.Request.LogonUserIdentity.Name : null;
+            if (!string.IsNullOrEmpty(logonName))
             {
                 // The serializer emits a quoted, escaped JavaScript string, so the account name
                 // cannot break the script.
-                context += string.Format("top.context.set_LogonSiteName({0});", javascriptSerializer.Serialize(System.Web.HttpContext.Current.Request.LogonUserIdentity.Name));
+                context += string.Format("top.context.set_LogonSiteName({0});", javascriptSerializer.Serialize(logonName));
             }
 
             // This key differs from the derived pages' "Context" key, so both scripts are emitted.

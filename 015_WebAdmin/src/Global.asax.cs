@@ -88,13 +88,17 @@ namespace WebAdmin
         {
             // Reads HttpRuntime's private fields by reflection; if the runtime is unavailable the
             // method stops before logging the stop.
-            HttpRuntime runtime = (HttpRuntime)typeof(System.Web.HttpRuntime).InvokeMember("_theRuntime", BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.GetField, null, null, null);
-            if (runtime == null)
+            // Mono's HttpRuntime has none of these private fields: there they are not read.
+            if (typeof(System.Web.HttpRuntime).GetField("_theRuntime", BindingFlags.NonPublic | BindingFlags.Static) != null)
             {
-                return;
+                HttpRuntime runtime = (HttpRuntime)typeof(System.Web.HttpRuntime).InvokeMember("_theRuntime", BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.GetField, null, null, null);
+                if (runtime == null)
+                {
+                    return;
+                }
+                string shutDownMessage = (string)runtime.GetType().InvokeMember("_shutDownMessage", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.GetField, null, runtime, null);
+                string shutDownStack = (string)runtime.GetType().InvokeMember("_shutDownStack", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.GetField, null, runtime, null);
             }
-            string shutDownMessage = (string)runtime.GetType().InvokeMember("_shutDownMessage", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.GetField, null, runtime, null);
-            string shutDownStack = (string)runtime.GetType().InvokeMember("_shutDownStack", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.GetField, null, runtime, null);
             pudgeService.DestroyPudge();
             Logger.LogMessage(LogLevel.Informational, "Web Admin stop.", null, null, "Application_End", null, null);
         }

@@ -68,7 +68,8 @@ namespace WebAdmin
             string script = String.Format("LF.{0}_Context = {1};", ClientID, jss.Serialize(conf));
             // Using ClientID as the script key stops the same control registering its startup
             // script twice.
-            ScriptManager.RegisterStartupScript(this, this.GetType(), ClientID, script, true);
+            // Registered on the page itself: with no ScriptManager on the page, .NET falls back to this and Mono's ScriptManager drops it.
+            Page.ClientScript.RegisterStartupScript(this.GetType(), ClientID, script, true);
 
             gridContext = jss.Serialize(conf);
         }

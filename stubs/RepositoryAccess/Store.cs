@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Xml.Linq;
 using Obnevio.RepositoryAccess.Admin;
@@ -45,9 +46,15 @@ namespace Obnevio.RepositoryAccess
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path);
         }
 
-        /// <summary>Finds a server by name (and port, when one is given), as a connect would.</summary>
+        /// <summary>
+        /// Finds a server by name (and port, when one is given), as a connect would; a loopback
+        /// address reaches the server named localhost.
+        /// </summary>
         internal static ServerState Connect(string name, int port)
         {
+            IPAddress address;
+            if (IPAddress.TryParse(name, out address) && IPAddress.IsLoopback(address))
+                name = "localhost";
             ServerState s = Servers.FirstOrDefault(x => string.Equals(x.Name, name, StringComparison.OrdinalIgnoreCase)
                 && (port == 0 || port == x.Port || port == x.SecurePort));
             if (s == null)

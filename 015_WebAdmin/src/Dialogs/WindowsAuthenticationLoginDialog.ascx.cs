@@ -34,7 +34,8 @@ namespace WebAdmin.Dialogs
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            WinAuth_Name.Value = Request.LogonUserIdentity.Name;
+            // Off Windows (Mono) there is no Windows logon identity: its request throws NotImplementedException.
+            WinAuth_Name.Value = Environment.OSVersion.Platform == PlatformID.Win32NT ? Request.LogonUserIdentity.Name : "";
             // Lowercased to "true" or "false" so client script can compare it as text.
             IsAuthenServiceOn.Value = WindowsAuthentication.TestEndPointOn().ToString().ToLower();
         }

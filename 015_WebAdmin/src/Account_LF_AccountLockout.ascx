@@ -1,0 +1,1 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="WebAdmin.Account_LF_AccountLockout" %>

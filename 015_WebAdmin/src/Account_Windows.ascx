@@ -1,0 +1,7 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="WebAdmin.Account_Windows" %>
+<%@ Register TagPrefix="uc" TagName="GridControl_jq" Src="~/GridControl_jq.ascx" %>
+<%@ Register TagPrefix="uc" TagName="SearchBox" Src="~/SearchBox.ascx" %>
+<%@ Register TagPrefix="uc" TagName="TrusteeToolBar" Src="~/TrusteeToolBar.ascx" %>
+<uc:TrusteeToolBar ID="ToolBar" runat="server" />
+<uc:SearchBox ID="search" runat="server" />
+<uc:GridControl_jq ID="GridControl1" runat="server" ColTypeList="Name Type Status LastLogin WindowsDirectoryEntryName" />

@@ -1,0 +1,5 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="WebAdmin.AccountsGroups" %>
+<%@ Register TagPrefix="uc" TagName="GroupsBox" Src="~/GroupsBox.ascx" %>
+<%@ Register TagPrefix="uc" TagName="HelpToolbar" Src="~/HelpToolbar.ascx" %>
+<uc:HelpToolbar ID="Help_ObnevioGroupsGeneral" runat="server" />
+<uc:GroupsBox ID="GroupsBox" runat="server" />

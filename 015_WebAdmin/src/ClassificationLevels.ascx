@@ -1,0 +1,7 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="WebAdmin.ClassificationLevels" %>
+<%@ Register TagPrefix="uc" TagName="GridControl_jq" Src="~/GridControl_jq.ascx" %>
+<%@ Register TagPrefix="uc" TagName="HelpToolbar" Src="~/HelpToolbar.ascx" %>
+<%@ Register TagPrefix="uc" TagName="SearchBox" Src="~/SearchBox.ascx" %>
+<uc:SearchBox ID="ClassificationLevelSearch" runat="server" />
+<uc:HelpToolbar ID="Help_btn" runat="server" />
+<uc:GridControl_jq ID="ClassificationLevelGrid" runat="server" ColTypeList="Name LevelNumber Description" />

@@ -1,0 +1,3 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="WebAdmin.CreateAccounts_obnevio" %>
+<%@ Register TagPrefix="uc" TagName="AccountSelectGroups" Src="~/Controls/Trustees/AccountSelectGroups.ascx" %>
+<uc:AccountSelectGroups ID="AccountSelectGroups" runat="server" />

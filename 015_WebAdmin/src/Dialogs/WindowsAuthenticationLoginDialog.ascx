@@ -1,0 +1,3 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="WebAdmin.Dialogs.WindowsAuthenticationLoginDialog" %>
+<input type="text" id="WinAuth_Name" runat="server" />
+<input type="hidden" id="IsAuthenServiceOn" runat="server" />

@@ -1,0 +1,1 @@
+<%@ Application Inherits="WebAdmin.Global" Language="C#" %>

@@ -1,0 +1,3 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="WebAdmin.LazyLoadContent.ChangeDBMSConnDialog" %>
+<form runat="server">
+</form>

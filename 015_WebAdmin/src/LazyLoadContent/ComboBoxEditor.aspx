@@ -1,0 +1,3 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="WebAdmin.LazyLoadContent.ComboBoxEditor" %>
+<form runat="server">
+</form>

@@ -1,0 +1,3 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="WebAdmin.LazyLoadContent.CustomizeColumns" %>
+<form runat="server">
+</form>

@@ -1,0 +1,3 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="WebAdmin.LazyLoadContent.RegisterServerDialog" %>
+<form runat="server">
+</form>

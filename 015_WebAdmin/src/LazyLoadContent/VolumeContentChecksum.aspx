@@ -1,0 +1,3 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="WebAdmin.LazyLoadContent.VolumeContentChecksum" %>
+<form runat="server">
+</form>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="WebAdmin.dcc.Home" MasterPageFile="~/Site.Master" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="WebAdmin.dcc.Nodes" MasterPageFile="~/Site.Master" %>

@@ -1,0 +1,3 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="WebAdmin.FolderBrowser" %>
+<form runat="server">
+</form>

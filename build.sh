@@ -85,6 +85,15 @@ start_webaccess() {
     wait -n || true
 }
 
+start_designer() {
+    # Workflow Designer (Obnevio.Workflow.Designer): the WinForms program under Mono, on the X display in DISPLAY.
+    if [ -z "${DISPLAY:-}" ]; then
+        echo "DISPLAY is not set: start an X server first (here: Xvfb :97 & export DISPLAY=:97)"; exit 2
+    fi
+    dotnet build Obnevio.Workflow.Designer/Obnevio.Workflow.Designer.csproj -nologo -v:q -clp:NoSummary
+    exec mono Obnevio.Workflow.Designer/bin/Debug/net48/Obnevio.Workflow.Designer.exe "$@"
+}
+
 case "${1:-build}" in
     build) build ;;
     test) run_tests ;;
@@ -92,6 +101,7 @@ case "${1:-build}" in
         case "${2:-}" in
             webadmin) start_webadmin ;;
             webaccess) start_webaccess ;;
+            designer) start_designer "${@:3}" ;;
             *) echo "usage: ./build.sh start <program>   (programs: see README.md)"; exit 2 ;;
         esac ;;
     *) echo "usage: ./build.sh [build|test|start <program>]"; exit 2 ;;

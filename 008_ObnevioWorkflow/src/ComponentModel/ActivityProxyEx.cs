@@ -22,6 +22,7 @@ namespace Obnevio.Workflow.ComponentModel
     /// order, saved under an Activities element and published into the activity (or into a child
     /// container) in that order.
     /// </summary>
+    [Obnevio.Workflow.UI.ActivityUI(typeof(Obnevio.Workflow.UI.CompositeActivityUI))]
     public abstract class CompositeActivityProxyEx : ActivityProxyBase, ICompositeActivityProxyEx
     {
         private List<IActivityProxyEx> children = new List<IActivityProxyEx>();

@@ -78,10 +78,14 @@ namespace Obnevio.Workflow.ComponentModel
 
         /// <summary>
         /// The view named by the workflow type's WorkflowUI attribute for the style; the tree view
-        /// when the type names none for the tree style.
+        /// when the type names none for the tree style; none for the None style.
         /// </summary>
         public virtual IWorkflowUI CreateWorkflowUI(IWorkflow workflow, WorkflowUIDisplayStyle style)
         {
+            if (style == WorkflowUIDisplayStyle.None)
+            {
+                return null;
+            }
             // the most derived workflow type's attribute wins
             for (Type workflowType = workflow.GetType(); workflowType != null; workflowType = workflowType.BaseType)
             {

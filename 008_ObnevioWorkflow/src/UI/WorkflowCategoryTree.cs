@@ -866,6 +866,15 @@ namespace Obnevio.Workflow.UI
             }
         }
 
+        /// <summary>
+        /// The owner of the tree may draw the text of its nodes; the tree draws them otherwise.
+        /// </summary>
+        protected override void OnDrawNode(DrawTreeNodeEventArgs e)
+        {
+            e.DrawDefault = true;
+            base.OnDrawNode(e);
+        }
+
         protected override void OnAfterSelect(TreeViewEventArgs e)
         {
             base.OnAfterSelect(e);
@@ -1118,6 +1127,7 @@ namespace Obnevio.Workflow.UI
             }
             if (state == null)
             {
+                this.SelectedNode = rootNode;
                 return;
             }
             foreach (WorkflowCategoryNode node in this.CategoryNodes())

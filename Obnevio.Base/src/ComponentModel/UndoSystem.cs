@@ -334,6 +334,19 @@ namespace Obnevio.ComponentModel
         }
 
         /// <summary>
+        /// The present becomes the original state (the saved point) and the history is kept.
+        /// </summary>
+        public void SetOriginalState()
+        {
+            this.originalKey = this.TopKey();
+            this.originalLost = false;
+            if (this.StateWasReset != null)
+            {
+                this.StateWasReset(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
         /// Forgets the whole history; the present becomes the original state.
         /// </summary>
         public void Reset()

@@ -1,0 +1,51 @@
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Forms;
+using Obnevio.Workflow.ComponentModel;
+using Obnevio.Workflow.UI;
+using Obnevio.Workflow.UI.Parameters;
+using Xunit;
+using static Workflow.Tests.DesignerApp.DesignTests;
+
+namespace Workflow.Tests.DesignerApp
+{
+    [Collection("Designer")]
+    public class EditTests
+    {
+        [Fact]
+        public void ThePropertiesPaneRenamesTheActivityAndTheParametersDialogAddsAToken()
+        {
+            Designer.Run(designer =>
+            {
+                Command("File.New");
+                IActivityProxyEx sequence = AddFromToolbox(designer, "Sequence");
+                PropertiesPane pane = (PropertiesPane)designer.PropertiesViewer;
+                Assert.Same(sequence, pane.SelectedActivity);
+
+                // the grid sets the name the user typed; it is undone like any change
+                PropertyDescriptor name = TypeDescriptor.GetProperties(pane.SelectedActivity)["DisplayName"];
+                name.SetValue(pane.SelectedActivity, "Approve");
+                Assert.Equal("Approve", sequence.DisplayName);
+                Assert.Equal("Approve", sequence.SafeName);
+                Command("Edit.Undo");
+                Assert.Equal("Sequence", sequence.DisplayName);
+                Command("Edit.Redo");
+                Assert.Equal("Approve", sequence.DisplayName);
+
+                // a workflow parameter is a token the activities can use
+                Designer.WhenShown<ParametersDialog>(dialog =>
+                {
+                    Designer.Find<Button>(dialog, "uxAddInput").PerformClick();
+                    Designer.Find<Button>(dialog, "uxOK").PerformClick();
+                });
+                Command("Workflow.Parameters");
+                IWorkflowParameter parameter = ((ParameterCollection)designer.CurrentDocument.Workflow.RootActivity.GetProperty("Parameters")).Single();
+                Assert.Equal("NewInput", parameter.TokenName);
+                TokenCollection tokens = sequence.GetTokenService().RetrieveTokenDataFromContextActivity(sequence);
+                Assert.Contains(tokens.GetAllTokens(typeof(object)), t => t.Name == "NewInput");
+                Command("Edit.Undo");
+                Assert.Empty((ParameterCollection)designer.CurrentDocument.Workflow.RootActivity.GetProperty("Parameters"));
+            });
+        }
+    }
+}

@@ -52,7 +52,7 @@ namespace Obnevio.WebAccess {
         /// <param name="output">A stream containing the resulting image</param>
         private void GenerateStickyNoteImage(Stream output) {
             //Get the path for the location of the stickies folder containing all available colors of sticky notes.
-            string stickiesFolder = Page.MapPath("../Assets/images/stickies");
+            string stickiesFolder = Page.MapPath("~/Assets/images/stickies");
 
             int red = int.Parse(m_hexcolor.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
             int green = int.Parse(m_hexcolor.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
@@ -60,7 +60,7 @@ namespace Obnevio.WebAccess {
             System.Drawing.Image outputimage = GetMaskedImage(stickiesFolder + "\\base.bmp", red, green, blue);
             try {
                 //Save the sticky note for future use.
-                outputimage.Save(stickiesFolder + "\\" + m_hexcolor.Substring(0, 6) + ".gif", ImageFormat.Gif);
+                outputimage.Save(Path.Combine(stickiesFolder, m_hexcolor.Substring(0, 6) + ".gif"), ImageFormat.Gif);
             } catch (Exception) //if the save fails and an exception is thrown, the user must not have privileges to save the file
             {
             }

@@ -106,7 +106,7 @@ namespace LFSO91Lib
         public LFEntry GetEntryByID(int id) { return (LFEntry)LFEntry.Wrap((LFDatabase)this, Get(id)); }
         public LFEntry GetEntryByPath(string path)
         {
-            var n = R.ByPath(path); if (n == null) throw Err.Make(LFError.XAPI_INACCESSIBLE_PATH, "The path '" + path + "' was not found.");
+            var n = path == null ? null : R.ByPath(path); if (n == null) throw Err.Make(LFError.XAPI_INACCESSIBLE_PATH, "The path '" + path + "' was not found.");
             return GetEntryByID(n.Id);
         }
         public LFEntry GetEntryByNameAndParent(string name, object parent)

@@ -46,6 +46,7 @@ namespace LFSO91Lib
                 case Column_Type.COL_TYPE_NUMERIC_WITH_UNITS: return elect ? (object)(long)n.Elect.Data.Length : DBNull.Value;
                 case Column_Type.MIME_TYPE: return elect ? n.Elect.MimeType : (object)DBNull.Value;
                 case Column_Type.COLTYPE_ENTRY_FLAGS: return (elect ? (int)Entry_Flag.EF_ED : 0) | (n.RecordFolder ? (int)Entry_Flag.EF_RECORD_FOLDER : 0) | (n.Type == Entry_Type.Folder ? (int)Entry_Flag.EF_FOLDER : 0) | n.Flags;
+                case Column_Type.ENTRY_Locator_Flags: return (db.Rights(n) & (int)Access_Right.Browse) != 0 ? 1 : 0;
                 case Column_Type.COLTYPE_ENTRY_DB_VOLUME_NAME: SVolume v; return r.Volumes.TryGetValue(n.VolumeId, out v) ? v.Name : (object)DBNull.Value;
                 case Column_Type.COLTYPE_ENTRY_VOLUME_ID: return n.VolumeId;
                 case Column_Type.COLTYPE_ENTRY_CHECKED_OUT_BY: return n.CheckedOutBy == 0 ? (object)DBNull.Value : Name(r, n.CheckedOutBy);

@@ -64,14 +64,29 @@ namespace LFSO91Lib
     public class LFLDAPServerProfile : ILFObject { public string DistinguishedNameBase { get; internal set; } = ""; }
     public class LFLDAPListEntry : ILFObject { }
 
+    /// <summary>
+    /// The entry's own access control entries, then, while it inherits, those its folders pass down to
+    /// their children (copies, whose Object is the folder they come from); only its own are written back.
+    /// </summary>
     public class ILFAccessRights : ILFObject, System.Collections.IEnumerable
     {
         internal ILFEntry E; List<SAce> acl; bool inherits;
         internal ILFAccessRights(ILFEntry e) { E = e; Db = e.Db; acl = e.N.Acl.Select(a => new SAce { Sid = a.Sid, Scope = a.Scope, Allow = a.Allow, Deny = a.Deny }).ToList(); inherits = e.N.InheritsRights; }
         public bool InheritsRights { get { return inherits; } set { inherits = value; } }
-        public int Count { get { return acl.Count; } }
-        public LFAccessControlEntry this[int index] { get { return new LFAccessControlEntry(this, acl[index - 1]); } }
-        public System.Collections.IEnumerator GetEnumerator() { return acl.Select(a => new LFAccessControlEntry(this, a)).ToList().GetEnumerator(); }
+        List<LFAccessControlEntry> All()
+        {
+            var all = acl.Select(a => new LFAccessControlEntry(this, a)).ToList();
+            for (var c = E.N.Id == 1 || !inherits ? null : Db.R.Node(E.N.ParentId); c != null; c = c.Id == 1 || !c.InheritsRights ? null : Db.R.Node(c.ParentId))
+            {
+                var from = LFEntry.Wrap((LFDatabase)Db, c);
+                all.AddRange(c.Acl.Where(a => (a.Scope & EntryAce_Scope.Children) != 0)
+                    .Select(a => new LFAccessControlEntry(this, new SAce { Sid = a.Sid, Scope = a.Scope, Allow = a.Allow, Deny = a.Deny }) { From = from }));
+            }
+            return all;
+        }
+        public int Count { get { return All().Count; } }
+        public LFAccessControlEntry this[int index] { get { return All()[index - 1]; } }
+        public System.Collections.IEnumerator GetEnumerator() { return All().GetEnumerator(); }
         string Sid(string trustee)
         {
             if (string.Equals(trustee, "Everyone", StringComparison.OrdinalIgnoreCase) || trustee == SRepo.EveryoneSid) return SRepo.EveryoneSid;
@@ -79,7 +94,9 @@ namespace LFSO91Lib
         }
         public LFAccessControlEntry AddAccessControlEntryByName(string trustee, EntryAce_Scope scope)
         {
-            var a = new SAce { Sid = Sid(trustee), Scope = scope }; acl.Add(a); return new LFAccessControlEntry(this, a);
+            var sid = Sid(trustee);
+            if (acl.Any(x => x.Sid == sid && x.Scope == scope)) throw Err.Make(LFError.NAME_CONFLICT, "'" + trustee + "' already has an access control entry of that scope.");
+            var a = new SAce { Sid = sid, Scope = scope }; acl.Add(a); return new LFAccessControlEntry(this, a);
         }
         public LFAccessControlEntry RetrieveAccessControlEntryByName(string trustee, EntryAce_Scope scope, ILFObject obj)
         {
@@ -94,10 +111,11 @@ namespace LFSO91Lib
 
     public class LFAccessControlEntry : ILFObject
     {
-        internal ILFAccessRights Owner; internal SAce A;
+        internal ILFAccessRights Owner; internal SAce A; internal ILFEntry From;
         internal LFAccessControlEntry(ILFAccessRights owner, SAce a) { Owner = owner; A = a; Db = owner.Db; }
         STrustee T { get { return Db.R.Trustees.Values.FirstOrDefault(t => t.Sid == A.Sid); } }
-        public object Object { get { return Owner.E; } }
+        /// <summary>The entry the access control entry belongs to: this one, or the folder it is inherited from.</summary>
+        public object Object { get { return From ?? Owner.E; } }
         public EntryAce_Scope Scope { get { return A.Scope; } set { A.Scope = value; } }
         public object Trustee { get { var t = T; return t == null ? new LFSecurableTrustee { Db = Db, T = new STrustee { Name = "Everyone", Sid = SRepo.EveryoneSid, IsGroup = true } } : LFTrusteeFactory.Wrap(Db, t); } }
         public string TrusteeName { get { var t = T; return t == null ? "Everyone" : t.Name; } }

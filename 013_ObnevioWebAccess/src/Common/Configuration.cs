@@ -256,9 +256,23 @@ namespace Obnevio.WebAccess.Common
             return repositories.Elements("Repository").Select(r => (IRepositoryConfiguration)new RepositoryConfiguration(r)).ToList();
         }
 
+        /// <summary>
+        /// The dialogs that read their query as JSON (the entry picker, the recycled items) are
+        /// passed the name quoted, e.g. "Repository" with its quotes: that name is the one inside.
+        /// </summary>
         public override void ValidateRepository(string repositoryName)
         {
             IRepositoryConfiguration configuration;
+            if (repositoryName != null && repositoryName.Length > 1 && repositoryName[0] == '"' && repositoryName[repositoryName.Length - 1] == '"')
+            {
+                try
+                {
+                    repositoryName = new System.Web.Script.Serialization.JavaScriptSerializer().Deserialize<string>(repositoryName);
+                }
+                catch (ArgumentException)
+                {
+                }
+            }
             if (!TryRetrieveRepositoryConfiguration(repositoryName, out configuration))
             {
                 throw new ArgumentException(string.Format("The repository '{0}' is not configured.", repositoryName));

@@ -169,20 +169,13 @@ namespace Obnevio.WebAccess.Dialogs
             m_repositoryName = serializer.ConvertToType<string>(dummy);
             dummy = serializer.DeserializeObject(Request.QueryString["DlgTitle"]);
             m_pageTitle = Resources.StringTable.GetString(serializer.ConvertToType<string>(dummy));
-            dummy = serializer.DeserializeObject(Request.QueryString["ValidEntryTypes"]);
-            m_validEntryTypes = serializer.ConvertToType<string[]>(dummy);
-            dummy = serializer.DeserializeObject(Request.QueryString["ValidEntryTypesMsg"]);
-            m_validEntryTypesMsg = serializer.ConvertToType<string[]>(dummy);
-            dummy = serializer.DeserializeObject(Request.QueryString["EntriesPerPage"]);
-            m_entriesPerPage = serializer.ConvertToType<int[]>(dummy);
-            dummy = serializer.DeserializeObject(Request.QueryString["ExcludeEntryList"]);
-            m_excludeEntryList = serializer.ConvertToType<int[]>(dummy);
-            dummy = serializer.DeserializeObject(Request.QueryString["ExcludeErrorMsg"]);
-            m_excludeErrorMsg = serializer.ConvertToType<string[]>(dummy);
-            dummy = serializer.DeserializeObject(Request.QueryString["ShowEntryTypes"]);
-            m_showEntryTypes = serializer.ConvertToType<string[]>(dummy);
-            dummy = serializer.DeserializeObject(Request.QueryString["AllowMultipleSelect"]);
-            m_allowMultipleSelect = serializer.ConvertToType<bool[]>(dummy);
+            m_validEntryTypes = serializer.Deserialize<string[]>(Request.QueryString["ValidEntryTypes"]);
+            m_validEntryTypesMsg = serializer.Deserialize<string[]>(Request.QueryString["ValidEntryTypesMsg"]);
+            m_entriesPerPage = serializer.Deserialize<int[]>(Request.QueryString["EntriesPerPage"]);
+            m_excludeEntryList = serializer.Deserialize<int[]>(Request.QueryString["ExcludeEntryList"]);
+            m_excludeErrorMsg = serializer.Deserialize<string[]>(Request.QueryString["ExcludeErrorMsg"]);
+            m_showEntryTypes = serializer.Deserialize<string[]>(Request.QueryString["ShowEntryTypes"]);
+            m_allowMultipleSelect = serializer.Deserialize<bool[]>(Request.QueryString["AllowMultipleSelect"]);
 
             // A start path that resolves to an entry takes precedence over StartLocation; any
             // failure in lookup or parsing falls back to it.
@@ -225,8 +218,7 @@ namespace Obnevio.WebAccess.Dialogs
                 // the ID 1 defaults apply.
                 if (!string.IsNullOrEmpty(Request.QueryString["StartLocation"]))
                 {
-                    dummy = serializer.DeserializeObject(Request.QueryString["StartLocation"]);
-                    m_startLocation = serializer.ConvertToType<int[]>(dummy);
+                    m_startLocation = serializer.Deserialize<int[]>(Request.QueryString["StartLocation"]);
                 }
             }
             

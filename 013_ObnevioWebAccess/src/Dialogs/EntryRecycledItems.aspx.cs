@@ -137,8 +137,7 @@ namespace Obnevio.WebAccess.Dialogs
             // above apply.
             if (!String.IsNullOrEmpty(Request.QueryString["StartLocation"]))
             {
-                args = serializer.DeserializeObject(Request.QueryString["StartLocation"]);
-                m_startLocation = serializer.ConvertToType<int[]>(args);
+                m_startLocation = serializer.Deserialize<int[]>(Request.QueryString["StartLocation"]);
             }
          }
     }

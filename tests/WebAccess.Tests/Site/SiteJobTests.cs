@@ -134,9 +134,10 @@ namespace WebAccess.Tests.SiteJobs {
             Assert.NotEqual(0, scan);
             Assert.NotEqual(0, notes);
 
-            Reply thumbnail = m_host.Page("Thumbnail.aspx", "repoName=Repository&documentId=" + scan + "&pageNum=1", null);
+            // the page's own thumbnail (the 40 by 30 image), not the 100 by 120 image that tells of a missing page
+            Reply thumbnail = m_host.Page("Thumbnail.aspx", "r=Repository&i=" + scan + "&p=1", null);
             Assert.Equal("image/png", thumbnail.ContentType);
-            Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, thumbnail.Data.Take(4));
+            using (var shown = Image.FromStream(new MemoryStream(thumbnail.Data))) Assert.Equal(new Size(40, 30), shown.Size);
 
             string image = "ImageDisplay.aspx?db=Repository&id=" + scan + "&p=1&s=100&r=0";
             Assert.Contains("src=\"" + image + "\"", m_host.Page("Light/DocumentView.aspx", "db=Repository&id=" + scan, null).Body);

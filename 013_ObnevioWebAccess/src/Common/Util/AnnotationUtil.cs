@@ -68,12 +68,19 @@ namespace Obnevio.WebAccess.Common.Util
     /// </summary>
     public static class AnnotationUtil
     {
-        /// <summary>The properties of an annotation of a page (of a version, when given).</summary>
+        /// <summary>
+        /// The properties of an annotation of a page (of a version, when given); the ID may carry the
+        /// "ann_" prefix of the viewer's annotation elements. A negative ID is a new annotation.
+        /// </summary>
         public static CachedAnnotationInfo GetAnnotationInfo(string repositoryName, int documentId, int version, int pageNumber, string annotationId, WebAccessSession session)
         {
             LFDocumentPages pages = session.GetPages(repositoryName, documentId, Math.Max(0, version));
             LFPage page = pages[pageNumber];
             int id;
+            if (annotationId != null && annotationId.StartsWith("ann_", StringComparison.Ordinal))
+            {
+                annotationId = annotationId.Substring(4);
+            }
             if (!int.TryParse(annotationId, NumberStyles.Integer, CultureInfo.InvariantCulture, out id) || id < 0)
             {
                 return new CachedAnnotationInfo { IsNew = true, CreatorName = session.ConnectionManager.GetRepositoryByNameEx(repositoryName).Conn.UserName };

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Resources;
@@ -122,8 +123,8 @@ namespace Obnevio.WebAccessHandlers
                 if (args.ContainsKey("multisortcolumncode") && args.ContainsKey("multisortisascs"))
                 {
                     customSortColumns = new List<SortColumn>();
-                    object[] multisortcolumncode = (object[])args["multisortcolumncode"];
-                    object[] multisortisascs = (object[])args["multisortisascs"];
+                    object[] multisortcolumncode = args["multisortcolumncode"] is ArrayList ? ((ArrayList)args["multisortcolumncode"]).ToArray() : (object[])args["multisortcolumncode"];
+                    object[] multisortisascs = args["multisortisascs"] is ArrayList ? ((ArrayList)args["multisortisascs"]).ToArray() : (object[])args["multisortisascs"];
                     // The loop indexes both arrays by the same position, so multisortisascs must
                     // be at least as long as multisortcolumncode or the cast throws
                     // IndexOutOfRange.
@@ -152,6 +153,8 @@ namespace Obnevio.WebAccessHandlers
                     sortColumnName = (string)args["sortcolumnname"];
                     sortColumnName = sortColumnName.Replace("&nbsp;", " ");
                     sortIsAsc = (bool)args["sortisasc"];
+                    if (Obnevio.WebAccess.Common.UserSettings.SortColumn.TryParseNameString(sortColumnName, sortIsAsc, false, out sortColumn))
+                        customSortColumns = new List<SortColumn> { sortColumn };
                 }
 
                 // The mask flags are keyed on presence alone, so sending "maskDocuments": false

@@ -38,8 +38,8 @@ namespace Obnevio.WebAccess.js_src.EmbeddableViewer
             String pPath = this.Request.PhysicalPath;
             // Walks two folders up from the page's physical path to reach the site folder that
             // holds js-src\comp.
-            String parent1 = pPath.Substring(0, pPath.LastIndexOf("\\"));
-            parent1 = parent1.Substring(0, parent1.LastIndexOf("\\"));
+            String parent1 = pPath.Substring(0, pPath.LastIndexOfAny(new[] { '\\', '/' }));
+            parent1 = parent1.Substring(0, parent1.LastIndexOfAny(new[] { '\\', '/' }));
             String filePath = parent1 + "\\js-src\\comp\\EmbeddableViewer" + JS_SUFFIX;
 
             // Config is written before the script file because the script reads

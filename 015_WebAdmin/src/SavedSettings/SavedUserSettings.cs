@@ -97,7 +97,8 @@ namespace WebAdmin.SavedSettings
         }
 
         /// <summary>
-        /// Creates or overwrites the file for this name.
+        /// Creates or overwrites the file for this name; a setting that can't be serialized leaves
+        /// the file as it was.
         /// </summary>
         public void SaveSetting(string settingName, WebTrustee setting)
         {
@@ -105,9 +106,10 @@ namespace WebAdmin.SavedSettings
             {
                 XmlSerializer xml = new XmlSerializer(typeof(WebTrustee));
                 string filename = MakeFileName(settingName);
-                using (FileStream fs = File.Create(filename))
+                using (MemoryStream ms = new MemoryStream())
                 {
-                    xml.Serialize(fs, setting);
+                    xml.Serialize(ms, setting);
+                    File.WriteAllBytes(filename, ms.ToArray());
                 }
             }
         }

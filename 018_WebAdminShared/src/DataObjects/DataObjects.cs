@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Resources;
 using System.Web;
+using System.Xml.Serialization;
 
 
 namespace WebAdminShared.DataObjects
@@ -138,6 +139,7 @@ namespace WebAdminShared.DataObjects
     }
 
     [Serializable]
+    [XmlInclude(typeof(WebLfUser)), XmlInclude(typeof(WebLFGroup)), XmlInclude(typeof(WebWindowsUser)), XmlInclude(typeof(WebLdapUser)), XmlInclude(typeof(WebEveryone))]
     public class WebTrustee
     {
         public string Name;

@@ -7,10 +7,10 @@ namespace WebAdminShared.DataObjects
     /// ClassificationLevels and ModifyAllUserAreas share 0x80000, so they cannot be told apart in a
     /// mask, and converting that value to a name returns only one of them. All is 0x3FFFFFFF, bits
     /// 0 to 29, which is exactly the OR of Trustee through Discussions. A privilege placed above
-    /// bit 29 would fall outside All. The enum has no [Flags] attribute, so a combined value
-    /// formats as a number rather than as a list of names.
+    /// bit 29 would fall outside All. A combined value formats as a list of names.
     /// </summary>
     [Serializable]
+    [Flags]
     public enum WebPrivileges
     {
         /// <summary>

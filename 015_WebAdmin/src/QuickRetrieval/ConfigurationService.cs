@@ -6,7 +6,7 @@ namespace WebAdmin.QuickRetrieval
 {
     /// <summary>
     /// The Web Admin configuration dialog: system check, log level, and the Windows account used
-    /// for system-manager work.
+    /// for system-manager work; and the user's preferences of the settings dialog.
     /// </summary>
     public class ConfigurationService : QuickRetrievalType
     {
@@ -61,6 +61,25 @@ namespace WebAdmin.QuickRetrieval
             {
                 SetSysmanagerCookie(string.IsNullOrEmpty(info.SystemName) ? info.UserName : info.SystemName + "\\" + info.UserName, info.PassWord);
             }
+        }
+
+        /// <summary>
+        /// Saves the preferences of the settings dialog (WebAdminSetting): the language, the time
+        /// zone (its Olson name), the Hijri calendar, where help opens (0 online first, 1 local) and
+        /// the toolbar (text, images or both).
+        /// </summary>
+        public void SetPreferences(string language, string timeZone, bool useHijri, int helpLocation, TType toolbarType)
+        {
+            ProfileHelper profile = new SessionCache(Context.Session).GetProfileHelper();
+            profile.Language = language;
+            profile.TimeZone = timeZone;
+            profile.UseHijri = useHijri ? "1" : "0";
+            profile.HelpLocation = helpLocation;
+            profile.ToolbarType = toolbarType;
+            profile.Save();
+            // QuickRetrievalBase caches these for the session.
+            new SessionCache(Context.Session).RemoveItem("CurrentProperties");
+            new SessionCache(Context.Session).RemoveItem("ToolbarType");
         }
 
         /// <summary>

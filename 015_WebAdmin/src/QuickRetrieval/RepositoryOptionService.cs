@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Web;
+using RepAccessInterface;
 using WebAdminShared;
 using WebAdminShared.Interfaces;
 using WebAdminShared.DataObjects;
@@ -60,6 +61,25 @@ namespace WebAdmin.QuickRetrieval
             // isClear is passed through unchanged. What it clears is decided by the options
             // connection.
             return GetRepositoryOption(serverName, repoName).SetOutlookImport(webOption, isClear);
+        }
+
+        IGroupWatermark GetGroupWatermark(string serverName, string repoName)
+        {
+            RepositoryConnection connection = ConnectionCache.GetCurrent(Context.Session).GetConnection(serverName, repoName, Context.Session);
+            return connection.GroupWatermark();
+        }
+
+        /// <summary>
+        /// The repository's default watermark (the options' watermark tab).
+        /// </summary>
+        public WebWatermark LoadGroupWatermark(string serverName, string repoName)
+        {
+            return GetGroupWatermark(serverName, repoName).GetProperty();
+        }
+
+        public void SetGroupWatermark(string serverName, string repoName, WebWatermark watermark)
+        {
+            GetGroupWatermark(serverName, repoName).SetProperty(watermark);
         }
 
         /// <summary>

@@ -85,6 +85,12 @@ start_webaccess() {
     wait -n || true
 }
 
+start_authservice() {
+    # The authentication service (009, hosted by LfAuthenticationService/): Web Admin's web.config points at it.
+    dotnet build LfAuthenticationService/LfAuthenticationService.csproj -nologo -v:q -clp:NoSummary
+    exec mono LfAuthenticationService/bin/Debug/net48/LfAuthenticationService.exe
+}
+
 start_designer() {
     # Workflow Designer (Obnevio.Workflow.Designer): the WinForms program under Mono, on the X display in DISPLAY.
     if [ -z "${DISPLAY:-}" ]; then
@@ -101,6 +107,7 @@ case "${1:-build}" in
         case "${2:-}" in
             webadmin) start_webadmin ;;
             webaccess) start_webaccess ;;
+            authservice) start_authservice ;;
             designer) start_designer "${@:3}" ;;
             *) echo "usage: ./build.sh start <program>   (programs: see README.md)"; exit 2 ;;
         esac ;;

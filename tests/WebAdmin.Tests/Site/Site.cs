@@ -15,7 +15,7 @@ using System.Xml.Linq;
 // (the template 015_WebAdmin/nginx.conf), on free ports, over a copy of 015_WebAdmin/src, so the
 // profile the app writes (Registration.xml) starts empty. The repository stand-in starts from the
 // seed beside it. ASP.NET compiles into a temp dir of its own.
-public sealed class WebAdminSite : IDisposable {
+public class WebAdminSite : IDisposable {
     readonly string dir = Path.Combine(Path.GetTempPath(), "WebAdminSite-" + Guid.NewGuid().ToString("N"));
     readonly List<Process> processes = new List<Process>();
     public int Port { get; private set; }
@@ -37,6 +37,7 @@ public sealed class WebAdminSite : IDisposable {
         Copy(src, Root);
         XDocument seed = XDocument.Load(Path.Combine(src, "bin/RepositoryServer.seed.xml"));
         seed.Save(Path.Combine(dir, "seed.xml"));
+        Prepare();
 
         Port = FreePort();
         int fastcgi = FreePort();
@@ -61,6 +62,10 @@ public sealed class WebAdminSite : IDisposable {
         }
     }
 
+    // What a site tried behind a check that stays in force writes to its folder before it starts.
+    protected virtual void Prepare() {
+    }
+
     void Start(string name, string command) {
         var info = new ProcessStartInfo("/bin/sh", "-c \"exec " + command + " > " + name + ".log 2>&1\"") { UseShellExecute = false, WorkingDirectory = dir };
         info.EnvironmentVariables["OBNEVIO_REPOSITORY_SEED"] = Path.Combine(dir, "seed.xml");
@@ -77,7 +82,7 @@ public sealed class WebAdminSite : IDisposable {
             Copy(sub, Path.Combine(to, Path.GetFileName(sub)));
     }
 
-    static int FreePort() {
+    protected static int FreePort() {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         int port = ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -85,7 +90,7 @@ public sealed class WebAdminSite : IDisposable {
         return port;
     }
 
-    public void Dispose() {
+    public virtual void Dispose() {
         foreach (Process process in processes) {
             if (!process.HasExited)
                 Process.Start("kill", process.Id.ToString()).WaitForExit();
@@ -110,25 +115,37 @@ public sealed class Browser {
         port = site.Port;
     }
 
+    public IDictionary<string, string> Cookies {
+        get { return cookies; }
+    }
+
     // The CI cookie the QuickRetrieval handlers leave: user, repository, privileges, server info.
     public Dictionary<string, object> CI {
         get { return Json.Deserialize<Dictionary<string, object>>(cookies["CI"]); }
     }
 
     public Reply Get(string pathAndQuery) {
-        return Send("GET", pathAndQuery, null, null);
+        return Send("GET", pathAndQuery, null, null, null);
     }
 
-    // A call of the browser client: service s, method f, the arguments as JSON in P1..Pn, from a
-    // page whose query names the server and repository.
+    // A file the browser client posts (multipart/form-data) to a handler.
+    public Reply Upload(string path, string fileName, byte[] content) {
+        string boundary = Guid.NewGuid().ToString("N");
+        byte[] head = Encoding.UTF8.GetBytes("--" + boundary + "\r\nContent-Disposition: form-data; name=\"file\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+        byte[] tail = Encoding.UTF8.GetBytes("\r\n--" + boundary + "--\r\n");
+        return Send("POST", path, head.Concat(content).Concat(tail).ToArray(), "multipart/form-data; boundary=" + boundary, null);
+    }
+
+    // A call of the browser client: service s, method f, the arguments as JSON in P1..Pn, the user's
+    // date and time patterns in d and t, from a page whose query names the server and repository.
     public Reply Call(string handler, string service, string method, string pageQuery, params object[] args) {
-        var form = new StringBuilder("s=" + service + "&f=" + method + "&p=0");
+        var form = new StringBuilder("s=" + service + "&f=" + method + "&p=0&d=M%2Fd%2Fyyyy&t=h%3Amm+tt");
         for (int i = 0; i < args.Length; i++)
             form.Append("&P" + (i + 1) + "=" + HttpUtility.UrlEncode(Json.Serialize(args[i])));
-        return Send("POST", "/" + handler, form.ToString(), "http://127.0.0.1:" + port + "/lfs/Home.aspx?" + pageQuery);
+        return Send("POST", "/" + handler, Encoding.UTF8.GetBytes(form.ToString()), "application/x-www-form-urlencoded", "http://127.0.0.1:" + port + "/lfs/Home.aspx?" + pageQuery);
     }
 
-    Reply Send(string method, string path, string form, string referer) {
+    Reply Send(string method, string path, byte[] body, string contentType, string referer) {
         using (var client = new TcpClient("127.0.0.1", port)) {
             client.ReceiveTimeout = client.SendTimeout = 300000;
             var head = new StringBuilder(method + " " + path + " HTTP/1.0\r\nHost: 127.0.0.1:" + port + "\r\n");
@@ -136,9 +153,9 @@ public sealed class Browser {
                 head.Append("Cookie: " + string.Join("; ", cookies.Select(c => c.Key + "=" + c.Value)) + "\r\n");
             if (referer != null)
                 head.Append("Referer: " + referer + "\r\n");
-            byte[] body = Encoding.UTF8.GetBytes(form ?? "");
-            if (form != null)
-                head.Append("Content-Type: application/x-www-form-urlencoded\r\nContent-Length: " + body.Length + "\r\n");
+            body = body ?? new byte[0];
+            if (contentType != null)
+                head.Append("Content-Type: " + contentType + "\r\nContent-Length: " + body.Length + "\r\n");
             byte[] request = Encoding.ASCII.GetBytes(head + "\r\n");
             NetworkStream stream = client.GetStream();
             stream.Write(request, 0, request.Length);

@@ -87,7 +87,7 @@ namespace Obnevio.RepositoryAccess
 
     public static class Template
     {
-        public static TemplateInfo Create(TemplateInfo info, bool returnIfExists, Session session) { return Store.Create(info, returnIfExists, session); }
+        public static TemplateInfo Create(TemplateInfo info, bool freeName, Session session) { return Store.Create(info, freeName, session); }
         public static void Delete(int id, Session session) { Store.Delete<TemplateInfo>(session, id); }
         public static TemplateInfoReader EnumAll(Session session) { return new TemplateInfoReader(Store.All<TemplateInfo>(session)); }
         public static TemplateInfo GetInfo(int id, Session session) { return Store.Get<TemplateInfo>(session, id); }
@@ -128,6 +128,7 @@ namespace Obnevio.RepositoryAccess
         public string Description { get; set; }
         public LfColor? Color { get; set; }
         internal override string Key { get { return Name; } }
+        internal override void AddSuffix(string suffix) { Name += suffix; }
         public int FieldCount { get { return FieldIds.Count; } }
 
         /// <summary>The field at a 1-based position.</summary>
@@ -197,7 +198,7 @@ namespace Obnevio.RepositoryAccess
 
     public static class Field
     {
-        public static FieldInfo Create(FieldInfo info, bool returnIfExists, Session session) { return Store.Create(info, returnIfExists, session); }
+        public static FieldInfo Create(FieldInfo info, bool freeName, Session session) { return Store.Create(info, freeName, session); }
         public static void Delete(int id, Session session) { Store.Delete<FieldInfo>(session, id); }
         public static FieldInfo GetInfo(int id, Session session) { return Store.Get<FieldInfo>(session, id); }
         public static FieldInfo GetInfo(string name, Session session) { return Store.Get<FieldInfo>(session, name); }
@@ -244,6 +245,7 @@ namespace Obnevio.RepositoryAccess
         public bool IsMultiValue { get; set; }
         public bool IsRequired { get; set; }
         internal override string Key { get { return Name; } }
+        internal override void AddSuffix(string suffix) { Name += suffix; }
 
         /// <summary>The choices of a list field.</summary>
         public List<string> GetItemList() { return Items.ToList(); }
@@ -351,7 +353,7 @@ namespace Obnevio.RepositoryAccess
 
     public static class Tag
     {
-        public static TagInfo Create(TagInfo info, bool returnIfExists, Session session) { return Store.Create(info, returnIfExists, session); }
+        public static TagInfo Create(TagInfo info, bool freeName, Session session) { return Store.Create(info, freeName, session); }
         public static void Delete(int id, Session session) { Store.Delete<TagInfo>(session, id); }
         public static TagInfoReader EnumAll(Session session) { return new TagInfoReader(Store.All<TagInfo>(session)); }
         public static TagInfo GetInfo(int id, Session session) { return Store.Get<TagInfo>(session, id); }
@@ -368,11 +370,14 @@ namespace Obnevio.RepositoryAccess
         public string Description { get; set; }
         public bool IsSecure { get; set; }
         public bool IsWatermarkMandatory { get; set; }
-        public string WatermarkText { get; set; }
+        string watermarkText;
+        /// <summary>The watermark's text; "" when the tag has none.</summary>
+        public string WatermarkText { get { return watermarkText ?? ""; } set { watermarkText = value; } }
         public WatermarkPosition WatermarkPosition { get; set; }
         public int WatermarkRotationAngle { get; set; }
         public int WatermarkTextSize { get; set; }
         internal override string Key { get { return Name; } }
+        internal override void AddSuffix(string suffix) { Name += suffix; }
 
         public TagEntrySecurity GetAccessControl() { return Security.CopyAs<TagEntrySecurity>(); }
         public void SetAccessControl(TagEntrySecurity security) { Security = security.CopyAs<TagEntrySecurity>(); }
@@ -408,7 +413,7 @@ namespace Obnevio.RepositoryAccess
 
     public static class EntryLinkType
     {
-        public static EntryLinkTypeInfo Create(EntryLinkTypeInfo info, bool returnIfExists, Session session) { return Store.Create(info, returnIfExists, session); }
+        public static EntryLinkTypeInfo Create(EntryLinkTypeInfo info, bool freeName, Session session) { return Store.Create(info, freeName, session); }
         public static EntryLinkTypeInfoReader EnumAll(Session session) { return new EntryLinkTypeInfoReader(Store.All<EntryLinkTypeInfo>(session)); }
         public static EntryLinkTypeInfo GetInfo(int id, Session session) { return Store.Get<EntryLinkTypeInfo>(session, id); }
     }
@@ -422,6 +427,7 @@ namespace Obnevio.RepositoryAccess
         public string TargetLabel { get; set; }
         public string Description { get; set; }
         internal override string Key { get { return SourceLabel + "\u0001" + TargetLabel; } }
+        internal override void AddSuffix(string suffix) { SourceLabel += suffix; TargetLabel += suffix; }
 
         internal override void OnSave(RepositoryState repo)
         {
@@ -441,7 +447,7 @@ namespace Obnevio.RepositoryAccess
 
     public static class Stamp
     {
-        public static StampInfo Create(StampInfo info, bool returnIfExists, Session session) { return Store.Create(info, returnIfExists, session); }
+        public static StampInfo Create(StampInfo info, bool freeName, Session session) { return Store.Create(info, freeName, session); }
         public static StampInfoReader EnumPublicStamps(Session session) { return new StampInfoReader(Store.All<StampInfo>(session)); }
         public static StampInfo GetInfo(int id, Session session) { return Store.Get<StampInfo>(session, id); }
         public static StampInfo GetInfoPublic(string name, Session session) { return Store.Get<StampInfo>(session, name); }
@@ -455,6 +461,7 @@ namespace Obnevio.RepositoryAccess
         public string Name { get; set; }
         public byte[] ImageData { get; set; }
         internal override string Key { get { return Name; } }
+        internal override void AddSuffix(string suffix) { Name += suffix; }
 
         internal override void OnSave(RepositoryState repo)
         {
@@ -470,8 +477,21 @@ namespace Obnevio.RepositoryAccess
     public static class ClassificationLevel
     {
         public static ClassificationLevelInfoReader Enum(Session session) { return new ClassificationLevelInfoReader(Store.All<ClassificationLevelInfo>(session).OrderBy(c => c.LevelNumber)); }
-        public static ClassificationLevelInfo GetInfo(int id, Session session) { return Store.Get<ClassificationLevelInfo>(session, id); }
-        public static void Delete(int id, Session session) { Store.Delete<ClassificationLevelInfo>(session, id); }
+        /// <summary>The level with the given level number (the number names a level).</summary>
+        public static ClassificationLevelInfo GetInfo(int level, Session session)
+        {
+            ClassificationLevelInfo c = Store.All<ClassificationLevelInfo>(session).FirstOrDefault(x => x.LevelNumber == level);
+            if (c == null)
+                throw new ObjectNotFoundException(string.Format("The classification level {0} was not found.", level));
+            return c;
+        }
+
+        public static void Delete(int level, Session session)
+        {
+            ClassificationLevelInfo c = GetInfo(level, session);
+            c.Delete();
+            c.Save();
+        }
     }
 
     public sealed class ClassificationLevelInfoReader : InfoReader<ClassificationLevelInfo> { internal ClassificationLevelInfoReader(IEnumerable<ClassificationLevelInfo> e) : base(e) { } }

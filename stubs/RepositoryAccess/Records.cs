@@ -17,6 +17,7 @@ namespace Obnevio.RepositoryAccess.Records
         public string Name { get; set; }
         public string Description { get; set; }
         internal override string Key { get { return Name; } }
+        internal override void AddSuffix(string suffix) { Name += suffix; }
 
         internal override void OnSave(RepositoryState repo)
         {
@@ -42,7 +43,7 @@ namespace Obnevio.RepositoryAccess.Records
 
     public static class Location
     {
-        public static LocationInfo Create(LocationInfo info, bool returnIfExists, Session session) { return Store.Create(info, returnIfExists, session); }
+        public static LocationInfo Create(LocationInfo info, bool freeName, Session session) { return Store.Create(info, freeName, session); }
         public static LocationInfoReader EnumAll(Session session) { return new LocationInfoReader(Store.All<LocationInfo>(session)); }
         public static LocationInfo GetInfo(int id, Session session) { return Store.Get<LocationInfo>(session, id); }
         public static LocationInfo GetInfo(string name, Session session) { return Store.Get<LocationInfo>(session, name); }
@@ -76,7 +77,7 @@ namespace Obnevio.RepositoryAccess.Records
 
     public static class Event
     {
-        public static EventInfo Create(EventInfo info, bool returnIfExists, Session session) { return Store.Create(info, returnIfExists, session); }
+        public static EventInfo Create(EventInfo info, bool freeName, Session session) { return Store.Create(info, freeName, session); }
         public static EventInfoReader EnumAll(Session session) { return new EventInfoReader(Store.All<EventInfo>(session)); }
         public static EventInfo GetInfo(int id, Session session) { return Store.Get<EventInfo>(session, id); }
         public static EventInfo GetInfo(string name, Session session) { return Store.Get<EventInfo>(session, name); }
@@ -98,7 +99,8 @@ namespace Obnevio.RepositoryAccess.Records
 
     // ---- calendar cycles ----
 
-    public enum CalendarCycleType { Month = 0, Day = 1, Monthly = 2 }
+    /// <summary>A cycle of months or of weekdays; Month and Monthly name the same value.</summary>
+    public enum CalendarCycleType { Month = 0, Monthly = 0, Day = 1 }
     public enum MonthOfYear { January = 1, February, March, April, May, June, July, August, September, October, November, December }
 
     public class PeriodAndDescription
@@ -111,7 +113,8 @@ namespace Obnevio.RepositoryAccess.Records
 
     public static class CalendarCycle
     {
-        public static CalendarCycleInfo Create(CalendarCycleInfo info, Session session) { return Store.Create(info, false, session); }
+        /// <summary>Creates a cycle; a taken code gets the first free " (n)" suffix.</summary>
+        public static CalendarCycleInfo Create(CalendarCycleInfo info, Session session) { return Store.Create(info, true, session); }
         public static CalendarCycleInfoReader EnumAll(Session session) { return new CalendarCycleInfoReader(Store.All<CalendarCycleInfo>(session)); }
         public static CalendarCycleInfo GetInfo(int id, Session session) { return Store.Get<CalendarCycleInfo>(session, id); }
         public static CalendarCycleInfo GetInfo(string code, Session session) { return Store.Get<CalendarCycleInfo>(session, code); }
@@ -153,7 +156,7 @@ namespace Obnevio.RepositoryAccess.Records
 
     public static class CutoffCriterion
     {
-        public static CutoffCriterionInfo Create(CutoffCriterionInfo info, bool returnIfExists, Session session) { return Store.Create(info, returnIfExists, session); }
+        public static CutoffCriterionInfo Create(CutoffCriterionInfo info, bool freeName, Session session) { return Store.Create(info, freeName, session); }
         public static CutoffCriterionInfoReader EnumAll(Session session) { return new CutoffCriterionInfoReader(Store.All<CutoffCriterionInfo>(session)); }
         public static CutoffCriterionInfo GetInfo(int id, Session session) { return Store.Get<CutoffCriterionInfo>(session, id); }
         public static CutoffCriterionInfo GetInfo(string name, Session session) { return Store.Get<CutoffCriterionInfo>(session, name); }
@@ -223,7 +226,7 @@ namespace Obnevio.RepositoryAccess.Records
 
     public static class DispositionSchedule
     {
-        public static DispositionScheduleInfo Create(DispositionScheduleInfo info, bool returnIfExists, Session session) { return Store.Create(info, returnIfExists, session); }
+        public static DispositionScheduleInfo Create(DispositionScheduleInfo info, bool freeName, Session session) { return Store.Create(info, freeName, session); }
         public static DispositionScheduleInfoReader EnumAll(Session session) { return new DispositionScheduleInfoReader(Store.All<DispositionScheduleInfo>(session)); }
         public static DispositionScheduleInfo GetInfo(int id, Session session) { return Store.Get<DispositionScheduleInfo>(session, id); }
         public static DispositionScheduleInfo GetInfo(string name, Session session) { return Store.Get<DispositionScheduleInfo>(session, name); }

@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Principal;
+using System.Xml.Linq;
 
 namespace Obnevio.RepositoryAccess
 {
@@ -76,8 +77,14 @@ namespace Obnevio.RepositoryAccess
                 : d.DriveType == System.IO.DriveType.Network ? DriveType.Network : d.DriveType == System.IO.DriveType.CDRom ? DriveType.CDRom : DriveType.Other)).ToList().AsReadOnly();
         }
 
+        /// <summary>
+        /// The folders in a folder of this machine. Callers build Windows-form paths (a drive with
+        /// "\" appended, "\" after each folder); where the separator is "/" they are read with it.
+        /// </summary>
         internal static IEnumerable<string> Directories(string path)
         {
+            if (Path.DirectorySeparatorChar == '/')
+                path = System.Text.RegularExpressions.Regex.Replace((path ?? "").Replace('\\', '/'), "/+", "/");
             return Directory.GetDirectories(path).Select(d => Path.GetFileName(d)).OrderBy(d => d).ToList();
         }
 
@@ -272,6 +279,56 @@ namespace Obnevio.RepositoryAccess
         {
             Repo = repo;
             Entries.Add(new EntryRecord { Id = 1, Name = "", Type = EntryType.Folder });
+        }
+
+        /// <summary>
+        /// Adds what a seed's Repository element holds besides its administrators: Folder and
+        /// Document elements (nested as in the repository; deleted="time" with deletedBy puts one
+        /// in the recycle bin; a document's Lock elements are persistent locks, checkedOut and
+        /// versioned mark a check-out) and Certificate elements (base64 DER, user: the associated
+        /// account).
+        /// </summary>
+        internal void Seed(XElement repository)
+        {
+            AddEntries(repository, Find(1));
+            foreach (XElement c in repository.Elements("Certificate"))
+                Certificates.Add(new LfX509Certificate(new X509Certificate2(Convert.FromBase64String(c.Value.Trim())), SeedSid(c)));
+        }
+
+        void AddEntries(XElement parent, EntryRecord folder)
+        {
+            foreach (XElement x in parent.Elements().Where(x => x.Name == "Folder" || x.Name == "Document"))
+            {
+                EntryRecord e = new EntryRecord
+                {
+                    Id = Entries.Max(y => y.Id) + 1, ParentId = folder.Id, Name = (string)x.Attribute("name"),
+                    Type = x.Name == "Folder" ? EntryType.Folder : EntryType.Document, Extension = (string)x.Attribute("extension") ?? "",
+                    PageCount = (int?)x.Attribute("pages") ?? 0, FileSize = (long?)x.Attribute("size") ?? 0,
+                    CheckedOut = (bool?)x.Attribute("checkedOut") ?? false, UnderVersionControl = (bool?)x.Attribute("versioned") ?? false,
+                    Deleted = x.Attribute("deleted") != null, DeletedTime = (DateTime?)x.Attribute("deleted") ?? DateTime.MinValue,
+                    DeleterName = (string)x.Attribute("deletedBy")
+                };
+                Entries.Add(e);
+                foreach (XElement l in x.Elements("Lock"))
+                    Locks.Add(new LockRecord
+                    {
+                        EntryId = e.Id, Sid = SeedSid(l).Value, Token = Guid.NewGuid().ToString(), Comment = (string)l.Attribute("comment") ?? "",
+                        Created = (DateTime)l.Attribute("created"), LifeTime = LockLifeTime.lfPersistentLock
+                    });
+                AddEntries(x, e);
+            }
+        }
+
+        // the account a seed element names in its user attribute
+        SecurityIdentifier SeedSid(XElement e)
+        {
+            string user = (string)e.Attribute("user");
+            if (user == null)
+                return null;
+            AccountInfo a = Repo.Table(typeof(AccountInfo)).Cast<AccountInfo>().FirstOrDefault(x => string.Equals(x.Name, user, StringComparison.OrdinalIgnoreCase));
+            if (a == null)
+                throw new InvalidDataException(string.Format("The seed names the account {0}, which repository {1} does not hold.", user, Repo.Name));
+            return a.Sid;
         }
 
         internal void AddVolume(string name, string path)
@@ -556,7 +613,14 @@ namespace Obnevio.RepositoryAccess
                 return false;
             RepositoryState r = session.Repo;
             lock (Store.Gate)
-                return r.Content.Entries.Remove(entry);
+            {
+                // a folder goes with what it holds
+                List<int> gone = new List<int> { entry.Id };
+                for (int i = 0; i < gone.Count; i++)
+                    gone.AddRange(r.Content.Entries.Where(e => e.ParentId == gone[i] && e.Id != gone[i]).Select(e => e.Id));
+                r.Content.Locks.RemoveAll(l => gone.Contains(l.EntryId));
+                return r.Content.Entries.RemoveAll(e => gone.Contains(e.Id)) > 0;
+            }
         }
 
         /// <summary>Restores the entry into the folder at path.</summary>
@@ -589,17 +653,21 @@ namespace Obnevio.RepositoryAccess
         readonly List<EntryLockListingRow> rows;
         EntryLockListing(List<EntryLockListingRow> rows) : base(rows) { this.rows = rows; }
 
+        /// <summary>The persistent locks that hold documents checked out.</summary>
         public static EntryLockListing GetListing(int maxRows, PersistentLockColumn column, SortDirection direction, Session session)
         {
-            return GetListing(maxRows, new EntryLockListingSettings { PersistentLocksOnly = true, SortColumn = column, SortDirection = direction }, session);
+            return Listing(maxRows, new EntryLockListingSettings { PersistentLocksOnly = true, SortColumn = column, SortDirection = direction }, true, session);
         }
 
-        public static EntryLockListing GetListing(int maxRows, EntryLockListingSettings settings, Session session)
+        public static EntryLockListing GetListing(int maxRows, EntryLockListingSettings settings, Session session) { return Listing(maxRows, settings, false, session); }
+
+        static EntryLockListing Listing(int maxRows, EntryLockListingSettings settings, bool checkedOutOnly, Session session)
         {
             RepositoryState r = session.Repo;
             lock (Store.Gate)
             {
                 IEnumerable<EntryLockListingRow> rows = r.Content.Locks.Where(l => !settings.PersistentLocksOnly || l.LifeTime == LockLifeTime.lfPersistentLock)
+                    .Where(l => !checkedOutOnly || (r.Content.Find(l.EntryId) != null && r.Content.Find(l.EntryId).CheckedOut))
                     .Select(l => new EntryLockListingRow(l, r.Content.Find(l.EntryId), r.Content));
                 Func<EntryLockListingRow, object> key;
                 switch (settings.SortColumn)

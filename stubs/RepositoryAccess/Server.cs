@@ -7,6 +7,7 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
 using System.Security.Principal;
+using System.Text;
 using System.Threading;
 using Obnevio.RepositoryAccess.Admin;
 
@@ -156,31 +157,103 @@ namespace Obnevio.RepositoryAccess
                     throw new ObnevioRepositoryException(string.Format("No detached repository named {0} was found.", properties.Name), Errors.RepositoryNotFound);
                 if (State.Repositories.ContainsKey(repo.Name))
                     throw new ObnevioRepositoryException(string.Format("The repository {0} already exists.", repo.Name), Errors.ObjectExists);
+                if (MaximumRepositoriesAllowed > 0 && State.Repositories.Count >= MaximumRepositoriesAllowed)
+                    throw new ObnevioRepositoryException("The server holds the most repositories its licence allows.", Errors.AccessDenied);
                 properties.ApplyTo(repo);
                 State.Detached.Remove(repo.Name);
                 State.Repositories[repo.Name] = repo;
             }
         }
 
-        public void DetachRepository(string name, DetachRepositoryOptions options)
+        public void DetachRepository(string name, DetachRepositoryOptions options) { DetachRepository(name, options, false); }
+
+        /// <summary>Takes a repository off the server; with endSessions its open sessions are ended first, else they refuse it.</summary>
+        internal void DetachRepository(string name, DetachRepositoryOptions options, bool endSessions)
         {
             RequireAdministrator();
             lock (Store.Gate)
             {
                 RepositoryState repo = GetRepository(name);
                 if (State.Sessions.Any(s => s.Repo == repo))
-                    throw new ObnevioRepositoryException(string.Format("The repository {0} is in use.", name), Errors.InUse);
+                {
+                    if (!endSessions)
+                        throw new ObnevioRepositoryException(string.Format("The repository {0} is in use.", name), Errors.InUse);
+                    foreach (SessionInfo s in State.Sessions.Where(s => s.Repo == repo).ToList())
+                        SessionInfo.Terminate(State, s.SessionId);
+                }
                 State.Repositories.Remove(name);
                 if (options != DetachRepositoryOptions.Delete)
                     State.Detached[name] = repo;
             }
         }
 
-        public void ChangeDatabase(string repositoryName, string databaseName, ChangeDatabaseOption options)
+        /// <summary>Points the repository at another database, given as an ODBC connection string.</summary>
+        public void ChangeDatabase(string repositoryName, string connectionString, ChangeDatabaseOption options)
         {
             RequireAdministrator();
+            Dictionary<string, string> c = ConnectionStringValues(connectionString);
+            string dbq;
+            if (!c.TryGetValue("DBQ", out dbq) && !c.ContainsKey("Server"))
+                throw new ObnevioRepositoryException("The connection string names no database server.", Errors.InvalidEntryId);
             lock (Store.Gate)
-                GetRepository(repositoryName).DatabaseName = databaseName;
+            {
+                RepositoryState repo = GetRepository(repositoryName);
+                string v;
+                repo.SqlUserId = c.TryGetValue("UID", out v) ? v : null;
+                if (dbq != null)
+                {
+                    repo.Dbms = SqlDbmsType.OracleSql;
+                    repo.DatabaseServer = dbq;
+                    repo.DatabaseName = null;
+                    repo.OracleDriver = c.TryGetValue("DRIVER", out v) ? v : null;
+                }
+                else
+                {
+                    repo.Dbms = SqlDbmsType.SqlServer2005;
+                    repo.DatabaseServer = c["Server"];
+                    repo.DatabaseName = c.TryGetValue("Database", out v) ? v : null;
+                    repo.OracleDriver = null;
+                }
+            }
+        }
+
+        /// <summary>The pairs of an ODBC connection string: KEY=value; or KEY={value}; ("}}" in braces stands for "}").</summary>
+        internal static Dictionary<string, string> ConnectionStringValues(string s)
+        {
+            Dictionary<string, string> values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            s = s ?? "";
+            int i = 0;
+            while (i < s.Length)
+            {
+                int eq = s.IndexOf('=', i);
+                if (eq < 0)
+                    break;
+                string key = s.Substring(i, eq - i).Trim();
+                StringBuilder value = new StringBuilder();
+                i = eq + 1;
+                if (i < s.Length && s[i] == '{')
+                {
+                    for (i++; i < s.Length && !(s[i] == '}' && (i + 1 == s.Length || s[i + 1] != '}')); i++)
+                    {
+                        value.Append(s[i]);
+                        if (s[i] == '}')
+                            i++;
+                    }
+                    int semi = s.IndexOf(';', i);
+                    i = semi < 0 ? s.Length : semi + 1;
+                }
+                else
+                {
+                    int semi = s.IndexOf(';', i);
+                    if (semi < 0)
+                        semi = s.Length;
+                    value.Append(s.Substring(i, semi - i).Trim());
+                    i = semi + 1;
+                }
+                if (key.Length > 0)
+                    values[key] = value.ToString();
+            }
+            return values;
         }
 
         internal RepositoryState GetRepository(string name)
@@ -475,11 +548,18 @@ namespace Obnevio.RepositoryAccess
 
     public sealed class SessionInfoReader : InfoReader<SessionInfo> { internal SessionInfoReader(IEnumerable<SessionInfo> e) : base(e) { } }
 
-    /// <summary>A task the server runs for a session; the stand-in runs it at once and keeps its result until Close.</summary>
+    /// <summary>
+    /// A task the server runs for a session. It stays running while it is polled: each Refresh
+    /// takes it a quarter further, and the one that reaches 100 percent does the work (a failure
+    /// leaves its error code). Cancel ends it with the work undone. It is kept until Close.
+    /// </summary>
     public class LongOperation
     {
+        const int Step = 25;
         internal RepositoryState Repo;
         internal object Result;
+        readonly Func<LongOperation, object> work;
+        readonly object poll = new object();
         bool cancelled;
 
         internal LongOperation(Session session, OperationType type, Func<LongOperation, object> work)
@@ -489,18 +569,9 @@ namespace Obnevio.RepositoryAccess
             Type = type;
             Id = Guid.NewGuid();
             OperationBegan = DateTime.UtcNow;
+            this.work = work;
             lock (Store.Gate)
                 Session.Operations.Add(this);
-            try
-            {
-                Result = work(this);
-            }
-            catch (ObnevioRepositoryException e)
-            {
-                ErrorCode = e.ErrorCode == 0 ? Errors.InvalidEntryId : e.ErrorCode;
-            }
-            PercentComplete = 100;
-            IsCompleted = true;
         }
 
         public Guid Id { get; private set; }
@@ -523,12 +594,43 @@ namespace Obnevio.RepositoryAccess
             }
         }
 
-        public void Refresh() { }
+        /// <summary>Polls the operation: it goes a step further, and does its work at the last step.</summary>
+        public void Refresh()
+        {
+            lock (poll)
+            {
+                if (IsCompleted)
+                    return;
+                if (PercentComplete + Step < 100)
+                {
+                    PercentComplete += Step;
+                    return;
+                }
+                try
+                {
+                    Result = work(this);
+                }
+                catch (ObnevioRepositoryException e)
+                {
+                    ErrorCode = e.ErrorCode == 0 ? Errors.InvalidEntryId : e.ErrorCode;
+                }
+                finally
+                {
+                    PercentComplete = 100;
+                    IsCompleted = true;
+                }
+            }
+        }
 
+        /// <summary>Stops a running operation before it does its work.</summary>
         public void Cancel()
         {
-            if (!IsCompleted)
-                cancelled = true;
+            lock (poll)
+                if (!IsCompleted)
+                {
+                    cancelled = true;
+                    IsCompleted = true;
+                }
         }
 
         /// <summary>Releases the operation; it can't be read afterwards.</summary>
@@ -721,9 +823,10 @@ namespace Obnevio.RepositoryAccess.Admin
         public ServerManagement(string serverName) : this(new Server(serverName)) { }
 
         public void DetachRepository(string name, DetachRepositoryOptions options) { server.DetachRepository(name, options); }
+        /// <summary>Deletes a repository; its open sessions (the caller's own among them) are ended.</summary>
         public void DeleteRepository(string name, DeleteRepositoryOptions options)
         {
-            server.DetachRepository(name, options == DeleteRepositoryOptions.Detach ? DetachRepositoryOptions.Detach : DetachRepositoryOptions.Delete);
+            server.DetachRepository(name, options == DeleteRepositoryOptions.Detach ? DetachRepositoryOptions.Detach : DetachRepositoryOptions.Delete, true);
         }
 
         public ReadOnlyCollection<KeyValuePair<string, DriveType>> GetDriveLetters()

@@ -107,18 +107,30 @@ namespace Obnevio.RepositoryAccess
                 return s.Repo.Table(typeof(T)).Select(x => (T)x.Copy(s)).ToList();
         }
 
-        /// <summary>Creates a copy of info in the session's repository; a taken name gives Id -1 when returnIfExists.</summary>
-        internal static T Create<T>(T info, bool returnIfExists, Session s) where T : InfoBase
+        /// <summary>
+        /// Creates a new object in the session's repository from info. With freeName, a taken name
+        /// gets the first free " (n)" suffix from 2 up (clones and pastes yield a new object);
+        /// without, a taken name is refused.
+        /// </summary>
+        internal static T Create<T>(T info, bool freeName, Session s) where T : InfoBase
         {
             T copy = (T)info.Copy(s);
             copy.Id = 0;
             lock (Gate)
-                if (returnIfExists && copy.Key != null && s.Repo.Table(copy.Table).Any(x => string.Equals(x.Key, copy.Key, StringComparison.OrdinalIgnoreCase)))
+            {
+                if (freeName && copy.Key != null)
                 {
-                    copy.Id = -1;
-                    return copy;
+                    List<InfoBase> table = s.Repo.Table(copy.Table);
+                    T named = copy;
+                    for (int i = 2; table.Any(x => string.Equals(x.Key, named.Key, StringComparison.OrdinalIgnoreCase)); i++)
+                    {
+                        named = (T)copy.Copy(s);
+                        named.AddSuffix(string.Format(" ({0})", i));
+                    }
+                    copy = named;
                 }
-            copy.Save();
+                copy.Save();
+            }
             return copy;
         }
 
@@ -169,6 +181,7 @@ namespace Obnevio.RepositoryAccess
                 RepositoryState repo = new RepositoryState(this, (string)r.Attribute("name"), (string)r.Attribute("path"));
                 foreach (XElement a in r.Elements("Administrator"))
                     repo.AddAdministrator((string)a.Attribute("name"), (string)a.Attribute("password"));
+                repo.Content.Seed(r);
                 Repositories[repo.Name] = repo;
             }
         }
@@ -249,6 +262,8 @@ namespace Obnevio.RepositoryAccess
         internal virtual string Key { get { return null; } }
         internal virtual Type Table { get { return GetType(); } }
         internal virtual InfoBase Clone() { return (InfoBase)MemberwiseClone(); }
+        /// <summary>Appends a suffix to the name that makes up the Key.</summary>
+        internal virtual void AddSuffix(string suffix) { throw new NotSupportedException(); }
         internal virtual void OnDelete(RepositoryState repo) { }
         internal virtual void OnSave(RepositoryState repo) { }
 

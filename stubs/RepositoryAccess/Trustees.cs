@@ -207,11 +207,13 @@ namespace Obnevio.RepositoryAccess
     {
         internal const string LdapSidPrefix = "S-1-9-1-";
 
+        /// <summary>Everyone and the built-in Windows groups: Windows accounts that are groups.</summary>
+        internal static bool IsWellKnownGroup(string sid) { return sid == "S-1-1-0" || sid == "S-1-5-11" || sid.StartsWith("S-1-5-32-"); }
+
         internal static TrusteeType KindOf(SecurityIdentifier sid, RepositoryState r)
         {
             if (sid == null) return TrusteeType.Unknown;
             string v = sid.Value;
-            if (v == "S-1-1-0" || v == "S-1-5-32-545" || v == "S-1-5-11") return TrusteeType.SystemGroup;
             if (v == "S-1-3-0" || v == "S-1-5-18" || v == "S-1-5-19" || v == "S-1-5-20") return TrusteeType.System;
             if (v.StartsWith(LdapSidPrefix)) return TrusteeType.Ldap;
             AccountInfo a = Account.Find(sid, r);
@@ -396,7 +398,10 @@ namespace Obnevio.RepositoryAccess
                 else if (t != null)
                     sid = t.Sid;
                 else if (name.IndexOf("=", StringComparison.Ordinal) > 0 && name.IndexOf(",", StringComparison.Ordinal) > 0)
+                {
                     sid = LdapSid(name);
+                    AccountName = name;
+                }
                 else if (string.Equals(name, "Everyone", StringComparison.OrdinalIgnoreCase))
                     sid = new SecurityIdentifier("S-1-1-0");
                 else
@@ -446,6 +451,7 @@ namespace Obnevio.RepositoryAccess
                     AccountName = "CREATOR OWNER";
                 else
                 {
+                    IsUser = !Trustee.IsWellKnownGroup(sid.Value);
                     if (t != null && t.AccountName != null)
                     {
                         AccountName = t.AccountName;
@@ -492,7 +498,7 @@ namespace Obnevio.RepositoryAccess
                 return r.Table(typeof(AccountInfo)).Cast<AccountInfo>().FirstOrDefault(a => a.Sid == sid);
         }
 
-        public static AccountInfo Create(AccountInfo info, bool returnIfExists, Session session) { return Store.Create(info, returnIfExists, session); }
+        public static AccountInfo Create(AccountInfo info, bool freeName, Session session) { return Store.Create(info, freeName, session); }
 
         public static AccountInfo GetInfo(SecurityIdentifier sid, Session session)
         {
@@ -540,6 +546,7 @@ namespace Obnevio.RepositoryAccess
         public SecurityIdentifier Sid { get; internal set; }
         public TrusteeType TrusteeType { get { return this is GroupInfo ? TrusteeType.DatabaseGroup : TrusteeType.DatabaseAccount; } }
         internal override string Key { get { return Name; } }
+        internal override void AddSuffix(string suffix) { Name += suffix; }
         internal override Type Table { get { return typeof(AccountInfo); } }
 
         internal TrusteeInfo Record()

@@ -257,7 +257,7 @@ namespace Obnevio.RepositoryAccess
             VolumeInfo old = repo.Table(typeof(VolumeInfo)).Cast<VolumeInfo>().FirstOrDefault(v => v.Id == Id);
             if (old != null && old.IsWriteOnce && !IsWriteOnce)
                 throw new ObnevioRepositoryException("A permanent volume stays permanent.", (int)VolumeErrorCodes.volVolumeReadOnly);
-            if (old != null && old.IsEncrypted && IsLocked)
+            if (old != null && old.IsLocked && IsLocked)
                 throw new ObnevioRepositoryException("The volume is locked.", (int)VolumeErrorCodes.volVolumeLocked);
             if (Security == null)
                 Security = repo.Content.DefaultVolumeSecurity.CopyAs<VolumeSecurity>();

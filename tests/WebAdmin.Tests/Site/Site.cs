@@ -120,15 +120,23 @@ public sealed class Browser {
     }
 
     // A call of the browser client: service s, method f, the arguments as JSON in P1..Pn, from a
-    // page whose query names the server and repository.
+    // page whose query names the server and repository; d and t are the client's date and time
+    // patterns.
     public Reply Call(string handler, string service, string method, string pageQuery, params object[] args) {
         var form = new StringBuilder("s=" + service + "&f=" + method + "&p=0");
         for (int i = 0; i < args.Length; i++)
             form.Append("&P" + (i + 1) + "=" + HttpUtility.UrlEncode(Json.Serialize(args[i])));
+        form.Append("&d=" + HttpUtility.UrlEncode("MM/dd/yyyy") + "&t=" + HttpUtility.UrlEncode("hh:mm:ss tt"));
         return Send("POST", "/" + handler, form.ToString(), "http://127.0.0.1:" + port + "/lfs/Home.aspx?" + pageQuery);
     }
 
-    Reply Send(string method, string path, string form, string referer) {
+    // A post of the browser's pages to one of the site's handlers (export, import), with the
+    // User-Agent header a browser sends.
+    public Reply Post(string path, string body, string contentType) {
+        return Send("POST", path, body, null, contentType, "Mozilla/5.0 (X11; Linux x86_64)");
+    }
+
+    Reply Send(string method, string path, string form, string referer, string type = "application/x-www-form-urlencoded", string agent = null) {
         using (var client = new TcpClient("127.0.0.1", port)) {
             client.ReceiveTimeout = client.SendTimeout = 300000;
             var head = new StringBuilder(method + " " + path + " HTTP/1.0\r\nHost: 127.0.0.1:" + port + "\r\n");
@@ -136,9 +144,11 @@ public sealed class Browser {
                 head.Append("Cookie: " + string.Join("; ", cookies.Select(c => c.Key + "=" + c.Value)) + "\r\n");
             if (referer != null)
                 head.Append("Referer: " + referer + "\r\n");
+            if (agent != null)
+                head.Append("User-Agent: " + agent + "\r\n");
             byte[] body = Encoding.UTF8.GetBytes(form ?? "");
             if (form != null)
-                head.Append("Content-Type: application/x-www-form-urlencoded\r\nContent-Length: " + body.Length + "\r\n");
+                head.Append("Content-Type: " + type + "\r\nContent-Length: " + body.Length + "\r\n");
             byte[] request = Encoding.ASCII.GetBytes(head + "\r\n");
             NetworkStream stream = client.GetStream();
             stream.Write(request, 0, request.Length);

@@ -1,0 +1,38 @@
+using System.Linq;
+using Xunit;
+using static SignedIn;
+
+// A cutoff instruction with a calendar cycle, exported to XML and imported back as the browser's
+// export and import pages post them.
+[Collection(SignedIn.Collection)]
+public class CutoffTests {
+    const int CutoffXml = 12; // XmlType.Cutoff
+    readonly WebAdminSite site;
+
+    public CutoffTests(WebAdminSite site) {
+        this.site = site;
+    }
+
+    [Fact]
+    public void AMonthlyCycleIsExportedAsMonthsAndImportedBack() {
+        Browser browser = Admin(site);
+        string cycle = Unique("Quarters"), cutoff = Unique("Quarterly");
+        int cycleId = (int)Ok(browser.Write("CycleService", "CreateCycle", new { Code = cycle, Description = "ends", Type = 0,
+            Definitions = new[] { new { Name = 3, Description = "Q1" }, new { Name = 6, Description = "Q2" } } }));
+        int cutoffId = (int)Ok(browser.Write("CutoffService", "CreateCutoff", new { Name = cutoff, Description = "", Type = 2, CycyleId = cycleId, Events = new string[0] }));
+
+        string xml = browser.Post("/ExportHttpHandler.ashx", "server=localhost&repository=Repository1&type=" + CutoffXml + "&ids=" + cutoffId, "application/x-www-form-urlencoded").Body;
+        Assert.Contains("cycletype=\"M\"><cm ordinal=\"3\" descrip=\"Q1\" /><cm ordinal=\"6\" descrip=\"Q2\" /></cycle>", xml);
+
+        Ok(browser.Write("CutoffService", "DeleteCutoffs", new[] { cutoffId }));
+        const string boundary = "----cutoffs";
+        string form = string.Concat(new[] { "server", "localhost", "repository", "Repository1", "importXml", "0", "type", CutoffXml.ToString() }
+            .Select((v, i) => i % 2 == 0 ? "--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + v + "\"\r\n\r\n" : v + "\r\n"));
+        form += "--" + boundary + "\r\nContent-Disposition: form-data; name=\"file\"; filename=\"cutoffs.xml\"\r\nContent-Type: text/xml\r\n\r\n" + xml + "\r\n--" + boundary + "--\r\n";
+        Assert.Equal("{\"Error\":null}", browser.Post("/HttpHandler/ImportHttpHandler.ashx", form, "multipart/form-data; boundary=" + boundary).Body);
+
+        var imported = Row(browser.List("CutoffService", "GetCutoffs"), "Name", cutoff);
+        Assert.Equal(cycle + "(ends)", imported["Period"]);
+        Assert.Equal(cycleId, Row(browser.List("CycleService", "GetCycles"), "Code", cycle)["ID"]);
+    }
+}

@@ -145,7 +145,13 @@ public sealed class Browser {
         return Send("POST", "/" + handler, Encoding.UTF8.GetBytes(form.ToString()), "application/x-www-form-urlencoded", "http://127.0.0.1:" + port + "/lfs/Home.aspx?" + pageQuery);
     }
 
-    Reply Send(string method, string path, byte[] body, string contentType, string referer) {
+    // A post of the browser's pages to one of the site's handlers (export, import), with the
+    // User-Agent header a browser sends.
+    public Reply Post(string path, string body, string contentType) {
+        return Send("POST", path, Encoding.UTF8.GetBytes(body), contentType, null, "Mozilla/5.0 (X11; Linux x86_64)");
+    }
+
+    Reply Send(string method, string path, byte[] body, string contentType, string referer, string agent = null) {
         using (var client = new TcpClient("127.0.0.1", port)) {
             client.ReceiveTimeout = client.SendTimeout = 300000;
             var head = new StringBuilder(method + " " + path + " HTTP/1.0\r\nHost: 127.0.0.1:" + port + "\r\n");
@@ -153,6 +159,8 @@ public sealed class Browser {
                 head.Append("Cookie: " + string.Join("; ", cookies.Select(c => c.Key + "=" + c.Value)) + "\r\n");
             if (referer != null)
                 head.Append("Referer: " + referer + "\r\n");
+            if (agent != null)
+                head.Append("User-Agent: " + agent + "\r\n");
             body = body ?? new byte[0];
             if (contentType != null)
                 head.Append("Content-Type: " + contentType + "\r\nContent-Length: " + body.Length + "\r\n");

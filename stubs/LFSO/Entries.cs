@@ -275,7 +275,8 @@ namespace LFSO91Lib
             N.Type = Entry_Type.Shortcut; N.TargetId = target.N.Type == Entry_Type.Shortcut ? target.N.TargetId : target.N.Id; Insert(name, parent, autoRename);
         }
     }
-    public class LFShortcut : ILFShortcut { }
+    /// <summary>A new shortcut (the interop's coclass), as LFShortcutClass.</summary>
+    public class LFShortcut : ILFShortcut { public LFShortcut() { N = new SNode { Type = Entry_Type.Shortcut }; } }
     public class LFShortcutClass : LFShortcut { public LFShortcutClass() { N = new SNode { Type = Entry_Type.Shortcut }; } }
 
     public class ILFDocument : ILFHasTemplate

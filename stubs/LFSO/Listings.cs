@@ -51,14 +51,15 @@ namespace LFSO91Lib
                 case Column_Type.COLTYPE_ENTRY_CHECKED_OUT_BY: return n.CheckedOutBy == 0 ? (object)DBNull.Value : Name(r, n.CheckedOutBy);
                 case Column_Type.COLTYPE_ENTRY_IS_CHECKED_OUT: return n.CheckedOutBy != 0 ? 1 : 0;
                 case Column_Type.COL_IS_VC: return n.VersionControlled ? 1 : 0;
-                case Column_Type.CT_ISLOCKED: return n.LockOwner != 0 || n.PLockOwner != 0 ? 1 : 0;
+                case Column_Type.CT_ISLOCKED: return n.LockOwner != 0 || n.PLockOwner != 0 ? Name(r, n.LockOwner != 0 ? n.LockOwner : n.PLockOwner) : DBNull.Value;
                 case Column_Type.CT_LOCK: return n.PLockOwner == 0 ? (object)DBNull.Value : r.Trustees[n.PLockOwner].Sid;
+                case Column_Type.CT_ELECTPATH: return elect ? r.PathOf(n) + "." + n.Elect.Extension : (object)DBNull.Value;
                 case Column_Type.CT_PLLOCKOWNER: return n.PLockOwner == 0 ? (object)DBNull.Value : Name(r, n.PLockOwner);
                 case Column_Type.ENTRY_Shortcut_Target_ID: return target == null ? (object)DBNull.Value : target.Id;
                 case Column_Type.COLTYPE_ENTRY_TYPE_TARGET: return target == null ? (object)DBNull.Value : target.Type;
                 case Column_Type.COLTYPE_ENTRY_CLASS_LEVEL: return n.ClassLevel;
                 case Column_Type.COL_COMMENT: return n.Comment;
-                case Column_Type.LFCT_ENTRY_EFFECTIVE_RIGHTS: return db.Rights(n);
+                case Column_Type.LFCT_ENTRY_EFFECTIVE_RIGHTS: return new LFEffectiveRights(db.Rights(n));
                 case Column_Type.VERSION_NUMBER: return n.Versions.Count;
                 case Column_Type.Column_HasEmbeddedImage: return n.Pages.Any(p => p.Image != null) ? 1 : 0;
                 case Column_Type.AssociatedImageCount: return n.Pages.Count(p => p.Image != null);

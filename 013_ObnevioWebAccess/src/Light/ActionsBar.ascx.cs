@@ -132,6 +132,10 @@ namespace Obnevio.WebAccess.Light
                 }
                 if (!isReadOnly)
                 {
+                    ActionsList.Items.Add(new ListItem(StringTable.GetString("CHECK_IN_OR_OUT"), ACTION_IDS.CheckInCheckOut.ToString()));
+                }
+                if (!isReadOnly)
+                {
                     // The item keeps the MoveCopy id either way. Only its label drops to "Copy"
                     // without the move right.
                     ActionsList.Items.Add(new ListItem(conn.get_HasFeatureRight(Feature_Right.FR_DOC_MOVE) ? StringTable.GetString("MOVE_SLASH_COPY") : StringTable.GetString("COPY"), ACTION_IDS.MoveCopyAction.ToString()));
@@ -265,8 +269,10 @@ namespace Obnevio.WebAccess.Light
         protected void ActionButton_Click(object sender, EventArgs e)
         {
             int action = 0;
-            // A value that will not parse, including the placeholder, leaves action at 0.
-            int.TryParse(ActionsList.Value, out action);
+            // The options carry the action names; the placeholder "0" and a value that will not
+            // parse leave action at 0.
+            ACTION_IDS posted;
+            if (Enum.TryParse(ActionsList.Value, out posted)) action = (int)posted;
 
             string url = null;
             bool redirect = false;
@@ -617,7 +623,7 @@ namespace Obnevio.WebAccess.Light
         }
 
         /// <summary>
-        /// The values are what the list posts back, so changing a number changes the action an
+        /// The names are what the list posts back, so renaming a member changes the action an
         /// existing list item triggers.
         /// </summary>
         private enum ACTION_IDS

@@ -70,18 +70,22 @@ start_webadmin() {
 start_webaccess() {
     # Web Access (013): fastcgi-mono-server4 serving 013_ObnevioWebAccess/src behind nginx (013_ObnevioWebAccess/nginx.conf).
     # The site's temp folder (emptied when it starts) and Mono's compiled pages go under the run's temp dir.
+    # Email the site sends goes to an SMTP sink on localhost:2525 (Config/WebAccessConfig.xml, MailSettings),
+    # which keeps each message as a file in the run's mail folder (Debian's python3-aiosmtpd).
     dotnet build 013_ObnevioWebAccess/Obnevio.WebAccess.csproj -nologo -v:q -clp:NoSummary
-    local root="$PWD/013_ObnevioWebAccess/src" tmp fastcgi web
+    local root="$PWD/013_ObnevioWebAccess/src" tmp fastcgi web smtp
     tmp="$(mktemp -d)"
+    /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox "$tmp/mail" &
+    smtp=$!
     sed -e "s|@TMP@|$tmp|g" -e "s|@ROOT@|$root|g" 013_ObnevioWebAccess/nginx.conf > "$tmp/nginx.conf"
     (cd "$root" && TMPDIR="$tmp" exec fastcgi-mono-server4 /applications=/:"$root" /socket=tcp:127.0.0.1:9082) &
     fastcgi=$!
     nginx -p "$tmp" -c "$tmp/nginx.conf" -e "$tmp/error.log" &
     web=$!
     # expanded now: the function's locals are gone when the trap runs
-    trap "kill $web $fastcgi 2>/dev/null; wait; rm -rf '$tmp'" EXIT
+    trap "kill $web $fastcgi $smtp 2>/dev/null; wait; rm -rf '$tmp'" EXIT
     trap 'exit 0' INT TERM
-    echo "Web Access: http://127.0.0.1:8082/ (Ctrl-C ends it)"
+    echo "Web Access: http://127.0.0.1:8082/ (mail sent: $tmp/mail/new; Ctrl-C ends it)"
     wait -n || true
 }
 

@@ -5,17 +5,17 @@
 <form id="form1" runat="server">
 <div id="mainForm" runat="server"></div>
 <wa:EmailBasketCtrl id="emailBasketCtrl" runat="server" />
-<asp:RadioButton id="linksRadio" runat="server" />
-<asp:RadioButton id="filesRadio" runat="server" />
-<asp:RadioButton id="zipRadio" runat="server" />
+<asp:RadioButton id="linksRadio" GroupName="AttachmentType" runat="server" />
+<asp:RadioButton id="filesRadio" GroupName="AttachmentType" runat="server" />
+<asp:RadioButton id="zipRadio" GroupName="AttachmentType" runat="server" />
 <table><tr id="profileRow" runat="server"></tr></table>
 <select id="ProfileDropDown" runat="server"></select>
 <select id="ImageFormatSelect" runat="server"></select>
 <asp:CheckBox id="CBPassword" runat="server" />
 <asp:TextBox id="TBPassword" runat="server" />
 <asp:TextBox id="TBPassword2" runat="server" />
-<asp:RadioButton id="DoUseOutlook" runat="server" />
-<asp:RadioButton id="DoNotUseOutlook" runat="server" />
+<asp:RadioButton id="DoUseOutlook" GroupName="MailClient" runat="server" />
+<asp:RadioButton id="DoNotUseOutlook" GroupName="MailClient" runat="server" />
 <div id="MailSettingsWarningMessageSection" runat="server"></div>
 <asp:Label id="MailSettingsWarningMessage" runat="server" />
 <asp:Label id="msgLbl" runat="server" />

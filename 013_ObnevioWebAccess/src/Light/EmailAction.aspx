@@ -14,9 +14,9 @@
 <textarea id="TextArea1" runat="server"></textarea>
 <div id="profileRow" runat="server"></div>
 <asp:DropDownList id="ProfileDropDown" runat="server" />
-<input type="radio" id="SendURL" runat="server" />
+<input type="radio" id="SendURL" name="SendType" runat="server" />
 <div id="ExportSendTypes" runat="server"></div>
-<input type="radio" id="SendFiles" runat="server" />
+<input type="radio" id="SendFiles" name="SendType" runat="server" />
 <asp:DropDownList id="ImageFormatSelect" runat="server" />
 <div id="WatermarkSection" runat="server"></div>
 <asp:DropDownList id="SelectWatermark" runat="server" />

@@ -10,20 +10,20 @@
 <div id="ExportTitle" runat="server"></div>
 <div id="OptionExportSection" runat="server"></div>
 <div id="PageSelectionSection" runat="server"></div>
-<input type="radio" id="Quantity1" runat="server" />
-<input type="radio" id="Quantity2" runat="server" />
+<input type="radio" id="Quantity1" name="Quantity" runat="server" />
+<input type="radio" id="Quantity2" name="Quantity" runat="server" />
 <input type="text" id="PageRange" runat="server" />
 <asp:CustomValidator id="PageRangeValidator" runat="server" OnServerValidate="PageRangeValidate" />
 <div id="ImageSection" runat="server"></div>
-<input type="radio" id="ImageSelect" runat="server" />
+<input type="radio" id="ImageSelect" name="ExportType" value="0" runat="server" />
 <asp:DropDownList id="HowImageExport" runat="server" />
 <input type="password" id="pdfpassword" runat="server" />
 <div id="WatermarkSection" runat="server"></div>
 <asp:DropDownList id="SelectWatermark" runat="server" />
 <div id="TextSection" runat="server"></div>
-<input type="radio" id="TextSelect" runat="server" />
+<input type="radio" id="TextSelect" name="ExportType" value="2" runat="server" />
 <div id="ElectronicSection" runat="server"></div>
-<input type="radio" id="ElectronicSelect" runat="server" />
+<input type="radio" id="ElectronicSelect" name="ExportType" value="4" runat="server" />
 <div id="ElectFileDescription" runat="server"></div>
 <div id="ExportReasonSection" runat="server"></div>
 <asp:DropDownList id="SelectExportReason" runat="server" />

@@ -11,7 +11,7 @@
 <div id="ElecPath" runat="server"></div>
 <upload:InputFile id="NewFile" runat="server" />
 <asp:Button id="AddReplaceFile" runat="server" OnClick="AddReplaceFile_Click" />
-<a id="ReturnLink" runat="server"></a>
+<a id="ReturnLink" runat="server"><%= Server.HtmlEncode(Obnevio.WebAccess.Resources.StringTable.GetString("RETURN")) %></a>
 </form>
 </body>
 </html>

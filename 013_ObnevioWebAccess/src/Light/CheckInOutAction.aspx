@@ -12,7 +12,7 @@
 <div id="CheckInSection" runat="server"></div>
 <input type="file" id="UploadCheckIn" runat="server" />
 <asp:Button id="CheckIn" runat="server" OnClick="CheckIn_Click" />
-<a id="ReturnLink" runat="server"></a>
+<a id="ReturnLink" runat="server"><%= Server.HtmlEncode(Obnevio.WebAccess.Resources.StringTable.GetString("RETURN")) %></a>
 </form>
 </body>
 </html>

@@ -13,7 +13,7 @@
 <asp:Button id="CreateShortcut" runat="server" OnClick="Create_Click" />
 <div id="DisplayResults" runat="server"></div>
 <div id="LocationSpan" runat="server"></div>
-<a id="ReturnLink" runat="server"></a>
+<a id="ReturnLink" runat="server"><%= Server.HtmlEncode(Obnevio.WebAccess.Resources.StringTable.GetString("RETURN")) %></a>
 </form>
 </body>
 </html>

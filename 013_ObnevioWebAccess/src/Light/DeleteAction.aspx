@@ -15,7 +15,7 @@
 <div id="SectionLocked" runat="server"></div>
 <div id="ListedItemsLocked" runat="server"></div>
 <asp:Button id="DeleteItems" runat="server" OnClick="Delete_Click" />
-<a id="ReturnLink" runat="server"></a>
+<a id="ReturnLink" runat="server"><%= Server.HtmlEncode(Obnevio.WebAccess.Resources.StringTable.GetString("RETURN")) %></a>
 </form>
 </body>
 </html>

@@ -33,7 +33,7 @@
 <div id="PDFExceededMessage" runat="server"></div>
 <asp:Button id="ConfirmDownload" runat="server" />
 <asp:Button id="DenyDownload" runat="server" />
-<a id="ReturnLink" runat="server"></a>
+<a id="ReturnLink" runat="server"><%= Server.HtmlEncode(Obnevio.WebAccess.Resources.StringTable.GetString("RETURN")) %></a>
 </form>
 </body>
 </html>

@@ -26,7 +26,7 @@
 <div id="LabelLetsCopy" runat="server"></div>
 <asp:Button id="MoveCopyItems" runat="server" OnClick="MoveCopy_Click" />
 <div id="MessageDiv" runat="server"></div>
-<a id="ReturnLink" runat="server"></a>
+<a id="ReturnLink" runat="server"><%= Server.HtmlEncode(Obnevio.WebAccess.Resources.StringTable.GetString("RETURN")) %></a>
 </form>
 </body>
 </html>

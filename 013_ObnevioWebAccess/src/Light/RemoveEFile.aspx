@@ -10,7 +10,7 @@
 <div id="ConfirmDelete" runat="server"></div>
 <div id="ConfirmMessage" runat="server"></div>
 <asp:Button id="Deleteitem" runat="server" OnClick="Delete_Click" />
-<a id="ReturnLink" runat="server"></a>
+<a id="ReturnLink" runat="server"><%= Server.HtmlEncode(Obnevio.WebAccess.Resources.StringTable.GetString("RETURN")) %></a>
 </form>
 </body>
 </html>

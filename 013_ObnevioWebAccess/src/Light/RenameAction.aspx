@@ -10,7 +10,7 @@
 <div id="RenameTitle" runat="server"></div>
 <input type="text" id="NewName" runat="server" />
 <asp:Button id="ChangeName" runat="server" OnClick="Rename_Click" />
-<a id="ReturnLink" runat="server"></a>
+<a id="ReturnLink" runat="server"><%= Server.HtmlEncode(Obnevio.WebAccess.Resources.StringTable.GetString("RETURN")) %></a>
 </form>
 </body>
 </html>

@@ -624,12 +624,18 @@ namespace Obnevio.WebAccess.Common
             }
         }
 
-        /// <summary>Records the browser's time zone (minutes from UTC and daylight saving shift) for the session.</summary>
+        /// <summary>
+        /// Records the browser's time zone (minutes from UTC and daylight saving shift) for the session, and as
+        /// "DetectedTZ" the tz database name of a zone with that offset and shift: this machine's own when it has them.
+        /// </summary>
         public void NotifyTimeZoneChange(int utcOffset, int dstOffset, string repositoryName, HttpSessionState session)
         {
             session["UTCOffset"] = utcOffset;
             session["DSTOffset"] = dstOffset;
             WebAccessSession.GetSessionObject(session).WebAccess_Browser_TimeOffset = TimeSpan.FromMinutes(utcOffset);
+            Func<TimeZoneInfo, bool> fits = zone => zone.BaseUtcOffset == TimeSpan.FromMinutes(utcOffset) && zone.SupportsDaylightSavingTime == (dstOffset != 0);
+            TimeZoneInfo detected = fits(TimeZoneInfo.Local) ? TimeZoneInfo.Local : TimeZoneInfo.GetSystemTimeZones().FirstOrDefault(fits);
+            session["DetectedTZ"] = detected == null ? null : detected.Id;
         }
 
         #endregion

@@ -8,9 +8,10 @@
 <uc:Header id="LightHeader" runat="server" />
 <div id="ErrorMessage" runat="server"></div>
 <asp:DropDownList id="TimeZoneList" runat="server" />
-<div id="CalendarSelectionDiv" runat="server"></div>
-<asp:RadioButton id="UseHijriButton" runat="server" />
-<asp:RadioButton id="UseGregorianButton" runat="server" />
+<div id="CalendarSelectionDiv" runat="server">
+<asp:RadioButton id="UseHijriButton" GroupName="Calendar" runat="server" />
+<asp:RadioButton id="UseGregorianButton" GroupName="Calendar" runat="server" />
+</div>
 <asp:Button id="SaveChangesButton" runat="server" OnClick="SaveChangesButton_Click" />
 <uc:Footer id="Footer" runat="server" />
 </form>

@@ -1,1 +1,1 @@
-<%@ Page Language="C#" Inherits="Obnevio.WebAccess.Light.ImageViewTile" %>
+<%@ Page Language="C#" Async="true" Inherits="Obnevio.WebAccess.Light.ImageViewTile" %>

@@ -289,14 +289,16 @@ namespace LFSO91Lib
 
     public enum Field_Type
     {
-        STRING = 0, FT_STRING = 0, FieldString = 0, szType_String = 0, AlphaNumeric = 0, SHORT_STRING = 0, FIELD_TYPE_STRING = 0,
-        FIELD_TYPE_LONG_INTEGER = 1, LONG = 1, FT_LONG = 1, LONG_INTEGER = 1, FieldLong = 1, Long_Integer = 1, szType_Long = 1,
-        FIELD_TYPE_SHORT_INTEGER = 2, SHORT_INTEGER = 2, SHORT = 2, FT_SHORT = 2, FieldShort = 2, Short_Integer = 2,
-        NUMERIC = 3, FIELD_TYPE_NUMERIC = 3, FT_NUMERIC = 3, FieldNumeric = 3, Double_Precision_Number = 3,
-        DATE = 4, Date = 4, FT_DATE = 4, FieldDate = 4, FIELD_TYPE_DATE = 4, LF_FT_DATE = 4,
-        TIME = 5, Time = 5, FT_TIME = 5, FieldTime = 5, LF_FT_TIME = 5, FIELD_TYPE_TIME = 5,
-        DATE_TIME = 6, DateTime = 6, FT_DATETIME = 6, FIELD_TYPE_DATE_TIME = 6, FieldDateTime = 6, LF_FT_TIMESTAMP = 6, szType_DateTime = 6,
-        FIELD_TYPE_LIST = 7, LIST = 7, List = 7, FT_LIST = 7, FieldStringList = 7, ftGenList = 7,
+        // Within a value the names stand in the order that makes Mono's Enum.ToString give the FIELD_TYPE_ name.
+        STRING = 0, FT_STRING = 0, FIELD_TYPE_STRING = 0, FieldString = 0, szType_String = 0, AlphaNumeric = 0,
+        LONG_INTEGER = 1, FIELD_TYPE_LONG_INTEGER = 1, LONG = 1, FT_LONG = 1, FieldLong = 1, Long_Integer = 1, szType_Long = 1,
+        SHORT_INTEGER = 2, FIELD_TYPE_SHORT_INTEGER = 2, SHORT = 2, FT_SHORT = 2, FieldShort = 2, Short_Integer = 2,
+        NUMERIC = 3, FT_NUMERIC = 3, FIELD_TYPE_NUMERIC = 3, FieldNumeric = 3, Double_Precision_Number = 3,
+        DATE = 4, Date = 4, FT_DATE = 4, FieldDate = 4, LF_FT_DATE = 4, FIELD_TYPE_DATE = 4,
+        TIME = 5, Time = 5, FIELD_TYPE_TIME = 5, FT_TIME = 5, FieldTime = 5, LF_FT_TIME = 5,
+        FIELD_TYPE_DATE_TIME = 6, DATE_TIME = 6, DateTime = 6, FT_DATETIME = 6, FieldDateTime = 6, LF_FT_TIMESTAMP = 6, szType_DateTime = 6,
+        // SHORT_STRING: its only caller (the Light field editor) offers and checks the field's list of values
+        LIST = 7, FIELD_TYPE_LIST = 7, List = 7, FT_LIST = 7, FieldStringList = 7, ftGenList = 7, SHORT_STRING = 7,
         DATA = 8, FT_BINARY = 8, FIELD_TYPE_BLOB = 8, FieldData = 8, szType_Blob = 8,
         Link = 9, LINK = 9, WALLink = 9, WAVLink = 9,
         FT_UNKNOWN = 10

@@ -11,7 +11,7 @@ using Obnevio.WebAccess.Resources;
 
 namespace Obnevio.WebAccess.Light
 {
-    public class EditFields : WebAccessPage
+    public partial class EditFields : WebAccessPage
     {
         private void ChildControl_OnHasError(object sender, OnErrorEventArgs args)
         {

@@ -175,6 +175,13 @@ namespace WebAccess.Tests.SiteJobs {
                 () => (IHttpHandler)BuildManager.CreateInstanceFromVirtualPath("~/" + path, typeof(IHttpHandler)));
         }
 
+        /// <summary>A web service (.asmx) called as its clients call it, a script service by JSON, else by SOAP (the body's content type).</summary>
+        public Reply Service(string path, string contentType, string body) {
+            var factory = (IHttpHandlerFactory)Activator.CreateInstance(Type.GetType("System.Web.Script.Services.ScriptHandlerFactory, System.Web.Extensions, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35", true));
+            return Run(new Worker(path, "", "POST", contentType, Encoding.UTF8.GetBytes(body)),
+                () => factory.GetHandler(HttpContext.Current, "POST", HttpContext.Current.Request.FilePath, HttpContext.Current.Request.PhysicalPath));
+        }
+
         /// <summary>A page's form posted with a file, as a browser posts a file field (multipart/form-data).</summary>
         public Reply Upload(string path, string query, Dictionary<string, string> form, string field, string fileName, byte[] data) {
             string boundary = "----" + Guid.NewGuid().ToString("N");

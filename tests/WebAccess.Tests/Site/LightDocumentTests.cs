@@ -1,0 +1,78 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Web;
+using Obnevio.WebAccess.Resources;
+using Xunit;
+using static WebAccess.Tests.SiteJobs.LightSteps;
+
+namespace WebAccess.Tests.SiteJobs {
+    /// <summary>A document in the Light pages: its page image zoomed, rotated and in tiles, and its fields edited.</summary>
+    [Collection("Web Access site")]
+    public class LightDocumentTests {
+        readonly SiteHost m_host;
+
+        public LightDocumentTests(WebSite site) { m_host = site.Host; }
+
+        static byte[] Png() {
+            using (var bitmap = new Bitmap(400, 300))
+            using (var stream = new MemoryStream()) {
+                bitmap.Save(stream, ImageFormat.Png);
+                return stream.ToArray();
+            }
+        }
+
+        [Fact]
+        public void ZoomsRotatesAndTilesThePageImage() {
+            m_host.LogIn("jdoe", "jdoe");
+            int folder = m_host.NewFolder("View " + Guid.NewGuid().ToString("N")), scan = m_host.Import(folder, "scan.png", Png());
+            string image = "ImageDisplay.aspx?db=Repository&id=" + scan + "&p=1";
+
+            Reply view = m_host.Page("Light/DocumentView.aspx", "db=Repository&id=" + scan, null);
+            Assert.Contains(image + "&s=100&r=0", m_host.Post(view, Fields("ZoomList", "100", "ChangeZoomButton", "Change")).Body);
+            Assert.Contains(image + "&s=60&r=90", m_host.Post(view, Fields("RotationList", "90", "RotateButton", "Rotate")).Body);
+
+            Reply viewer = m_host.Page("Light/ImageView.aspx", "db=Repository&id=" + scan + "&p=1", null);
+            Reply zoomed = m_host.Post(viewer, Fields("ZoomList", "100", "ChangeZoomButton", "Change"));
+            string tile = HttpUtility.HtmlDecode(Regex.Match(zoomed.Body, "src=\"ImageViewTile.aspx\\?([^\"]*)\"").Groups[1].Value);
+            Assert.Contains("&iv=100&", tile);
+            Reply png = m_host.Page("Light/ImageViewTile.aspx", tile, null);
+            Assert.Equal("image/png", png.ContentType);
+            Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Data.Take(4));
+        }
+
+        /// <summary>The field editor of the document, from its metadata view's link.</summary>
+        Reply Editor(int document) {
+            Reply metadata = m_host.Page("Light/MetadataView.aspx", "db=Repository&id=" + document, null);
+            string link = HttpUtility.HtmlDecode(Regex.Match(metadata.Body, "<a id=\"EditFields\" href=\"EditFields.aspx\\?([^\"]*)\">" + StringTable.GetString("EDIT_FIELDS") + "</a>").Groups[1].Value);
+            return m_host.Page("Light/EditFields.aspx", link, null);
+        }
+
+        [Fact]
+        public void EditsTheFieldsOfADocumentAndRefusesAValueNotOfTheFieldsType() {
+            m_host.LogIn("jdoe", "jdoe");
+            int folder = m_host.NewFolder("Fields " + Guid.NewGuid().ToString("N")), letter = m_host.Import(folder, "letter.txt", Encoding.UTF8.GetBytes("Dear"));
+
+            // no template yet: choose one, then fill its fields
+            Reply editor = Editor(letter);
+            Assert.Contains("<option selected=\"selected\" value=\"-1\">" + StringTable.GetString("NONE") + "</option>", editor.Body);
+            string general = Regex.Match(editor.Body, "<option value=\"(\\d+)\">General</option>").Groups[1].Value;
+            editor = m_host.Post(editor, Fields("TemplateList", general, "ChangeTemplateButton", "Change"));
+            string subject = Regex.Match(editor.Body, "<label for=\"(field\\d+input)\">Subject</label>").Groups[1].Value;
+            string date = Regex.Match(editor.Body, "<label for=\"(field\\d+input)\">Document Date</label>").Groups[1].Value;
+
+            Reply refused = m_host.Post(editor, Fields(subject, "Renewal", date, "soon", "SaveButton", "Save changes"));
+            Assert.Equal(StringTable.GetString("FIELDS_INVALID"), refused.Error());
+            Assert.Contains(string.Format(StringTable.GetString("FIELD_NOT_DATE"), System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern), refused.Body);
+
+            Reply saved = m_host.Post(editor, Fields(subject, "Renewal", date, "", "SaveButton", "Save changes"));
+            Assert.Equal("/Light/MetadataView.aspx?db=Repository&id=" + letter, saved.Location);
+            Assert.Contains("<b>Subject:</b> Renewal<br />", m_host.Page("Light/MetadataView.aspx", "db=Repository&id=" + letter, null).Body);
+            Assert.Contains("value=\"Renewal\"", Editor(letter).Body);
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using System.Text.RegularExpressions;
+using Obnevio.WebAccess.Resources;
+using Xunit;
+using static WebAccess.Tests.SiteJobs.LightSteps;
+
+namespace WebAccess.Tests.SiteJobs {
+    /// <summary>The full client's settings dialog and its resetting dialog, and the Light regional settings.</summary>
+    [Collection("Web Access site")]
+    public class SettingsTests {
+        readonly SiteHost m_host;
+
+        public SettingsTests(WebSite site) { m_host = site.Host; }
+
+        [Fact]
+        public void TheSettingsDialogShowsTheAccountAndResettingAsksFirst() {
+            m_host.LogIn("jdoe", "jdoe");
+            Reply settings = m_host.Page("Dialogs/Settings.aspx", "db=Repository&folid=1", null);
+            Assert.Equal(200, settings.Status);
+            Assert.Contains("<div id=\"ChangePasswordSection_AccountInfo\">" + string.Format(StringTable.GetString("LOGGED_IN_AS_FORMATTER"), "jdoe") + "</div>", settings.Body);
+            Assert.Contains(">" + StringTable.GetString("RESETTING_TO_DEFAULT") + "</button>", settings.Body);
+            // the dialog opens for a folder
+            Assert.Contains("System.ArgumentNullException", m_host.Page("Dialogs/Settings.aspx", "db=Repository", null).Body);
+
+            Reply resetting = m_host.Page("Dialogs/ResettingDialog.aspx", "RepositoryName=Repository", null);
+            Assert.Contains("<div>" + StringTable.GetString("RESETTING_CONFIRMATION_DESCRIPTION") + "</div>", resetting.Body);
+        }
+
+        [Fact]
+        public void RegionalSettingsOfferTheTimeZonesAndKeepTheChosenOne() {
+            m_host.LogIn("admin", "admin");
+            Reply regional = m_host.Page("Light/RegionalSettings.aspx", "db=Repository", null);
+            Assert.True(Regex.Matches(regional.Body, "<option value=\"[A-Za-z_]+/[A-Za-z_/-]+\">").Count > 300);
+            Assert.Contains("<option selected=\"selected\" value=\"\">" + string.Format(StringTable.GetString("AUTO_DETECT_FORMATTER"), System.TimeZoneInfo.Local.Id) + "</option>", regional.Body);
+
+            m_host.Post(regional, Fields("TimeZoneList", "Asia/Kolkata", "SaveChangesButton", "Save changes"));
+            Assert.Contains("<option selected=\"selected\" value=\"Asia/Kolkata\">(UTC+05:30) Asia/Kolkata</option>", m_host.Page("Light/RegionalSettings.aspx", "db=Repository", null).Body);
+            m_host.Post(regional, Fields("TimeZoneList", "", "SaveChangesButton", "Save changes"));
+        }
+    }
+}

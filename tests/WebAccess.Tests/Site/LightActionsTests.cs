@@ -34,7 +34,10 @@ namespace WebAccess.Tests.SiteJobs {
             m_host.LogIn("admin", "admin");
             int folder = NewFolder(), document = m_host.Import(folder, "draft.txt", Encoding.UTF8.GetBytes("draft"));
 
-            Assert.Equal(StringTable.GetString("NO_ACTION_SELECTED"), m_host.Act(folder, document, "0").Error());
+            // refused, the listing stays on the folder
+            Reply refused = m_host.Act(folder, document, "0");
+            Assert.Equal(StringTable.GetString("NO_ACTION_SELECTED"), refused.Error());
+            Assert.Contains("id=" + document + "\">&lrm;draft.txt&lrm;</a>", refused.Body);
             Assert.Equal(StringTable.GetString("NO_ACTION_SELECTED"), m_host.Act(folder, document, "Unknown").Error());
             Assert.Equal(StringTable.GetString("NO_ENTRY_SELECTED"), m_host.Act(folder, 0, "RenameAction").Error());
 

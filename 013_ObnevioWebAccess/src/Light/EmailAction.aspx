@@ -14,9 +14,9 @@
 <textarea id="TextArea1" runat="server"></textarea>
 <div id="profileRow" runat="server"></div>
 <asp:DropDownList id="ProfileDropDown" runat="server" />
-<input type="radio" id="SendURL" runat="server" />
+<input type="radio" id="SendURL" name="SendType" runat="server" />
 <div id="ExportSendTypes" runat="server"></div>
-<input type="radio" id="SendFiles" runat="server" />
+<input type="radio" id="SendFiles" name="SendType" runat="server" />
 <asp:DropDownList id="ImageFormatSelect" runat="server" />
 <div id="WatermarkSection" runat="server"></div>
 <asp:DropDownList id="SelectWatermark" runat="server" />
@@ -28,7 +28,7 @@
 <div id="PDFExceededMessage" runat="server"></div>
 <asp:Button id="ConfirmDownload" runat="server" />
 <asp:Button id="DenyDownload" runat="server" />
-<a id="ReturnLink" runat="server"></a>
+<a id="ReturnLink" runat="server"><%= Server.HtmlEncode(Obnevio.WebAccess.Resources.StringTable.GetString("RETURN")) %></a>
 </form>
 </body>
 </html>

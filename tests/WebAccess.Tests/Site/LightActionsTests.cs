@@ -13,7 +13,7 @@ namespace WebAccess.Tests.SiteJobs {
 
         public LightActionsTests(WebSite site) { m_host = site.Host; }
 
-        int NewFolder() { return m_host.NewFolder("Actions " + Guid.NewGuid().ToString("N")); }
+        int NewFolder() { return m_host.NewProjectFolder("Actions " + Guid.NewGuid().ToString("N")); }
 
         [Fact]
         public void RenamesTheCheckedEntryAndReturnsToItsFolder() {
@@ -73,7 +73,7 @@ namespace WebAccess.Tests.SiteJobs {
         public void DeletesCopiesAndMakesShortcutsOfTheCheckedEntry() {
             m_host.LogIn("jdoe", "jdoe");
             string targetName = "Target " + Guid.NewGuid().ToString("N"), targetPath = "Repository\\Projects\\" + targetName;
-            int folder = NewFolder(), target = m_host.NewFolder(targetName);
+            int folder = NewFolder(), target = m_host.NewProjectFolder(targetName);
             int report = m_host.Import(folder, "report.txt", Encoding.UTF8.GetBytes("report")), old = m_host.Import(folder, "old.txt", Encoding.UTF8.GetBytes("old"));
 
             Reply delete = m_host.Act(folder, old, "DeleteAction");
@@ -96,7 +96,7 @@ namespace WebAccess.Tests.SiteJobs {
         [Fact]
         public void DownloadsTheElectronicFileByTheListingsLinkAndThroughTheBar() {
             m_host.LogIn("jdoe", "jdoe");
-            int folder = m_host.NewFolder("Export " + Guid.NewGuid().ToString("N")), document = m_host.Import(folder, "table.csv", Encoding.UTF8.GetBytes("x,y"));
+            int folder = m_host.NewProjectFolder("Export " + Guid.NewGuid().ToString("N")), document = m_host.Import(folder, "table.csv", Encoding.UTF8.GetBytes("x,y"));
 
             Assert.Equal("x,y", Encoding.UTF8.GetString(m_host.Download(folder, document)));
             Reply bar = m_host.Act(folder, document, "ExportAction");

@@ -29,7 +29,7 @@ namespace WebAccess.Tests.SiteJobs {
         [Fact]
         public void ZoomsRotatesAndTilesThePageImage() {
             m_host.LogIn("jdoe", "jdoe");
-            int folder = m_host.NewFolder("View " + Guid.NewGuid().ToString("N")), scan = m_host.Import(folder, "scan.png", Png());
+            int folder = m_host.NewProjectFolder("View " + Guid.NewGuid().ToString("N")), scan = m_host.Import(folder, "scan.png", Png());
             string image = "ImageDisplay.aspx?db=Repository&id=" + scan + "&p=1";
 
             Reply view = m_host.Page("Light/DocumentView.aspx", "db=Repository&id=" + scan, null);
@@ -55,7 +55,7 @@ namespace WebAccess.Tests.SiteJobs {
         [Fact]
         public void EditsTheFieldsOfADocumentAndRefusesAValueNotOfTheFieldsType() {
             m_host.LogIn("jdoe", "jdoe");
-            int folder = m_host.NewFolder("Fields " + Guid.NewGuid().ToString("N")), letter = m_host.Import(folder, "letter.txt", Encoding.UTF8.GetBytes("Dear"));
+            int folder = m_host.NewProjectFolder("Fields " + Guid.NewGuid().ToString("N")), letter = m_host.Import(folder, "letter.txt", Encoding.UTF8.GetBytes("Dear"));
 
             // no template yet: choose one, then fill its fields
             Reply editor = Editor(letter);

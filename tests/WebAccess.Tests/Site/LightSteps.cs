@@ -7,8 +7,6 @@ using Xunit;
 namespace WebAccess.Tests.SiteJobs {
     /// <summary>What a user of the Light pages does on the way to a job: folders, imports, the actions bar, posting a form back.</summary>
     static class LightSteps {
-        public static string Q(string text) { return "\"" + HttpUtility.JavaScriptStringEncode(text) + "\""; }
-
         public static Dictionary<string, string> Fields(params string[] pairs) {
             var fields = new Dictionary<string, string>();
             for (int i = 0; i < pairs.Length; i += 2) fields[pairs[i]] = pairs[i + 1];
@@ -16,10 +14,8 @@ namespace WebAccess.Tests.SiteJobs {
         }
 
         /// <summary>A new folder under \Projects, by the actions service.</summary>
-        public static int NewFolder(this SiteHost host, string name) {
-            Reply created = host.Call("ActionsWebService", "CreateNewFolder",
-                "{\"repoName\":\"Repository\",\"parentFolderPath\":\"\\\\Projects\",\"newFolderName\":" + Q(name) + ",\"templateName\":\"\"}");
-            return int.Parse(Regex.Match(created.Body, "\"Id\":(\\d+)").Groups[1].Value);
+        public static int NewProjectFolder(this SiteHost host, string name) {
+            return host.NewFolder(name, "\\Projects");
         }
 
         /// <summary>The ID of the entry of that name in the folder's Light listing, or 0.</summary>
@@ -27,15 +23,6 @@ namespace WebAccess.Tests.SiteJobs {
             Match link = Regex.Match(host.Page("Light/FolderListing.aspx", "db=Repository&id=" + folderId, null).Body,
                 "id=(\\d+)\">&lrm;" + Regex.Escape(HttpUtility.HtmlEncode(name)) + "&lrm;</a>");
             return link.Success ? int.Parse(link.Groups[1].Value) : 0;
-        }
-
-        /// <summary>Imports a file through Light/ImportAction.aspx, as its form posts it.</summary>
-        public static int Import(this SiteHost host, int folderId, string fileName, byte[] data) {
-            string query = "db=Repository&id=" + folderId;
-            Dictionary<string, string> form = host.Page("Light/ImportAction.aspx", query, null).Form();
-            form["Import"] = "Import";
-            Assert.Equal(302, host.Upload("Light/ImportAction.aspx", query, form, "NewFile", fileName, data).Status);
-            return host.IdIn(folderId, fileName);
         }
 
         /// <summary>The folder listing posted with the entry checked and the action chosen in its actions bar: the page that opens.</summary>

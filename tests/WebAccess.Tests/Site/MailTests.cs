@@ -74,7 +74,7 @@ namespace WebAccess.Tests.SiteJobs {
         public void SendsTheCheckedDocumentWithItsFileFromTheLightPage() {
             m_host.LogIn("jdoe", "jdoe");
             string subject = "Figures " + Guid.NewGuid().ToString("N");
-            int folder = m_host.NewFolder("Mail " + Guid.NewGuid().ToString("N")), document = m_host.Import(folder, "figures.csv", Encoding.UTF8.GetBytes("a,b\n1,2\n"));
+            int folder = m_host.NewProjectFolder("Mail " + Guid.NewGuid().ToString("N")), document = m_host.Import(folder, "figures.csv", Encoding.UTF8.GetBytes("a,b\n1,2\n"));
 
             Reply email = m_host.Act(folder, document, "EmailAction");
             Assert.Contains("type=\"radio\" name=\"SendType\" checked=\"checked\"", email.Body);
@@ -90,7 +90,7 @@ namespace WebAccess.Tests.SiteJobs {
         [Fact]
         public void RefusesAnAddressThatIsNone() {
             m_host.LogIn("jdoe", "jdoe");
-            int folder = m_host.NewFolder("Mail " + Guid.NewGuid().ToString("N")), document = m_host.Import(folder, "notes.txt", Encoding.UTF8.GetBytes("notes"));
+            int folder = m_host.NewProjectFolder("Mail " + Guid.NewGuid().ToString("N")), document = m_host.Import(folder, "notes.txt", Encoding.UTF8.GetBytes("notes"));
 
             Reply refused = m_host.Post(m_host.Act(folder, document, "EmailAction"), Fields("hfTo", "nobody", "hfSubject", "Never sent", "SendEmail", "Send"));
             Assert.Equal(string.Format(StringTable.GetString("EMAIL_SEND_FAILED_FORMATTER"),
@@ -102,7 +102,7 @@ namespace WebAccess.Tests.SiteJobs {
         public void SendsTheEmailBasketThroughTheSite() {
             m_host.LogIn("jdoe", "jdoe");
             string subject = "Basket " + Guid.NewGuid().ToString("N");
-            int document = m_host.Import(m_host.NewFolder("Mail " + Guid.NewGuid().ToString("N")), "letter.txt", Encoding.UTF8.GetBytes("Dear customer"));
+            int document = m_host.Import(m_host.NewProjectFolder("Mail " + Guid.NewGuid().ToString("N")), "letter.txt", Encoding.UTF8.GetBytes("Dear customer"));
             m_host.Call("EmailBasketService", "UpdateEmailBasket", "{\"repoName\":\"Repository\",\"entryIds\":\"" + document + "\",\"pageRangeListString\":\"\",\"isEdocString\":\"\",\"versionString\":\"\"}");
 
             Reply basket = m_host.Page("Dialogs/EmailBasket.aspx", "r=Repository", null);

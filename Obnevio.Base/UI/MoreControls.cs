@@ -267,7 +267,8 @@ namespace Obnevio.UI.Controls.DataGridView
 
         internal Image CurrentFrame(Image image)
         {
-            int count = CalculateFrameInfoOnTheFly || sharedFrameCount == 0 ? FrameCount(image) : sharedFrameCount;
+            // the shared frame information is that of the animated images; a still one keeps its frame
+            int count = CalculateFrameInfoOnTheFly || sharedFrameCount == 0 || FrameCount(image) <= 1 ? FrameCount(image) : sharedFrameCount;
             if (count > 1)
             {
                 lock (image)

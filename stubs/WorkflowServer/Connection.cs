@@ -2,8 +2,8 @@
 // (Obnevio.Workflow.WorkflowConnection, Obnevio.Workflow.Objects.WorkflowApplication): the server is an
 // in-memory one that lives as long as the process, so a connection is a handle on it and closes nothing.
 //
-// The server starts from a seed file (servers, their settings and settings registries; no workflows),
-// read once, on the first connection. Its location is, in this order:
+// The server starts from a seed file (servers, their settings and settings registries, published workflows
+// and the records of instances that ran them), read once, on the first connection. Its location is, in this order:
 //   1. the environment variable OBNEVIO_WORKFLOW_SEED,
 //   2. the appSettings key "WorkflowServerSeed" of the program's .config file,
 //   3. WorkflowServer.seed.xml beside this assembly.
@@ -190,6 +190,11 @@ namespace Obnevio.Workflow.Objects
 
         internal string Id { get; private set; }
 
+        /// <summary>
+        /// Gets the server's own connection, which the records it keeps (instances, tasks) are read through.
+        /// </summary>
+        internal WorkflowConnection Records { get; private set; }
+
         internal static string DefaultName { get { return Servers[0].Name; } }
 
         internal int NewId()
@@ -250,11 +255,20 @@ namespace Obnevio.Workflow.Objects
                 WorkflowServer server = new WorkflowServer();
                 server.Name = (string)element.Attribute("name");
                 server.Id = (string)element.Attribute("id") ?? Guid.NewGuid().ToString();
+                server.Records = new WorkflowConnection(server, server.Name);
                 foreach (XElement child in element.Elements())
                 {
                     if (child.Name == "Setting")
                     {
                         server.Settings[(string)child.Attribute("name")] = (string)child.Attribute("value");
+                    }
+                    else if (child.Name == "Workflow")
+                    {
+                        server.Workflows.Add(StoredWorkflow.Load(child, server.NewId()));
+                    }
+                    else if (child.Name == "Instance")
+                    {
+                        server.Instances.Add(WorkflowInstance.Load(child, server));
                     }
                     else
                     {

@@ -1,10 +1,12 @@
 // Stand-in for the workflow server's tracking and reporting (Obnevio.Workflow.Objects: WorkflowTracking,
 // WorkflowReporting, SearchFilter...; Obnevio.Workflow.Objects.Instances: WorkflowInstance and what it
 // records). The stand-in runs no workflows: instances, their messages and tasks exist only as records
-// of the in-memory server, which starts with none.
+// of the in-memory server, which starts with those of its seed (Instance elements, see WorkflowInstance.Load).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Xml.Linq;
 using Obnevio.Workflow.Objects.Instances;
 
 namespace Obnevio.Workflow.Objects
@@ -29,6 +31,70 @@ namespace Obnevio.Workflow.Objects
                 return Server.Filters.Where(f => f.IsPublic || string.Equals(f.Owner, userName, StringComparison.OrdinalIgnoreCase))
                     .Select(f => new SearchFilterInfo(f.Name, f.FilterId)).ToList();
             }
+        }
+
+        /// <summary>
+        /// Finds the recorded instances the options select (every option left empty, 0 or -1 selects all),
+        /// newest first: the workflow's name (and version, when above 0), the initiator, the starting entry's
+        /// name, folder path and id range (when the maximum is above 0), and their archive status.
+        /// </summary>
+        public IEnumerable<WorkflowInstance> SearchInstances(SearchFilterOptions options, SearchFilterOptions.ArchiveStatus archiveStatus)
+        {
+            lock (Server)
+            {
+                return Server.Instances.Where(i => (string.IsNullOrEmpty(options.WorkflowName) || string.Equals(i.WorkflowName, options.WorkflowName, StringComparison.OrdinalIgnoreCase))
+                    && (options.WorkflowVersion <= 0 || i.WorkflowVersionNumber == options.WorkflowVersion)
+                    && (string.IsNullOrEmpty(options.WorkflowUser) || string.Equals(i.Initiator.Name, options.WorkflowUser, StringComparison.OrdinalIgnoreCase))
+                    && (string.IsNullOrEmpty(options.EntryName) || string.Equals(EntryName(i.StartingEntry), options.EntryName, StringComparison.OrdinalIgnoreCase))
+                    && (string.IsNullOrEmpty(options.EntryPath) || string.Equals(EntryFolder(i.StartingEntry), options.EntryPath, StringComparison.OrdinalIgnoreCase))
+                    && (options.MaxEntryId <= 0 || (i.StartingEntry.Id >= options.MinEntryId && i.StartingEntry.Id <= options.MaxEntryId))
+                    && (archiveStatus == SearchFilterOptions.ArchiveStatus.All || i.IsArchived == (archiveStatus == SearchFilterOptions.ArchiveStatus.Archived)))
+                    .OrderByDescending(i => i.StartTime).ToList();
+            }
+        }
+
+        /// <summary>
+        /// Makes a new private search of the user; it is stored on <see cref="SaveSearchFilter"/>.
+        /// </summary>
+        public SearchFilter CreateSearchFilter(string name, string userName)
+        {
+            return new SearchFilter { FilterId = Guid.NewGuid(), Name = name, Owner = userName, Options = new SearchFilterOptions() };
+        }
+
+        /// <summary>
+        /// Stores the search, in place of the one with its id.
+        /// </summary>
+        public void SaveSearchFilter(SearchFilter filter)
+        {
+            lock (Server)
+            {
+                Server.Filters.RemoveAll(f => f.FilterId == filter.FilterId);
+                Server.Filters.Add(filter);
+            }
+        }
+
+        public void DeleteSearchFilter(Guid filterId)
+        {
+            lock (Server)
+            {
+                if (Server.Filters.RemoveAll(f => f.FilterId == filterId) == 0)
+                {
+                    throw new WfsoObjectNotFoundException(KnownTransfer.SearchFilter.ToString(), filterId);
+                }
+            }
+        }
+
+        private static string EntryName(StartingEntry entry)
+        {
+            string path = entry.FullPath ?? string.Empty;
+            return path.Substring(path.LastIndexOf('\\') + 1);
+        }
+
+        private static string EntryFolder(StartingEntry entry)
+        {
+            string path = entry.FullPath ?? string.Empty;
+            int slash = path.LastIndexOf('\\');
+            return slash > 0 ? path.Substring(0, slash) : "\\";
         }
 
         public SearchFilter GetSearchFilter(Guid filterId)
@@ -273,6 +339,11 @@ namespace Obnevio.Workflow.Objects.Instances
 
         public bool IsBusinessProcess { get { return BusinessProcess != null; } }
 
+        /// <summary>
+        /// Gets whether the server moved the finished instance to its archive.
+        /// </summary>
+        public bool IsArchived { get; internal set; }
+
         internal BusinessProcessInstance BusinessProcess { get; set; }
 
         public bool HasErrorMessages
@@ -283,6 +354,103 @@ namespace Obnevio.Workflow.Objects.Instances
         public bool HasWarningMessages
         {
             get { return Messages.Any(m => m.MessageType == WorkflowInstanceMessageType.Warning); }
+        }
+
+        /// <summary>
+        /// Reads a seeded instance: the Instance element's attributes (id, parent, workflow, version, rule,
+        /// status, started, statusChanged (UTC), initiator, archived), its StartingEntry and the records the
+        /// server kept of its run: Message (type, activity, activityId, time, key; the text is the message),
+        /// Token (name, value: a token value the workflow received), Condition (success, trace), Task (type, status, started, statusTime, nextTry,
+        /// retries, progress, message) and Parameter (name, value, output) elements.
+        /// </summary>
+        internal static WorkflowInstance Load(XElement element, WorkflowServer server)
+        {
+            string workflowName = (string)element.Attribute("workflow");
+            StoredWorkflow workflow = server.Workflows.FirstOrDefault(w => string.Equals(w.Name, workflowName, StringComparison.OrdinalIgnoreCase));
+            XElement entry = element.Element("StartingEntry");
+            WorkflowInstance instance = new WorkflowInstance
+            {
+                Connection = server.Records,
+                InstanceId = (Guid)element.Attribute("id"),
+                ParentInstanceId = (Guid?)element.Attribute("parent") ?? Guid.Empty,
+                WorkflowId = workflow != null ? workflow.Id : 0,
+                WorkflowName = workflowName,
+                WorkflowVersionNumber = (int?)element.Attribute("version") ?? 1,
+                WorkflowRuleName = (string)element.Attribute("rule"),
+                Status = (WorkflowInstanceStatus)Enum.Parse(typeof(WorkflowInstanceStatus), (string)element.Attribute("status")),
+                StartTime = Time(element, "started").ToLocalTime(),
+                StatusChangedUTC = Time(element, "statusChanged"),
+                Initiator = new Initiator { Name = (string)element.Attribute("initiator") },
+                IsArchived = (bool?)element.Attribute("archived") ?? false,
+                StartingEntry = entry == null ? new StartingEntry() : new StartingEntry
+                {
+                    Server = (string)entry.Attribute("server"),
+                    Repository = (string)entry.Attribute("repository"),
+                    Id = (int)entry.Attribute("id"),
+                    EntryGuid = (Guid?)entry.Attribute("guid") ?? Guid.Empty,
+                    FullPath = (string)entry.Attribute("path"),
+                },
+            };
+            foreach (XElement record in element.Elements())
+            {
+                switch (record.Name.LocalName)
+                {
+                    case "Message":
+                        instance.Messages.Add(Message(new WorkflowInstanceMessage(), record, (WorkflowInstanceMessageType)Enum.Parse(typeof(WorkflowInstanceMessageType), (string)record.Attribute("type")), (string)record.Attribute("key"), record.Value));
+                        break;
+                    case "Token":
+                        instance.Messages.Add(Message(new WorkflowInstanceTokenMessage(), record, WorkflowInstanceMessageType.TokenReceived, (string)record.Attribute("name"), (string)record.Attribute("value")));
+                        break;
+                    case "Condition":
+                        WorkflowInstanceConditionMessage condition = (WorkflowInstanceConditionMessage)Message(new WorkflowInstanceConditionMessage(), record, WorkflowInstanceMessageType.AssertionConditionMessage, null, null);
+                        condition.Success = (bool)record.Attribute("success");
+                        condition.TraceLog = (string)record.Attribute("trace");
+                        instance.Messages.Add(condition);
+                        break;
+                    case "Task":
+                        instance.Tasks.Add(new Task
+                        {
+                            Connection = server.Records,
+                            Instance = instance,
+                            ActivityName = (string)record.Attribute("activity"),
+                            TaskType = (string)record.Attribute("type"),
+                            StartTime = Time(record, "started").ToLocalTime(),
+                            StatusTimeUTC = Time(record, "statusTime"),
+                            NextTryUTC = record.Attribute("nextTry") != null ? Time(record, "nextTry") : (DateTime?)null,
+                            RetryCount = (int?)record.Attribute("retries") ?? 0,
+                            Progress = new TaskProgress
+                            {
+                                Status = (TaskStatus)Enum.Parse(typeof(TaskStatus), (string)record.Attribute("status")),
+                                Progress = (int?)record.Attribute("progress") ?? 0,
+                                Message = (string)record.Attribute("message"),
+                            },
+                        });
+                        break;
+                    case "Parameter":
+                        InstanceParameter parameter = (bool?)record.Attribute("output") == true ? new InstanceParameter.OutputParameter() : new InstanceParameter();
+                        parameter.Name = (string)record.Attribute("name");
+                        parameter.Value = (string)record.Attribute("value");
+                        instance.Parameters.Add(parameter);
+                        break;
+                }
+            }
+            return instance;
+        }
+
+        private static WorkflowInstanceMessage Message(WorkflowInstanceMessage message, XElement record, WorkflowInstanceMessageType type, string key, string data)
+        {
+            message.MessageType = type;
+            message.ActivityName = (string)record.Attribute("activity");
+            message.ActivityId = (long?)record.Attribute("activityId") ?? 0;
+            message.Timestamp = Time(record, "time");
+            message.RawMessageKey = key;
+            message.RawMessageData = data;
+            return message;
+        }
+
+        private static DateTime Time(XElement element, string name)
+        {
+            return DateTime.Parse((string)element.Attribute(name), CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
         }
 
         public IEnumerable<WorkflowInstanceMessage> GetAllMessages()

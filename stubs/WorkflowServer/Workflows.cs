@@ -1,12 +1,13 @@
 // Stand-in for the workflow server's published-workflow store and its client objects
 // (Obnevio.Workflow.Objects: WorkflowDatabase, PublishedWorkflow, WorkflowVersion, ...): publishing stores
 // the workflow XML under a new version; what is stored can be listed, searched, downloaded, renamed
-// and deleted (with its starting rules).
+// and deleted (with its starting rules). The seed can hold published workflows too.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Xml.Linq;
 using Obnevio.Workflow.ComponentModel.DataContracts;
 using Obnevio.Workflow.Objects.Options;
 
@@ -131,6 +132,19 @@ namespace Obnevio.Workflow.Objects
         public readonly List<StoredVersion> Versions = new List<StoredVersion>();
         public readonly WorkflowTerminationOptions TerminationOptions = new WorkflowTerminationOptions();
         public readonly WorkflowPerformanceOptions PerformanceOptions = new WorkflowPerformanceOptions();
+
+        /// <summary>
+        /// Reads a seeded workflow: its name, description and the designer XML of each Version element.
+        /// </summary>
+        internal static StoredWorkflow Load(XElement element, int id)
+        {
+            StoredWorkflow workflow = new StoredWorkflow { Id = id, Name = (string)element.Attribute("name"), Description = (string)element.Attribute("description") };
+            foreach (XElement version in element.Elements("Version"))
+            {
+                workflow.Versions.Add(new StoredVersion { Version = workflow.Versions.Count + 1, Xml = version.Value.Trim(), LastUpdatedUTC = ((DateTime)version.Attribute("published")).ToUniversalTime() });
+            }
+            return workflow;
+        }
     }
 
     internal sealed class StoredVersion

@@ -867,12 +867,27 @@ namespace Obnevio.Workflow.UI
         }
 
         /// <summary>
-        /// The owner of the tree may draw the text of its nodes; the tree draws them otherwise.
+        /// The owner of the tree may draw the text of its nodes (clearing DrawDefault); the tree
+        /// draws them otherwise, a selected one highlighted (Mono leaves the text of a selected
+        /// node undrawn when its owner draws the texts).
         /// </summary>
         protected override void OnDrawNode(DrawTreeNodeEventArgs e)
         {
             e.DrawDefault = true;
             base.OnDrawNode(e);
+            if (e.DrawDefault && e.Node != null && !e.Bounds.IsEmpty)
+            {
+                bool highlighted = (e.State & TreeNodeStates.Selected) != 0 && (this.Focused || !this.HideSelection);
+                Font font = e.Node.NodeFont ?? this.Font;
+                Rectangle bounds = new Rectangle(e.Bounds.Location, new Size(TextRenderer.MeasureText(e.Graphics, e.Node.Text, font).Width + 2, e.Bounds.Height));
+                using (Brush back = new SolidBrush(highlighted ? SystemColors.Highlight : this.BackColor))
+                {
+                    e.Graphics.FillRectangle(back, bounds);
+                }
+                TextRenderer.DrawText(e.Graphics, e.Node.Text, font, bounds, highlighted ? SystemColors.HighlightText : (e.Node.ForeColor.IsEmpty ? this.ForeColor : e.Node.ForeColor),
+                    TextFormatFlags.VerticalCenter | TextFormatFlags.Left | TextFormatFlags.NoPrefix);
+                e.DrawDefault = false;
+            }
         }
 
         protected override void OnAfterSelect(TreeViewEventArgs e)

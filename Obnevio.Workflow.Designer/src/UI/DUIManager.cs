@@ -36,6 +36,7 @@ namespace Obnevio.Workflow.UI
         private readonly AbstractUIForm form = new AbstractUIForm();
         private readonly MenuStrip menu = new MenuStrip();
         private WorkflowConnection connection;
+        private InstanceSearch search;
 
         protected DUIManager()
         {
@@ -59,11 +60,11 @@ namespace Obnevio.Workflow.UI
         }
 
         /// <summary>
-        /// No instance search runs in this program.
+        /// Gets the search of the workflow instances the server recorded.
         /// </summary>
         public override ISearchManager SearchManager
         {
-            get { return null; }
+            get { return search; }
         }
 
         /// <summary>
@@ -91,6 +92,10 @@ namespace Obnevio.Workflow.UI
             toolbox.AddAssembly(typeof(SequenceActivityProxy).Assembly.GetName(), true);
             manager.ToolboxContainer = toolbox;
             manager.RuleManager = new RuleManager();
+            manager.FindReplace = new FindActivitiesPane();
+            manager.MinimapContainer = new MinimapContainer { Title = "Minimap" };
+            manager.MinimapContainer.Minimap.ShowToolTips = !WFSettings.Current.DisableMinimapToolTips;
+            manager.search = new InstanceSearch(manager);
             // the rule manager lists the server's workflows once its tree reports its root folder
             // selected, which a tree without a window doesn't: it loads them once it is shown
             manager.Form.Activate(manager.RuleManager);
@@ -246,7 +251,7 @@ namespace Obnevio.Workflow.UI
         /// <summary>
         /// Reads a workflow from its designer XML; what could not be read goes to the log.
         /// </summary>
-        private IWorkflow ReadWorkflow(TextReader text)
+        internal IWorkflow ReadWorkflow(TextReader text)
         {
             using (LfXmlTextReader reader = new LfXmlTextReader(text) { WhitespaceHandling = WhitespaceHandling.None })
             {
@@ -312,34 +317,17 @@ namespace Obnevio.Workflow.UI
         }
 
         /// <summary>
-        /// Shows the options page in a dialog; its changes are applied on OK.
+        /// Shows the options dialog, with every options page of the program, at the page asked
+        /// for; the changes of its pages are applied on OK.
         /// </summary>
         public override void ShowOptionsDialog(Type optionsPageToShow)
         {
-            using (OptionsPageBase page = (OptionsPageBase)Activator.CreateInstance(optionsPageToShow))
-            using (Form dialog = new Form())
+            using (OptionsDialog dialog = new OptionsDialog(typeof(Obnevio.Workflow.Designer.Options.CanvasOptions).Assembly, typeof(DUIManager).Assembly))
             {
-                Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Right };
-                Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
-                Panel buttons = new Panel { Dock = DockStyle.Bottom, Height = ok.Height + 8, Padding = new Padding(4) };
-                buttons.Controls.Add(ok);
-                buttons.Controls.Add(cancel);
-                page.Dock = DockStyle.Fill;
-                dialog.Text = "Options";
-                dialog.ClientSize = new Size(Math.Max(page.Width, 400), page.Height + buttons.Height);
-                dialog.Controls.Add(page);
-                dialog.Controls.Add(buttons);
-                dialog.AcceptButton = ok;
-                dialog.CancelButton = cancel;
-                page.BeforeShow();
+                dialog.SelectPage(optionsPageToShow);
                 if (ShowDialog(dialog) == DialogResult.OK)
                 {
-                    page.ApplyChanges();
                     BaseProject.Settings.Save();
-                }
-                else
-                {
-                    page.CancelChanges();
                 }
             }
         }
@@ -354,16 +342,29 @@ namespace Obnevio.Workflow.UI
         }
 
         /// <summary>
-        /// The rule wizards are not part of this program: no rule is made.
+        /// Makes a new condition rule or schedule of the workflow in the starting rule dialog;
+        /// null when the user cancelled it.
         /// </summary>
         protected override StartingRule ShowCreateRuleWizard(PublishedWorkflow workflow, bool createNewSchedule)
         {
-            return null;
+            return ShowRuleDialog(workflow.ConstructNewStartingRule(createNewSchedule ? StartingRuleType.Schedule : StartingRuleType.Condition));
         }
 
+        /// <summary>
+        /// Edits the rule (a pasted one is new to the workflow) in the starting rule dialog; null
+        /// when the user cancelled it.
+        /// </summary>
         protected override StartingRule ShowEditRuleWizard(PublishedWorkflow workflow, StartingRule rule, bool paste)
         {
-            return null;
+            return ShowRuleDialog(rule);
+        }
+
+        private StartingRule ShowRuleDialog(StartingRule rule)
+        {
+            using (StartingRuleDialog dialog = new StartingRuleDialog(rule))
+            {
+                return ShowDialog(dialog) == DialogResult.OK ? rule : null;
+            }
         }
 
         /// <summary>
@@ -467,7 +468,7 @@ namespace Obnevio.Workflow.UI
                     exporter.Save();
                 }
             }));
-            AddCommand(file, "File.Close", "&Close", Keys.Control | Keys.F4, OnDocument(document => Form.CloseWindow(document)));
+            AddCommand(file, "File.Close", "&Close", Keys.Control | Keys.F4, delegate { Form.CloseWindow(Form.SelectedDocument); });
             file.DropDownItems.Add(new ToolStripSeparator());
             for (int index = 0; index < RecentFilesMax; index++)
             {
@@ -486,6 +487,12 @@ namespace Obnevio.Workflow.UI
             AddCommand(edit, "Edit.Paste", "&Paste", Keys.None, delegate { EditTarget?.Paste(); }, () => EditTarget?.CanPaste() == true);
             AddCommand(edit, "Edit.Delete", "&Delete", Keys.None, delegate { EditTarget?.Delete(); }, () => EditTarget?.CanDelete() == true);
             AddCommand(edit, "Edit.SelectAll", "Select &All", Keys.None, delegate { EditTarget?.SelectAll(); }, () => EditTarget?.CanSelectAll() == true);
+            edit.DropDownItems.Add(new ToolStripSeparator());
+            AddCommand(edit, "Edit.Find", "&Find...", Keys.Control | Keys.F, delegate
+            {
+                Form.Activate(FindReplace);
+                ((FindActivitiesPane)FindReplace).FocusSearchText();
+            });
 
             ToolStripMenuItem workflow = AddMenu("&Workflow");
             AddCommand(workflow, "Workflow.Validate", "&Validate", Keys.F7, OnDocument(Validate));
@@ -511,7 +518,8 @@ namespace Obnevio.Workflow.UI
             BaseProject.ToolbarSystem.GetFrameToolbar("IDS_TOOLBAR").Items.Add(width);
 
             ToolStripMenuItem tools = AddMenu("&Tools");
-            AddCommand(tools, "Tools.Options", "&Canvas Options...", Keys.None, delegate { ShowOptionsDialog(typeof(Obnevio.Workflow.Designer.Options.CanvasOptions)); });
+            AddCommand(tools, "Tools.SearchInstances", "&Search Instances", Keys.None, delegate { search.ShowSearch(); });
+            AddCommand(tools, "Tools.Options", "&Options...", Keys.None, delegate { ShowOptionsDialog(null); });
         }
 
         /// <summary>

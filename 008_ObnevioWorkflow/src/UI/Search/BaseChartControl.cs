@@ -121,10 +121,15 @@ namespace Obnevio.Workflow.UI.Search
         }
 
         /// <summary>
-        /// Draws the chart again from the data.
+        /// Draws the chart again from the data; nothing where the chart library has no titles or
+        /// legends (Mono's leaves such collections of the chart unset, so the chart stays blank).
         /// </summary>
         public void ShowChart()
         {
+            if (this.chart.Series == null || this.chart.ChartAreas == null || this.chart.Titles == null || this.chart.Legends == null)
+            {
+                return;
+            }
             this.chart.SuspendLayout();
             try
             {

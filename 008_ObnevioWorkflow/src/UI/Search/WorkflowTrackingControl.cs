@@ -1023,7 +1023,7 @@ namespace Obnevio.Workflow.UI.Search
                     // The new control fills the panel and is anchored on all four sides, so it
                     // resizes with the panel.
                     graphicalControl = (IWorkflowUIControl)value;
-                    uxWorkflowLoadFailed.Visible = (value != null);
+                    uxWorkflowLoadFailed.Visible = (value == null);
                     uxWorkflowPanel.Controls.Add(value);
                     value.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
                     value.Bounds = uxWorkflowPanel.ClientRectangle;

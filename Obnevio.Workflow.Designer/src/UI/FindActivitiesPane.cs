@@ -20,18 +20,18 @@ namespace Obnevio.Workflow.UI
     public class FindActivitiesPane : BackendUserControl, IFindActivities
     {
         private readonly FindContext context = new FindContext();
-        private readonly CheckBox uxFindByName = new CheckBox { Text = "Name contains:", AutoSize = true };
-        private readonly TextBox uxName = new TextBox { Width = 220 };
-        private readonly CheckBox uxFindByProperty = new CheckBox { Text = "Summary or description contains:", AutoSize = true };
-        private readonly TextBox uxProperty = new TextBox { Width = 220 };
-        private readonly CheckBox uxFindByErrors = new CheckBox { Text = "Has errors", AutoSize = true };
-        private readonly CheckBox uxConjunctive = new CheckBox { Text = "Match every checked criterion", AutoSize = true };
-        private readonly CheckBox uxMatchCase = new CheckBox { Text = "Match case", AutoSize = true };
-        private readonly CheckBox uxUseRegEx = new CheckBox { Text = "Use regular expressions", AutoSize = true };
-        private readonly CheckBox uxSearchUp = new CheckBox { Text = "Search up", AutoSize = true };
-        private readonly ComboBox uxScope = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 220 };
-        private readonly Button uxFindNext = new Button { Text = "Find Next", AutoSize = true };
-        private readonly Label uxResult = new Label { AutoSize = true };
+        private readonly CheckBox uxFindByName = new CheckBox { Name = "uxFindByName", Text = "Name contains:", AutoSize = true };
+        private readonly TextBox uxName = new TextBox { Name = "uxName", Width = 220 };
+        private readonly CheckBox uxFindByProperty = new CheckBox { Name = "uxFindByProperty", Text = "Summary or description contains:", AutoSize = true };
+        private readonly TextBox uxProperty = new TextBox { Name = "uxProperty", Width = 220 };
+        private readonly CheckBox uxFindByErrors = new CheckBox { Name = "uxFindByErrors", Text = "Has errors", AutoSize = true };
+        private readonly CheckBox uxConjunctive = new CheckBox { Name = "uxConjunctive", Text = "Match every checked criterion", AutoSize = true };
+        private readonly CheckBox uxMatchCase = new CheckBox { Name = "uxMatchCase", Text = "Match case", AutoSize = true };
+        private readonly CheckBox uxUseRegEx = new CheckBox { Name = "uxUseRegEx", Text = "Use regular expressions", AutoSize = true };
+        private readonly CheckBox uxSearchUp = new CheckBox { Name = "uxSearchUp", Text = "Search up", AutoSize = true };
+        private readonly ComboBox uxScope = new ComboBox { Name = "uxScope", DropDownStyle = ComboBoxStyle.DropDownList, Width = 220 };
+        private readonly Button uxFindNext = new Button { Name = "uxFindNext", Text = "Find Next", AutoSize = true };
+        private readonly Label uxResult = new Label { Name = "uxResult", AutoSize = true };
 
         public FindActivitiesPane()
         {

@@ -22,14 +22,14 @@ namespace Obnevio.Workflow.UI
     public class InstanceSearch : BackendUserControl, ISearchManager
     {
         private readonly DUIManager manager;
-        private readonly ComboBox uxWorkflow = new ComboBox { Width = 180 };
-        private readonly TextBox uxInitiator = new TextBox { Width = 120 };
-        private readonly ComboBox uxArchiveStatus = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 90 };
-        private readonly TextBox uxEntryPath = new TextBox { Width = 180 };
-        private readonly TextBox uxEntryName = new TextBox { Width = 120 };
-        private readonly ComboBox uxSavedSearches = new ComboBox { Width = 150 };
-        private readonly ListView uxResults = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, MultiSelect = false, HideSelection = false };
-        private readonly Label uxResultCount = new Label { Dock = DockStyle.Bottom, Height = 20, TextAlign = System.Drawing.ContentAlignment.MiddleLeft };
+        private readonly ComboBox uxWorkflow = new ComboBox { Name = "uxWorkflow", Width = 180 };
+        private readonly TextBox uxInitiator = new TextBox { Name = "uxInitiator", Width = 120 };
+        private readonly ComboBox uxArchiveStatus = new ComboBox { Name = "uxArchiveStatus", DropDownStyle = ComboBoxStyle.DropDownList, Width = 90 };
+        private readonly TextBox uxEntryPath = new TextBox { Name = "uxEntryPath", Width = 180 };
+        private readonly TextBox uxEntryName = new TextBox { Name = "uxEntryName", Width = 120 };
+        private readonly ComboBox uxSavedSearches = new ComboBox { Name = "uxSavedSearches", Width = 150 };
+        private readonly ListView uxResults = new ListView { Name = "uxResults", Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, MultiSelect = false, HideSelection = false };
+        private readonly Label uxResultCount = new Label { Name = "uxResultCount", Dock = DockStyle.Bottom, Height = 20, TextAlign = System.Drawing.ContentAlignment.MiddleLeft };
         private readonly SearchFilterComponent uxSavedSearchFilters = new SearchFilterComponent();
         private SearchFilterOptions.ArchiveStatus archiveStatus;
         private SearchFilterOptions lastOptions = new SearchFilterOptions();
@@ -47,8 +47,8 @@ namespace Obnevio.Workflow.UI
             ArchiveStatus = WFSettings.Current.SearchArchiveStatus;
             uxArchiveStatus.SelectionChangeCommitted += delegate { WFSettings.Current.SearchArchiveStatus = (SearchFilterOptions.ArchiveStatus)uxArchiveStatus.SelectedItem; };
 
-            Button uxSearch = new Button { Text = "Search", AutoSize = true };
-            Button uxSaveSearch = new Button { Text = "Save Search", AutoSize = true };
+            Button uxSearch = new Button { Name = "uxSearch", Text = "Search", AutoSize = true };
+            Button uxSaveSearch = new Button { Name = "uxSaveSearch", Text = "Save Search", AutoSize = true };
             FlowLayoutPanel filter = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, Padding = new Padding(3) };
             filter.Controls.AddRange(new Control[]
             {

@@ -16,8 +16,8 @@ namespace Obnevio.Workflow.UI
     /// </summary>
     public class OptionsDialog : AbstractDialogForm
     {
-        private readonly TreeView uxPages = new TreeView();
-        private readonly Panel uxPageContainer = new Panel();
+        private readonly TreeView uxPages = new TreeView { Name = "uxPages" };
+        private readonly Panel uxPageContainer = new Panel { Name = "uxPageContainer" };
         private readonly List<OptionsPageBase> pages = new List<OptionsPageBase>();
         private readonly HashSet<OptionsPageBase> shown = new HashSet<OptionsPageBase>();
 
@@ -57,8 +57,8 @@ namespace Obnevio.Workflow.UI
             uxPages.ExpandAll();
             uxPages.AfterSelect += delegate { ShowPage(uxPages.SelectedNode.Tag as OptionsPageBase ?? (OptionsPageBase)uxPages.SelectedNode.Nodes[0].Tag); };
 
-            Button uxOK = new Button { Text = "OK", DialogResult = DialogResult.OK, Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
-            Button uxCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
+            Button uxOK = new Button { Name = "uxOK", Text = "OK", DialogResult = DialogResult.OK, Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
+            Button uxCancel = new Button { Name = "uxCancel", Text = "Cancel", DialogResult = DialogResult.Cancel, Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
             ClientSize = new Size(12 + 180 + 6 + pageSize.Width + 12, 12 + pageSize.Height + 12 + uxOK.Height + 12);
             uxPages.SetBounds(12, 12, 180, pageSize.Height);
             uxPages.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;

@@ -20,14 +20,14 @@ namespace Obnevio.Workflow.UI
     {
         private readonly StartingRule rule;
         private readonly bool isNew;
-        private readonly TextBox uxName = new TextBox();
-        private readonly TextBox uxDescription = new TextBox();
-        private readonly CheckBox uxEnabled = new CheckBox { Text = "Enabled", AutoSize = true };
-        private readonly ComboBox uxEvent = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
-        private readonly ComboBox uxTarget = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
-        private readonly TextBox uxCondition = new TextBox { Multiline = true, ScrollBars = ScrollBars.Vertical, Height = 60 };
-        private readonly ComboBox uxRepeat = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
-        private readonly DateTimePicker uxStart = new DateTimePicker { Format = DateTimePickerFormat.Custom, CustomFormat = "yyyy-MM-dd HH:mm" };
+        private readonly TextBox uxName = new TextBox { Name = "uxName" };
+        private readonly TextBox uxDescription = new TextBox { Name = "uxDescription" };
+        private readonly CheckBox uxEnabled = new CheckBox { Name = "uxEnabled", Text = "Enabled", AutoSize = true };
+        private readonly ComboBox uxEvent = new ComboBox { Name = "uxEvent", DropDownStyle = ComboBoxStyle.DropDownList };
+        private readonly ComboBox uxTarget = new ComboBox { Name = "uxTarget", DropDownStyle = ComboBoxStyle.DropDownList };
+        private readonly TextBox uxCondition = new TextBox { Name = "uxCondition", Multiline = true, ScrollBars = ScrollBars.Vertical, Height = 60 };
+        private readonly ComboBox uxRepeat = new ComboBox { Name = "uxRepeat", DropDownStyle = ComboBoxStyle.DropDownList };
+        private readonly DateTimePicker uxStart = new DateTimePicker { Name = "uxStart", Format = DateTimePickerFormat.Custom, CustomFormat = "yyyy-MM-dd HH:mm" };
 
         /// <summary>
         /// Edits the rule (a new one when it has no id yet).
@@ -72,8 +72,8 @@ namespace Obnevio.Workflow.UI
             }
             table.Controls.Add(uxEnabled, 1, table.RowCount++);
 
-            Button uxOK = new Button { Text = "OK", DialogResult = DialogResult.OK };
-            Button uxCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
+            Button uxOK = new Button { Name = "uxOK", Text = "OK", DialogResult = DialogResult.OK };
+            Button uxCancel = new Button { Name = "uxCancel", Text = "Cancel", DialogResult = DialogResult.Cancel };
             FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true, Padding = new Padding(9, 0, 9, 9) };
             buttons.Controls.Add(uxCancel);
             buttons.Controls.Add(uxOK);
@@ -170,7 +170,7 @@ namespace Obnevio.Workflow.UI
             catch (Exception ex)
             {
                 DialogResult = DialogResult.None;
-                RtlMessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                RtlMessageBox.ShowValidationError(this, ex.Message, "Starting Rule");
             }
         }
 

@@ -263,7 +263,7 @@ namespace LFSO91Lib
         internal ILFDocument Doc; internal SElect E { get { return Doc.N.Elect; } }
         string ext, mime;
         public bool IsEmpty { get { return E == null || E.Data == null; } }
-        public string Extension { get { return ext ?? E?.Extension ?? ""; } set { ext = value; } }
+        public string Extension { get { return ext ?? E?.Extension ?? ""; } set { ext = value?.TrimStart('.'); } }
         public string MimeType { get { return mime ?? E?.MimeType ?? ""; } set { mime = value; } }
         public LFElectFileInfo FileInfo { get { return new LFElectFileInfo { Size = E?.Data?.Length ?? 0, Path = Doc.FullPath + "." + Extension }; } }
         public LFElectFileReadStream ReadStream { get { Doc.Need(Access_Right.Read); return new LFElectFileReadStream { Data = E?.Data }; } }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Web;
@@ -24,6 +25,7 @@ namespace Obnevio.WebAccess.Common
 
         static string s_saveDirectory = Path.GetTempPath();
         public static readonly UploadManager Instance = new UploadManager();
+        static readonly Random s_random = new Random();
 
         [ThreadStatic]
         static string t_currentToken;
@@ -41,9 +43,32 @@ namespace Obnevio.WebAccess.Common
             s_saveDirectory = directory;
         }
 
-        string NewPath()
+        /// <summary>
+        /// A new token: a number (the briefcase and signature pages read it as one) no upload
+        /// holds yet.
+        /// </summary>
+        string NewToken()
         {
-            return Path.Combine(s_saveDirectory, "upload_" + Guid.NewGuid().ToString("N"));
+            lock (m_uploads)
+            {
+                string token;
+                do
+                {
+                    token = s_random.Next(1, int.MaxValue).ToString(CultureInfo.InvariantCulture);
+                }
+                while (m_uploads.ContainsKey(token));
+                return token;
+            }
+        }
+
+        /// <summary>
+        /// Where the upload's file is kept: "di_{token}_{name}" in the save directory, so that it
+        /// keeps the name and extension the user uploaded (the pages drop the first two parts to
+        /// show the name).
+        /// </summary>
+        static string NamedPath(string token, string fileName)
+        {
+            return Path.Combine(s_saveDirectory, "di_" + token + "_" + Path.GetFileName(fileName ?? ""));
         }
 
         string Add(string token, Upload upload)
@@ -58,37 +83,60 @@ namespace Obnevio.WebAccess.Common
 
         Upload Find(string token)
         {
+            Upload upload = Lookup(token);
+            if (upload == null)
+            {
+                throw new FileNotFoundException("The uploaded file was not found (it may have expired).");
+            }
+            return upload;
+        }
+
+        Upload Lookup(string token)
+        {
             lock (m_uploads)
             {
                 Upload upload;
-                if (token == null || !m_uploads.TryGetValue(token, out upload))
-                {
-                    throw new FileNotFoundException("The uploaded file was not found (it may have expired).");
-                }
-                return upload;
+                return token != null && m_uploads.TryGetValue(token, out upload) ? upload : null;
             }
+        }
+
+        /// <summary>Moves the file to the upload's own name (replacing one there).</summary>
+        static string MoveToName(string path, string token, string fileName)
+        {
+            string named = NamedPath(token, fileName);
+            if (path != named)
+            {
+                if (File.Exists(named))
+                {
+                    File.Delete(named);
+                }
+                File.Move(path, named);
+            }
+            return named;
         }
 
         /// <summary>Saves a posted stream; returns its token.</summary>
         public string put(Stream stream, string fileName, string sessionId)
         {
-            string path = NewPath();
+            string token = NewToken();
+            string path = NamedPath(token, fileName);
             using (FileStream file = File.Create(path))
             {
                 stream.CopyTo(file);
             }
-            return Add(Guid.NewGuid().ToString("N"), new Upload { FilePath = path, FileName = Path.GetFileName(fileName), SessionId = sessionId, MimeType = MimeMapping.GetMimeMapping(fileName ?? "") });
+            return Add(token, new Upload { FilePath = path, FileName = Path.GetFileName(fileName), SessionId = sessionId, MimeType = MimeMapping.GetMimeMapping(fileName ?? "") });
         }
 
-        /// <summary>Registers a file already saved at <paramref name="path"/> under the name the user gave it.</summary>
+        /// <summary>Takes over a file saved at <paramref name="path"/>, named as the user's file <paramref name="fileName"/>.</summary>
         public string put(string path, string fileName, string sessionId, bool temporary, string mimeType)
         {
-            Upload upload = new Upload { FilePath = path, FileName = Path.GetFileName(fileName), SessionId = sessionId, MimeType = mimeType };
+            string token = NewToken();
+            Upload upload = new Upload { FilePath = MoveToName(path, token, fileName), FileName = Path.GetFileName(fileName), SessionId = sessionId, MimeType = mimeType };
             if (temporary)
             {
                 upload.Expires = DateTime.Now.AddHours(1);
             }
-            return Add(Guid.NewGuid().ToString("N"), upload);
+            return Add(token, upload);
         }
 
         /// <summary>Registers an upload under the browser's token; its file is named by <see cref="changeName"/>.</summary>
@@ -97,15 +145,19 @@ namespace Obnevio.WebAccess.Common
             return Add(token, new Upload { FileName = Path.GetFileName(fileName), SessionId = sessionId, MimeType = mimeType });
         }
 
-        /// <summary>Points the upload at the file it was moved to; with <paramref name="deleteOld"/>, the previous file is removed.</summary>
+        /// <summary>
+        /// Takes the file saved at <paramref name="path"/> as the upload's file, named as the
+        /// user's file; with <paramref name="deleteOld"/>, the file it had before is removed.
+        /// </summary>
         public void changeName(string path, string token, bool deleteOld)
         {
             Upload upload = Find(token);
-            if (deleteOld && upload.FilePath != null && upload.FilePath != path && File.Exists(upload.FilePath))
+            string named = MoveToName(path, token, upload.FileName);
+            if (deleteOld && upload.FilePath != null && upload.FilePath != named && File.Exists(upload.FilePath))
             {
                 File.Delete(upload.FilePath);
             }
-            upload.FilePath = path;
+            upload.FilePath = named;
         }
 
         public string CreateFile(byte[] data)
@@ -121,7 +173,8 @@ namespace Obnevio.WebAccess.Common
         /// <summary>A new upload holding the first <paramref name="length"/> bytes; a non-zero lifetime makes it expire.</summary>
         public string CreateFile(byte[] data, int length, string fileName, string sessionId, TimeSpan lifetime)
         {
-            string path = NewPath();
+            string token = NewToken();
+            string path = NamedPath(token, fileName);
             using (FileStream file = File.Create(path))
             {
                 file.Write(data, 0, length);
@@ -131,7 +184,7 @@ namespace Obnevio.WebAccess.Common
             {
                 upload.Expires = DateTime.Now + lifetime;
             }
-            return Add(Guid.NewGuid().ToString("N"), upload);
+            return Add(token, upload);
         }
 
         public string WriteFile(string token, byte[] data)
@@ -166,9 +219,11 @@ namespace Obnevio.WebAccess.Common
             return getFilePath(t_currentToken);
         }
 
+        /// <summary>The upload's file; null for a token not known (or expired).</summary>
         public string getFilePath(string token)
         {
-            return Find(token).FilePath;
+            Upload upload = Lookup(token);
+            return upload == null ? null : upload.FilePath;
         }
 
         public FileStream OpenFileStream()
@@ -178,17 +233,19 @@ namespace Obnevio.WebAccess.Common
 
         public FileStream OpenFileStream(string token)
         {
-            return File.OpenRead(getFilePath(token));
+            return File.OpenRead(Find(token).FilePath);
         }
 
         public byte[] getBytes(string token)
         {
-            return File.ReadAllBytes(getFilePath(token));
+            return File.ReadAllBytes(Find(token).FilePath);
         }
 
+        /// <summary>The name the user's file had; null for a token not known.</summary>
         public string getFileName(string token)
         {
-            return Find(token).FileName;
+            Upload upload = Lookup(token);
+            return upload == null ? null : upload.FileName;
         }
 
         public string getFileExt(string token)

@@ -386,7 +386,12 @@ namespace Obnevio.WebAccess.Common.Util
             if (string.IsNullOrEmpty(entryName))
             {
                 string file = UploadManager.Instance.getFileName(fileToken) ?? string.Empty;
-                entryName = getImportFileNameSuggestion(database, webAccessSession.ConnectionManager.GetUserSettings(database), file, Path.GetExtension(file).TrimStart('.'),
+                UserSettings.UserSettings settings = webAccessSession.ConnectionManager.GetUserSettings(database);
+                string documentType = FileImportType.getDocumentType(file, settings["[OPTIONS]ImportConversionList"]);
+                // an electronic file keeps its extension in the name (unless the user chose otherwise)
+                string displayName = documentType == "Electronic" && !string.Equals(settings["[OPTIONS]RetainFileExtensions"], "No")
+                    ? file : Path.GetFileNameWithoutExtension(file);
+                entryName = getImportFileNameSuggestion(database, settings, displayName, documentType,
                     isMsgAttachment || file.EndsWith(".msg", StringComparison.OrdinalIgnoreCase));
             }
             ImportParameters parameters = new ImportParameters
@@ -450,7 +455,8 @@ namespace Obnevio.WebAccess.Common.Util
         /// <summary>
         /// The name an imported file gets: the user's automatic name ("[SETTINGS]AutonameDefDocName",
         /// when "[SETTINGS]AutonameImports" — or for e-mails "[SETTINGS]AutonameEmails" — is "Yes"),
-        /// else the file's name without its extension.
+        /// with the file's extension for an electronic document; else the name the caller shows
+        /// for the file (which keeps the extension only where the file's type keeps it).
         /// </summary>
         public string getImportFileNameSuggestion(LFDatabase database, UserSettings.UserSettings settings, string fileName, string documentType, bool isOutlookMsg)
         {
@@ -460,10 +466,13 @@ namespace Obnevio.WebAccess.Common.Util
                 TokenReplacer tokens = new TokenReplacer(database);
                 string name = tokens.ReplaceTokens(pattern);
                 tokens.UpdateCount();
+                if (documentType == "Electronic" && !string.Equals(settings["[OPTIONS]RetainFileExtensions"], "No"))
+                {
+                    name += Path.GetExtension(fileName ?? string.Empty);
+                }
                 return name;
             }
-            string baseName = Path.GetFileName(fileName ?? string.Empty);
-            return Path.HasExtension(baseName) ? Path.GetFileNameWithoutExtension(baseName) : baseName;
+            return Path.GetFileName(fileName ?? string.Empty);
         }
 
         /// <summary>

@@ -36,7 +36,7 @@ namespace LFSO91Lib
         {
             D.Need(Access_Right.VersionControl);
             if (N.VersionControlled) return;
-            N.VersionControlled = true; N.Versions.Add(Snapshot(D, 1, ""));
+            N.VersionControlled = true; N.Versions.Add(Snapshot(D, 1, N.Comment));
         }
         public void CheckOut()
         {
@@ -50,11 +50,11 @@ namespace LFSO91Lib
         }
         public void CheckIn() { CheckIn(0); }
         public void CheckIn(CheckIn_Option options) { CheckIn((int)options); }
+        /// <summary>Makes a new version of the document as it is now; the version's comment is the document's comment.</summary>
         public void CheckIn(int options)
         {
             if (!IsCheckedOutByMe) throw Err.Make(LFError.NOT_CHECKED_OUT, "The document is not checked out to you.");
-            N.Versions.Add(Snapshot(D, N.Versions.Count == 0 ? 1 : N.Versions.Max(v => v.Number) + 1, N.VersionNotes));
-            N.VersionNotes = "";
+            N.Versions.Add(Snapshot(D, N.Versions.Count == 0 ? 1 : N.Versions.Max(v => v.Number) + 1, N.Comment));
             if ((options & (int)CheckIn_Option.KeepCheckedOut) == 0) N.CheckedOutBy = 0;
         }
         public void UndoCheckOut()
@@ -67,10 +67,15 @@ namespace LFSO91Lib
         }
         SVersion Find(int number) { var v = N.Versions.FirstOrDefault(x => x.Number == number); if (v == null) throw Err.Make(LFError.VERSION_NOT_FOUND, "Version " + number + " does not exist."); return v; }
         public void RevertToRevision(int number) { RevertToRevisionEx(number, 0); }
+        /// <summary>
+        /// Gives the document the content of the version. Checked out to the caller, the check-in
+        /// makes the new version; else the revert makes it at once.
+        /// </summary>
         public void RevertToRevisionEx(int number, int flags)
         {
             D.Need(Access_Right.VersionControl); var v = Find(number); if (v.Deleted) throw Err.Make(LFError.VERSION_NOT_FOUND, "Version " + number + " was deleted.");
-            Restore(D, v); N.Versions.Add(Snapshot(D, N.Versions.Max(x => x.Number) + 1, "Reverted to version " + number));
+            Restore(D, v);
+            if (!IsCheckedOutByMe) N.Versions.Add(Snapshot(D, N.Versions.Max(x => x.Number) + 1, "Reverted to version " + number));
         }
         public void DeleteRevision(int number, string reason) { D.Need(Access_Right.VersionControl); Find(number).Deleted = true; }
         public LFDocumentVersionDiffStats get_DocumentVersionDifferences(int a, int b) { return new LFDocumentVersionDiffStats(Find(a), Find(b)); }

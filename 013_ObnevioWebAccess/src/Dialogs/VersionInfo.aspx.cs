@@ -101,7 +101,7 @@ namespace Obnevio.WebAccess.Dialogs
                     "versionInfoPage" + this.ClientID,
                     String.Format("{0} = '{1}';{2} = {3}; {4} = {5};",
                     "originalValue", StringUtil.JsEscape(document.VersionData.VersionNotes),
-                    "DialogEl", this.DialogID.ToString(),
+                    "DialogEl", this.DialogID ?? "null",
                     "hasWriteMetadata", (document.EffectiveRights.get_HasRight(Access_Right.AR_WRITE_METADATA) && !(document.PLockData.IsLocked && !document.PLockData.IsOwnedByMe) ? "true" : "false")),
                     true);
             }

@@ -204,9 +204,9 @@ namespace Obnevio.WebAccessHandlers
                     OpenOption.Default,
                     ShortcutOption.Default);
 
-                // Nothing is changed while the document is pessimistically locked, yet the method
-                // still returns true.
-                if (!oper.PLockData.IsLocked)
+                // Nothing is changed while another user holds the document's persistent lock, yet
+                // the method still returns true.
+                if (!oper.PLockData.IsLocked || oper.PLockData.IsOwnedByMe)
                 {
 
                     LFSO91Lib.LFVersionControlInfo v = oper.VersionControlInfo;

@@ -1,1 +1,1 @@
-<%@ Page Language="C#" Inherits="Obnevio.WebAccess.Api.Api" %>
+<%@ Page Language="C#" Inherits="Obnevio.WebAccess.Api.Api" %><%= datastring %>

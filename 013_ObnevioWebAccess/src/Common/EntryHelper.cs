@@ -178,8 +178,11 @@ namespace Obnevio.WebAccess.Common
             bool imageIcon, bool disableEdocIcons, bool colorByVolume, string persistentLockOwner, string currentUser, string lockOwner, string linkTo,
             string entryColor, string dispositionDate, string isDisposition)
         {
+            // the listing gives the entry type by its name (a number is taken too)
             int typeNumber;
-            Entry_Type entryType = int.TryParse(type, out typeNumber) ? (Entry_Type)typeNumber : Entry_Type.ENTRY_TYPE_DOCUMENT;
+            Entry_Type entryType = int.TryParse(type, out typeNumber) ? (Entry_Type)typeNumber
+                : new[] { Entry_Type.ENTRY_TYPE_FOLDER, Entry_Type.ENTRY_TYPE_SHORTCUT, Entry_Type.ENTRY_TYPE_SERIES }
+                    .Where(t => StringTable.ColumnToString(t, Column_Type.COLTYPE_ENTRY_TYPE) == type).DefaultIfEmpty(Entry_Type.ENTRY_TYPE_DOCUMENT).First();
             int flagNumber;
             int.TryParse(flags, out flagNumber);
             bool recordFolder = (flagNumber & (int)EntryAttribute.EntryAttribute_IsRecordFolder) != 0;

@@ -110,7 +110,7 @@ namespace Obnevio.WebAccess.Common
                 return listing.get_DatumByTemplateFieldAsString(row, column.FieldName);
             }
             object datum = listing.get_DatumByColType(row, column.SystemType);
-            if (column.SystemType == Column_Type.ID || column.SystemType == Column_Type.COLTYPE_ENTRY_TYPE || column.SystemType == Column_Type.COLTYPE_ENTRY_FLAGS)
+            if (column.SystemType == Column_Type.ID || column.SystemType == Column_Type.COLTYPE_ENTRY_FLAGS)
             {
                 return datum is DBNull ? "" : Convert.ToInt32(datum, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
             }

@@ -105,9 +105,9 @@ namespace Obnevio.WebAccess
             //This section specifies information on how to structure a search.
             XmlElement urlElement = document.CreateElement("Url", openSearchNamespace);
             urlElement.SetAttribute("type", "text/html");
-            // "&amp;" is written literally into the attribute; SetAttribute escapes it again. The
-            // db value is placed in the URL unencoded.
-            string urlTemplate = "{0}/Index.aspx?db={1}&amp;i={2}#quicksearch={2};view=search";
+            // SetAttribute escapes the "&" when the document is written. The db value is placed in
+            // the URL unencoded.
+            string urlTemplate = "{0}/Index.aspx?db={1}&i={2}#quicksearch={2};view=search";
             urlElement.SetAttribute("template", string.Format(urlTemplate, path, Request["db"], "{searchTerms}"));
             rootElement.AppendChild(urlElement);
 

@@ -232,8 +232,9 @@ namespace Obnevio.WebAccess
 
                         // Perform the search
                         List<Column> columns = new List<Column>();
-                        // We will always want the fullpath
+                        // We will always want the fullpath, and the date each entry last changed
                         columns.Add(new Column(Column_Type.COLUMN_TYPE_FULLPATH, 0));
+                        columns.Add(new Column(Column_Type.COLUMN_TYPE_LASTDATE, 0));
 
                         foreach (string mapping in columnMap.Keys)
                         {
@@ -273,21 +274,9 @@ namespace Obnevio.WebAccess
 
                 if (outputXML == "" && searchData != null)
                 {
-                    // Calculate the date row
-                    int dateColumn = 1;
-
-                    if (searchData.columnNames != null)
-                    {
-                        List<string> columns = new List<string>(searchData.columnNames);
-                        if (columns.Contains(WebAccess.Resources.StringTable.Localize(Column_Type.COLUMN_TYPE_FOLDER_PATH)))
-                        {
-                            dateColumn++;
-                        }
-                        if (columns.Contains(WebAccess.Resources.StringTable.Localize(Column_Type.COLUMN_TYPE_SHORTCUT_PATH)))
-                        {
-                            dateColumn++;
-                        }
-                    }
+                    // Calculate the date row: the listing gives the columns asked for after the name
+                    // and the hit count, and cell k + 1 holds the column named k
+                    int dateColumn = 1 + Array.IndexOf(searchData.columnNames, WebAccess.Resources.StringTable.Localize(Column_Type.COLUMN_TYPE_LASTDATE));
 
                     LFLocale locale = conn.Locale;
 

@@ -1,8 +1,1 @@
 <%@ Page Language="C#" Inherits="Obnevio.WebAccess.RMFilePlan" %>
-<html>
-<head runat="server"></head>
-<body>
-<form id="form1" runat="server">
-</form>
-</body>
-</html>

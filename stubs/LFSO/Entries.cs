@@ -212,7 +212,17 @@ namespace LFSO91Lib
 
     public class ILFFolder : ILFHasTemplate
     {
-        public void Create(string name, ILFFolder parent, bool autoRename) { N.Type = Entry_Type.Folder; Insert(name, parent, autoRename); }
+        /// <summary>A folder made in a record series is a record folder, with the series' schedule and cutoff.</summary>
+        public void Create(string name, ILFFolder parent, bool autoRename)
+        {
+            N.Type = Entry_Type.Folder;
+            if (parent.N.Series)
+            {
+                var series = parent.N.Record ?? new SRecord();
+                N.RecordFolder = true; N.Record = new SRecord { RetentionId = series.RetentionId, CutoffId = series.CutoffId, FilingDate = DateTime.Today };
+            }
+            Insert(name, parent, autoRename);
+        }
         public void CreateAsSeries(string name, string code, ILFFolder parent, bool autoRename)
         {
             N.Type = Entry_Type.Folder; N.Series = true; N.Record = new SRecord { Code = code }; Insert(name, parent, autoRename);
@@ -288,6 +298,7 @@ namespace LFSO91Lib
             N.VolumeId = v != null ? v.V.Id : parent.N.VolumeId;
             Insert(name, parent, autoRename);
             if (parent.N.AutoVersion) N.VersionControlled = true;
+            if (parent.N.RecordFolder) N.IsRecord = true;
         }
         public void DeleteEx(int options) { Delete(); }
         public LFVolume Volume

@@ -40,13 +40,22 @@ namespace LFSO91Lib
         public string Name { get { return S.Name; } }
         public int Interval { get { return S.Number; } }
         public LFCycle Cycle { get { return Db.RecordMgrProperties.Cycle(S.Code); } }
-        public Disposition_Type Type { get { return Disposition_Type.DISPOSITION_TIME; } }
+        /// <summary>Cut off by time, or when its events (from the seed) have dates.</summary>
+        public Disposition_Type Type { get { return S.Events.Count == 0 ? Disposition_Type.DISPOSITION_TIME : Disposition_Type.DISPOSITION_EVENT; } }
         public Disposition_Trigger_Action TriggerAction { get { return Disposition_Trigger_Action.DispositionTriggerActionDoNotPerformDisposition; } }
         public ILFLinkType TriggerLinkType { get { return null; } }
         public LFLocation TriggerLocation { get { return null; } }
         public bool IsTriggerWithAnyEvent { get { return false; } }
-        public int Count { get { return 0; } }
-        public LFEvent this[int index] { get { throw Err.Make(LFError.INVALID_PARAMETER, "No trigger events."); } }
+        public int Count { get { return S.Events.Count; } }
+        /// <summary>The criterion's events, from 1.</summary>
+        public LFEvent this[int index]
+        {
+            get
+            {
+                if (index < 1 || index > S.Events.Count) throw Err.Make(LFError.INVALID_PARAMETER, "The criterion has no event " + index + ".");
+                var e = Db.R.Events.First(x => x.Id == S.Events[index - 1]); return new LFEvent { ID = e.Id, Name = e.Name };
+            }
+        }
     }
     public class LFCutoffCriterion : ILFCutoffCriterion { }
 

@@ -126,7 +126,7 @@ namespace LFSO91Lib
     internal class SLink { public int Id, Source, Target, Type; public string Notes = ""; }
     internal class SVolume { public int Id; public string Name; public bool ReadOnly, Encrypted; }
     internal class SStamp { public int Id, Owner; public string Name; public byte[] Data; }
-    internal class SNamed { public int Id; public string Name, Text = "", Code = ""; public int Number, Kind; public DateTime? Date; }
+    internal class SNamed { public int Id; public string Name, Text = "", Code = ""; public int Number, Kind; public DateTime? Date; public List<int> Events = new List<int>(); }
     internal class SRecycled { public SNode Node; public List<SNode> Children = new List<SNode>(); public DateTime Deleted = DateTime.Now; public string By; public Recycle_Bin_Type Kind; public string Path; }
     internal class SAudit { public Audit_Event Event; public int User, Entry; public string Reason; public DateTime Time = DateTime.Now; }
     internal class SProcess { public int Id, Flags; public string Name, StartInstructions = "", SecurityPolicy = ""; }
@@ -321,14 +321,20 @@ namespace LFSO91Lib
                     case "event": r.Events.Add(new SNamed { Id = r.Events.Count + 1, Name = A(e, "name") }); break;
                     case "location": r.Locations.Add(new SNamed { Id = r.Locations.Count + 1, Name = A(e, "name") }); break;
                     case "retention": r.Retention.Add(new SNamed { Id = r.Retention.Count + 1, Name = A(e, "name"), Number = int.Parse(A(e, "months", "12")), Kind = (int)(Disposition_Action)Enum.Parse(typeof(Disposition_Action), A(e, "action", "DA_DESTROY")) }); break;
-                    case "cutoff": r.Cutoffs.Add(new SNamed { Id = r.Cutoffs.Count + 1, Name = A(e, "name"), Number = int.Parse(A(e, "interval", "1")), Code = A(e, "cycle", "") }); break;
+                    case "cutoff":
+                        r.Cutoffs.Add(new SNamed { Id = r.Cutoffs.Count + 1, Name = A(e, "name"), Number = int.Parse(A(e, "interval", "1")), Code = A(e, "cycle", ""),
+                            Events = A(e, "events", "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(x => r.Events.First(v => v.Name == x).Id).ToList() }); break;
                     case "process": r.Processes.Add(new SProcess { Id = r.Processes.Count + 1, Name = A(e, "name"), StartInstructions = e.Value }); break;
                     case "folder":
                     case "document":
                         var path = A(e, "path").TrimEnd('\\'); int cut = path.LastIndexOf('\\');
                         var parent = r.ByPath(path.Substring(0, Math.Max(0, cut))) ?? r.Node(1);
                         var n = new SNode { Id = r.NextId(), ParentId = parent.Id, Name = path.Substring(cut + 1), Type = e.Name.LocalName == "folder" ? Entry_Type.Folder : Entry_Type.Document, OwnerId = 1, CreatorId = 1, Series = B(e, "series"), RecordFolder = B(e, "recordfolder") };
-                        if (n.RecordFolder || n.Series) n.Record = new SRecord();
+                        if (n.RecordFolder || n.Series) n.Record = new SRecord
+                        {
+                            RetentionId = r.Retention.Where(x => x.Name == A(e, "retention")).Select(x => x.Id).FirstOrDefault(),
+                            CutoffId = r.Cutoffs.Where(x => x.Name == A(e, "cutoff")).Select(x => x.Id).FirstOrDefault()
+                        };
                         if (A(e, "text") != null) n.Pages.Add(new SPage { Id = r.NextId(), Text = A(e, "text") });
                         r.Nodes[n.Id] = n; break;
                     case "ace":

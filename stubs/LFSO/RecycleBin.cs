@@ -45,7 +45,7 @@ namespace LFSO91Lib
         public void RestoreByID(int id, string path)
         {
             var item = Mine.LastOrDefault(x => x.Node.Id == id); if (item == null) throw Err.NotFound();
-            var r = Db.R;
+            var r = Db.R; path = path?.Replace('/', '\\');
             lock (Store.Sync)
             {
                 if (item.Kind == Recycle_Bin_Type.RB_FULLENTRY)

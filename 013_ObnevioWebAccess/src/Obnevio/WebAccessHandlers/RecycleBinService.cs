@@ -172,12 +172,14 @@ namespace Obnevio.WebAccessHandlers
                 string targetPath = (targetEntry.EntryType == Entry_Type.FOLDER_ENTRY_TYPE) ? targetEntry.FullPath : System.IO.Path.GetDirectoryName(targetEntry.FullPath);
 
                 string[] paths = new string[entryNames.Length];
+                ILFRecycleBin recycleBin = repository.GetRecycleBin(false);
                 for (int i = 0; i < entryNames.Length; i++)
                 {
                     paths[i] = System.IO.Path.Combine(targetPath, entryNames[i]);
+                    recycleBin.RestoreByID(entryIds[i], paths[i]);
                 }
 
-                return new int[] { };
+                return entryIds;
 
             }
             catch (System.Exception ex)

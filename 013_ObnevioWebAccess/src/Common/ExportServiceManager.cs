@@ -61,6 +61,8 @@ namespace Obnevio.WebAccess.Common
             public int[] Versions;
             public LFSearch Search;
             public ExportEntry Entry = new ExportEntry();
+            /// <summary>For a briefcase: the options the user chose (none: the defaults).</summary>
+            public BriefcaseExportOption Briefcase;
             public readonly ManualResetEvent Released = new ManualResetEvent(false);
             public volatile bool Cancel;
         }
@@ -125,6 +127,14 @@ namespace Obnevio.WebAccess.Common
             {
                 job.Token = ++m_nextToken;
                 m_jobs[job.Token] = job;
+            }
+            if (type == ExportType.Briefcase)
+            {
+                job.Briefcase = session.GetBriefcaseExportOptionByToken(session.CurBriefcaseExportOptToken);
+                if (job.Briefcase != null)
+                {
+                    job.Briefcase.ExportToken = job.Token;
+                }
             }
             LFConnection connection = repository.Conn;
             bool audited = connection.get_IsEventClassAudited(Audit_Event_Class.AEC_REF)
@@ -266,6 +276,13 @@ namespace Obnevio.WebAccess.Common
             try
             {
                 job.Released.WaitOne();
+                if (job.Type == ExportType.Briefcase && !job.Cancel)
+                {
+                    SaveBriefcase(job);
+                    status.Processed = job.EntryIds.Length;
+                    status.State = ExportState.Completed;
+                    return;
+                }
                 List<KeyValuePair<string, byte[]>> files = new List<KeyValuePair<string, byte[]>>();
                 LFDatabase database = job.Repository.DB;
                 for (int i = 0; i < job.EntryIds.Length && !job.Cancel; i++)
@@ -351,8 +368,6 @@ namespace Obnevio.WebAccess.Common
                         files.AddRange(DocumentExport.ExportImages(document, pages, WA_Document_Format.TIFFG4, version, null));
                     }
                     break;
-                case ExportType.Briefcase:
-                    throw new NotSupportedException("Briefcases cannot be exported: the repository library writes none.");
                 default:
                     int number;
                     WA_Document_Format imageFormat = type == ExportType.PDF ? WA_Document_Format.PDF
@@ -361,6 +376,32 @@ namespace Obnevio.WebAccess.Common
                     break;
             }
             return files;
+        }
+
+        /// <summary>
+        /// The entries (folders with what they hold) in one briefcase, named as the user chose, else
+        /// after the entry (several: "Briefcase"). A password is not applied here, so a briefcase
+        /// asked for with one is not made.
+        /// </summary>
+        static void SaveBriefcase(Job job)
+        {
+            if (job.Briefcase != null && job.Briefcase.ApplyPassword)
+            {
+                throw new NotSupportedException("Briefcases are not protected with a password here.");
+            }
+            LFDatabase database = job.Repository.DB;
+            List<ILFEntry> entries = job.EntryIds.Select(id => (ILFEntry)database.GetEntryByID(int.Parse(id))).ToList();
+            string path = Path.Combine(Configuration.GetTempDirectoryPath(), "export_" + Guid.NewGuid().ToString("N"));
+            using (FileStream stream = File.Create(path))
+            {
+                Briefcase.Write(stream, entries);
+            }
+            ExportEntry entry = job.Entry;
+            entry.Name = job.Briefcase != null && !string.IsNullOrEmpty(job.Briefcase.DownloadName) ? job.Briefcase.DownloadName
+                : entries.Count == 1 ? entries[0].Name : "Briefcase";
+            entry.Extension = Briefcase.Extension;
+            entry.MimeType = "application/octet-stream";
+            entry.FilePath = path;
         }
 
         /// <summary>One file is kept as it is; several (or a zip export) go into a zip.</summary>

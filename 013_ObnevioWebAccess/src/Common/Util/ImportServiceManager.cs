@@ -160,6 +160,8 @@ namespace Obnevio.WebAccess.Common.Util
     public class BriefcaseTemplateConfigureInfoList
     {
         public bool ignoreAll;
+        /// <summary>The briefcase's templates the repository has not.</summary>
+        public string[] templates;
     }
 
     /// <summary>A file uploaded (by its handle) to import as a new document, or as a new version of one.</summary>
@@ -298,9 +300,23 @@ namespace Obnevio.WebAccess.Common.Util
     {
         public static readonly ImportServiceManager Instance = new ImportServiceManager();
         readonly Dictionary<string, ImportProgress> m_imports = new Dictionary<string, ImportProgress>();
+        readonly Dictionary<string, TemplateMatch> m_templateMatches = new Dictionary<string, TemplateMatch>();
+
+        /// <summary>A briefcase import waiting for its templates to be matched.</summary>
+        class TemplateMatch
+        {
+            public BriefcaseTemplateConfigureInfoList Request;
+            public bool Cancelled;
+            public readonly ManualResetEvent Answered = new ManualResetEvent(false);
+        }
 
         /// <summary>Runs an import on a thread of the pool; the progress is kept under the token returned.</summary>
-        internal string Run(Func<LFDatabase, LFDocument> import, LFDatabase database)
+        internal string Run(Func<LFDatabase, ILFEntry> import, LFDatabase database)
+        {
+            return Run((db, token) => import(db), database);
+        }
+
+        string Run(Func<LFDatabase, string, ILFEntry> import, LFDatabase database)
         {
             string token = Guid.NewGuid().ToString("N");
             ImportProgress progress = new ImportProgress { importState = Import_State.RUNNING };
@@ -312,7 +328,7 @@ namespace Obnevio.WebAccess.Common.Util
             {
                 try
                 {
-                    LFDocument document = import(database);
+                    ILFEntry document = import(database, token);
                     progress.entryId = document.ID;
                     progress.entryName = document.Name;
                     if (document.IsLocked)
@@ -329,8 +345,14 @@ namespace Obnevio.WebAccess.Common.Util
                 }
                 catch (Exception e)
                 {
-                    progress.errMessage = ErrorHandler.Standardize(e).Message;
-                    progress.importState = Import_State.FAILED;
+                    lock (progress)
+                    {
+                        if (progress.importState != Import_State.CANCELLED)
+                        {
+                            progress.errMessage = ErrorHandler.Standardize(e).Message;
+                            progress.importState = Import_State.FAILED;
+                        }
+                    }
                 }
             });
             return token;
@@ -375,6 +397,18 @@ namespace Obnevio.WebAccess.Common.Util
                     progress.importState = Import_State.CANCELLED;
                 }
             }
+            // a briefcase import waiting for its templates ends
+            TemplateMatch match;
+            lock (m_templateMatches)
+            {
+                if (token == null || !m_templateMatches.TryGetValue(token, out match))
+                {
+                    return;
+                }
+                m_templateMatches.Remove(token);
+            }
+            match.Cancelled = true;
+            match.Answered.Set();
         }
 
         /// <summary>Imports an uploaded file into the folder, named as given or as the user's automatic naming says.</summary>
@@ -422,24 +456,68 @@ namespace Obnevio.WebAccess.Common.Util
         }
 
         /// <summary>
-        /// Imports a briefcase (.lfb). The repository library reads no briefcases, so the import
-        /// ends failed with that reason.
+        /// Imports a briefcase (.lfb) into the folder (on the volume; not above 0: the folder's).
+        /// When it holds templates the repository has not, the import waits for
+        /// <see cref="ResumeBriefcaseImport"/> and then leaves them out.
         /// </summary>
         public string StartImportBriefcase(string repositoryName, string fileToken, string folderPath, int volumeId, bool autoRename, Folder_Conflict_Action action)
         {
-            return Run(db => { throw new NotSupportedException(StringTable.GetString("FAILED_TO_IMPORT_BRIEFCASE")); }, null);
+            WebAccessSession session = WebAccessSession.GetSessionObject();
+            LFDatabase database = session.ConnectionManager.GetRepositoryByName(repositoryName);
+            return Run((db, token) =>
+            {
+                string file = UploadManager.Instance.getFilePath(fileToken);
+                if (file == null)
+                {
+                    throw new FileNotFoundException("The uploaded file is no longer available; upload it again.");
+                }
+                Briefcase briefcase = Briefcase.Open(file);
+                string[] missing = briefcase.MissingTemplates(db);
+                if (missing.Length > 0)
+                {
+                    TemplateMatch match = new TemplateMatch { Request = new BriefcaseTemplateConfigureInfoList { templates = missing } };
+                    lock (m_templateMatches)
+                    {
+                        m_templateMatches[token] = match;
+                    }
+                    match.Answered.WaitOne();
+                    if (match.Cancelled)
+                    {
+                        throw new OperationCanceledException();
+                    }
+                }
+                LFFolder folder = (LFFolder)db.GetEntryByPath(folderPath);
+                return briefcase.Import(db, folder, volumeId > 0 ? db.GetVolumeByID(volumeId) : null, autoRename, action);
+            }, database);
         }
 
         /// <summary>The templates a briefcase import waits to have matched; null when it waits for none.</summary>
         public BriefcaseTemplateConfigureInfoList TemplateMatchRequested(string token)
         {
-            return null;
+            lock (m_templateMatches)
+            {
+                TemplateMatch match;
+                return token != null && m_templateMatches.TryGetValue(token, out match) ? match.Request : null;
+            }
         }
 
-        /// <summary>Goes on with a briefcase import after its templates were matched; false when none waits.</summary>
+        /// <summary>
+        /// Goes on with a briefcase import after its templates were matched; false when none waits.
+        /// The templates are not mapped to others here: the import leaves them out.
+        /// </summary>
         public bool ResumeBriefcaseImport(string token, BriefcaseTemplateConfigureInfoList configureList)
         {
-            return false;
+            TemplateMatch match;
+            lock (m_templateMatches)
+            {
+                if (token == null || !m_templateMatches.TryGetValue(token, out match))
+                {
+                    return false;
+                }
+                m_templateMatches.Remove(token);
+            }
+            match.Answered.Set();
+            return true;
         }
 
         public void ResumeBriefcaseImportWithPassword(string token, string password)

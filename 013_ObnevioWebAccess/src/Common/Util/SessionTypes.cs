@@ -195,18 +195,19 @@ namespace Obnevio.WebAccess.Common.Util
     /// <summary>Options of a briefcase export, kept until the export starts.</summary>
     public class BriefcaseExportOption
     {
-        public BriefcaseExportOption(string repositoryName, bool signAfterExport, string certificateThumbprint, bool removeExistingSignatures)
+        public BriefcaseExportOption(string downloadName, bool applyPassword, string password, bool signAfterExport)
         {
-            RepositoryName = repositoryName;
+            DownloadName = downloadName;
+            ApplyPassword = applyPassword;
+            Password = password;
             SignAfterExport = signAfterExport;
-            CertificateThumbprint = certificateThumbprint;
-            RemoveExistingSignatures = removeExistingSignatures;
         }
 
-        public string RepositoryName { get; private set; }
+        /// <summary>The name the briefcase is downloaded as.</summary>
+        public string DownloadName { get; private set; }
+        public bool ApplyPassword { get; private set; }
+        public string Password { get; private set; }
         public bool SignAfterExport { get; private set; }
-        public string CertificateThumbprint { get; private set; }
-        public bool RemoveExistingSignatures { get; private set; }
         /// <summary>The export these options were used by.</summary>
         public int ExportToken { get; set; }
     }

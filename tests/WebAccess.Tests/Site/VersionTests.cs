@@ -1,0 +1,55 @@
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace WebAccess.Tests.SiteJobs {
+    /// <summary>Version control through the versioning and check-in/out services: comments, saving, reverting, the version dialog.</summary>
+    [Collection("Web Access site")]
+    public class VersionTests : SiteSteps {
+        public VersionTests(WebSite site) : base(site) { }
+
+        string History(int document) {
+            return Host.Call("VersioningService", "VersioningHistory", "{\"repoName\":\"Repository\",\"documentId\":" + document + "}").Body;
+        }
+
+        int Versioned(string comment) {
+            int document = ImportFile(NewFolder("\\Projects", Unique("Versions")), "plan.txt", Encoding.UTF8.GetBytes("plan"));
+            Assert.Equal("{\"d\":true}", Host.Call("VersioningService", "PutUnderVersionControl",
+                "{\"repoName\":\"Repository\",\"documentIds\":[" + document + "],\"comment\":" + Q(comment) + ",\"labels\":[]}").Body);
+            return document;
+        }
+
+        [Fact]
+        public void KeepsEachVersionsCommentSavesUnderTheUsersCheckOutAndRevertsAsOneVersion() {
+            Host.LogIn("admin", "admin");
+            int document = Versioned("first draft");
+            Assert.Equal("{\"d\":true}", Host.Call("CICOService", "CheckoutDocument", "{\"repoName\":\"Repository\",\"documentId\":" + document + ",\"comment\":\"editing\"}").Body);
+            Assert.Equal("{\"d\":true}", Host.Call("VersioningService", "SaveNewVersion",
+                "{\"repoName\":\"Repository\",\"documentId\":" + document + ",\"comment\":\"second draft\",\"labels\":[\"v2\"]}").Body);
+            Assert.Equal("{\"d\":true}", Host.Call("VersioningService", "RevertToVersion", "{\"repoName\":\"Repository\",\"documentId\":" + document + ",\"versionNum\":1,\"flag\":false}").Body);
+
+            string history = History(document);
+            Assert.Equal(new[] { "3", "2", "1" }, Regex.Matches(history, "\"VersionNumber\":(\\d+)").Cast<Match>().Select(m => m.Groups[1].Value));
+            Assert.Contains("\"VersionNumber\":2,\"Comment\":\"second draft\",\"Labels\":[\"v2\"]", history);
+            Assert.Contains("\"VersionNumber\":1,\"Comment\":\"first draft\"", history);
+            Assert.Matches("\"VersionNumber\":3,\"Comment\":\"[^\"]*1\"", history);
+
+            Reply dialog = Host.Page("Dialogs/VersionInfo.aspx", "r=Repository&i=" + document, null);
+            Assert.Equal(200, dialog.Status);
+            Assert.Contains("DialogEl = null;", dialog.Body);
+        }
+
+        [Fact]
+        public void SavesNoVersionWhileAnotherUserHoldsTheCheckOut() {
+            Host.LogIn("jdoe", "jdoe");
+            int document = Versioned("draft");
+            Assert.Equal("{\"d\":true}", Host.Call("CICOService", "CheckoutDocument", "{\"repoName\":\"Repository\",\"documentId\":" + document + ",\"comment\":\"mine\"}").Body);
+
+            Host.LogIn("admin", "admin");
+            Assert.Equal("{\"d\":true}", Host.Call("VersioningService", "SaveNewVersion",
+                "{\"repoName\":\"Repository\",\"documentId\":" + document + ",\"comment\":\"not mine\",\"labels\":[]}").Body);
+            Assert.Single(Regex.Matches(History(document), "\"VersionNumber\""));
+        }
+    }
+}

@@ -43,8 +43,11 @@ namespace WebAccess.Tests.SiteJobs {
             Assert.EndsWith("#id=" + ids[1], (string)item.Element("link"));
             Assert.NotEmpty((string)item.Element("pubDate"));
 
+            // the description the main page links to
+            string link = HttpUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Match(Host.Page("index.aspx", "db=Repository", null).Body,
+                "<link rel=\"search\" [^>]*href=\"OpenSearch.aspx\\?([^\"]*)\"").Groups[1].Value);
             XNamespace openSearch = "http://a9.com/-/spec/opensearch/1.1/";
-            XDocument description = XDocument.Parse(Host.Page("OpenSearch.aspx", "db=Repository&path=" + HttpUtility.UrlEncode("http://127.0.0.1:8082/OpenSearch.aspx"), null).Body);
+            XDocument description = XDocument.Parse(Host.Page("OpenSearch.aspx", link, null).Body);
             Assert.Equal("http://127.0.0.1:8082/Index.aspx?db=Repository&i={searchTerms}#quicksearch={searchTerms};view=search",
                 (string)description.Root.Element(openSearch + "Url").Attribute("template"));
         }

@@ -197,15 +197,18 @@ namespace Obnevio.WebAccess.Common.Controls
 
     public class ValidateSigsPagerControl : SimplePagerControl { }
 
-    /// <summary>A link advertising the repository's search to the browser (OpenSearch).</summary>
+    /// <summary>
+    /// A link advertising the repository's search to the browser (OpenSearch); the description is
+    /// told the page's address (path), whose folder the searches go to.
+    /// </summary>
     public class OpenSearchLink : Control
     {
         public string Repository { get; set; }
 
         protected override void Render(HtmlTextWriter writer)
         {
-            writer.Write("<link rel=\"search\" type=\"application/opensearchdescription+xml\" title=\"{0}\" href=\"OpenSearch.aspx?db={1}\" />",
-                HttpUtility.HtmlAttributeEncode(Repository), HttpUtility.UrlEncode(Repository));
+            writer.Write("<link rel=\"search\" type=\"application/opensearchdescription+xml\" title=\"{0}\" href=\"OpenSearch.aspx?db={1}&amp;path={2}\" />",
+                HttpUtility.HtmlAttributeEncode(Repository), HttpUtility.UrlEncode(Repository), HttpUtility.UrlEncode(Page.Request.Url.GetLeftPart(UriPartial.Path)));
         }
     }
 

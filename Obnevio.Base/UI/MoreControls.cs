@@ -418,4 +418,156 @@ namespace Obnevio.UI.EditPanel
             Load();
         }
     }
+
+    /// <summary>
+    /// Edits a value as text, in a text box: the text its type converter writes, read back by the
+    /// converter when the box loses the focus or Enter is pressed. A value the converter can't
+    /// read back from text is shown read-only.
+    /// </summary>
+    public class EditTextboxControl : EditPanelControlBase, Obnevio.ComponentModel.ISupportEditMenu
+    {
+        private readonly DragDropTextBox box = new DragDropTextBox();
+        private bool loading;
+
+        public EditTextboxControl()
+        {
+            box.Dock = DockStyle.Top;
+            box.Validated += delegate { Save(); };
+            box.KeyDown += HandleBoxKeyDown;
+            Controls.Add(box);
+            Height = box.Height;
+        }
+
+        /// <summary>
+        /// Gets the text box the value is typed in.
+        /// </summary>
+        public TextBox TextBox
+        {
+            get { return box; }
+        }
+
+        private System.ComponentModel.TypeConverter Converter
+        {
+            get
+            {
+                return Context != null && Context.PropertyDescriptor != null ? Context.PropertyDescriptor.Converter
+                    : System.ComponentModel.TypeDescriptor.GetConverter(ExpectedValueType);
+            }
+        }
+
+        private bool CanConvertFromText
+        {
+            get { return ExpectedValueType == typeof(string) || Converter.CanConvertFrom(Context, typeof(string)); }
+        }
+
+        private string ValueText
+        {
+            get { return Value is string ? (string)Value : Value != null ? Converter.ConvertToString(Context, System.Globalization.CultureInfo.CurrentCulture, Value) : string.Empty; }
+        }
+
+        public override void Load()
+        {
+            loading = true;
+            try
+            {
+                box.Text = ValueText;
+            }
+            finally
+            {
+                loading = false;
+            }
+        }
+
+        /// <summary>
+        /// Sets the value read from the text; text the converter rejects is reported and the value
+        /// shown again.
+        /// </summary>
+        public override void Save()
+        {
+            if (loading || box.ReadOnly || box.Text == ValueText)
+            {
+                return;
+            }
+            try
+            {
+                Value = ExpectedValueType == typeof(string) ? box.Text : Converter.ConvertFromString(Context, System.Globalization.CultureInfo.CurrentCulture, box.Text);
+            }
+            catch (Exception ex)
+            {
+                Obnevio.Project.BaseProject.ShowErrorMessage(ex.InnerException != null ? ex.InnerException.Message : ex.Message, ex);
+                Load();
+            }
+        }
+
+        public override void EditValue()
+        {
+            box.SelectAll();
+            box.Focus();
+        }
+
+        public override int GetHeight(int proposedWidth)
+        {
+            return box.Height;
+        }
+
+        protected override void OnContextChanged()
+        {
+            base.OnContextChanged();
+            box.ReadOnly = ReadOnly || !CanConvertFromText;
+        }
+
+        protected override void OnReadOnlyChanged()
+        {
+            base.OnReadOnlyChanged();
+            box.ReadOnly = ReadOnly || !CanConvertFromText;
+        }
+
+        protected override void OnValueChanged(Obnevio.ComponentModel.PropertyValueChangedEventArgs e)
+        {
+            base.OnValueChanged(e);
+            Load();
+        }
+
+        private void HandleBoxKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                e.SuppressKeyPress = true;
+                Save();
+                SelectNextProperty();
+            }
+        }
+
+        #region ISupportEditMenu
+
+        public bool CanUndo() { return box.CanUndo(); }
+
+        public bool CanRedo() { return box.CanRedo(); }
+
+        public bool CanCut() { return box.CanCut(); }
+
+        public bool CanCopy() { return box.CanCopy(); }
+
+        public bool CanPaste() { return box.CanPaste(); }
+
+        public bool CanDelete() { return box.CanDelete(); }
+
+        public bool CanSelectAll() { return box.CanSelectAll(); }
+
+        public void Undo() { box.Undo(); }
+
+        public void Redo() { box.Redo(); }
+
+        public void Cut() { box.Cut(); }
+
+        public void Copy() { box.Copy(); }
+
+        public void Paste() { box.Paste(); }
+
+        public void Delete() { box.Delete(); }
+
+        public void SelectAll() { box.SelectAll(); }
+
+        #endregion
+    }
 }

@@ -43,17 +43,26 @@ namespace Obnevio.UI
 
         public new void Show(string text, IWin32Window window, int x, int y, int duration)
         {
-            base.Show(Wrap(text, window as Control), window, x, y, duration);
+            if (IsShown(window))
+            {
+                base.Show(Wrap(text, window as Control), window, x, y, duration);
+            }
         }
 
         public new void Show(string text, IWin32Window window, int x, int y)
         {
-            base.Show(Wrap(text, window as Control), window, x, y);
+            if (IsShown(window))
+            {
+                base.Show(Wrap(text, window as Control), window, x, y);
+            }
         }
 
         public new void Show(string text, IWin32Window window, int duration)
         {
-            base.Show(Wrap(text, window as Control), window, duration);
+            if (IsShown(window))
+            {
+                base.Show(Wrap(text, window as Control), window, duration);
+            }
         }
 
         internal static string WrapText(string text, Font font, int maxWidth)
@@ -88,6 +97,21 @@ namespace Obnevio.UI
                 result.Append(line);
             }
             return result.ToString();
+        }
+
+        /// <summary>
+        /// A tooltip is shown only over a control that shows in a window, as Windows does (Mono's
+        /// tooltip fails on one that doesn't).
+        /// </summary>
+        private static bool IsShown(IWin32Window window)
+        {
+            Control control = window as Control;
+            if (control == null)
+            {
+                return true;
+            }
+            Form form = control.FindForm();
+            return control.IsHandleCreated && control.Visible && form != null && form.Visible;
         }
 
         private string Wrap(string text, Control control)

@@ -86,7 +86,13 @@ namespace Obnevio.Workflow.UI
             manager.ErrorLog = new ErrorLogView();
             manager.Connect(ConfigurationManager.AppSettings["WorkflowServer"]);
             manager.CreateMenus();
-            manager.PropertiesViewer = new PropertiesPane();
+            PropertiesPane properties = new PropertiesPane
+            {
+                CategorizeProperties = WFSettings.Current.CategorizePropertiesInPropertiesPane,
+                ShowConnectionProfileProperties = WFSettings.Current.ShowConnectionProfileProperties
+            };
+            BaseProject.LayoutManager.LoadLayout(properties.Key, properties, LayoutCultureRequirement.None);
+            manager.PropertiesViewer = properties;
             ActivityToolbox toolbox = new ActivityToolbox();
             toolbox.AddAssembly(typeof(SequenceActivityProxy).Assembly.GetName(), true);
             manager.ToolboxContainer = toolbox;
@@ -205,6 +211,7 @@ namespace Obnevio.Workflow.UI
             {
                 throw new InvalidOperationException("The designer is not connected to a workflow server.");
             }
+            PropertiesViewer.SaveCurrentValue();
             using (ValidationForm validation = new ValidationForm(document.WorkflowUIControl, new ValidationFormOptions(false, ValidationFormType.WorkflowPublishing) { PreviouslyUnpublished = !document.HasBeenPublished }))
             {
                 if (ShowDialog(validation) != DialogResult.OK)
@@ -599,6 +606,7 @@ namespace Obnevio.Workflow.UI
         /// </summary>
         private bool Save(IWorkflowUIDocument document, bool saveAs)
         {
+            PropertiesViewer.SaveCurrentValue();
             string path = document.FilePath;
             if (saveAs || string.IsNullOrEmpty(path))
             {
@@ -620,6 +628,7 @@ namespace Obnevio.Workflow.UI
         /// </summary>
         public void Validate(IWorkflowUIDocument document)
         {
+            PropertiesViewer.SaveCurrentValue();
             using (ValidationForm validation = new ValidationForm(document.WorkflowUIControl, new ValidationFormOptions(false, ValidationFormType.UserRequested)))
             {
                 ShowDialog(validation);
@@ -658,6 +667,7 @@ namespace Obnevio.Workflow.UI
                 }
             }
             AutosaveEnabled = false;
+            BaseProject.LayoutManager.SaveLayout(PropertiesViewer.Key, (ILfSerializable)PropertiesViewer);
         }
 
         #endregion

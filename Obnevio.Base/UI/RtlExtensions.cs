@@ -26,7 +26,9 @@ namespace Obnevio
         }
 
         /// <summary>
-        /// Shows the form as a modal dialog of the owner, reading in the owner's direction.
+        /// Shows the form as a modal dialog of the owner, reading in the owner's direction. The
+        /// tree views of the dialog keep the node selected when it closed, as they do on Windows
+        /// (Mono's select another once their window is gone), so the caller reads what was chosen.
         /// </summary>
         public static DialogResult ShowDialogRtl(this Form form, IWin32Window owner)
         {
@@ -40,7 +42,37 @@ namespace Obnevio
             {
                 owner = null;
             }
-            return owner != null ? form.ShowDialog(owner) : form.ShowDialog();
+            var selections = new System.Collections.Generic.Dictionary<TreeView, TreeNode>();
+            FormClosedEventHandler keepSelections = delegate { KeepSelections(form, selections); };
+            form.FormClosed += keepSelections;
+            try
+            {
+                return owner != null ? form.ShowDialog(owner) : form.ShowDialog();
+            }
+            finally
+            {
+                form.FormClosed -= keepSelections;
+                foreach (var selection in selections)
+                {
+                    if (selection.Key.SelectedNode != selection.Value && !selection.Key.IsDisposed)
+                    {
+                        selection.Key.SelectedNode = selection.Value;
+                    }
+                }
+            }
+        }
+
+        private static void KeepSelections(Control parent, System.Collections.Generic.Dictionary<TreeView, TreeNode> selections)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                TreeView tree = child as TreeView;
+                if (tree != null && tree.SelectedNode != null)
+                {
+                    selections[tree] = tree.SelectedNode;
+                }
+                KeepSelections(child, selections);
+            }
         }
     }
 }

@@ -41,7 +41,8 @@ namespace Obnevio
 
     /// <summary>
     /// Event data through which a handler is asked for a value: the raiser passes the current
-    /// value in Value and reads back what the handler left there.
+    /// value in Value and reads back what the handler left there; a handler that sets Value has
+    /// answered the request.
     /// </summary>
     public class RequestEventArgs<T> : EventArgs<T>
     {
@@ -52,6 +53,22 @@ namespace Obnevio
         public RequestEventArgs(T value)
             : base(value)
         {
+        }
+
+        /// <summary>
+        /// Gets or sets the value asked for; setting it marks the request <see cref="Handled"/>.
+        /// </summary>
+        public new T Value
+        {
+            get
+            {
+                return base.Value;
+            }
+            set
+            {
+                base.Value = value;
+                this.Handled = true;
+            }
         }
 
         /// <summary>

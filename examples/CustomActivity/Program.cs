@@ -1,13 +1,6 @@
 using System;
-using System.ComponentModel;
-using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
-using Obnevio;
-using Obnevio.ComponentModel;
-using Obnevio.ComponentModel.Design;
-using Obnevio.UI.EditPanel;
 using Obnevio.Workflow;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.UI;
@@ -17,13 +10,13 @@ namespace CustomActivityExample
     /// <summary>
     /// Shows the Count Words activity in the workflow designer: registers its assembly with the
     /// designer's toolbox, adds two of them to a new workflow (the second counts a text holding the
-    /// first one's token), opens the edit controls of the first one's properties, validates, and
-    /// saves the workflow.
+    /// first one's token), selects the first one, whose edit controls the designer's properties
+    /// pane then shows, validates, and saves the workflow.
     /// usage: CustomActivity [--check FILE.wfx]
     /// Without arguments the designer stays open for the user to go on (Workflow > Validate,
-    /// File > Save). With --check the user's part is played: the properties are edited through the
-    /// edit controls, the workflow is validated before and after and saved to the file, and what was
-    /// seen is printed.
+    /// File > Save). With --check the user's part is played: the properties are edited through
+    /// their controls in the properties pane, the workflow is validated before and after and saved
+    /// to the file, and what was seen is printed.
     /// </summary>
     internal static class Program
     {
@@ -48,28 +41,40 @@ namespace CustomActivityExample
             workflow.AddActivity(root, total, root.Children.Count);
             total.SetProperty(CountWordsActivityProxy.TextPropertyName, "%(" + counter.SafeName + "_" + counter.ResultToken.Name + ") words");
 
-            Form editPanel = CreateEditPanel(designer.Form, counter);
+            // The first one selected on the canvas: the properties pane shows its edit controls.
+            designer.CurrentDocument.WorkflowUI.SelectionManager.SelectActivity(counter, true);
+            PropertiesPane pane = (PropertiesPane)designer.PropertiesViewer;
             if (args.Length < 2 || args[0] != "--check")
             {
-                designer.Form.Shown += delegate { editPanel.Show(); };
+                designer.Form.Shown += delegate { designer.Form.Activate(pane); };
                 Application.Run(designer.Form);
                 return 0;
             }
 
             designer.Form.Show();
-            editPanel.Show();
+            designer.Form.Activate(pane);
             Application.DoEvents();
+            Console.WriteLine("Properties pane: {0}", pane.SelectedActivity.DisplayName);
+            foreach (string property in new[] { CountWordsActivityProxy.TextPropertyName, CountWordsActivityProxy.IgnoreNumbersPropertyName, CountWordsActivityProxy.ResultTokenPropertyName })
+            {
+                Console.WriteLine("  {0}: {1}", property, pane.GetEditControl(property).GetType().Name);
+            }
             Console.WriteLine("Valid: {0}", Validate(root));
 
-            // The user's edits: the text through the properties pane, the other two through
-            // their edit controls.
-            counter.SetProperty(CountWordsActivityProxy.TextPropertyName, "One two 3 four");
-            EditPanelControlBase[] editors = editPanel.Controls.OfType<EditPanelControlBase>().ToArray();
-            CheckBox ignoreNumbers = editors.OfType<Obnevio.Custom.Activities.UI.CheckboxEditControl>().Single().Controls.OfType<CheckBox>().Single();
+            // The user's edits in the pane's controls: the text typed, the box ticked, the token
+            // renamed; each is kept as its control loses the focus.
+            TextBox text = Find<TextBox>(pane.GetEditControl(CountWordsActivityProxy.TextPropertyName));
+            CheckBox ignoreNumbers = Find<CheckBox>(pane.GetEditControl(CountWordsActivityProxy.IgnoreNumbersPropertyName));
+            TokenNameEditControl tokenName = (TokenNameEditControl)pane.GetEditControl(CountWordsActivityProxy.ResultTokenPropertyName);
+            text.Focus();
+            text.Text = "One two 3 four";
+            ignoreNumbers.Focus();
             ignoreNumbers.Checked = true;
-            TokenNameEditControl tokenName = editors.OfType<TokenNameEditControl>().Single();
+            tokenName.NameBox.Focus();
             tokenName.NameBox.Text = "WordCount";
-            tokenName.Save();
+            text.Focus();
+            Application.DoEvents();
+            Console.WriteLine("First activity: \"{0}\", ignore numbers {1}, token {2}", counter.Text, counter.IgnoreNumbers, counter.ResultToken.Name);
             Console.WriteLine("Second activity's text: {0}", total.Text);
             Console.WriteLine("Valid: {0}", Validate(root));
 
@@ -80,33 +85,19 @@ namespace CustomActivityExample
         }
 
         /// <summary>
-        /// A window with the edit control of each of the activity's properties, made from the
-        /// property's edit control attribute as the designer's edit panel makes it; a change of
-        /// value is set on the activity.
+        /// The first control of the type inside the edit control.
         /// </summary>
-        private static Form CreateEditPanel(Form owner, IActivityProxyEx activity)
+        private static T Find<T>(Control parent) where T : Control
         {
-            Form panel = new Form { Text = activity.DisplayName + " properties", Owner = owner, Width = 420, StartPosition = FormStartPosition.Manual, Location = new Point(owner.Right - 440, owner.Top + 80) };
-            int top = 8;
-            foreach (PropertyInfo property in activity.GetType().GetProperties())
+            foreach (Control child in parent.Controls)
             {
-                EditControlAttribute attribute = (EditControlAttribute)Attribute.GetCustomAttribute(property, typeof(EditControlAttribute));
-                if (attribute == null || attribute.EditControlType == null || property.DeclaringType != activity.GetType())
+                T found = child as T ?? Find<T>(child);
+                if (found != null)
                 {
-                    continue;
+                    return found;
                 }
-                string name = property.Name;
-                EditPanelControlBase control = (EditPanelControlBase)Activator.CreateInstance(attribute.EditControlType, attribute.GetConstructorArguments() ?? new object[0]);
-                control.Context = new TypeDescriptorContext(null, activity, TypeDescriptor.GetProperties(activity)[name]);
-                control.Value = activity.GetProperty(name);
-                control.ValueChanged += delegate { activity.SetProperty(name, control.Value); };
-                panel.Controls.Add(new Label { Text = AttributeHelper.GetDisplayName(property, name), Location = new Point(8, top), AutoSize = true });
-                control.SetBounds(8, top + 18, 390, control.GetHeight(390));
-                panel.Controls.Add(control);
-                top = control.Bottom + 8;
             }
-            panel.ClientSize = new Size(410, top);
-            return panel;
+            return null;
         }
 
         /// <summary>

@@ -191,6 +191,7 @@ namespace Obnevio.Workflow.UI
         /// </summary>
         public void SaveWorkflow(IWorkflowUIDocument document, string path)
         {
+            PropertiesViewer.SaveCurrentValue();
             using (WorkflowXmlWriter writer = new WorkflowXmlWriter(path, SaveType.Save))
             {
                 WriteDesignerXml(document.Workflow, writer);
@@ -606,7 +607,6 @@ namespace Obnevio.Workflow.UI
         /// </summary>
         private bool Save(IWorkflowUIDocument document, bool saveAs)
         {
-            PropertiesViewer.SaveCurrentValue();
             string path = document.FilePath;
             if (saveAs || string.IsNullOrEmpty(path))
             {

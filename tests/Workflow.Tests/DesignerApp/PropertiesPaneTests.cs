@@ -1,0 +1,432 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using CustomActivityExample;
+using Obnevio.Custom.Activities;
+using Obnevio.Custom.Activities.Design;
+using Obnevio.UI;
+using Obnevio.UI.EditPanel;
+using Obnevio.Workflow.Activities.Proxies;
+using Obnevio.Workflow.ComponentModel;
+using Obnevio.Workflow.ComponentModel.AttachedProperties;
+using Obnevio.Workflow.ComponentModel.BusinessProcess;
+using Obnevio.Workflow.UI;
+using Obnevio.Workflow.UI.AttachedProperties;
+using Obnevio.Workflow.UI.Parameters;
+using Xunit;
+using static Workflow.Tests.DesignerApp.DesignTests;
+
+namespace Workflow.Tests.DesignerApp
+{
+    /// <summary>
+    /// An activity an SDK author could write: an entry bound to another step, the entry it makes
+    /// for the steps after it, a connection profile, a process role it works for, and two
+    /// properties without edit control attributes.
+    /// </summary>
+    public class EntryStepActivity : CustomSingleEntryActivity
+    {
+    }
+
+    [ActivityType(typeof(EntryStepActivity))]
+    [Category("Tests")]
+    [DisplayName("Entry Step")]
+    public class EntryStepActivityProxy : CustomSingleEntryActivityProxy, IAttachedPropertyActivity<WorkflowProcessRole>
+    {
+        public int Limit { get; set; }
+
+        public bool Archive { get; set; }
+
+        [Browsable(false)]
+        [AdvertiseBinding(true)]
+        public EntryInformation82 CreatedEntry
+        {
+            get { return null; }
+        }
+
+        [Browsable(false)]
+        public string AttachedPropertyId { get; set; }
+    }
+
+    [Collection("Designer")]
+    public class PropertiesPaneTests
+    {
+        private static PropertiesPane Pane(DUIManager designer)
+        {
+            PropertiesPane pane = (PropertiesPane)designer.PropertiesViewer;
+            designer.Form.Activate(pane);
+            return pane;
+        }
+
+        /// <summary>
+        /// A click on the link, as the user gives it.
+        /// </summary>
+        private static void ClickLink(Control parent, string name)
+        {
+            LinkLabel link = Designer.Find<LinkLabel>(parent, name);
+            typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
+        }
+
+        private static List<T> FindAll<T>(Control parent) where T : Control
+        {
+            List<T> found = new List<T>();
+            foreach (Control child in parent.Controls)
+            {
+                if (child is T)
+                {
+                    found.Add((T)child);
+                }
+                found.AddRange(FindAll<T>(child));
+            }
+            return found;
+        }
+
+        /// <summary>
+        /// A new workflow with one profile, and an Entry Step in it, selected.
+        /// </summary>
+        private static EntryStepActivityProxy AddEntryStep(DUIManager designer)
+        {
+            Command("File.New");
+            WorkflowBase workflow = (WorkflowBase)designer.CurrentDocument.Workflow;
+            WorkflowConnectionProfile profile = new WorkflowConnectionProfile { ProfileId = Guid.NewGuid() };
+            profile.SetProfile(new Obnevio.Connection.ConnectionProfile("Main", "localhost", "Repository", "admin", "admin"));
+            ((IAttachedPropertyContainer)workflow.RootActivity).GetProfiles().Add(profile);
+            EntryStepActivityProxy step = (EntryStepActivityProxy)workflow.CreateActivity(typeof(EntryStepActivityProxy));
+            workflow.AddActivity(workflow.RootActivity, step, 0);
+            Select(designer, step);
+            return step;
+        }
+
+        [Fact]
+        public void ANameTypedInThePaneIsSavedInTheFileAndUndone()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".wfx");
+            try
+            {
+                Designer.Run(designer =>
+                {
+                    Command("File.New");
+                    IActivityProxyEx sequence = AddFromToolbox(designer, "Sequence");
+                    PropertiesPane pane = Pane(designer);
+                    Assert.Same(sequence, pane.SelectedActivity);
+                    Assert.IsType<NameWithValidationControl>(pane.GetEditControl("DisplayName"));
+                    Assert.IsType<DescriptionEditControl>(pane.GetEditControl("Description"));
+
+                    // typed and still in the box when the workflow is saved
+                    TextBox name = Designer.Find<TextBox>(pane.GetEditControl("DisplayName"));
+                    name.Focus();
+                    name.Text = "Approve";
+                    designer.SaveWorkflow(designer.CurrentDocument, path);
+                    Assert.Equal("Approve", sequence.DisplayName);
+                    Assert.Contains("<Name>Approve</Name>", File.ReadAllText(path));
+
+                    ((Control)designer.CurrentDocument.WorkflowUIControl).Focus();
+                    Command("Edit.Undo");
+                    Assert.Equal("Sequence", sequence.DisplayName);
+                    Assert.Equal("Sequence", name.Text);
+                });
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void AReadOnlyWorkflowsControlsTakeNoValue()
+        {
+            Designer.Run(designer =>
+            {
+                Command("File.New");
+                IActivityProxyEx sequence = AddFromToolbox(designer, "Sequence");
+                EditPanelControlBase name = Pane(designer).GetEditControl("DisplayName");
+                designer.CurrentDocument.WorkflowUIControl.ReadOnly = true;
+                try
+                {
+                    Assert.True(name.ReadOnly);
+                    name.Value = "Approve";
+                    Assert.Equal("Sequence", sequence.DisplayName);
+                    Assert.Equal("Sequence", name.Value);
+                }
+                finally
+                {
+                    designer.CurrentDocument.WorkflowUIControl.ReadOnly = false;
+                }
+                Assert.False(name.ReadOnly);
+            });
+        }
+
+        [Fact]
+        public void TheWorkflowsPropertiesAreShownByCategoryInTheirOrder()
+        {
+            Designer.Run(designer =>
+            {
+                Command("File.New");
+                Select(designer, designer.CurrentDocument.Workflow.RootActivity);
+                PropertiesPane pane = Pane(designer);
+                pane.ActiveCategory = PropertiesPane.GeneralCategory;
+                Assert.Equal(new[] { "General", "Advanced" }, pane.Categories);
+                Func<string, Control> item = property => pane.GetEditControl(property).Parent;
+                string[] general = { "DisplayName", "Description", "ProfileCollection", "BusinessProcessOptions", "Parameters", "MetadataStore" };
+                Assert.All(general, property => Assert.True(item(property).Visible, property));
+                Assert.Equal(general, general.OrderBy(property => item(property).Top));
+                Assert.False(item("AttachedProperties").Visible);
+                Assert.IsType<AttachedPropertiesEditControl>(pane.GetEditControl("AttachedProperties"));
+
+                // the canvas menu's category switch, and the pane's toggle
+                pane.ActiveCategory = "Advanced";
+                Assert.True(item("AttachedProperties").Visible);
+                Assert.False(item("DisplayName").Visible);
+                pane.ToggleCategory();
+                Assert.Equal("General", pane.ActiveCategory);
+
+                pane.CategorizeProperties = false;
+                Assert.Null(pane.Categories);
+                Assert.True(item("AttachedProperties").Visible && item("DisplayName").Visible);
+                pane.CategorizeProperties = true;
+
+                // the default property takes the focus
+                pane.EditDefaultProperty();
+                Assert.True(pane.GetEditControl("DisplayName").ContainsFocus);
+            });
+        }
+
+        [Fact]
+        public void ACustomActivitysPropertiesFollowTheirAttributesTheOverridesAndTheLayout()
+        {
+            Designer.Run(designer =>
+            {
+                EntryStepActivityProxy step = AddEntryStep(designer);
+                PropertiesPane pane = Pane(designer);
+                Assert.IsType<EntryInformationEditControl>(pane.GetEditControl("EntryInformation"));
+                Assert.IsType<EditCheckboxControl>(pane.GetEditControl("Archive"));
+                Assert.Null(pane.GetEditControl("AttachedPropertyId"));
+
+                // a property without an edit control: a text box its type's converter reads
+                TextBox limit = Designer.Find<TextBox>(pane.GetEditControl("Limit"));
+                Assert.Equal("0", limit.Text);
+                limit.Text = "25";
+                pane.GetEditControl("Limit").Save();
+                Assert.Equal(25, step.Limit);
+                Designer.Find<CheckBox>(pane.GetEditControl("Archive")).Checked = true;
+                Assert.True(step.Archive);
+
+                // connection profiles are shown only when asked for
+                Assert.False(pane.GetEditControl("ProfileId").Parent.Visible);
+                pane.ShowConnectionProfileProperties = true;
+                pane.ActiveCategory = "Advanced";
+                Assert.IsType<ActivityConnEditControl>(pane.GetEditControl("ProfileId"));
+                Assert.True(pane.GetEditControl("ProfileId").Parent.Visible);
+                pane.ShowConnectionProfileProperties = false;
+
+                // a property hidden by the user stays hidden in the next layout
+                pane.ShowProperty("Limit", false);
+                Assert.Null(pane.GetEditControl("Limit"));
+                XmlDocument layout = new XmlDocument();
+                using (XmlWriter writer = layout.CreateNavigator().AppendChild())
+                {
+                    writer.WriteStartElement("Layout");
+                    pane.Save(writer);
+                    writer.WriteEndElement();
+                }
+                pane.PropertyVisibleOverrides.Clear();
+                using (XmlReader reader = new XmlNodeReader(layout.DocumentElement))
+                {
+                    reader.ReadStartElement("Layout");
+                    pane.Load(reader);
+                }
+                Assert.False(pane.PropertyVisibleOverrides["Limit"]);
+                Assert.Null(pane.GetEditControl("Limit"));
+                pane.PropertyVisibleOverrides.Clear();
+            });
+        }
+
+        [Fact]
+        public void TheExamplesControlsEditItValidateItAndRenameItsToken()
+        {
+            Designer.Run(designer =>
+            {
+                Command("File.New");
+                designer.ToolboxContainer.Toolbox.AddAssemblyByPath(typeof(CountWordsActivityProxy).Assembly.Location);
+                CountWordsActivityProxy counter = (CountWordsActivityProxy)AddFromToolbox(designer, "Count Words");
+                CountWordsActivityProxy total = (CountWordsActivityProxy)AddFromToolbox(designer, "Count Words");
+                total.SetProperty(CountWordsActivityProxy.TextPropertyName, "%(CountWords_Words) words");
+                Select(designer, counter);
+                PropertiesPane pane = Pane(designer);
+                Assert.Equal(new[] { "TextboxEditControl", "CheckboxEditControl", "TokenNameEditControl" },
+                    new[] { "Text", "IgnoreNumbers", "ResultToken" }.Select(property => pane.GetEditControl(property).GetType().Name));
+
+                // the empty text is an error beside it until a text is typed
+                Assert.False(pane.GetEditControl("Text").IsValid);
+                TextBox text = Designer.Find<TextBox>(pane.GetEditControl("Text"));
+                text.Focus();
+                text.Text = "One two 3";
+                Designer.Find<CheckBox>(pane.GetEditControl("IgnoreNumbers")).Focus();
+                Assert.Equal("One two 3", counter.Text);
+                Assert.True(pane.GetEditControl("Text").IsValid);
+
+                Designer.Find<CheckBox>(pane.GetEditControl("IgnoreNumbers")).Checked = true;
+                Assert.True(counter.IgnoreNumbers);
+                TokenNameEditControl token = (TokenNameEditControl)pane.GetEditControl("ResultToken");
+                token.NameBox.Focus();
+                token.NameBox.Text = "WordCount";
+                text.Focus();
+                Assert.Equal("%(CountWords_WordCount) words", total.Text);
+
+                // the token menu of the second one's text offers the first one's token
+                Select(designer, total);
+                ControlWithTokens tokens = Designer.Find<ControlWithTokens>(pane.GetEditControl("Text"));
+                TextBox totalText = Designer.Find<TextBox>(pane.GetEditControl("Text"));
+                totalText.Focus();
+                totalText.Select(totalText.TextLength, 0);
+                tokens.TokenButton.PerformClick();
+                ContextMenuStrip menu = (ContextMenuStrip)typeof(ControlWithTokens).GetField("menu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tokens);
+                ToolStripMenuItem activity = menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Count Words");
+                activity.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "WordCount").PerformClick();
+                menu.Close();
+                Designer.Find<CheckBox>(pane.GetEditControl("IgnoreNumbers")).Focus();
+                Assert.Equal("%(CountWords_WordCount) words%(CountWords_WordCount)", total.Text);
+            });
+        }
+
+        [Fact]
+        public void BusinessProcessOptionsAndConnectionProfilesAreEditedInTheirDialogs()
+        {
+            Designer.Run(designer =>
+            {
+                Command("File.New");
+                LfSequentialWorkflowProxyBase root = (LfSequentialWorkflowProxyBase)designer.CurrentDocument.Workflow.RootActivity;
+                Select(designer, root);
+                PropertiesPane pane = Pane(designer);
+                EditPanelControlBase options = pane.GetEditControl("BusinessProcessOptions");
+                Designer.Find<CheckBox>(options, "uxIsABusinessProcess").Checked = true;
+                Assert.True(root.BusinessProcessOptions.Enabled);
+                Assert.False(options.IsValid);
+
+                Designer.WhenShown<BusinessProcessOptionsDialog>(dialog =>
+                {
+                    Designer.Find<CheckBox>(dialog, "uxDeleteHistory").Checked = true;
+                    Designer.Find<Button>(dialog, "uxOK").PerformClick();
+                });
+                ClickLink(options, "uxShowOptions");
+                Assert.True(root.BusinessProcessOptions.Enabled);
+                Assert.NotEqual(0, (int)(root.BusinessProcessOptions.Flags & WorkflowBusinessProcessFlags.DeleteHistory));
+
+                // a new profile, its repository typed in; the business process takes it
+                Designer.WhenShown<WorkflowProfileManager>(dialog =>
+                {
+                    Designer.Find<Button>(dialog, "uxAdd").PerformClick();
+                    List<TextBox> boxes = FindAll<TextBox>(Designer.Find<RepositoryInfoControl>(dialog));
+                    boxes[0].Text = "localhost";
+                    boxes[1].Text = "Repository";
+                    boxes[2].Text = "admin";
+                    Designer.Find<Button>(dialog, "uxOK").PerformClick();
+                });
+                ClickLink(pane.GetEditControl("ProfileCollection"), "uxManage");
+                WorkflowConnectionProfile profile = root.ProfileCollection.Single();
+                Assert.Equal(new[] { "localhost", "Repository", "admin" }, new[] { profile.GetProfile().Server, profile.GetProfile().Repository, profile.GetProfile().User });
+                Assert.Equal(profile.ProfileId.ToString(), root.BusinessProcessOptions.ConnectionProfileId);
+                Assert.True(options.IsValid);
+
+                Command("Edit.Undo");
+                Assert.Empty(root.ProfileCollection);
+            });
+        }
+
+        [Fact]
+        public void AnEntryIsBoundToAnEarlierStepsEntryInTheBindingDialog()
+        {
+            Designer.Run(designer =>
+            {
+                EntryStepActivityProxy first = AddEntryStep(designer);
+                WorkflowBase workflow = (WorkflowBase)designer.CurrentDocument.Workflow;
+                EntryStepActivityProxy second = (EntryStepActivityProxy)workflow.CreateActivity(typeof(EntryStepActivityProxy));
+                workflow.AddActivity(workflow.RootActivity, second, 1);
+                Select(designer, second);
+                EditPanelControlBase entry = Pane(designer).GetEditControl("EntryInformation");
+                Designer.WhenShown<ActivityBindingDialog>(dialog =>
+                {
+                    TreeView sites = Designer.Find<TreeView>(dialog);
+                    sites.SelectedNode = sites.Nodes.Find("CreatedEntry", true).Single();
+                    Designer.Find<Button>(dialog, "uxOK").PerformClick();
+                });
+                ClickLink(entry, "uxEditBinding");
+                Assert.Same(first, second.GetBinding("EntryInformation").BoundActivityProxy);
+                Assert.Equal("CreatedEntry", second.GetBinding("EntryInformation").BoundProperty);
+                Assert.True(Designer.Find<RadioButton>(entry, "uxBinding").Checked);
+                Command("Edit.Undo");
+                Assert.False(second.IsBound("EntryInformation"));
+            });
+        }
+
+        [Fact]
+        public void ReferencedObjectsAreManagedAddedAndReassigned()
+        {
+            Designer.Run(designer =>
+            {
+                EntryStepActivityProxy step = AddEntryStep(designer);
+                IAttachedPropertyContainer root = (IAttachedPropertyContainer)designer.CurrentDocument.Workflow.RootActivity;
+                WorkflowProcessRole approvers = new WorkflowProcessRole { Name = "Approvers", InternalId = Guid.NewGuid().ToString() };
+                WorkflowProcessRole reviewers = new WorkflowProcessRole { Name = "Reviewers", InternalId = Guid.NewGuid().ToString() };
+                root.GetProcessRoles(true).Add(approvers);
+                root.GetProcessRoles(true).Add(reviewers);
+                root.GetFolderMaps(true);
+                step.AttachedPropertyId = approvers.InternalId;
+                Select(designer, (IActivityProxyEx)root);
+                PropertiesPane pane = Pane(designer);
+                pane.ActiveCategory = "Advanced";
+                EditPanelControlBase objects = pane.GetEditControl("AttachedProperties");
+                ComboBox types = Designer.Find<ComboBox>(objects, "uxTypes");
+                types.SelectedIndex = types.Items.Cast<object>().Select(type => type.ToString()).ToList().IndexOf("Process Roles");
+                ListBox listed = Designer.Find<ListBox>(objects, "uxProperties");
+                Designer.WaitFor(() => listed.Items.Count == 2);
+
+                bool folderMapAsked = false;
+                Designer.WhenShown<GenericManagerDialog>(dialog =>
+                {
+                    ListView items = Designer.Find<ListView>(dialog, "uxLocalItems");
+                    items.Items[0].Selected = true;
+                    Designer.WhenShown<ReassignItemDialog>(reassign => Designer.Find<Button>(reassign, "uxOK").PerformClick());
+                    Designer.Find<Button>(dialog, "uxReassign").PerformClick();
+
+                    ComboBox collections = Designer.Find<ComboBox>(dialog, "uxAttachedItems");
+                    collections.SelectedIndex = collections.Items.Cast<object>().Select(type => type.ToString()).ToList().IndexOf("Folder Collections");
+                    Designer.WhenShown<FolderMappingDialog>(map =>
+                    {
+                        folderMapAsked = true;
+                        map.DialogResult = DialogResult.Cancel;
+                    });
+                    Designer.Find<Button>(dialog, "uxAddLocal").PerformClick();
+                    Designer.Find<Button>(dialog, "uxOK").PerformClick();
+                });
+                ClickLink(objects, "uxManage");
+                Assert.Equal(reviewers.InternalId, step.AttachedPropertyId);
+                Assert.True(folderMapAsked);
+            });
+        }
+
+        [Fact]
+        public void ParametersAreEditedThroughTheirLink()
+        {
+            Designer.Run(designer =>
+            {
+                Command("File.New");
+                IActivityProxyEx root = designer.CurrentDocument.Workflow.RootActivity;
+                Select(designer, root);
+                EditPanelControlBase parameters = Pane(designer).GetEditControl("Parameters");
+                Designer.WhenShown<ParametersDialog>(dialog =>
+                {
+                    Designer.Find<Button>(dialog, "uxAddInput").PerformClick();
+                    Designer.Find<Button>(dialog, "uxOK").PerformClick();
+                });
+                ClickLink(parameters, "uxViewParameters");
+                Assert.Equal("NewInput", ((ParameterCollection)root.GetProperty("Parameters")).Single().TokenName);
+                Assert.Equal("NewInput", Designer.Find<Label>(parameters, "uxInputParameters").Text);
+            });
+        }
+    }
+}

@@ -105,11 +105,12 @@ namespace Obnevio.Workflow.UI
         }
 
         /// <summary>
-        /// Gets or sets the category whose properties are shown while they are categorized.
+        /// Gets or sets the category whose properties are shown while they are categorized; while
+        /// the activity has none of that category, its first one is shown.
         /// </summary>
         public string ActiveCategory
         {
-            get { return activeCategory; }
+            get { return categories.Count > 0 && !categories.Contains(activeCategory) ? categories[0] : activeCategory; }
             set
             {
                 activeCategory = value;
@@ -180,7 +181,7 @@ namespace Obnevio.Workflow.UI
             {
                 return;
             }
-            if (categorizeProperties && item.Category != activeCategory)
+            if (categorizeProperties && item.Category != ActiveCategory)
             {
                 ActiveCategory = item.Category;
             }
@@ -337,7 +338,7 @@ namespace Obnevio.Workflow.UI
         {
             if (Categories != null && categories.Count > 1)
             {
-                ActiveCategory = categories[(categories.IndexOf(activeCategory) + 1) % categories.Count];
+                ActiveCategory = categories[(categories.IndexOf(ActiveCategory) + 1) % categories.Count];
             }
         }
 
@@ -764,15 +765,12 @@ namespace Obnevio.Workflow.UI
         /// </summary>
         private void ShowActiveCategory()
         {
-            if (categories.Count > 0 && !categories.Contains(activeCategory))
-            {
-                activeCategory = categories[0];
-            }
+            string active = ActiveCategory;
             uxCategories.SuspendLayout();
             uxCategories.Items.Clear();
             foreach (string category in categories)
             {
-                ToolStripButton button = new ToolStripButton(category) { Checked = category == activeCategory };
+                ToolStripButton button = new ToolStripButton(category) { Checked = category == active };
                 button.Click += delegate { ActiveCategory = button.Text; };
                 uxCategories.Items.Add(button);
             }
@@ -780,7 +778,7 @@ namespace Obnevio.Workflow.UI
             uxCategories.Visible = categorizeProperties && categories.Count > 1;
             foreach (PropertyEditItem item in items)
             {
-                item.Shown = IsVisible(item) && (!categorizeProperties || item.Category == activeCategory);
+                item.Shown = IsVisible(item) && (!categorizeProperties || item.Category == active);
             }
             if (currentItem != null && !currentItem.Shown)
             {

@@ -124,10 +124,15 @@ namespace Workflow.Tests.DesignerApp
                     Assert.Equal("Approve", sequence.DisplayName);
                     Assert.Contains("<Name>Approve</Name>", File.ReadAllText(path));
 
-                    ((Control)designer.CurrentDocument.WorkflowUIControl).Focus();
+                    // the edit menu acts on the box with the focus, which has nothing to undo: the
+                    // workflow's change is undone
+                    Assert.True(name.ContainsFocus);
                     Command("Edit.Undo");
                     Assert.Equal("Sequence", sequence.DisplayName);
                     Assert.Equal("Sequence", name.Text);
+                    name.Focus();
+                    name.SelectAll();
+                    Assert.True(pane.CanCopy() && pane.CanCut());
                 });
             }
             finally

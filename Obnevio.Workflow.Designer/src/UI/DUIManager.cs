@@ -87,7 +87,13 @@ namespace Obnevio.Workflow.UI
             manager.ErrorLog = new ErrorLogView();
             manager.Connect(ConfigurationManager.AppSettings["WorkflowServer"]);
             manager.CreateMenus();
-            manager.PropertiesViewer = new PropertiesPane();
+            PropertiesPane properties = new PropertiesPane
+            {
+                CategorizeProperties = WFSettings.Current.CategorizePropertiesInPropertiesPane,
+                ShowConnectionProfileProperties = WFSettings.Current.ShowConnectionProfileProperties
+            };
+            BaseProject.LayoutManager.LoadLayout(properties.Key, properties, LayoutCultureRequirement.None);
+            manager.PropertiesViewer = properties;
             ActivityToolbox toolbox = new ActivityToolbox();
             toolbox.AddAssembly(typeof(SequenceActivityProxy).Assembly.GetName(), true);
             manager.ToolboxContainer = toolbox;
@@ -190,6 +196,7 @@ namespace Obnevio.Workflow.UI
         /// </summary>
         public void SaveWorkflow(IWorkflowUIDocument document, string path)
         {
+            PropertiesViewer.SaveCurrentValue();
             using (WorkflowXmlWriter writer = new WorkflowXmlWriter(path, SaveType.Save))
             {
                 WriteDesignerXml(document.Workflow, writer);
@@ -210,6 +217,7 @@ namespace Obnevio.Workflow.UI
             {
                 throw new InvalidOperationException("The designer is not connected to a workflow server.");
             }
+            PropertiesViewer.SaveCurrentValue();
             using (ValidationForm validation = new ValidationForm(document.WorkflowUIControl, new ValidationFormOptions(false, ValidationFormType.WorkflowPublishing) { PreviouslyUnpublished = !document.HasBeenPublished }))
             {
                 if (ShowDialog(validation) != DialogResult.OK)
@@ -628,6 +636,7 @@ namespace Obnevio.Workflow.UI
         /// </summary>
         public void Validate(IWorkflowUIDocument document)
         {
+            PropertiesViewer.SaveCurrentValue();
             using (ValidationForm validation = new ValidationForm(document.WorkflowUIControl, new ValidationFormOptions(false, ValidationFormType.UserRequested)))
             {
                 ShowDialog(validation);
@@ -666,6 +675,7 @@ namespace Obnevio.Workflow.UI
                 }
             }
             AutosaveEnabled = false;
+            BaseProject.LayoutManager.SaveLayout(PropertiesViewer.Key, (ILfSerializable)PropertiesViewer);
         }
 
         #endregion

@@ -7,6 +7,7 @@ using Obnevio.Workflow.UI.Canvas;
 using Obnevio.Workflow.UI.Parameters;
 using Xunit;
 using static Workflow.Tests.DesignerApp.DesignTests;
+using static Workflow.Tests.DesignerApp.PropertiesPaneTests;
 using static Workflow.Tests.DesignerApp.StartingRuleTests;
 
 namespace Workflow.Tests.DesignerApp
@@ -80,6 +81,29 @@ namespace Workflow.Tests.DesignerApp
                 WorkflowUIControl control = (WorkflowUIControl)designer.CurrentDocument.WorkflowUIControl;
                 control.ShowContextMenu(new Point(5, 5), (IActivityUI)control.WorkflowUI);
                 control.ContextMenu.Items.Cast<ToolStripItem>().First(i => i.Name == "uxProperties").PerformClick();
+            });
+        }
+
+        [Fact]
+        public void TheBindingDialogShowsItsTreeAboveTheButtons()
+        {
+            Designer.Run(designer =>
+            {
+                AddEntryStep(designer);
+                Designer.WhenShown<ActivityBindingDialog>(dialog =>
+                {
+                    TreeView sites = Designer.Find<TreeView>(dialog);
+                    AssertShown(sites, 150);
+                    foreach (string name in new[] { "uxOK", "uxCancel", "uxHelpButton" })
+                    {
+                        AssertShown(Designer.Find<Button>(dialog, name), 20);
+                    }
+                    Assert.True(InForm(sites).Bottom <= InForm(Designer.Find<Button>(dialog, "uxOK")).Top);
+                    // the workflow's starting entry is in view
+                    Assert.True(sites.ClientRectangle.Contains(sites.Nodes[0].Nodes[0].Bounds));
+                    Designer.Find<Button>(dialog, "uxCancel").PerformClick();
+                });
+                ClickLink(Pane(designer).GetEditControl("EntryInformation"), "uxEditBinding");
             });
         }
 

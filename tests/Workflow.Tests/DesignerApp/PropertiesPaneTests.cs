@@ -55,7 +55,7 @@ namespace Workflow.Tests.DesignerApp
     [Collection("Designer")]
     public class PropertiesPaneTests
     {
-        private static PropertiesPane Pane(DUIManager designer)
+        internal static PropertiesPane Pane(DUIManager designer)
         {
             PropertiesPane pane = (PropertiesPane)designer.PropertiesViewer;
             designer.Form.Activate(pane);
@@ -88,7 +88,7 @@ namespace Workflow.Tests.DesignerApp
         /// <summary>
         /// A new workflow with one profile, and an Entry Step in it, selected.
         /// </summary>
-        private static EntryStepActivityProxy AddEntryStep(DUIManager designer)
+        internal static EntryStepActivityProxy AddEntryStep(DUIManager designer)
         {
             Command("File.New");
             WorkflowBase workflow = (WorkflowBase)designer.CurrentDocument.Workflow;

@@ -29,6 +29,8 @@ run_tests() {
     build
     local exe passed=0 failed=0 out line
     exe="$(xunit_console)"
+    # the programs' user settings and layouts (ApplicationData) start empty for each run
+    XDG_CONFIG_HOME="$(mktemp -d)"; export XDG_CONFIG_HOME
     for proj in tests/*/*.csproj; do
         [ -f "$proj" ] || continue
         local name dll

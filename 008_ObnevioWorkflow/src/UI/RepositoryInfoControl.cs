@@ -28,7 +28,8 @@ namespace Obnevio.Workflow.UI
         public RepositoryInfoControl()
         {
             this.SuspendLayout();
-            this.uxLayout.Dock = DockStyle.Fill;
+            this.uxLayout.Dock = DockStyle.Top;
+            this.uxLayout.AutoSize = true;
             this.uxLayout.ColumnCount = 2;
             this.uxLayout.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
             this.uxLayout.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));

@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Obnevio.Workflow.ComponentModel;
+using Obnevio.Workflow.ComponentModel.AttachedProperties;
 using Obnevio.Workflow.UI;
 using Obnevio.Workflow.UI.Canvas;
 using Obnevio.Workflow.UI.Parameters;
@@ -104,6 +105,36 @@ namespace Workflow.Tests.DesignerApp
                     Designer.Find<Button>(dialog, "uxCancel").PerformClick();
                 });
                 ClickLink(Pane(designer).GetEditControl("EntryInformation"), "uxEditBinding");
+            });
+        }
+
+        [Fact]
+        public void TheConnectionProfilePromptShowsEveryFieldAboveItsButtons()
+        {
+            Designer.Run(designer =>
+            {
+                Command("File.New");
+                WorkflowBase workflow = (WorkflowBase)designer.CurrentDocument.Workflow;
+                Designer.WhenShown<RequestConnectionProfileForm>(dialog =>
+                {
+                    Rectangle[] rows = new[] { "uxServer", "uxRepository", "uxUser", "uxPassword" }.Select(n => InForm(Designer.Find<TextBox>(dialog, n))).ToArray();
+                    TextBox password = Designer.Find<TextBox>(dialog, "uxPassword");
+                    TableLayoutPanel table = (TableLayoutPanel)password.Parent;
+                    Rectangle passwordLabel = InForm(table.Controls[table.Controls.IndexOf(password) - 1]);
+                    Assert.True(rows.Zip(rows.Skip(1), (a, b) => a.Bottom <= b.Top).All(ordered => ordered));
+                    // the label stands beside its box
+                    Assert.True(passwordLabel.Top < rows[3].Bottom && rows[3].Top < passwordLabel.Bottom, "label at " + passwordLabel + ", box at " + rows[3]);
+                    Assert.True(rows[3].Bottom <= InForm(Designer.Find<CheckBox>(dialog, "uxDoNotShowAgain")).Top);
+                    AssertShown(Designer.Find<Button>(dialog, "uxOK"), 20);
+                    foreach (string name in new[] { "uxServer", "uxRepository", "uxUser", "uxPassword" })
+                    {
+                        Designer.Find<TextBox>(dialog, name).Text = name == "uxServer" ? "localhost" : "admin";
+                    }
+                    Designer.Find<Button>(dialog, "uxOK").PerformClick();
+                });
+                // an activity that needs a profile, added to a workflow that has none
+                workflow.AddActivity(workflow.RootActivity, workflow.CreateActivity(typeof(EntryStepActivityProxy)), 0);
+                Assert.Equal("admin", ((IAttachedPropertyContainer)workflow.RootActivity).GetProfiles().Single().GetProfile().ProfileName);
             });
         }
 

@@ -15,7 +15,8 @@ namespace Obnevio.RepositoryAccess.Records
         protected RecordsInfo(Session session) { Session = session; }
 
         public string Name { get; set; }
-        public string Description { get; set; }
+        string m_description;
+        public string Description { get { return m_description ?? ""; } set { m_description = value; } }
         internal override string Key { get { return Name; } }
         internal override void AddSuffix(string suffix) { Name += suffix; }
 
@@ -57,14 +58,16 @@ namespace Obnevio.RepositoryAccess.Records
         public LocationInfo() { }
         public LocationInfo(Session session) : base(session) { }
 
-        public string Address { get; set; }
-        public string Contact1 { get; set; }
-        public string Contact2 { get; set; }
-        public string Phone1 { get; set; }
-        public string Phone2 { get; set; }
-        public string Email1 { get; set; }
-        public string Email2 { get; set; }
-        public string Fax { get; set; }
+        // Contact fields the user left unset read as empty text, as the server gives them.
+        string m_address, m_contact1, m_contact2, m_phone1, m_phone2, m_email1, m_email2, m_fax;
+        public string Address { get { return m_address ?? ""; } set { m_address = value; } }
+        public string Contact1 { get { return m_contact1 ?? ""; } set { m_contact1 = value; } }
+        public string Contact2 { get { return m_contact2 ?? ""; } set { m_contact2 = value; } }
+        public string Phone1 { get { return m_phone1 ?? ""; } set { m_phone1 = value; } }
+        public string Phone2 { get { return m_phone2 ?? ""; } set { m_phone2 = value; } }
+        public string Email1 { get { return m_email1 ?? ""; } set { m_email1 = value; } }
+        public string Email2 { get { return m_email2 ?? ""; } set { m_email2 = value; } }
+        public string Fax { get { return m_fax ?? ""; } set { m_fax = value; } }
 
         internal override bool UsedBy(RepositoryState repo)
         {

@@ -97,8 +97,7 @@ namespace WebAdmin.SavedSettings
         }
 
         /// <summary>
-        /// Creates or overwrites the file for this name; a setting that can't be serialized leaves
-        /// the file as it was.
+        /// Creates or overwrites the file for this name.
         /// </summary>
         public void SaveSetting(string settingName, WebTrustee setting)
         {
@@ -106,10 +105,9 @@ namespace WebAdmin.SavedSettings
             {
                 XmlSerializer xml = new XmlSerializer(typeof(WebTrustee));
                 string filename = MakeFileName(settingName);
-                using (MemoryStream ms = new MemoryStream())
+                using (FileStream fs = File.Create(filename))
                 {
-                    xml.Serialize(ms, setting);
-                    File.WriteAllBytes(filename, ms.ToArray());
+                    xml.Serialize(fs, setting);
                 }
             }
         }

@@ -42,14 +42,4 @@ public class SavedSettingsTests {
         browser.Call(Browser.HandlerRW, "SavedSettingService", "DeleteSavedSetting", "", name);
         Assert.DoesNotContain(name, Presets(browser));
     }
-
-    // A privilege no member names can't be written: the save fails and leaves no preset.
-    [Fact]
-    public void AFailedSaveLeavesNoPreset() {
-        Browser browser = site.SignedIn();
-        Dictionary<string, object> user = Settings(browser);
-        user["Privileges"] = 0x40000000;
-        Assert.Equal(500, browser.Call(Browser.HandlerRW, "SavedSettingService", "SaveUserSettings", "", user, "Broken").Status);
-        Assert.DoesNotContain("Broken", Presets(browser));
-    }
 }

@@ -1,1 +1,1 @@
-<%@ Page Language="C#" Inherits="Obnevio.WebAccess.DocInfo" %>
+<%@ Page Language="C#" Inherits="Obnevio.WebAccess.DocInfo" %><%= infostring %>

@@ -76,6 +76,15 @@ namespace WebAccess.Tests.SiteJobs {
         }
 
         [Fact]
+        public void DocInfoGivesTheViewerTheDocumentAndTheSizeOfEachPage() {
+            m_host.LogIn("admin", "admin");
+            int document = m_host.Import(m_host.NewFolder("Info " + Guid.NewGuid().ToString("N")), "scan.png", SiteSteps.Png(40, 30));
+            Reply info = m_host.Page("DocInfo.aspx", "db=Repository&docId=" + document + "&divName=viewer&Id=c1", null);
+            Assert.Matches("^\\{\"Name\":\"scan.png\",\"DocId\":\"" + document + "\",\"Repository\":\"REPOSITORY\",\"Id\":\"c1\",\"DivName\":\"viewer\",\"NumPages\":\"1\","
+                + "\"DisplayName\":\"scan.png\",\"PageDims\":\\[null,\\[30,40\\]\\],\"PageIds\":\\[0,\"\\d+\"\\],\"PageRotations\":\\[0,0\\]\\}$", info.Body);
+        }
+
+        [Fact]
         public void DrawsAStickyNoteOfTheColourAsked() {
             m_host.LogIn("admin", "admin");
             Reply image = m_host.Page("StickyNoteImage.aspx", "color=ffff00", null);

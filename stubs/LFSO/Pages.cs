@@ -89,7 +89,7 @@ namespace LFSO91Lib
             var a = P.Anns.FirstOrDefault(x => x.Id == id); if (a == null) throw Err.NotFound(); return LFAnnotationFactory.Wrap(this, a);
         }
         public void RemoveAnnotation(object annotation) { Pages.Doc.Need(Access_Right.Annotate); P.Anns.Remove(((ILFAnnotation)annotation).A); }
-        public void AddAnnotation(object annotation) { Pages.Doc.Need(Access_Right.Annotate); var a = ((ILFAnnotation)annotation).A; a.Id = Pages.Doc.R.NextId(); P.Anns.Add(a); }
+        public void AddAnnotation(object annotation) { Pages.Doc.Need(Access_Right.Annotate); var a = ((ILFAnnotation)annotation).A; a.Id = Pages.Doc.R.NextId(); a.Creator = Db.User.Name; a.Created = a.Modified = DateTime.Now; P.Anns.Add(a); }
         public void Update() { P.Changed = DateTime.Now; Pages.Doc.Touch(); }
     }
 

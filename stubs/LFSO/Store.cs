@@ -41,6 +41,7 @@ namespace LFSO91Lib
     {
         public int Id; public Annotation_Type Type; public int Color; public int Left, Top, Right, Bottom;
         public int Start = -1, End = -1; public string Text = "", Filename, MimeType; public byte[] Data; public int StampId;
+        public string Creator = ""; public DateTime Created = DateTime.Now, Modified = DateTime.Now;
     }
 
     internal class SWord { public string Text, Delimiters = " "; public int Left, Top, Right, Bottom; }

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -51,6 +52,7 @@ namespace WebAccess.Tests.SiteJobs {
             m_host.LogIn("admin", "admin");
             int folder = m_host.NewFolder("Notes " + Guid.NewGuid().ToString("N"));
             int document = m_host.Import(folder, "scan.png", SiteSteps.Png(40, 30));
+            DateTime before = DateTime.Now.AddSeconds(-1);
 
             // a new note (negative ID) of type 2; the JSON nulls reach the handler as nulls
             Assert.Equal("{\"d\":true}", SaveAnnotation(document, "-1", "Type", "2").Body);
@@ -66,6 +68,13 @@ namespace WebAccess.Tests.SiteJobs {
                 Assert.Contains("id=\"FillColorInput\"", properties.Body);
                 Assert.DoesNotContain("id=\"OpacityInput\"", properties.Body);
             }
+            // the note keeps who made it and when it was made and changed; its maker may make it private
+            string saved = m_host.Page("Dialogs/AnnotationProperties.aspx", query + note, null).Body;
+            Func<string, DateTime> shown = input => DateTime.Parse(Regex.Match(saved, "id=\"" + input + "\" type=\"text\" value=\"([^\"]*)\"").Groups[1].Value, CultureInfo.InvariantCulture);
+            Assert.Contains("id=\"CreatorInput\" type=\"text\" value=\"admin\"", saved);
+            Assert.InRange(shown("CreatedInput"), before, shown("ModifiedInput"));
+            Assert.InRange(shown("ModifiedInput"), before, DateTime.Now);
+            Assert.Contains("<input name=\"PrivateCheck\" id=\"PrivateCheck\" type=\"checkbox\" />", saved);
             Assert.Equal("{\"d\":{\"Results\":[{\"text\":\"call the customer\"}]}}",
                 m_host.Call("ListingsService", "SNHC_Callback", "{\"repoName\":\"Repository\",\"documentId\":" + document + ",\"pageId\":1,\"SNoteID\":" + note + "}").Body);
 

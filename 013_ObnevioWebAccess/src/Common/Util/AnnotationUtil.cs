@@ -90,6 +90,9 @@ namespace Obnevio.WebAccess.Common.Util
             {
                 Type = annotation.Type,
                 Text = annotation.Text,
+                CreatorName = annotation.CreatorName,
+                Created = annotation.CreationTime,
+                LastModified = annotation.LastModifiedTime,
                 FillColor = annotation.Color,
                 LineColor = annotation.Color,
                 Opacity = 100

@@ -37,8 +37,6 @@ namespace WebAccess.Tests.SiteJobs {
             Func<string, string> listed = sort => string.Join(" ", m_host.Listed(folder, sort).Select(e => e.Key));
 
             Assert.Equal("Alpha Beta Gamma", listed(""));
-            Assert.Equal("Gamma Beta Alpha", listed(",\"sortcolumnname\":\"Name\",\"sortisasc\":false"));
-            Assert.Equal("Alpha Beta Gamma", listed(",\"sortcolumnname\":\"Name\",\"sortisasc\":true"));
             Assert.Equal("Gamma Beta Alpha", listed(",\"multisortcolumncode\":[\"Name\",\"ID\"],\"multisortisascs\":[false,true]"));
             // the columns sort in turn: all the same type, then by name
             Assert.Equal("Alpha Beta Gamma", listed(",\"multisortcolumncode\":[\"COLTYPE_ENTRY_TYPE\",\"Name\"],\"multisortisascs\":[false,true]"));

@@ -153,8 +153,6 @@ namespace Obnevio.WebAccessHandlers
                     sortColumnName = (string)args["sortcolumnname"];
                     sortColumnName = sortColumnName.Replace("&nbsp;", " ");
                     sortIsAsc = (bool)args["sortisasc"];
-                    if (Obnevio.WebAccess.Common.UserSettings.SortColumn.TryParseNameString(sortColumnName, sortIsAsc, false, out sortColumn))
-                        customSortColumns = new List<SortColumn> { sortColumn };
                 }
 
                 // The mask flags are keyed on presence alone, so sending "maskDocuments": false

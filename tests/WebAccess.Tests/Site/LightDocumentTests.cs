@@ -11,7 +11,7 @@ using Xunit;
 using static WebAccess.Tests.SiteJobs.LightSteps;
 
 namespace WebAccess.Tests.SiteJobs {
-    /// <summary>A document in the Light pages: its page image zoomed, rotated and in tiles, and its fields edited.</summary>
+    /// <summary>A document in the Light pages: its page image zoomed, rotated, in tiles and as thumbnails, and its fields edited.</summary>
     [Collection("Web Access site")]
     public class LightDocumentTests {
         readonly SiteHost m_host;
@@ -43,6 +43,24 @@ namespace WebAccess.Tests.SiteJobs {
             Reply png = m_host.Page("Light/ImageViewTile.aspx", tile, null);
             Assert.Equal("image/png", png.ContentType);
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Data.Take(4));
+        }
+
+        [Fact]
+        public void ShowsEachPageAsAThumbnailByTheViewsImageLinks() {
+            m_host.LogIn("jdoe", "jdoe");
+            int folder = m_host.NewProjectFolder("Thumbnails " + Guid.NewGuid().ToString("N")), scan = m_host.Import(folder, "scan.png", Png());
+
+            // the page copied after itself by the view's form, then each page's thumbnail
+            Reply view = m_host.Page("Light/ThumbnailView.aspx", "db=Repository&id=" + scan, null);
+            view = m_host.Post(view, Fields("Pages", "1", "CopyCheck", "1", "MoveButton", StringTable.GetString("MOVE_PAGES")));
+            MatchCollection links = Regex.Matches(view.Body, "<img [^>]*src=\"Thumbnail.aspx\\?([^\"]*)\"");
+            Assert.Equal(2, links.Count);
+            foreach (Match link in links) {
+                Reply thumbnail = m_host.Page("Light/Thumbnail.aspx", HttpUtility.HtmlDecode(link.Groups[1].Value), null);
+                Assert.Equal("image/png", thumbnail.ContentType);
+                // the 400 by 300 page's own thumbnail, not the 100 by 120 tile that tells of an error or a missing page
+                using (var shown = Image.FromStream(new MemoryStream(thumbnail.Data))) Assert.Equal(new Size(200, 150), shown.Size);
+            }
         }
 
         /// <summary>The field editor of the document, from its metadata view's link.</summary>

@@ -77,6 +77,8 @@ namespace Obnevio.WebAccess.Common.Util
                 {
                     webAccessSession = new WebAccessSession(session);
                     s_sessions[session.SessionID] = webAccessSession;
+                    // the session keeps it too, under the key the Light pages look for
+                    session["WebAccessSession"] = webAccessSession;
                 }
                 return webAccessSession;
             }

@@ -106,7 +106,9 @@ namespace LFSO91Lib
         public LFEntry GetEntryByID(int id) { return (LFEntry)LFEntry.Wrap((LFDatabase)this, Get(id)); }
         public LFEntry GetEntryByPath(string path)
         {
-            var n = path == null ? null : R.ByPath(path); if (n == null) throw Err.Make(LFError.XAPI_INACCESSIBLE_PATH, "The path '" + path + "' was not found.");
+            // a path may begin with the repository's name ("Repository\Folder"), as Web Access builds it
+            bool named = path != null && !path.StartsWith("\\") && (path + "\\").StartsWith(R.Name + "\\", StringComparison.OrdinalIgnoreCase);
+            var n = path == null ? null : R.ByPath(named ? path.Substring(R.Name.Length) : path); if (n == null) throw Err.Make(LFError.XAPI_INACCESSIBLE_PATH, "The path '" + path + "' was not found.");
             return GetEntryByID(n.Id);
         }
         public LFEntry GetEntryByNameAndParent(string name, object parent)

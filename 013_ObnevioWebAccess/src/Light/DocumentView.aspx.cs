@@ -355,7 +355,7 @@ namespace Obnevio.WebAccess.Light
                     // get entry
                     ILFEntry lfentry;
                     if (!string.IsNullOrEmpty(Path))
-                        lfentry = database.GetEntryByPath(Path.StartsWith(RepositoryName + "\\") ? Path.Substring(RepositoryName.Length) : Path);
+                        lfentry = database.GetEntryByPath(Path);
                     else
                         lfentry = database.GetEntryByID(EntryID);
 

@@ -175,7 +175,7 @@ namespace Obnevio.WebAccess.Light
           // Root and recycle bin were already resolved from the id. An id of 0 with no path means
           // nothing was requested, so the lookup is skipped and the root fallback below applies.
           if (EntryID != rootId && EntryID != recycleBinId && (!string.IsNullOrEmpty(Path) || EntryID != 0)) {
-            ILFEntry lfEntry = !string.IsNullOrEmpty(Path) ? (ILFEntry) repositoryByName.GetEntryByPath(Path.StartsWith(RepositoryName + "\\") ? Path.Substring(RepositoryName.Length) : Path) : (ILFEntry) repositoryByName.GetEntryByID(EntryID);
+            ILFEntry lfEntry = !string.IsNullOrEmpty(Path) ? (ILFEntry) repositoryByName.GetEntryByPath(Path) : (ILFEntry) repositoryByName.GetEntryByID(EntryID);
             // A shortcut is swapped for the entry it references, so a shortcut to a folder lists
             // that folder. The shortcut object is disposed once its target is taken.
             if (lfEntry.EntryType == Entry_Type.SHORTCUT) {

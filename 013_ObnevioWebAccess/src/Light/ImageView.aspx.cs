@@ -151,7 +151,7 @@ namespace Obnevio.WebAccess.Light
                     LFEntry entry;
                     if (!String.IsNullOrEmpty(this.Path))
                     {
-                        entry = (LFEntry)repos.GetEntryByPath(this.Path.StartsWith(this.RepositoryName + "\\") ? this.Path.Substring(this.RepositoryName.Length) : this.Path);
+                        entry = (LFEntry)repos.GetEntryByPath(this.Path);
                     }
                     else
                     {

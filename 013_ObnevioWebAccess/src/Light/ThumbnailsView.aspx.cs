@@ -111,7 +111,7 @@ namespace Obnevio.WebAccess.Light
                     ILFEntry lfentry;
                     if (!String.IsNullOrEmpty(Path))
                     {
-                        lfentry = db.GetEntryByPath(Path.StartsWith(RepositoryName + "\\") ? Path.Substring(RepositoryName.Length) : Path);
+                        lfentry = db.GetEntryByPath(Path);
                     }
                     else
                     {

@@ -11,7 +11,7 @@ using Xunit;
 using static WebAccess.Tests.SiteJobs.LightSteps;
 
 namespace WebAccess.Tests.SiteJobs {
-    /// <summary>A document in the Light pages: its page image zoomed, rotated, in tiles and as thumbnails, and its fields edited.</summary>
+    /// <summary>A document in the Light pages: opened by its path, its page image zoomed, rotated, in tiles and as thumbnails, and its fields edited.</summary>
     [Collection("Web Access site")]
     public class LightDocumentTests {
         readonly SiteHost m_host;
@@ -61,6 +61,17 @@ namespace WebAccess.Tests.SiteJobs {
                 // the 400 by 300 page's own thumbnail, not the 100 by 120 tile that tells of an error or a missing page
                 using (var shown = Image.FromStream(new MemoryStream(thumbnail.Data))) Assert.Equal(new Size(200, 150), shown.Size);
             }
+        }
+
+        [Fact]
+        public void OpensTheFolderAndTheDocumentByPathsWithTheRepositoryNameInFront() {
+            m_host.LogIn("jdoe", "jdoe");
+            string name = "Paths " + Guid.NewGuid().ToString("N"), path = HttpUtility.UrlEncode("Repository\\Projects\\" + name);
+            int scan = m_host.Import(m_host.NewProjectFolder(name), "scan.png", Png());
+
+            Assert.Contains("id=" + scan + "\">&lrm;scan.png&lrm;</a>", m_host.Page("Light/FolderListing.aspx", "db=Repository&path=" + path, null).Body);
+            foreach (string page in new[] { "DocumentView", "ImageView", "ThumbnailView" })
+                Assert.Contains("id=" + scan + "&", m_host.Page("Light/" + page + ".aspx", "db=Repository&path=" + path + "%5Cscan.png", null).Body);
         }
 
         /// <summary>The field editor of the document, from its metadata view's link.</summary>

@@ -57,13 +57,13 @@ namespace Obnevio.WebAccess
         {
 
             //get the appropriate connection
-            string repName = System.Web.HttpContext.Current.Request.QueryString["r"];
-            // A missing "i" converts to 0, but text that is not a number throws here, before the
+            string repName = System.Web.HttpContext.Current.Request.QueryString["repoName"];
+            // A missing "documentId" converts to 0, but text that is not a number throws here, before the
             // error-image handler is in place.
-            int docID = Convert.ToInt32(System.Web.HttpContext.Current.Request.QueryString["i"]);
-            string pageNum = System.Web.HttpContext.Current.Request.QueryString["p"];
-            string v = Request["v"];
-            // With no "v" value, version 0 is requested.
+            int docID = Convert.ToInt32(System.Web.HttpContext.Current.Request.QueryString["documentId"]);
+            string pageNum = System.Web.HttpContext.Current.Request.QueryString["pageNum"];
+            string v = Request["versionNum"];
+            // With no "versionNum" value, version 0 is requested.
             int versionNumber = string.IsNullOrEmpty(v) ? 0 : int.Parse(v);
             ConnectionManager cm = ConnectionManager.GetConnectionManager(Session);
             LFSO91Lib.LFDatabase db = UtilClass.CloneDatabase(cm.GetRepositoryByName(repName, false));

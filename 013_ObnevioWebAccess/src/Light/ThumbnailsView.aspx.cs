@@ -491,7 +491,7 @@ namespace Obnevio.WebAccess.Light
                 img.Attributes["class"] = "Thumbnail";
                 img.Alt = String.Format(StringTable.GetString("PAGE_FORMATTER"), i);
                 //use random number to increment everytime the image is refreshed (for IE7)
-                img.Src = String.Format("Thumbnail.aspx?r={0}&i={1}&p={2}&n={3}", HttpUtility.UrlEncode(RepositoryName), EntryID, i, (new Random()).Next());
+                img.Src = String.Format("Thumbnail.aspx?repoName={0}&documentId={1}&pageNum={2}&n={3}", HttpUtility.UrlEncode(RepositoryName), EntryID, i, (new Random()).Next());
                 ThumbsPanel.Controls.Add(img);
                 ThumbsPanel.Controls.Add(new LiteralControl("<br />"));
             }

@@ -135,7 +135,7 @@ namespace WebAccess.Tests.SiteJobs {
             Assert.NotEqual(0, notes);
 
             // the page's own thumbnail (the 40 by 30 image), not the 100 by 120 image that tells of a missing page
-            Reply thumbnail = m_host.Page("Thumbnail.aspx", "r=Repository&i=" + scan + "&p=1", null);
+            Reply thumbnail = m_host.Page("Thumbnail.aspx", "repoName=Repository&documentId=" + scan + "&pageNum=1", null);
             Assert.Equal("image/png", thumbnail.ContentType);
             using (var shown = Image.FromStream(new MemoryStream(thumbnail.Data))) Assert.Equal(new Size(40, 30), shown.Size);
 

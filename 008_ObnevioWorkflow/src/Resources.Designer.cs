@@ -2939,7 +2939,7 @@ namespace Obnevio.Workflow {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The annotation {1} of the activity {0}, used by {2}, does not exist..
+        ///   Looks up a localized string similar to The annotation {1} of the activity {0} does not exist..
         /// </summary>
         internal static string Validation_BindingTargetMissing_Annotation {
             get {
@@ -2948,7 +2948,7 @@ namespace Obnevio.Workflow {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The collection of entries {1} of the activity {0}, used by {2}, does not exist..
+        ///   Looks up a localized string similar to The collection of entries {1} of the activity {0} does not exist..
         /// </summary>
         internal static string Validation_BindingTargetMissing_CollectionOfEntries {
             get {
@@ -2957,7 +2957,7 @@ namespace Obnevio.Workflow {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The collection of files {1} of the activity {0}, used by {2}, does not exist..
+        ///   Looks up a localized string similar to The collection of files {1} of the activity {0} does not exist..
         /// </summary>
         internal static string Validation_BindingTargetMissing_CollectionOfFiles {
             get {
@@ -2966,7 +2966,7 @@ namespace Obnevio.Workflow {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The collection of results {1} of the activity {0}, used by {2}, does not exist..
+        ///   Looks up a localized string similar to The collection of results {1} of the activity {0} does not exist..
         /// </summary>
         internal static string Validation_BindingTargetMissing_CollectionOfResults {
             get {
@@ -2975,7 +2975,7 @@ namespace Obnevio.Workflow {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The collection of users {1} of the activity {0}, used by {2}, does not exist..
+        ///   Looks up a localized string similar to The collection of users {1} of the activity {0} does not exist..
         /// </summary>
         internal static string Validation_BindingTargetMissing_CollectionOfUsers {
             get {
@@ -2984,7 +2984,7 @@ namespace Obnevio.Workflow {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The entry {1} of the activity {0}, used by {2}, does not exist..
+        ///   Looks up a localized string similar to The entry {1} of the activity {0} does not exist..
         /// </summary>
         internal static string Validation_BindingTargetMissing_Entry {
             get {
@@ -2993,7 +2993,7 @@ namespace Obnevio.Workflow {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The file to attach {1} of the activity {0}, used by {2}, does not exist..
+        ///   Looks up a localized string similar to The file to attach {1} of the activity {0} does not exist..
         /// </summary>
         internal static string Validation_BindingTargetMissing_FileToAttach {
             get {
@@ -3002,7 +3002,7 @@ namespace Obnevio.Workflow {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The value {1} of the activity {0}, used by {2}, does not exist..
+        ///   Looks up a localized string similar to The value {1} of the activity {0} does not exist..
         /// </summary>
         internal static string Validation_BindingTargetMissing_Other {
             get {
@@ -3011,7 +3011,7 @@ namespace Obnevio.Workflow {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The participant collection {1} of the activity {0}, used by {2}, does not exist..
+        ///   Looks up a localized string similar to The participant collection {1} of the activity {0} does not exist..
         /// </summary>
         internal static string Validation_BindingTargetMissing_ParticipantCollection {
             get {
@@ -3020,7 +3020,7 @@ namespace Obnevio.Workflow {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The email attachment {1} of the activity {0}, used by {2}, does not exist..
+        ///   Looks up a localized string similar to The email attachment {1} of the activity {0} does not exist..
         /// </summary>
         internal static string Validation_BindingTargetMissing_RoutingEmailAttachment {
             get {
@@ -3029,7 +3029,7 @@ namespace Obnevio.Workflow {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The trustee {1} of the activity {0}, used by {2}, does not exist..
+        ///   Looks up a localized string similar to The trustee {1} of the activity {0} does not exist..
         /// </summary>
         internal static string Validation_BindingTargetMissing_Trustee {
             get {

@@ -16,13 +16,15 @@ namespace CustomActivityExample
 {
     /// <summary>
     /// The activity the workflow server runs: counts the words of a text, its tokens resolved,
-    /// and sets the count in a token of the activity.
+    /// and sets the count in a token of the activity. The entry it is given (the starting entry,
+    /// or one bound in the designer) is tracked and passed on to the activities after it.
     /// </summary>
-    public class CountWordsActivity : CustomActivity
+    public class CountWordsActivity : CustomSingleEntryActivity
     {
         public static DependencyProperty TextProperty = DependencyProperty.Register("Text", typeof(string), typeof(CountWordsActivity));
         public static DependencyProperty IgnoreNumbersProperty = DependencyProperty.Register("IgnoreNumbers", typeof(bool), typeof(CountWordsActivity));
         public static DependencyProperty ResultTokenProperty = DependencyProperty.Register("ResultToken", typeof(string), typeof(CountWordsActivity));
+        public static DependencyProperty CountedEntryProperty = DependencyProperty.Register("CountedEntry", typeof(EntryInformation82), typeof(CountWordsActivity));
 
         public string Text
         {
@@ -43,6 +45,15 @@ namespace CustomActivityExample
         }
 
         /// <summary>
+        /// The entry the words were counted for, for the activities after this one.
+        /// </summary>
+        public EntryInformation82 CountedEntry
+        {
+            get { return (EntryInformation82)GetValue(CountedEntryProperty); }
+            set { SetValue(CountedEntryProperty, value); }
+        }
+
+        /// <summary>
         /// The words of the text: runs of letters and digits; numbers left out if so asked.
         /// </summary>
         public static int CountWords(string text, bool ignoreNumbers)
@@ -60,6 +71,9 @@ namespace CustomActivityExample
 
         protected override ActivityExecutionStatus Execute(ActivityExecutionContext executionContext)
         {
+            ObnevioEntryInfo entry = this.GetEntryInformation(executionContext);
+            this.TrackEntry(entry);
+            this.CountedEntry = (EntryInformation82)entry;
             string text = executionContext.ResolveTokensInText(this.Text);
             executionContext.SetToken(this.ResultToken, true, CountWords(text, this.IgnoreNumbers));
             return base.Execute(executionContext);
@@ -88,7 +102,9 @@ namespace CustomActivityExample
 
     /// <summary>
     /// The activity in the designer: its toolbox entry, properties, edit controls, validation,
-    /// tokens, file XML and the code it is published as.
+    /// tokens, file XML and the code it is published as. Its single-entry base gives it the
+    /// connection profile and the entry (the starting entry or one bound in the binding dialog),
+    /// with their edit controls, validation, file XML and publishing.
     /// </summary>
     [ActivityType(typeof(CountWordsActivity))]
     [Category("Text")]
@@ -96,7 +112,7 @@ namespace CustomActivityExample
     [Description("Counts the words of a text and sets the count in a token.")]
     [ActivityImage(StockActivityImage.Data)]
     [ActivityKeywords("word", "count")]
-    public class CountWordsActivityProxy : CustomActivityProxy
+    public class CountWordsActivityProxy : CustomSingleEntryActivityProxy
     {
         public const string TextPropertyName = "Text";
         public const string IgnoreNumbersPropertyName = "IgnoreNumbers";
@@ -133,6 +149,18 @@ namespace CustomActivityExample
         {
             get { return this.resultToken; }
             set { this.Change(ResultTokenPropertyName, ref this.resultToken, value); }
+        }
+
+        /// <summary>
+        /// The entry the words were counted for: the activities after this one can bind their
+        /// entry to it.
+        /// </summary>
+        [Browsable(false)]
+        [AdvertiseBinding(true)]
+        [DisplayName("Counted entry")]
+        public EntryInformation82 CountedEntry
+        {
+            get { return null; }
         }
 
         public override ReadOnlyCollection<string> GetPropertyNames()

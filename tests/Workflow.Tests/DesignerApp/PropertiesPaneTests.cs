@@ -86,15 +86,24 @@ namespace Workflow.Tests.DesignerApp
         }
 
         /// <summary>
-        /// A new workflow with one profile, and an Entry Step in it, selected.
+        /// A new workflow with one profile, which the activities added to it take.
         /// </summary>
-        internal static EntryStepActivityProxy AddEntryStep(DUIManager designer)
+        internal static WorkflowBase NewWorkflowWithProfile(DUIManager designer)
         {
             Command("File.New");
             WorkflowBase workflow = (WorkflowBase)designer.CurrentDocument.Workflow;
             WorkflowConnectionProfile profile = new WorkflowConnectionProfile { ProfileId = Guid.NewGuid() };
             profile.SetProfile(new Obnevio.Connection.ConnectionProfile("Main", "localhost", "Repository", "admin", "admin"));
             ((IAttachedPropertyContainer)workflow.RootActivity).GetProfiles().Add(profile);
+            return workflow;
+        }
+
+        /// <summary>
+        /// A new workflow with one profile, and an Entry Step in it, selected.
+        /// </summary>
+        internal static EntryStepActivityProxy AddEntryStep(DUIManager designer)
+        {
+            WorkflowBase workflow = NewWorkflowWithProfile(designer);
             EntryStepActivityProxy step = (EntryStepActivityProxy)workflow.CreateActivity(typeof(EntryStepActivityProxy));
             workflow.AddActivity(workflow.RootActivity, step, 0);
             Select(designer, step);
@@ -255,7 +264,7 @@ namespace Workflow.Tests.DesignerApp
         {
             Designer.Run(designer =>
             {
-                Command("File.New");
+                NewWorkflowWithProfile(designer);
                 designer.ToolboxContainer.Toolbox.AddAssemblyByPath(typeof(CountWordsActivityProxy).Assembly.Location);
                 CountWordsActivityProxy counter = (CountWordsActivityProxy)AddFromToolbox(designer, "Count Words");
                 CountWordsActivityProxy total = (CountWordsActivityProxy)AddFromToolbox(designer, "Count Words");
@@ -296,6 +305,46 @@ namespace Workflow.Tests.DesignerApp
                 Designer.Find<CheckBox>(pane.GetEditControl("IgnoreNumbers")).Focus();
                 Assert.Equal("%(CountWords_WordCount) words%(CountWords_WordCount)", total.Text);
             });
+        }
+
+        [Fact]
+        public void TheExamplesEntryIsBoundInTheBindingDialogSavedAndValidated()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".wfx");
+            try
+            {
+                Designer.Run(designer =>
+                {
+                    NewWorkflowWithProfile(designer);
+                    designer.ToolboxContainer.Toolbox.AddAssemblyByPath(typeof(CountWordsActivityProxy).Assembly.Location);
+                    CountWordsActivityProxy counter = (CountWordsActivityProxy)AddFromToolbox(designer, "Count Words");
+                    CountWordsActivityProxy total = (CountWordsActivityProxy)AddFromToolbox(designer, "Count Words");
+                    EditPanelControlBase entry = Pane(designer).GetEditControl("EntryInformation");
+                    Assert.IsType<EntryInformationEditControl>(entry);
+                    Designer.WhenShown<ActivityBindingDialog>(dialog =>
+                    {
+                        TreeView entries = Designer.Find<TreeView>(dialog);
+                        entries.SelectedNode = entries.Nodes.Find("CountedEntry", true).Single();
+                        Designer.Find<Button>(dialog, "uxOK").PerformClick();
+                    });
+                    ClickLink(entry, "uxEditBinding");
+                    Assert.Same(counter, total.GetBinding("EntryInformation").BoundActivityProxy);
+                    designer.SaveWorkflow(designer.CurrentDocument, path);
+
+                    // opened again, bound to the first one; without it the entry is missing
+                    IActivityProxyEx[] opened = designer.OpenWorkflow(path).Workflow.RootActivity.Children.ToArray();
+                    Assert.Same(opened[0], opened[1].GetBinding("EntryInformation").BoundActivityProxy);
+                    Func<string[]> errors = () => opened[1].ValidationErrors.Select(error => error.ErrorText).ToArray();
+                    Assert.Equal(new[] { "Enter the text to count the words of." }, errors());
+                    Select(designer, opened[0]);
+                    Command("Edit.Delete");
+                    Assert.Equal(new[] { "Enter the text to count the words of.", "The entry CountedEntry of the activity Count Words does not exist." }, errors());
+                });
+            }
+            finally
+            {
+                File.Delete(path);
+            }
         }
 
         [Fact]

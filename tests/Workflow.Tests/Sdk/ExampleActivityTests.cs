@@ -6,6 +6,7 @@ using CustomActivityExample;
 using Obnevio.ComponentModel.Design;
 using Obnevio.Workflow.Activities.Proxies;
 using Obnevio.Workflow.ComponentModel;
+using Obnevio.Workflow.ComponentModel.AttachedProperties;
 using Xunit;
 
 namespace Workflow.Tests.Sdk
@@ -20,6 +21,10 @@ namespace Workflow.Tests.Sdk
             LfSequentialWorkflowProxy root = new LfSequentialWorkflowProxy();
             WorkflowBase workflow = new WorkflowBase(root);
             root.Initialize(workflow);
+            // the connection profile the activities take
+            WorkflowConnectionProfile profile = new WorkflowConnectionProfile { ProfileId = System.Guid.NewGuid() };
+            profile.SetProfile(new Obnevio.Connection.ConnectionProfile("Main", "localhost", "Repository", "admin", "admin"));
+            root.GetProfiles().Add(profile);
             counter = (CountWordsActivityProxy)workflow.CreateActivity(typeof(CountWordsActivityProxy));
             workflow.AddActivity(root, counter, 0);
             total = (CountWordsActivityProxy)workflow.CreateActivity(typeof(CountWordsActivityProxy));

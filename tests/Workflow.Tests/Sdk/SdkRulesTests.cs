@@ -102,7 +102,7 @@ namespace Workflow.Tests.Sdk
             CountWordsActivityProxy counter, total;
             ExampleActivityTests.NewWorkflow(out counter, out total);
             Dictionary<string, Type> controls = typeof(CountWordsActivityProxy).GetProperties()
-                .Where(p => p.DeclaringType == typeof(CountWordsActivityProxy))
+                .Where(p => p.DeclaringType == typeof(CountWordsActivityProxy) && Attribute.IsDefined(p, typeof(EditControlAttribute)))
                 .ToDictionary(p => p.Name, p => CreateEditControl((EditControlAttribute)Attribute.GetCustomAttribute(p, typeof(EditControlAttribute)), counter, p.Name).GetType());
             Assert.Equal(new[] { typeof(Obnevio.Custom.Activities.UI.TextboxEditControl), typeof(Obnevio.Custom.Activities.UI.CheckboxEditControl), typeof(TokenNameEditControl) },
                 new[] { controls["Text"], controls["IgnoreNumbers"], controls["ResultToken"] });

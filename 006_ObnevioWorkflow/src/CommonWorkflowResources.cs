@@ -300,23 +300,23 @@ namespace Obnevio.Workflow
     /// <summary>Looks up a localized string similar to Business Process Tokens.</summary>
     public static string BusinessProcessTokenItems { get { return ResourceManager.GetString("BusinessProcessTokenItems", CommonWorkflowStrings.Culture); } }
 
-    /// <summary>Looks up a localized string similar to Business Process.</summary>
-    public static string BusinessProcessTokens { get { return ResourceManager.GetString("BusinessProcessTokens", CommonWorkflowStrings.Culture); } }
+    /// <summary>Looks up a localized resource of type System.Drawing.Icon.</summary>
+    public static System.Drawing.Icon BusinessProcessTokens { get { return (System.Drawing.Icon)ResourceManager.GetObject("BusinessProcessTokens", CommonWorkflowStrings.Culture); } }
 
     /// <summary>Looks up a localized string similar to Global Tokens.</summary>
     public static string GlobalTokenItems { get { return ResourceManager.GetString("GlobalTokenItems", CommonWorkflowStrings.Culture); } }
 
-    /// <summary>Looks up a localized string similar to Global.</summary>
-    public static string GlobalTokens { get { return ResourceManager.GetString("GlobalTokens", CommonWorkflowStrings.Culture); } }
+    /// <summary>Looks up a localized resource of type System.Drawing.Icon.</summary>
+    public static System.Drawing.Icon GlobalTokens { get { return (System.Drawing.Icon)ResourceManager.GetObject("GlobalTokens", CommonWorkflowStrings.Culture); } }
 
-    /// <summary>Looks up a localized string similar to Input Parameters.</summary>
-    public static string InputParameterTokens { get { return ResourceManager.GetString("InputParameterTokens", CommonWorkflowStrings.Culture); } }
+    /// <summary>Looks up a localized resource of type System.Drawing.Icon.</summary>
+    public static System.Drawing.Icon InputParameterTokens { get { return (System.Drawing.Icon)ResourceManager.GetObject("InputParameterTokens", CommonWorkflowStrings.Culture); } }
 
     /// <summary>Looks up a localized string similar to Input Parameter Tokens.</summary>
     public static string InputParametersTokenItems { get { return ResourceManager.GetString("InputParametersTokenItems", CommonWorkflowStrings.Culture); } }
 
-    /// <summary>Looks up a localized string similar to Output Parameters.</summary>
-    public static string OutputParameterTokens { get { return ResourceManager.GetString("OutputParameterTokens", CommonWorkflowStrings.Culture); } }
+    /// <summary>Looks up a localized resource of type System.Drawing.Icon.</summary>
+    public static System.Drawing.Icon OutputParameterTokens { get { return (System.Drawing.Icon)ResourceManager.GetObject("OutputParameterTokens", CommonWorkflowStrings.Culture); } }
 
     /// <summary>Looks up a localized string similar to Output Parameter Tokens.</summary>
     public static string OutputParametersTokenItems { get { return ResourceManager.GetString("OutputParametersTokenItems", CommonWorkflowStrings.Culture); } }

@@ -342,6 +342,75 @@ namespace Workflow.Tests.DesignerApp
             });
         }
 
+        /// <summary>
+        /// Business Process Options of a new workflow, opened from its properties; the work is done
+        /// in the dialog, which is then cancelled.
+        /// </summary>
+        private static void InBusinessProcessOptions(DUIManager designer, Action<BusinessProcessOptionsDialog> work)
+        {
+            Command("File.New");
+            Select(designer, (IActivityProxyEx)designer.CurrentDocument.Workflow.RootActivity);
+            EditPanelControlBase options = Pane(designer).GetEditControl("BusinessProcessOptions");
+            Designer.Find<CheckBox>(options, "uxIsABusinessProcess").Checked = true;
+            Designer.WhenShown<BusinessProcessOptionsDialog>(dialog =>
+            {
+                work(dialog);
+                Designer.Find<Button>(dialog, "uxCancel").PerformClick();
+            });
+            ClickLink(options, "uxShowOptions");
+        }
+
+        /// <summary>
+        /// The token menu's last command, "Token Dialog...", chosen with the caret at the box's end.
+        /// </summary>
+        private static void ChooseTokenDialog(ControlWithTokens box)
+        {
+            TextBox input = (TextBox)box.InputControl;
+            input.Select(input.TextLength, 0);
+            box.TokenButton.PerformClick();
+            ContextMenuStrip menu = (ContextMenuStrip)typeof(ControlWithTokens).GetField("menu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
+            menu.Items.OfType<ToolStripMenuItem>().Last().PerformClick();
+            menu.Close();
+        }
+
+        private static TreeNode FindNode(TreeNodeCollection nodes, string text)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                TreeNode found = node.Text == text ? node : FindNode(node.Nodes, text);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        [Fact]
+        public void TheTokenDialogListsTheTokensAndInsertsTheOneClicked()
+        {
+            Designer.Run(designer =>
+            {
+                string started = null;
+                InBusinessProcessOptions(designer, dialog =>
+                {
+                    Designer.Find<CheckBox>(dialog, "uxRecordStartedMilestone").Checked = true;
+                    ControlWithTokens box = Designer.Find<ControlWithTokens>(dialog, "uxStartedMilestone");
+                    Designer.WhenShown<TokenBindingDialog>(tokens =>
+                    {
+                        TokenTreeView tree = Designer.Find<TokenTreeView>(tokens);
+                        TreeNode node = FindNode(tree.Nodes, "EntryName");
+                        typeof(TreeView).GetMethod("OnNodeMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                            .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, node.Bounds.X + 2, node.Bounds.Y + 2) });
+                        Designer.Find<Button>(tokens, "uxOK").PerformClick();
+                    });
+                    ChooseTokenDialog(box);
+                    started = box.InputControl.Text;
+                });
+                Assert.Equal("Running%(EntryName)", started);
+            });
+        }
+
         [Fact]
         public void AnEntryIsBoundToAnEarlierStepsEntryInTheBindingDialog()
         {

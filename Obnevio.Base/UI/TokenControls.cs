@@ -230,7 +230,7 @@ namespace Obnevio.UI
     /// <summary>
     /// An input control with a button that opens a menu of tokens; choosing one puts it into the
     /// input (or, as a token selector, makes it the input). The menu can also open the token
-    /// dialog of the owner.
+    /// dialog: the owner's, or the control's own when the owner shows none.
     /// </summary>
     public class ControlWithTokens : RtlUserControl
     {
@@ -577,30 +577,47 @@ namespace Obnevio.UI
                 {
                     menu.Items.Add(new ToolStripSeparator());
                 }
-                menu.Items.Add(UIStrings.Token_Dialog, null, delegate { HandleShowTokenDialog(this, EventArgs.Empty); });
+                menu.Items.Add(UIStrings.Token_Dialog, null, delegate { RequestTokenDialog(); });
             }
             menu.RightToLeft = RightToLeft;
             menu.Show(tokenButton, new Point(0, tokenButton.Height));
         }
 
         /// <summary>
-        /// Asks for the token dialog.
+        /// Shows the token dialog: all the known tokens (<see cref="AllTokens"/>); the one chosen
+        /// is taken as a token of the menu is.
         /// </summary>
         public void HandleShowTokenDialog(object sender, EventArgs e)
         {
-            CancelEventArgs before = new CancelEventArgs();
-            if (BeforeShowTokenDialog != null)
+            using (Form form = new Form())
+            using (TreeView tree = new TreeView())
             {
-                BeforeShowTokenDialog(this, before);
-            }
-            if (before.Cancel)
-            {
-                return;
-            }
-            OnShowTokenDialog(new HandledEventArgs());
-            if (AfterShowTokenDialog != null)
-            {
-                AfterShowTokenDialog(this, EventArgs.Empty);
+                form.Text = UIStrings.Token_DialogTitle;
+                form.ShowInTaskbar = false;
+                form.MinimizeBox = form.MaximizeBox = false;
+                form.StartPosition = FormStartPosition.CenterParent;
+                form.ClientSize = new Size(320, 360);
+                tree.SetBounds(8, 8, 304, 313);
+                tree.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+                tree.HideSelection = false;
+                AddTokenNodes(tree.Nodes, allTokens);
+                Button ok = new Button { Text = UIStrings.Button_OK, DialogResult = DialogResult.OK, Size = new Size(75, 23), Location = new Point(154, 329) };
+                Button cancel = new Button { Text = UIStrings.Button_Cancel, DialogResult = DialogResult.Cancel, Size = new Size(75, 23), Location = new Point(237, 329) };
+                ok.Anchor = cancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+                tree.NodeMouseDoubleClick += (s, args) =>
+                {
+                    if (args.Node.Tag != null)
+                    {
+                        form.DialogResult = DialogResult.OK;
+                    }
+                };
+                form.Controls.AddRange(new Control[] { tree, ok, cancel });
+                form.AcceptButton = ok;
+                form.CancelButton = cancel;
+                if (form.ShowDialogRtl(this) == DialogResult.OK && tree.SelectedNode != null && tree.SelectedNode.Tag != null)
+                {
+                    TakeToken((TokenListMenuItem)tree.SelectedNode.Tag);
+                }
             }
         }
 
@@ -705,6 +722,33 @@ namespace Obnevio.UI
 
         protected virtual void OnUseAsTokenSelectorChanged()
         {
+        }
+
+        /// <summary>
+        /// Asks for the token dialog: a handler of <see cref="ShowTokenDialog"/> may show its own,
+        /// else the control's is shown (<see cref="HandleShowTokenDialog"/>).
+        /// </summary>
+        private void RequestTokenDialog()
+        {
+            CancelEventArgs before = new CancelEventArgs();
+            if (BeforeShowTokenDialog != null)
+            {
+                BeforeShowTokenDialog(this, before);
+            }
+            if (before.Cancel)
+            {
+                return;
+            }
+            HandledEventArgs args = new HandledEventArgs();
+            OnShowTokenDialog(args);
+            if (!args.Handled)
+            {
+                HandleShowTokenDialog(this, EventArgs.Empty);
+            }
+            if (AfterShowTokenDialog != null)
+            {
+                AfterShowTokenDialog(this, EventArgs.Empty);
+            }
         }
 
         protected virtual void OnShowTokenDialog(HandledEventArgs e)
@@ -814,6 +858,32 @@ namespace Obnevio.UI
             }
         }
 
+        private void TakeToken(TokenListMenuItem token)
+        {
+            HandledEventArgs<TokenListMenuItem> args = new HandledEventArgs<TokenListMenuItem>(token);
+            OnTokenClicked(args);
+            if (!args.Handled)
+            {
+                OnTokenSelected(token);
+            }
+        }
+
+        private static void AddTokenNodes(TreeNodeCollection nodes, IEnumerable<TokenListMenuItem> tokens)
+        {
+            foreach (TokenListMenuItem token in tokens)
+            {
+                TreeNode node = nodes.Add(token.DisplayName);
+                if (token.SubMenu != null && token.SubMenu.Count > 0)
+                {
+                    AddTokenNodes(node.Nodes, token.SubMenu);
+                }
+                else if (token.Value != null)
+                {
+                    node.Tag = token;
+                }
+            }
+        }
+
         private static bool IsGroup(TokenListMenuItem token)
         {
             return token.SubMenu != null && token.SubMenu.Count > 0;
@@ -831,15 +901,7 @@ namespace Obnevio.UI
             }
             else if (token.Value != null)
             {
-                item.Click += delegate
-                {
-                    HandledEventArgs<TokenListMenuItem> args = new HandledEventArgs<TokenListMenuItem>(token);
-                    OnTokenClicked(args);
-                    if (!args.Handled)
-                    {
-                        OnTokenSelected(token);
-                    }
-                };
+                item.Click += delegate { TakeToken(token); };
             }
             else
             {

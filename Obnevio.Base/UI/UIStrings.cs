@@ -317,6 +317,14 @@ namespace Obnevio.UI
         }
 
         /// <summary>
+        /// Looks up a localized string similar to Tokens.
+        /// </summary>
+        internal static string Token_DialogTitle
+        {
+            get { return resourceManager.GetString("Token_DialogTitle", Culture); }
+        }
+
+        /// <summary>
         /// Looks up a localized string similar to References.
         /// </summary>
         internal static string Script_References

@@ -412,6 +412,29 @@ namespace Workflow.Tests.DesignerApp
         }
 
         [Fact]
+        public void TheTokenDialogOfABoxNoOneAnswersOpensOnceAndInsertsTheTokenChosen()
+        {
+            Designer.Run(designer =>
+            {
+                string completed = null;
+                InBusinessProcessOptions(designer, dialog =>
+                {
+                    Designer.Find<CheckBox>(dialog, "uxRecordCompletedMilestone").Checked = true;
+                    ControlWithTokens box = Designer.Find<ControlWithTokens>(dialog, "uxCompletedMilestone");
+                    Designer.WhenShown<Form>(tokens =>
+                    {
+                        TreeView tree = Designer.Find<TreeView>(tokens);
+                        tree.SelectedNode = FindNode(tree.Nodes, "CurrentStatus");
+                        Designer.Find<Button>(tokens, match: button => button.DialogResult == DialogResult.OK).PerformClick();
+                    }, "Tokens");
+                    ChooseTokenDialog(box);
+                    completed = box.InputControl.Text;
+                });
+                Assert.Equal("Completed%(CurrentStatus)", completed);
+            });
+        }
+
+        [Fact]
         public void AnEntryIsBoundToAnEarlierStepsEntryInTheBindingDialog()
         {
             Designer.Run(designer =>

@@ -72,7 +72,7 @@ namespace Obnevio.Workflow.UI
             }
             table.Controls.Add(uxEnabled, 1, table.RowCount++);
 
-            Button uxOK = new Button { Name = "uxOK", Text = "OK", DialogResult = DialogResult.OK };
+            Button uxOK = new Button { Name = "uxOK", Text = "OK" };
             Button uxCancel = new Button { Name = "uxCancel", Text = "Cancel", DialogResult = DialogResult.Cancel };
             FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true, Padding = new Padding(9, 0, 9, 9) };
             buttons.Controls.Add(uxCancel);
@@ -166,10 +166,10 @@ namespace Obnevio.Workflow.UI
                 {
                     rule.Update();
                 }
+                DialogResult = DialogResult.OK;
             }
             catch (Exception ex)
             {
-                DialogResult = DialogResult.None;
                 RtlMessageBox.ShowValidationError(this, ex.Message, "Starting Rule");
             }
         }

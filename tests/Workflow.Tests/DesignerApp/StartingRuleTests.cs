@@ -122,17 +122,19 @@ namespace Workflow.Tests.DesignerApp
         }
 
         /// <summary>
-        /// Presses OK; the dialog stays open and says why in a message box, which the user closes
-        /// before going on.
+        /// Presses OK; the dialog says why in a message box, which the user closes, and is still
+        /// open (with what was typed) once the box is gone.
         /// </summary>
         private static void Refuse(Form dialog, Action refused, Action next)
         {
             Designer.WhenShown<Form>(box =>
             {
                 box.Close();
-                Assert.True(dialog.Visible);
-                refused();
-                next();
+                Designer.WhenShown<StartingRuleDialog>(open =>
+                {
+                    refused();
+                    next();
+                });
             }, "Starting Rule");
             Designer.Find<Button>(dialog, "uxOK").PerformClick();
         }

@@ -1,11 +1,17 @@
+using System;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using Obnevio.UI.EditPanel;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.ComponentModel.AttachedProperties;
+using Obnevio.Workflow.Objects;
 using Obnevio.Workflow.UI;
+using Obnevio.Workflow.UI.AttachedProperties;
 using Obnevio.Workflow.UI.Canvas;
 using Obnevio.Workflow.UI.Parameters;
+using Obnevio.Workflow.UI.Search;
 using Xunit;
 using static Workflow.Tests.DesignerApp.DesignTests;
 using static Workflow.Tests.DesignerApp.PropertiesPaneTests;
@@ -63,8 +69,10 @@ namespace Workflow.Tests.DesignerApp
             {
                 Command("File.New");
                 AddFromToolbox(designer, "Sequence").DisplayName = "Review";
+                bool shown = false;
                 Designer.WhenShown<WorkflowMetadataProperties>(dialog =>
                 {
+                    shown = true;
                     TabControl tabs = Designer.Find<TabControl>(dialog, "uxPropertyTabs");
                     Rectangle[] general = new[] { "uxPictureBox", "uxWorkflowName", "uxFlowPanelWithLabels" }
                         .Select(n => InForm(Designer.Find<Control>(tabs.TabPages[0], n))).ToArray();
@@ -72,17 +80,88 @@ namespace Workflow.Tests.DesignerApp
                     Assert.True(general.All(r => InForm(tabs.TabPages[0]).Contains(r)));
                     Assert.Equal("Properties of Workflow", dialog.Text);
 
+                    // the summary opens as text, as its unticked "Summary table" says; ticked, the table
                     tabs.SelectedIndex = 3;
-                    DataGridView summary = Designer.Find<DataGridView>(Designer.Find<WorkflowSummaryPage>(dialog), "uxSummaryAsTable");
+                    WorkflowSummaryPage page = Designer.Find<WorkflowSummaryPage>(dialog);
+                    DataGridView summary = Designer.Find<DataGridView>(page, "uxSummaryAsTable");
+                    Assert.False(summary.Visible);
+                    AssertShown(Designer.Find<RichTextBox>(page, "uxSummaryAsText"), 150);
+                    Designer.Find<CheckBox>(page, "uxSummaryTableCheckbox").Checked = true;
                     AssertShown(summary, 150);
                     Assert.Equal(new[] { "Workflow", "Review" }, summary.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value));
                     dialog.Close();
                 });
-                // the canvas's menu, as a right-click on the workflow opens it
+                // the canvas's menu, as a right-click on the workflow opens it, and a click on the item
                 WorkflowUIControl control = (WorkflowUIControl)designer.CurrentDocument.WorkflowUIControl;
                 control.ShowContextMenu(new Point(5, 5), (IActivityUI)control.WorkflowUI);
-                control.ContextMenu.Items.Cast<ToolStripItem>().First(i => i.Name == "uxProperties").PerformClick();
+                typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(control.ContextMenu, new object[] { new ToolStripItemClickedEventArgs(control.ContextMenu.Items["uxProperties"]) });
+                Assert.True(shown);
             });
+        }
+
+        [Fact]
+        public void TheInstanceTokenTabShowsTheRunsTokensInAGridFillingTheTab()
+        {
+            Designer.Run(designer =>
+            {
+                InstanceSearch search = (InstanceSearch)designer.SearchManager;
+                search.RunSearch(new SearchFilterOptions { WorkflowUser = "jdoe" });
+                ListView results = Designer.Find<ListView>(search, "uxResults");
+                results.Items[0].Selected = true;
+                typeof(ListView).GetMethod("OnItemActivate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(results, new object[] { EventArgs.Empty });
+                TabControl tabs = Designer.Find<TabControl>((Control)designer.Form.SelectedDocument, "uxTabContainer");
+                tabs.SelectedIndex = 6;
+                TokenGridControl tokens = Designer.Find<TokenGridControl>(tabs.SelectedTab);
+                DataGridView grid = Designer.Find<DataGridView>(tokens, "uxGrid");
+                AssertShown(grid, 150);
+                Assert.True(InForm(tabs.SelectedTab).Bottom - InForm(grid).Bottom < 10, "grid at " + InForm(grid));
+                Assert.Equal(2, grid.RowCount);
+                Assert.Equal("The tokens the instance received and their values.", tokens.Instructions);
+
+                // the Message grid's first column holds each message's type
+                tabs.SelectedIndex = 4;
+                Assert.Equal("Type", Designer.Find<DataGridView>(Designer.Find<ErrorGridControl>(tabs.SelectedTab), "uxGrid").Columns[0].HeaderText);
+            });
+        }
+
+        [Fact]
+        public void TheProfileBusinessProcessAndReferencedObjectDialogsShowNoPlaceholderCaptions()
+        {
+            Designer.Run(designer =>
+            {
+                Command("File.New");
+                Select(designer, designer.CurrentDocument.Workflow.RootActivity);
+                PropertiesPane pane = Pane(designer);
+                int shown = 0;
+                Action<Form> check = dialog =>
+                {
+                    // no placeholder caption, nor the referenced objects' refresh strip (status and
+                    // Cancel), which their code never shows
+                    string[] placeholders = { "Dialog caption", "Profile details", "Instruction caption" };
+                    Assert.Empty(All(dialog).Where(c => c.Visible && (placeholders.Contains(c.Text) || c.Name == "uxRefreshPanel")).Select(c => c.Name));
+                    shown++;
+                    dialog.Close();
+                };
+                Designer.WhenShown<WorkflowProfileManager>(check);
+                ClickLink(pane.GetEditControl("ProfileCollection"), "uxManage");
+                EditPanelControlBase options = pane.GetEditControl("BusinessProcessOptions");
+                Designer.Find<CheckBox>(options, "uxIsABusinessProcess").Checked = true;
+                Designer.WhenShown<BusinessProcessOptionsDialog>(check);
+                ClickLink(options, "uxShowOptions");
+                pane.ActiveCategory = "Advanced";
+                EditPanelControlBase objects = pane.GetEditControl("AttachedProperties");
+                Designer.Find<ComboBox>(objects, "uxTypes").SelectedIndex = 0;
+                Designer.WhenShown<GenericManagerDialog>(check);
+                ClickLink(objects, "uxManage");
+                pane.ActiveCategory = "General";
+                Assert.Equal(3, shown);
+            });
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
         }
 
         [Fact]

@@ -28,7 +28,8 @@ namespace Obnevio
         /// <summary>
         /// Shows the form as a modal dialog of the owner, reading in the owner's direction. The
         /// tree views of the dialog keep the node selected when it closed, as they do on Windows
-        /// (Mono's select another once their window is gone), so the caller reads what was chosen.
+        /// (Mono's select another once their window is gone), so the caller reads what was chosen;
+        /// the control that had the focus has it again.
         /// </summary>
         public static DialogResult ShowDialogRtl(this Form form, IWin32Window owner)
         {
@@ -42,6 +43,7 @@ namespace Obnevio
             {
                 owner = null;
             }
+            Control focused = FocusedControl(control);
             var selections = new System.Collections.Generic.Dictionary<TreeView, TreeNode>();
             FormClosedEventHandler keepSelections = delegate { KeepSelections(form, selections); };
             form.FormClosed += keepSelections;
@@ -59,6 +61,34 @@ namespace Obnevio
                         selection.Key.SelectedNode = selection.Value;
                     }
                 }
+                GiveFocusBack(focused);
+            }
+        }
+
+        /// <summary>
+        /// The control with the focus in the window of the owner; null when none has it.
+        /// </summary>
+        public static Control FocusedControl(this IWin32Window owner)
+        {
+            Control top = owner is Control ? ((Control)owner).TopLevelControl : null;
+            Control focused = top;
+            while (focused is ContainerControl && ((ContainerControl)focused).ActiveControl != null)
+            {
+                focused = ((ContainerControl)focused).ActiveControl;
+            }
+            return focused != top ? focused : null;
+        }
+
+        /// <summary>
+        /// Gives the focus back to the control that had it before a dialog: Mono leaves the
+        /// keyboard with the closed dialog's window, and a click on that control doesn't take it
+        /// back, so that keys and shortcuts would go nowhere.
+        /// </summary>
+        public static void GiveFocusBack(Control focused)
+        {
+            if (focused != null && !focused.IsDisposed && !focused.Focused)
+            {
+                focused.Focus();
             }
         }
 

@@ -2423,7 +2423,7 @@ namespace Obnevio.Workflow.UI
                 return;
             }
             // ask the activity to handle them...
-            else if (activity is ICustomCommandHandler && ((ICustomCommandHandler)activity).HandleContextMenuItemClicked(uxContextMenu, activity, e.ClickedItem))
+            else if (activity != WorkflowUI && activity is ICustomCommandHandler && ((ICustomCommandHandler)activity).HandleContextMenuItemClicked(uxContextMenu, activity, e.ClickedItem))
             {
                 return;
             }

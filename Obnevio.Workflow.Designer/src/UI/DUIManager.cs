@@ -424,6 +424,26 @@ namespace Obnevio.Workflow.UI
             }
         }
 
+        /// <summary>
+        /// Shows the file dialog; the control that had the focus has it again afterwards.
+        /// </summary>
+        public override DialogResult ShowDialog(CommonDialog dialog)
+        {
+            if (Form.InvokeRequired)
+            {
+                return base.ShowDialog(dialog);
+            }
+            Control focused = Form.FocusedControl();
+            try
+            {
+                return base.ShowDialog(dialog);
+            }
+            finally
+            {
+                RtlExtensions.GiveFocusBack(focused);
+            }
+        }
+
         public override void ManageBusinessProcess(PublishedWorkflow workflow, StartingRule rule, string additionalData = null)
         {
             new ModifyBusinessProcessAction(workflow, rule).BeginInvoke();

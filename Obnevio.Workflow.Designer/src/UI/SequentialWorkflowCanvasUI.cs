@@ -11,11 +11,25 @@ namespace Obnevio.Workflow.UI
     /// column below it, joined by connecting lines. The canvas fills at least the pane showing it.
     /// </summary>
     [PrintableActivityUI(typeof(PrintableSequentialWorkflowCanvasUI))]
-    public class SequentialWorkflowCanvasUI : CanvasUIBase
+    public class SequentialWorkflowCanvasUI : CanvasUIBase, ICustomCommandHandler
     {
         public SequentialWorkflowCanvasUI(IWorkflow workflow)
             : base(workflow)
         {
+        }
+
+        /// <summary>
+        /// Closes the canvas menu before the clicked item does its job: Mono's menu raises the
+        /// click while it is still open and, once a dialog the item shows has taken the mouse
+        /// away, never closes, so it stays on screen and keeps taking the clicks.
+        /// </summary>
+        bool ICustomCommandHandler.HandleContextMenuItemClicked(ContextMenuStrip contextMenu, IActivityUI target, ToolStripItem item)
+        {
+            if (!(item is ToolStripDropDownItem) || !((ToolStripDropDownItem)item).HasDropDownItems)
+            {
+                contextMenu.Close(ToolStripDropDownCloseReason.ItemClicked);
+            }
+            return HandleContextMenuItemClicked(contextMenu, target, item);
         }
 
         /// <summary>

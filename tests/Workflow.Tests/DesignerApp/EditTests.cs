@@ -1,5 +1,7 @@
 using System.ComponentModel;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.UI;
@@ -45,6 +47,40 @@ namespace Workflow.Tests.DesignerApp
                 Assert.Contains(tokens.GetAllTokens(typeof(object)), t => t.Name == "NewInput");
                 Command("Edit.Undo");
                 Assert.Empty((ParameterCollection)designer.CurrentDocument.Workflow.RootActivity.GetProperty("Parameters"));
+            });
+        }
+
+        [Fact]
+        public void TheCanvasMenuClosesForTheDialogOfItsItemAndTheCanvasHasTheKeysAgainAfterADialog()
+        {
+            Designer.Run(designer =>
+            {
+                Command("File.New");
+                WorkflowUIControl canvas = (WorkflowUIControl)designer.CurrentDocument.WorkflowUIControl;
+                canvas.Focus();
+                Assert.True(canvas.Focused);
+
+                // View Properties, as a click on it raises it, then Cancel
+                bool menuShown = true;
+                Designer.WhenShown<WorkflowMetadataProperties>(dialog =>
+                {
+                    menuShown = canvas.ContextMenu.Visible;
+                    dialog.Close();
+                });
+                canvas.ShowContextMenu(new Point(5, 5), (IActivityUI)canvas.WorkflowUI);
+                typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(canvas.ContextMenu, new object[] { new ToolStripItemClickedEventArgs(canvas.ContextMenu.Items["uxProperties"]) });
+                Assert.False(menuShown);
+                Assert.False(canvas.ContextMenu.Visible);
+
+                // the keys (Ctrl+S, Ctrl+F) go to the canvas again once a dialog, or the file
+                // dialog of Save, is closed
+                Designer.WhenShown<ParametersDialog>(dialog => Designer.Find<Button>(dialog, "uxCancel").PerformClick());
+                Command("Workflow.Parameters");
+                Assert.True(canvas.Focused);
+                Designer.WhenShown<Form>(dialog => dialog.Close(), "Save As");
+                Command("File.Save");
+                Assert.True(canvas.Focused);
             });
         }
     }

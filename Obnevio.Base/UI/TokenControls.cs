@@ -584,8 +584,8 @@ namespace Obnevio.UI
         }
 
         /// <summary>
-        /// Shows the token dialog: all the known tokens (<see cref="AllTokens"/>); the one chosen
-        /// is taken as a token of the menu is.
+        /// Shows the token dialog, a tree of all the known tokens (<see cref="AllTokens"/>); the
+        /// one chosen there is inserted as if it had been picked from the token menu.
         /// </summary>
         public void HandleShowTokenDialog(object sender, EventArgs e)
         {

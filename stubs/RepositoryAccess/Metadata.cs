@@ -178,6 +178,8 @@ namespace Obnevio.RepositoryAccess
         {
             if (!Session.HasAnyPrivileges(Privileges.Metadata))
                 throw Store.Denied();
+            if (string.IsNullOrEmpty(Name))
+                throw new ObnevioRepositoryException("A template needs a name.", Errors.InvalidEntryId);
             if (Security == null)
                 Security = repo.Content.DefaultTemplateSecurity.CopyAs<TemplateSecurity>();
             foreach (int f in FieldIds)

@@ -282,7 +282,8 @@ namespace Obnevio.Workflow.Objects.Instances
         ErrorFromWorkflow,
         Tracking,
         Token,
-        TokenReceived,
+        // The designer asks for a run's tokens as TokenReceived and its token grid handles them as Token: one kind of message.
+        TokenReceived = Token,
         Cookie,
         Custom,
         User,

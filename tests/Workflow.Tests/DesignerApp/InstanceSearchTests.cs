@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Obnevio.UI;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.Objects;
 using Obnevio.Workflow.Objects.Instances;
@@ -69,7 +70,14 @@ namespace Workflow.Tests.DesignerApp
                 Assert.Equal(new[] { "Approve", "Finance", "Invoice Approval", "Manager", "Review" }, canvas.WorkflowUI.GetAllActivities().Select(a => a.Activity.DisplayName).OrderBy(n => n));
                 Assert.False(Designer.Find<Label>(tabs.TabPages[0], "uxWorkflowLoadFailed").Visible);
                 Assert.Equal(2, Designer.Find<DataGridView>(Designer.Find<ErrorGridControl>(details), "uxGrid").RowCount);
-                Assert.Equal(new[] { "Amount 8400", "Vendor Northwind" }, Designer.Find<DataGridView>(Designer.Find<TokenGridControl>(tabs.TabPages[6]), "uxGrid").Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + " " + r.Cells[1].Value).OrderBy(t => t));
+                DataGridView tokens = Designer.Find<DataGridView>(Designer.Find<TokenGridControl>(tabs.TabPages[6]), "uxGrid");
+                Assert.Equal(new[] { "Amount 8400", "Vendor Northwind" }, tokens.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + " " + r.Cells[1].Value).OrderBy(t => t));
+                // the filter keeps the tokens whose name or value holds what is typed
+                foreach (string[] typedAndFound in new[] { new[] { "Vend", "Vendor" }, new[] { "840", "Amount" } })
+                {
+                    Designer.Find<SearchTextBox>(tabs.TabPages[6], "uxFilter").Text = typedAndFound[0];
+                    Designer.WaitFor(() => tokens.RowCount == 1 && typedAndFound[1].Equals(tokens.Rows[0].Cells[0].Value));
+                }
             });
         }
 

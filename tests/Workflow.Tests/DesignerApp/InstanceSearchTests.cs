@@ -78,6 +78,9 @@ namespace Workflow.Tests.DesignerApp
                     Designer.Find<SearchTextBox>(tabs.TabPages[6], "uxFilter").Text = typedAndFound[0];
                     Designer.WaitFor(() => tokens.RowCount == 1 && typedAndFound[1].Equals(tokens.Rows[0].Cells[0].Value));
                 }
+                // cleared, as the details stay open for the next test
+                Designer.Find<SearchTextBox>(tabs.TabPages[6], "uxFilter").Text = string.Empty;
+                Designer.WaitFor(() => tokens.RowCount == 2);
             });
         }
 

@@ -873,7 +873,7 @@ namespace Obnevio.UI
             foreach (TokenListMenuItem token in tokens)
             {
                 TreeNode node = nodes.Add(token.DisplayName);
-                if (token.SubMenu != null && token.SubMenu.Count > 0)
+                if (IsGroup(token))
                 {
                     AddTokenNodes(node.Nodes, token.SubMenu);
                 }

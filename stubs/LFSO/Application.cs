@@ -184,7 +184,7 @@ namespace LFSO91Lib
         public LFVersionGroup GetVersionGroupByID(int id) { return new LFVersionGroup((LFDatabase)this, id); }
         public ILFPLockListing GetPLockListing(int userId, PLock_Column sortColumn, Sort_Direction direction, bool all)
         {
-            var rows = R.Nodes.Values.Where(n => n.PLockOwner != 0 && (all || userId == 0 ? n.PLockOwner == User.Id || all : n.PLockOwner == userId)).ToList();
+            var rows = R.AllNodes().Where(n => n.PLockOwner != 0 && (all || userId == 0 ? n.PLockOwner == User.Id || all : n.PLockOwner == userId)).ToList();
             return new ILFPLockListing { Db = (LFDatabase)this, Rows = rows };
         }
         /// <summary>The manifest to sign; with counter-signatures given, it covers those signatures too.</summary>

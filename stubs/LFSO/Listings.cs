@@ -216,7 +216,7 @@ namespace LFSO91Lib
         {
             Words.Clear(); var q = new SearchParser(Db, Command, this);
             var pred = q.Parse();
-            Found = Db.R.Nodes.Values.Where(n => n.Id != 1 && (Db.Rights(n) & (int)Access_Right.Browse) != 0 && (IncludeShortcut || n.Type != Entry_Type.Shortcut) && pred(n))
+            Found = Db.R.AllNodes().Where(n => n.Id != 1 && (Db.Rights(n) & (int)Access_Right.Browse) != 0 && (IncludeShortcut || n.Type != Entry_Type.Shortcut) && pred(n))
                 .OrderBy(n => n.Name, StringComparer.OrdinalIgnoreCase).ToList();
             SearchStatus = Search_Status.COMPLETED;
         }
@@ -456,7 +456,7 @@ namespace LFSO91Lib
             switch (name.ToLowerInvariant().Replace("\"", ""))
             {
                 case "lf.entry":
-                    return r.Nodes.Values.Where(n => (db.Rights(n) & (int)Access_Right.Browse) != 0).Select(n => new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
+                    return r.AllNodes().Where(n => (db.Rights(n) & (int)Access_Right.Browse) != 0).Select(n => new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
                     {
                         ["entry_id"] = n.Id, ["entry_name"] = n.Name, ["parent_id"] = n.ParentId, ["path"] = r.PathOf(n), ["entry_type"] = (int)n.Type,
                         ["extension"] = n.Elect?.Extension, ["pset_id"] = n.TemplateId, ["template_id"] = n.TemplateId, ["create_date"] = n.Created, ["modify_date"] = n.Changed,

@@ -169,7 +169,7 @@ namespace LFSO91Lib
             Db = db; T.Name = name; T.Id = db.R.NextId(); db.R.Tags[T.Id] = T;
         }
         public void Update() { }
-        public void Delete() { Db.R.Tags.Remove(T.Id); foreach (var n in Db.R.Nodes.Values) n.Tags.Remove(T.Id); }
+        public void Delete() { Db.R.Tags.Remove(T.Id); foreach (var n in Db.R.AllNodes()) n.Tags.Remove(T.Id); }
     }
     public class LFTag : ILFTag { public LFTag() { } internal LFTag(LFDatabase db, STag t) { Db = db; T = t; } }
     public class LFTagClass : LFTag { }

@@ -161,7 +161,9 @@ namespace LFSO91Lib
         public const string EveryoneSid = "S-1-1-0";
 
         public SNode Node(int id) { SNode n; return Nodes.TryGetValue(id, out n) ? n : null; }
-        public IEnumerable<SNode> Children(int id) { return Nodes.Values.Where(n => n.ParentId == id && n.Id != id).OrderBy(n => n.Name, StringComparer.OrdinalIgnoreCase); }
+        /// <summary>The nodes as they stand now, read under the lock their writers take, so a request may read while another adds or removes.</summary>
+        public List<SNode> AllNodes() { lock (Store.Sync) return Nodes.Values.ToList(); }
+        public IEnumerable<SNode> Children(int id) { return AllNodes().Where(n => n.ParentId == id && n.Id != id).OrderBy(n => n.Name, StringComparer.OrdinalIgnoreCase); }
         public string PathOf(SNode n)
         {
             if (n == null) return "";

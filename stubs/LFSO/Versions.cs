@@ -183,7 +183,7 @@ namespace LFSO91Lib
     public class ILFVersionGroup : ILFObject, System.Collections.IEnumerable
     {
         internal int Id;
-        List<SNode> Members() { return Db.R.Nodes.Values.Where(n => n.VersionGroup == Id && Id != 0).OrderBy(n => n.GroupVersion).ToList(); }
+        List<SNode> Members() { return Db.R.AllNodes().Where(n => n.VersionGroup == Id && Id != 0).OrderBy(n => n.GroupVersion).ToList(); }
         public int Count { get { return Members().Count; } }
         public int LatestVersionNumber { get { var m = Members(); return m.Count == 0 ? 0 : m.Max(n => n.GroupVersion); } }
         public LFDocument this[int index] { get { return (LFDocument)LFEntry.Wrap(Db, Members()[index - 1]); } }

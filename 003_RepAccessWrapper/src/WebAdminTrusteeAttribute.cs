@@ -159,9 +159,9 @@ namespace RepAccessWrapper
                 {
                     attrEle = xmldoc.CreateElement("attribute");
                     attrEle.SetAttribute("name", kp.Key);
-                    // Escaping the value here adds a second layer, since SetAttribute already
-                    // escapes attribute text on output, so ParseXml reads back the escaped form.
-                    attrEle.SetAttribute("data", System.Security.SecurityElement.Escape(kp.Value));
+                    // SetAttribute escapes attribute text on output, so ParseXml reads back the
+                    // original value.
+                    attrEle.SetAttribute("data", kp.Value);
 
                     keyEle.AppendChild(attrEle);
                 }

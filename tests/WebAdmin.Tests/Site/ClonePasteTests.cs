@@ -49,6 +49,17 @@ public class ClonePasteTests {
     }
 
     [Fact]
+    public void AClonedUserKeepsItsAttributeValues() {
+        Browser browser = Admin(site);
+        string admin = (string)Row(browser.Read("AccountService", "GetLfUserList", Grid), "Name", "admin")["ID"];
+        string user = (string)Ok(browser.Write("AccountService", "CloneUser", admin));
+        Ok(browser.Write("AccountService", "AddAccountAttributes", user, new { Name = "Department", Data = "R&D <Lab>" }));
+        string clone = (string)Ok(browser.Write("AccountService", "CloneUser", user));
+        Assert.Equal(Row(browser.Read("AccountService", "GetAccountAttributesList", user, false, Grid), "Name", "Department")["Data"],
+            Row(browser.Read("AccountService", "GetAccountAttributesList", clone, false, Grid), "Name", "Department")["Data"]);
+    }
+
+    [Fact]
     public void PastingIntoTheSameRepositoryAddsCopies() {
         Browser browser = Admin(site);
         string name = Unique("Copied");

@@ -207,10 +207,10 @@ namespace RepAccessWrapper
 			}
 			SecurityIdentifier sid = new SecurityIdentifier(id);
 			
-			// Everyone is resolved by account name through NTAccount.Translate on the web server.
-			NTAccount acct = new NTAccount("Everyone");
+			// Everyone is resolved by its well-known SID, independent of the system language.
+			SecurityIdentifier everyoneSid = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
 			TrusteeInfo gfo = Trustee.GetInfo(
-				acct.Translate(typeof(SecurityIdentifier)) as SecurityIdentifier
+				everyoneSid
 				, m_Session);
 			
 			WebAdminTravel migratedCpp = new WebAdminTravel(m_Session);
@@ -253,9 +253,9 @@ namespace RepAccessWrapper
 				WebAdminTravel migratedCpp = new WebAdminTravel(m_Session);
 				migratedCpp.m_trusteeGroups = migratedCpp.EnumTrusteeGroups(sid);
 				
-				NTAccount acct = new NTAccount(("Everyone"));
+				SecurityIdentifier everyoneSid = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
 				bool isTrustee = false;
-				TrusteeInfo everyoneAccount = Trustee.GetInfo(acct.Translate(typeof(SecurityIdentifier)) as SecurityIdentifier, m_Session);
+				TrusteeInfo everyoneAccount = Trustee.GetInfo(everyoneSid, m_Session);
 				// The Everyone pass runs with isTrustee false and the trustee pass with it true.
 				// Both passes accumulate into the same group masks, which start at zero above.
 				migratedCpp.Travel_Auditing(

@@ -50,10 +50,10 @@ namespace RepAccessWrapper
         throw new WebAdminException(WebAdminResources.Properties.Resources.STR_TRUSTEEINFO_IS_NULL);
       var sid = new SecurityIdentifier(id);
       //Get the everyone trustee
-      var everyone = new NTAccount("Everyone");
-        // Resolving the "Everyone" name assumes an English-named well-known account; on a
-        // localised system the name may not translate.
-        TrusteeInfo currentinfo = Trustee.GetInfo((SecurityIdentifier)everyone.Translate(typeof(SecurityIdentifier)), m_Session);
+      var everyone = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
+        // The all-users group is taken from its well-known SID, so its localised name does
+        // not matter.
+        TrusteeInfo currentinfo = Trustee.GetInfo(everyone, m_Session);
       WebEffectiveRights[] Erfeatures = Features.Select(f => {
           return new WebEffectiveRights
           {

@@ -211,7 +211,7 @@ namespace RepAccessWrapper
             foreach (LdapServerProfileInfo info in reader)
             {
                 //if found target server name in the list
-                if (info.ServerName.ToUpper().CompareTo(ldapServer) == 0)
+                if (string.Compare(info.ServerName, ldapServer, true) == 0)
                 {
                     desLdap = info;
                     break;

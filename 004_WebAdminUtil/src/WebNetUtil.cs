@@ -148,6 +148,7 @@ namespace WebAdminUtil
         // Busy-waits on done while the timer runs, occupying a CPU for up to 30 seconds.
         while (!timeout)
         {
+          Thread.MemoryBarrier();
           if (serverworker.done) break;
         }
 

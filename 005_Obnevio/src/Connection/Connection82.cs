@@ -351,6 +351,7 @@ namespace Obnevio.Connection
 		/// </summary>
 		public void Terminate()
 		{
+			this.TerminateOnClose = true;
 			this.Dispose();
 		}
 		public void Update()

@@ -301,6 +301,7 @@ namespace LFSO91Lib
             if (s == null) throw Err.Make(LFError.NOT_CONNECTED, "The session has ended.");
             R = r; U = r.Trustees[s.UserId]; S = s; db = new LFDatabaseClass(r, (LFConnection)this);
         }
+        public void CloneFromSerializedConnectionString(string source) { CloneFromSerializedConnection(source); }
         public void Clone(LFConnection source) { R = source.R; U = source.U; S = source.S; db = new LFDatabaseClass(R, (LFConnection)this); }
 
         public LFDatabase Database { get { Check(); return db; } }

@@ -267,6 +267,7 @@ namespace LFSO90Lib
         bool get_IsTerminatedEx(bool Poll);
         Array GetDelegatedAccessToken(DateTime expiration, int maxUses, int privmask, bool ReadOnly);
         string SerializedConnectionString { get; }
+        void CloneFromSerializedConnectionString(string SourceConnection);
     }
     public interface ILFDatabase { ILFEntry GetEntryByID(int ID); ILFEntry GetEntryByPath(string Path); }
     public interface ILFEntry : IDisposable { int ID { get; } string FullPath { get; } string EntryGUID { get; } bool IsShortcut { get; } }

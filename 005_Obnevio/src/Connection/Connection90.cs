@@ -112,9 +112,8 @@ namespace Obnevio.Connection
 
         public void CloneFromSerializedConnectionString(string strConn)
         {
-            // The string form is handed to the same CloneFromSerializedConnection call as the
-            // object form.
-            this.InternalConnection.CloneFromSerializedConnection(strConn);
+            // The string form is handed to the matching string-form call on the COM connection.
+            this.InternalConnection.CloneFromSerializedConnectionString(strConn);
         }
 
         public Array GetDelegatedAccessToken(DateTime expiration, int maxUses, int privmask, bool ReadOnly)

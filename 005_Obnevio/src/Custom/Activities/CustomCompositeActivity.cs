@@ -44,6 +44,8 @@ namespace Obnevio.Custom.Activities
         /// </summary>
         public void AddDisposableRuntimeItem(IDisposable item)
         {
+            if (disposableItems == null)
+                disposableItems = new List<IDisposable>();
             disposableItems.Add(item);
         }
 
@@ -55,6 +57,8 @@ namespace Obnevio.Custom.Activities
         {
             // Each item is disposed in its own try, so one failing Dispose does not stop the rest
             // from being released.
+            if (disposableItems == null)
+                disposableItems = new List<IDisposable>();
             foreach (IDisposable item in disposableItems)
             {
                 try

@@ -298,6 +298,7 @@ namespace Obnevio.Custom.Activities
                 if (profileContainer != null)
                 {
                     connectionProfile = profileContainer.ConnectionProfile;
+                    activity = null;
                 }
                 else
                 {
@@ -540,10 +541,10 @@ namespace Obnevio.Custom.Activities
                 try
                 {
                     Type activityType = activity.GetType();
-                    // Activity.TrackData(string, object) is protected, so a lookup with Public |
-                    // Instance can return null. In that case nothing is tracked, yet the method
-                    // still returns true.
-                    var trackMethodInfo = activityType.GetMethod("TrackData", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance, null, new[] { typeof(string), typeof(object) }, null);
+                    // Activity.TrackData(string, object) is protected, so the lookup includes
+                    // NonPublic members. If it is still not found, nothing is tracked, yet the
+                    // method still returns true.
+                    var trackMethodInfo = activityType.GetMethod("TrackData", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new[] { typeof(string), typeof(object) }, null);
                     if (trackMethodInfo != null)
                     {
                         trackMethodInfo.Invoke(activity, new object[] { TrackSpecialItem.WarningTrackingId, messsage });
@@ -764,7 +765,7 @@ namespace Obnevio.Custom.Activities
                     lfsoError = new LFSOException(comError);
                     // Codes 790 and 9067 get one immediate retry using CheckConnectionInstanceId;
                     // any other code is rethrown.
-                    if (lfsoError.ErrorCode == 790 || comError.ErrorCode == 9067)
+                    if (lfsoError.ErrorCode == 790 || lfsoError.ErrorCode == 9067)
                     {
                         if (reconnect)
                         {

@@ -167,7 +167,7 @@ namespace Obnevio.Custom.Activities.UI
 			}
 			set
 			{
-				uxTokenTextboxWithMenu.ShowTokenButton = true;
+				uxTokenTextboxWithMenu.ShowTokenButton = value;
 			}
 		}
 
@@ -187,7 +187,7 @@ namespace Obnevio.Custom.Activities.UI
 			}
 			set
 			{
-				uxTokenTextboxWithMenu.ShowTokenDialogItem = true;
+				uxTokenTextboxWithMenu.ShowTokenDialogItem = value;
 			}
 		}
 
@@ -207,7 +207,7 @@ namespace Obnevio.Custom.Activities.UI
 			}
 			set
 			{
-				uxTokenTextboxWithMenu.SupportsTokenEditor = true;
+				uxTokenTextboxWithMenu.SupportsTokenEditor = value;
 			}
 		}
 

@@ -512,12 +512,12 @@ namespace Obnevio.Workflow.Activities
                 return RootDirectoryPath;
             }
 
-            // With exactly one separator that is not trailing, the whole path from that separator
-            // on is returned, so "\Drop" yields "\Drop" itself rather than the root.
+            // With exactly one separator that is not trailing, the directory is the part before
+            // that separator, or the root when the separator leads, so "\Drop" yields the root.
             if (firstEntryPathSeparatorIndex == lastPathSeparatorIndex)
             {
                 // given path is /DropFolder
-                return entryFullPath.Substring(firstEntryPathSeparatorIndex);
+                return lastPathSeparatorIndex == 0 ? RootDirectoryPath : entryFullPath.Substring(0, lastPathSeparatorIndex);
             }
 
             // if the last path separator is at the end of the path, then that should not be used

@@ -184,6 +184,10 @@ namespace Obnevio.Workflow.Activities
             {
                 Unsubscribe(context, this);
             }
+            if (results.CloseActivity)
+            {
+                context.CloseActivity();
+            }
         }
 
 

@@ -75,7 +75,7 @@ namespace Obnevio.Workflow.Activities
                     {
                         // If the type namespace starts with Obnevio, then we want to serialize the list items by members rather
                         // than by the value of the properties of the list.
-                        if (type.Namespace.StartsWith("Obnevio"))
+                        if (type.Namespace != null && type.Namespace.StartsWith("Obnevio"))
                         {
                             // A new instance per request, because FixingCollections is fixed at
                             // construction.

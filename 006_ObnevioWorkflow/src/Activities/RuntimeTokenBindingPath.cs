@@ -138,7 +138,9 @@ namespace Obnevio.Workflow.Activities
                     string parameter = property.Substring(argStart, property.Length - argStart - 1);
                     string method = property.Substring(0, argStart - 1);
                     //Found the member as a method.
-                    MethodInfo methodInfo = childType.GetMethod(method);
+                    MethodInfo methodInfo = childType.GetMethods().FirstOrDefault(m => m.Name == method
+                        && (argLength == 0 ? m.GetParameters().Length == 0
+                            : m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsAssignableFrom(typeof(string))));
                     if (methodInfo != null)
                     {
                         if (argLength == 0)

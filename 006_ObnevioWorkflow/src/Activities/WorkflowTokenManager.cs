@@ -1082,12 +1082,16 @@ namespace Obnevio.Workflow.Activities
                             }
                             else if (!String.IsNullOrEmpty(token_binding))
                             {
-                                string resolve_token = GetTokenValueFromBindingPath(options.ContextActivity, token_binding, match, this);
+                                bool bindingResolved;
+                                string resolve_token = GetTokenValueFromBindingPath(options.ContextActivity, token_binding, match, true, this, out bindingResolved) as string;
 
-                                // save in the token values collection.
-                                results.TokenValues[match] = resolve_token;
-                                append_text = resolve_token;
-                                resolved = true;
+                                if (bindingResolved)
+                                {
+                                    // save in the token values collection.
+                                    results.TokenValues[match] = resolve_token;
+                                    append_text = resolve_token;
+                                    resolved = true;
+                                }
                             }
                             if (!resolved)
                             {

@@ -201,14 +201,13 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
         /// <returns>A new trustee reference collection.</returns>
         public WorkflowTrusteeReferenceCollection Clone(bool deepCopy = true)
         {
-            // The shallow path shares item instances, and neither path copies defaultId; the clone
-            // starts with no default.
+            // The shallow path shares item instances; both paths carry over defaultId.
             if (!deepCopy)
             {
-                return new WorkflowTrusteeReferenceCollection(this);
+                return new WorkflowTrusteeReferenceCollection(this) { defaultId = this.defaultId };
             }
 
-            var copyCollection = new WorkflowTrusteeReferenceCollection(this.Count);
+            var copyCollection = new WorkflowTrusteeReferenceCollection(this.Count) { defaultId = this.defaultId };
             foreach (WorkflowTrusteeReference trustee in this)
             {
                 copyCollection.Add(trustee.Clone());

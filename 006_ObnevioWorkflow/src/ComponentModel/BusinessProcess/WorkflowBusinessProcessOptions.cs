@@ -1,6 +1,7 @@
 namespace Obnevio.Workflow.ComponentModel.BusinessProcess
 {
     using System;
+    using System.Globalization;
     using System.Workflow.ComponentModel;
     using System.Xml;
 
@@ -360,6 +361,7 @@ namespace Obnevio.Workflow.ComponentModel.BusinessProcess
                 result = new WorkflowBusinessProcessOptions();
                 result.enabled = XmlUtility.GetAttributeAsBoolean(xmlROptions, WorkflowBusinessProcessOptions.XmlAttributeEnabled, false);
                 result.connectionProfileId = xmlROptions.GetAttribute(WorkflowBusinessProcessOptions.XmlAttributeProfileId);
+                int.TryParse(xmlROptions.GetAttribute(WorkflowBusinessProcessOptions.XmlAttributeLfProcessId), NumberStyles.Integer, CultureInfo.InvariantCulture, out result.lfProcessId);
                 result.flags = XmlUtility.GetAttributeAsEnum<WorkflowBusinessProcessFlags>(xmlROptions, WorkflowBusinessProcessOptions.XmlAttributeFlags, WorkflowBusinessProcessFlags.None);
 
                 XmlElement xmlMilestones = xmlROptions[WorkflowBusinessProcessOptions.XmlElementMilestones];

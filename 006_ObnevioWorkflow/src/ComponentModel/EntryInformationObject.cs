@@ -589,11 +589,11 @@ namespace Obnevio.Workflow.ComponentModel
          }
 
          int lastBackSlash = value.LastIndexOf('\\');
-         // With no backslash the name is empty, not the whole string; "doc" gives "". This mirrors
-         // GetPath and treats input without separators as having no name.
+         // With no backslash the whole string is the name; "doc" gives "doc", while GetPath
+         // gives an empty path.
          if (lastBackSlash == -1)
          {
-            return String.Empty;
+            return value;
          }
          // The lone root "\" is its own name. Any other trailing backslash yields an empty name,
          // for example "\A\" gives "".

@@ -37,9 +37,12 @@ namespace Obnevio.Workflow.ComponentModel
         /// <param name="obj"></param>
         public int CompareTo(object obj)
         {
-            // Compares against the boxed argument, so the result depends on
-            // Int32.CompareTo(object): an int compares by value, null sorts after it, and another
-            // EntryShortcut is not an int and throws.
+            // Another EntryShortcut compares by its id; otherwise compares against the boxed
+            // argument, so the result depends on Int32.CompareTo(object): an int compares by
+            // value, null sorts after it, and any other type throws.
+            EntryShortcut otherShortcut = obj as EntryShortcut;
+            if (otherShortcut != null)
+                return entryShortcutId.CompareTo(otherShortcut.entryShortcutId);
             return entryShortcutId.CompareTo(obj);
         }
 

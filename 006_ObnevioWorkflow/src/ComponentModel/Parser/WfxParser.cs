@@ -220,6 +220,10 @@ namespace Obnevio.Workflow.ComponentModel.Parser
         public XmlElement GetAttachedPropertyElement(string propertyName, Obnevio.Workflow.ComponentModel.AttachedProperties.AttachedPropertyType attachedPropertyType)
         {
             XmlElement attachedProperties = this.WorkflowElement["AttachedProperties"];
+            if (attachedProperties == null)
+            {
+                return null;
+            }
             foreach (XmlElement node in attachedProperties)
             {
                 if (node.Name == "Property")

@@ -159,9 +159,9 @@ namespace Obnevio.Workflow.Runtime
 
         public int CompareTo(string other)
         {
-            // Throws NullReferenceException on a queue with a null name, such as EmptyQueue; the
+            // A queue with a null name, such as EmptyQueue, sorts before any non-null string; the
             // Guid overload does the same.
-            return queueName.CompareTo(other);
+            return String.Compare(queueName, other);
         }
 
         #endregion
@@ -170,7 +170,7 @@ namespace Obnevio.Workflow.Runtime
 
         public int CompareTo(Guid other)
         {
-            return queueName.CompareTo(other.ToString());
+            return String.Compare(queueName, other.ToString());
         }
 
         #endregion

@@ -73,7 +73,7 @@ namespace Obnevio.Workflow
         {
           Type type = value.GetType();
           // Lets any object exposing a public instance ErrorCode property supply its own code.
-          PropertyInfo propInfo = type.GetProperty("ErrorCode", BindingFlags.Instance | BindingFlags.GetProperty);
+          PropertyInfo propInfo = type.GetProperty("ErrorCode", BindingFlags.Instance | BindingFlags.Public | BindingFlags.GetProperty);
           if (propInfo != null)
           {
             MethodInfo methodInfo = propInfo.GetGetMethod();

@@ -57,9 +57,9 @@ namespace Obnevio.Workflow.Actions
         /// <returns>An enumerable containing the email servers. Empty if the connection has not been established.</returns>
         public static IEnumerable<EmailServer> GetEmailServers()
         {
-            // The shared default connection is put in a using block, so it is disposed when this
-            // method returns, even though it was not created here.
-            using (WorkflowConnection connection = WorkflowConnection.DefaultConnection)
+            // The shared default connection is only read here and is not disposed, since it was
+            // not created here.
+            WorkflowConnection connection = WorkflowConnection.DefaultConnection;
             {
                 if (connection == null)
                 {
@@ -349,9 +349,9 @@ namespace Obnevio.Workflow.Actions
         /// <returns>The created <see cref="Attachment"/>.</returns>
         public static Attachment CreateAttachment(WorkflowConnection connection, string filepath, string name)
         {
-            // The check is on the shared default connection, not on the connection passed in, so a
-            // healthy default is needed even when another connection is supplied.
-            if (ActivityActions.IsConnected)
+            // The check is on the connection passed in, so no shared default connection is needed
+            // when another connection is supplied.
+            if (connection.IsHealthy)
             {
                 Attachment output = connection.Settings.Attachments.ConstructNewItem();
                 output.Name = name;
@@ -363,7 +363,7 @@ namespace Obnevio.Workflow.Actions
                 return output;
             }
 
-            // Null means no attachment was created because the default connection was unavailable.
+            // Null means no attachment was created because the connection was unavailable.
             return null;
         }
 

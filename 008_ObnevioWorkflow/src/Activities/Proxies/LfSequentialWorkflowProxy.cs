@@ -232,6 +232,7 @@ namespace Obnevio.Workflow.Activities.Proxies
             else if (propertyName == ExpectsFormsInitiationPropertyName)
             {
                 this.ExpectsFormsInitiation = (bool)value;
+                return true;
             }
             return base.SetProperty(propertyName, value);
         }

@@ -63,8 +63,8 @@ namespace Obnevio.Workflow.Activities.Proxies
 				}
 
 				IProxyTokenService tokenService = proxy.GetTokenService();
-				// Root input and output parameter tokens, used to find parameters that share a
-				// name with a global or business process token.
+				// Root tokens less the input and output parameters (the global and business process
+				// tokens), used to find parameters that share a name with one of them.
 				TokenCollection rootTokens = tokenService.GetRootTokens(proxy, RootTokenTypes.InputParameters | RootTokenTypes.OutputParameters);
 				List<Token> tokenList = new List<Token>();
 				foreach (TokenData token in rootTokens)

@@ -1495,7 +1495,7 @@ namespace Obnevio.Workflow.ComponentModel
 					sb.AppendLine( string.Format( WorkflowErrors.MustHaveProxyForAttribute, GetType().Name ) );
 				}
 			}
-			else if ( !this.IsNameUnique( displayName ) )
+			if ( !( proxyForAttribute != null && proxyForAttribute.Type != null && displayName == proxyForAttribute.Type.Name ) && !this.IsNameUnique( displayName ) )
 			{
 				// A clash with the root's name gets its own message in each direction. All other
 				// clashes report that the name is not unique.

@@ -238,7 +238,7 @@ namespace Obnevio.Workflow.ComponentModel
                     // not a HashSet of strings, nothing matches.
                     if (data is HashSet<String>)
                         oldNameMatch = ((HashSet<String>)data).Contains(tokenName) == true;
-                    if (oldNameMatch && tokenName.Contains(oldName))
+                    if (oldNameMatch && tokenName.StartsWith(oldName, StringComparison.Ordinal))
                     {
                         // Keeps everything after the first oldName.Length characters, so a prefix
                         // rename of "A" to "B" turns "A.x" into "B.x".

@@ -105,9 +105,9 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties {
     /// <param name="type"></param>
     /// <returns>True if the passed type would be considered available to execute activities of this type; false otherwise.</returns>
     public bool CheckServiceType(string type) {
-      // This only tests membership, so an empty set returns false here even though the remarks on
-      // ServiceTypes treat an empty list as allowing any server.
-      return serviceTypes.Contains(type);
+      // An empty set allows any server, as the remarks on ServiceTypes describe; otherwise this
+      // tests membership.
+      return serviceTypes.Count == 0 || serviceTypes.Contains(type);
     }
   }
 

@@ -134,7 +134,7 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
                         if (!string.IsNullOrEmpty(designerTypeName))
                         {
                             Type type = TypeGetter.GetType(designerTypeName);
-                            if (type != null)
+                            if (type != null && typeof(IAttachedPropertyCollection).IsAssignableFrom(type))
                             {
                                 // Moves past the Property start tag so that the collection reads
                                 // its own content.

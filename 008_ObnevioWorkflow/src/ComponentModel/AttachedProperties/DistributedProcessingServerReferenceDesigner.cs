@@ -134,7 +134,11 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
                                 // Values are read back from the same server object the dialog was
                                 // given, so changes the dialog made to it become visible here.
                                 dpsReference.IsDefault = dps.IsDefaultDistributedProcessingServer;
-                                dpsReference.Host = dps.GetConfigurationOptions().Host;
+                                Obnevio.Workflow.Objects.Options.DistributedProcessingServerOptions dpsOptions = dps.GetConfigurationOptions();
+                                if (dpsOptions != null)
+                                {
+                                    dpsReference.Host = dpsOptions.Host;
+                                }
                             }
                             // True is returned even when the dialog is cancelled; only an
                             // exception gives false.

@@ -221,6 +221,11 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
                 string datasourceType, datasourceInfo;
                 foreach (WorkflowDataSource current in collection)
                 {
+                    if (null == current.Info)
+                    {
+                        sb.AppendBulletLine("{0}", current.Name);
+                        continue;
+                    }
                     // The database name is the fallback label when the summary provider gives
                     // nothing usable.
                     datasourceType = current.Info.DatabaseName;

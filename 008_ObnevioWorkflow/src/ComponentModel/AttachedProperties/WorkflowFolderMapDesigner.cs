@@ -333,6 +333,11 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
                             return false;
                         }
                     }
+                    else if (!sourceMap.Items.Any(i => i.UserQualifiedName == key))
+                    {
+                        // the target holds a user that the source does not have.
+                        return false;
+                    }
                     // if it doesn't exist, remove the existing item.
                     items.Remove(key);
                 }

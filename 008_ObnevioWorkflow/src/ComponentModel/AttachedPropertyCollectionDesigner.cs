@@ -148,8 +148,8 @@ namespace Obnevio.Workflow.ComponentModel
         /// <value>The attached property designer flags.</value>
         protected virtual LFA.AttachedPropertyDesignerFlags Flags
         {
-            // Stored locally. HasFlag reads the field, not this virtual property, so overriding
-            // the getter alone does not change HasFlag.
+            // Stored locally. HasFlag reads this virtual property, so overriding the getter
+            // changes HasFlag.
             get { return flags; }
             set { flags = value; }
         }
@@ -324,7 +324,7 @@ namespace Obnevio.Workflow.ComponentModel
         {
             // True only when every bit of designerFlag is set, so a combined value needs all of
             // its flags. A zero flag always returns true.
-            return (flags & designerFlag) == designerFlag;
+            return (Flags & designerFlag) == designerFlag;
         }
 
         /// <summary>

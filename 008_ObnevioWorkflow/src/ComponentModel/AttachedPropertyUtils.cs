@@ -457,7 +457,7 @@ namespace Obnevio.Workflow.ComponentModel
                 }
 
                 dialog.Options = options;
-                dialog.SelectedCollectionEditOnly = managerOptions != null ? defaultCollection != null : managerOptions.ShowOtherCollections;
+                dialog.SelectedCollectionEditOnly = managerOptions == null ? defaultCollection != null : !managerOptions.ShowOtherCollections;
                 dialog.InstructionText = managerOptions != null ? managerOptions.InstructionText : null;
                 // Without manager options, the dialog does not add an item on its own when the
                 // list is empty.

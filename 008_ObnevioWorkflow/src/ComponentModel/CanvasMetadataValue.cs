@@ -148,7 +148,10 @@ namespace Obnevio.Workflow.ComponentModel
 
             XmlUtility.WriteAttributeString(writer, XmlAttributeItem, this.Item);
             writer.WriteAttributeString(XmlAttributeType, type);
-            writer.WriteValue(this.value);
+            if (this.value != null)
+            {
+                writer.WriteValue(this.value);
+            }
 
             writer.WriteEndElement();
         }

@@ -123,13 +123,15 @@ namespace Obnevio.Workflow.ComponentModel.Compiler
         /// <returns></returns>
         public CompileResult Compile(string designerSource)
         {
-            // Workflow compilation runs even when this step recorded an exception. In that case
-            // SourceCode may be null, and the compile failure surfaces as an exception from
-            // Compile.
+            // Workflow compilation is skipped when this step produced no SourceCode. The
+            // recorded exceptions are then returned in the result.
             CompileResult result = this.CompileDesignerSource(designerSource);
 
             // Compile the Workflow
-            this.CompileWorkflow(result);
+            if (result.SourceCode != null)
+            {
+                this.CompileWorkflow(result);
+            }
 
             return result;
         }
@@ -198,13 +200,15 @@ namespace Obnevio.Workflow.ComponentModel.Compiler
                             rootProxy.Initialize(canvas);
 
                             InitializationFlags flags = InitializeActivity(canvas.RootActivity);
-                            // These two references are added to assemblyList after
-                            // EnsureAssembliesLoaded has already run. They therefore take effect
-                            // only for a later compile that uses the same AssemblyList.
+                            // These two references are added to assemblyList once, and the loaded
+                            // set is refreshed so they take effect for this compile.
                             if (flags.HasFlag(InitializationFlags.IncludeLegacyAssemblies))
                             {
-                                assemblyList.Assemblies.Add("Obnevio.Workflow.Designer.Base, Version=8.3.0.0, Culture=neutral, PublicKeyToken=c6ac3db76bd08676");
-                                assemblyList.Assemblies.Add("Obnevio.Workflow, Version=8.3.0.0, Culture=neutral, PublicKeyToken=d8428ff9263e6cda");
+                                if (!assemblyList.Assemblies.Contains("Obnevio.Workflow.Designer.Base, Version=8.3.0.0, Culture=neutral, PublicKeyToken=c6ac3db76bd08676"))
+                                    assemblyList.Assemblies.Add("Obnevio.Workflow.Designer.Base, Version=8.3.0.0, Culture=neutral, PublicKeyToken=c6ac3db76bd08676");
+                                if (!assemblyList.Assemblies.Contains("Obnevio.Workflow, Version=8.3.0.0, Culture=neutral, PublicKeyToken=d8428ff9263e6cda"))
+                                    assemblyList.Assemblies.Add("Obnevio.Workflow, Version=8.3.0.0, Culture=neutral, PublicKeyToken=d8428ff9263e6cda");
+                                loadedAssemblies.UnionWith(EnsureAssembliesLoaded(result));
                             }
 
                             var pubContext = new PublishInvokeContext();
@@ -751,7 +755,7 @@ namespace Obnevio.Workflow.ComponentModel.Compiler
                     bool exists = false;
                     foreach (var assembly in assemblies)
                     {
-                        if (assembly.FullName == file || assembly.Location == file)
+                        if (assembly.FullName == file || (!assembly.IsDynamic && assembly.Location == file))
                         {
                             exists = true;
                             break;

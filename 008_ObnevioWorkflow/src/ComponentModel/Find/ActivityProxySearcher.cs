@@ -66,8 +66,12 @@ namespace Obnevio.Workflow.ComponentModel.Find
         /// <returns>True or False base on the search context</returns>
         public virtual bool IsMatch(FindContext context)
         {
-            // The found flags keep their values between calls. A criterion that is switched off
-            // keeps its result from the last call in which it was switched on.
+            // The found flags are cleared on each call. A criterion that is switched off
+            // stays unevaluated.
+            this.foundByError = null;
+            this.foundByName = null;
+            this.foundByProperty = null;
+            this.propertyName = null;
             if (context.IsOptionSet(FindOptions.FindByErrors))
             {
                 // The activity must still be alive here, because a collected target makes Activity
@@ -78,14 +82,21 @@ namespace Obnevio.Workflow.ComponentModel.Find
             if (context.IsOptionSet(FindOptions.FindByName))
             {
                 this.foundByName = this.CompareText(context, this.Activity.DisplayName, context.NameSearchText);
-                this.propertyName = "DisplayName";
+                if (this.foundByName.Value)
+                {
+                    this.propertyName = "DisplayName";
+                }
             }
 
             if (context.IsOptionSet(FindOptions.FindByProperty))
             {
                 // Description is tried only when Summary does not match, and propertyName is set
-                // only on a Description match.
+                // on either match.
                 this.foundByProperty = this.CompareText(context, this.Activity.Description.Summary, context.PropertySearchText);
+                if (this.foundByProperty.Value)
+                {
+                    this.propertyName = "Description";
+                }
                 if(!this.foundByProperty.Value)
                 {
                     if(this.CompareText(context, this.Activity.Description.Description, context.PropertySearchText))

@@ -97,7 +97,7 @@ namespace Obnevio.Workflow.ComponentModel
                 if (this.PropertyNames != null && this.PropertyNames.Length > 0)
                 {
                     // Store for inline modification
-                    string[] propertyNames = this.PropertyNames;
+                    string[] propertyNames = (string[])this.PropertyNames.Clone();
 
                     if (context.Activity != null)
                     {

@@ -90,7 +90,10 @@ namespace Obnevio.Workflow.ComponentModel
 				{
 					// Only the workflow overload reads this attribute; other callers get a plain
 					// list and the attribute is ignored.
-					setValuesViaTokens = Obnevio.Serialization.XmlUtility.GetAttributeAsBoolean( reader, "SetOutputValuesViaTokens", false );
+					if ( reader.GetAttribute( "SetOutputValuesViaTokens" ) != null )
+					{
+						setValuesViaTokens = Obnevio.Serialization.XmlUtility.GetAttributeAsBoolean( reader, "SetOutputValuesViaTokens", false );
+					}
 				}
 
 				// An empty element has no end tag, so ReadStartElement/ReadEndElement would fail;

@@ -112,9 +112,9 @@ namespace Obnevio.Workflow.ComponentModel
             }
             else
             {
-                // A root activity has no parents, so it records itself at index 0 and its own
-                // subtree counts as reachable.
-                ancestors.Add(activity, 0);
+                // A root activity has no parents, so it records itself at the highest index and its
+                // own subtree counts as reachable.
+                ancestors.Add(activity, int.MaxValue);
             }
 
             // This node is only a holder; the real tree is the single child added under it for the
@@ -254,6 +254,7 @@ namespace Obnevio.Workflow.ComponentModel
             // Any other execution style, such as parallel, makes a sibling branch unreachable even
             // when it comes earlier.
             return ((activityToProcess == null) || (outsideRootScope == true) ||
+                (ancestors.ContainsKey(activityToProcess) && ancestors[activityToProcess] == int.MaxValue) ||
                 ((((((ISupportReachability)activityToProcess).ExecutionStyle == ChildrenExecutionStyle.Sequential) ||
                 (((ISupportReachability)activityToProcess).ExecutionStyle == ChildrenExecutionStyle.Unknown) ||
                 (((ISupportReachability)activityToProcess).ExecutionStyle == ChildrenExecutionStyle.Loop) ||

@@ -1118,7 +1118,7 @@ namespace Obnevio.Workflow.ComponentModel
                                 // An unnamed managed token falls back to the type name and an
                                 // index, e.g. "SendActivity_0".
                                 if (string.IsNullOrEmpty(tokenName))
-                                    tokenName = string.Format("{0}_{1}", type.Name, managedTokenIndex);
+                                    tokenName = string.Format("{0}_{1}", type.Name, managedTokenIndex++);
 
 
                                 // The binding path comes straight from the attribute, without the

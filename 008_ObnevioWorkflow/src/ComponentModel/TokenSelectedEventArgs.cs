@@ -15,9 +15,9 @@ namespace Obnevio.Workflow.ComponentModel
 		public TokenSelectedEventArgs(string tokenText, bool needsTokenFormatting)
 			: base(tokenText, needsTokenFormatting)
 		{
-			// Every new instance starts as handled, so a handler that means to insert the token
-			// must set this to false itself.
-			Handled = true;
+			// Every new instance starts as unhandled, so a handler that inserts the token
+			// should set this to true itself.
+			Handled = false;
 		}
 		/// <summary>
 		/// <para>Gets a value that indicates whether the event was handled by an event handler. If an event was

@@ -10,6 +10,7 @@ namespace Obnevio.Workflow.ComponentModel
     public class WatchItem
     {
         private static long idCounter = 0;
+        private static readonly object historyLock = new object();
 
         private long id;
         private DateTime time = DateTime.UtcNow;
@@ -193,9 +194,12 @@ namespace Obnevio.Workflow.ComponentModel
         /// </summary>
         internal void SetAsNewTop(WatchItem previousItem)
         {
-            previousItems.AddRange(previousItem.PreviousItems);
-            previousItems.Add(previousItem);
-            previousItem.previousItems.Clear();
+            lock (historyLock)
+            {
+                previousItems.AddRange(previousItem.previousItems);
+                previousItems.Add(previousItem);
+                previousItem.previousItems.Clear();
+            }
         }
 
         /// <summary>
@@ -205,7 +209,10 @@ namespace Obnevio.Workflow.ComponentModel
         {
             get
             {
-                return previousItems.AsReadOnly();
+                lock (historyLock)
+                {
+                    return new List<WatchItem>(previousItems).AsReadOnly();
+                }
             }
         }
 

@@ -317,6 +317,11 @@ namespace Obnevio.Workflow.ComponentModel
                             // The recursive call applies the same rules, so nested composites get
                             // their own default children.
                             IActivityProxyEx child = this.CreateActivity(childType.First);
+                            if (child == null)
+                            {
+                                continue;
+                            }
+
                             child.DisplayName = i == 0 ? name : string.Format("{0} {1}", name, i + 1);
                             compositeActivity.AddChild(child);
                         }
@@ -469,10 +474,10 @@ namespace Obnevio.Workflow.ComponentModel
                             ICompositeActivityProxyEx smartActivity = this.GetDefaultChild(parent, index, options);
                             if (smartActivity == null)
                             {
-                                // This returns while still suspended, so the counter stays raised
-                                // and reachability validation stays deferred. Lines 592 and 813
-                                // behave the same way.
+                                // Validation is resumed before returning, so the suspend counter
+                                // stays balanced.
                                 this.UndoManager.CancelTransaction();
+                                this.ResumeReachabilityValidation();
                                 return false;
                             }
                             foreach (IActivityProxyEx activity in activities)
@@ -628,6 +633,7 @@ namespace Obnevio.Workflow.ComponentModel
                             if (smartActivity == null)
                             {
                                 this.UndoManager.CancelTransaction();
+                                this.ResumeReachabilityValidation();
                                 return false;
                             }
                             foreach (IActivityProxyEx activity in activities)
@@ -831,14 +837,18 @@ namespace Obnevio.Workflow.ComponentModel
             else if (activities.Count > 1)
             {
                 // ahead of time create the activity copies to avoid catching intermediate states caused by exceptions
+                List<IActivityProxyEx> sources = new List<IActivityProxyEx>();
                 foreach (IActivityProxyEx activity in activities)
                 {
                     IActivityProxyEx copy = this.CreateActivityCopy(activity);
                     if (copy != null)
                     {
                         copies.Add(copy);
+                        sources.Add(activity);
                     }
                 }
+
+                activities = sources.AsReadOnly();
 
                 // now make adjustments to add the created activity copies
                 this.SuspendReachabilityValidation();
@@ -856,6 +866,7 @@ namespace Obnevio.Workflow.ComponentModel
                             if (smartActivity == null)
                             {
                                 this.UndoManager.CancelTransaction();
+                                this.ResumeReachabilityValidation();
                                 return null;
                             }
 
@@ -1231,19 +1242,18 @@ namespace Obnevio.Workflow.ComponentModel
             if (propertyName == "SafeName" ||
                 (propertyName != "DisplayName" && propertyName != "Description" && activity.GetPropertyNames().Contains(propertyName)))
             {
-                // Unlike the other callers, this does not check tokenService for null, so a root
-                // without a token service fails here on property changes.
+                // As with the other callers, a root without a token service is skipped here.
                 IProxyTokenService tokenService = this.RootActivity.GetTokenService();
 
                 // Check that either this activity provides tokens, or tokens referencing
                 // the old property value or the new property value.
-                bool providesDynamicTokens = tokenService.ProvidesDynamicTokens(activity);
-                if (!providesDynamicTokens)
+                bool providesDynamicTokens = tokenService != null && tokenService.ProvidesDynamicTokens(activity);
+                if (tokenService != null && !providesDynamicTokens)
                 {
                     providesDynamicTokens |= tokenService.ProvidesDynamicTokens(oldValue);
                 }
 
-                if (!providesDynamicTokens)
+                if (tokenService != null && !providesDynamicTokens)
                 {
                     providesDynamicTokens |= tokenService.ProvidesDynamicTokens(newValue);
                 }

@@ -120,7 +120,7 @@ namespace Obnevio.Workflow.Designer.Options
                 MailAddressCollection mails = new MailAddressCollection();
                 // Parsing and reprinting through MailAddressCollection normalises the text, so
                 // spacing and tabs are not saved.
-                mails.Add(uxEmail.Text);
+                if (!string.IsNullOrEmpty(uxEmail.Text)) mails.Add(uxEmail.Text);
                 // When the address fails validation this assignment is skipped and the previously
                 // saved address stays, while the other options are still applied.
                 WFSettings.Current.EmailAddressForPublisher = mails.ToString();

@@ -80,7 +80,7 @@ namespace Obnevio.Workflow.Designer.Scripting
 
 
                                 //Hack for backwards compatiability with 8.3 process
-                                if (fullName == "Obnevio.Project, Version=9.0.0.0, Culture=neutral, PublicKeyToken=607dd73ee2bd1c00")
+                                if (fullName == "Obnevio.Project, Version=8.3.1.0, Culture=neutral, PublicKeyToken=607dd73ee2bd1c00")
                                 {
                                     try
                                     {
@@ -165,6 +165,7 @@ namespace Obnevio.Workflow.Designer.Scripting
             }
             catch
             {
+                throw;
             }
         }
 
@@ -256,6 +257,7 @@ namespace Obnevio.Workflow.Designer.Scripting
             }
             catch
             {
+                throw;
             }
         }
 

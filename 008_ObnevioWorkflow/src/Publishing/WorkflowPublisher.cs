@@ -583,7 +583,9 @@ namespace Obnevio.Workflow.Publishing
                     actualType.GetCustomAttributes(typeof(DesignerSerializerAttribute), true);
                 object[] primitiveSerializableAttributes =
                     actualType.GetCustomAttributes(typeof(PrimitiveSerializableAttribute), true);
-                if (serializerAttributes != null && serializerAttributes.Length > 0)
+                if (serializerAttributes != null && serializerAttributes.Length > 0 &&
+                    typeof(CodeDomSerializer).IsAssignableFrom(TypeGetter.GetType(
+                        ((DesignerSerializerAttribute)serializerAttributes[0]).SerializerBaseTypeName)))
                 {
                     CodeDomSerializer typeSerializer = null;
                     string serializerName = ((DesignerSerializerAttribute)serializerAttributes[0]).SerializerTypeName;

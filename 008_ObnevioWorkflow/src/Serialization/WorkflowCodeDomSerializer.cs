@@ -459,6 +459,8 @@ namespace Obnevio.Workflow.Serialization
                 }
                 else if (DefaultCodeDomSerializer.IsSerializableArray(type))     //  property  values  serializable  arrays
                 {
+                    if (propertyObj != null)
+                    {
                     ExpressionContext ec = new ExpressionContext(primitiveAssignment, primitiveAssignment.GetType(), propertyObj);
                     manager.Context.Push(ec);
                     // The context is pushed before serializing and popped after, so the nested
@@ -466,10 +468,11 @@ namespace Obnevio.Workflow.Serialization
                     // context is left on the stack.
                     resultCollection.AddRange((CodeStatementCollection)SerializeArrayEx(manager, propertyObj));
                     manager.Context.Pop();
+                    }
                 }
                 else if (DefaultCodeDomSerializer.IsSerializableDictionary(type))
                 {
-                    // Null dictionaries and lists emit no statement at all. This differs from
+                    // Null arrays, dictionaries and lists emit no statement at all. This differs from
                     // other null references, which get an explicit null assignment.
                     IDictionary dict = propertyObj as IDictionary;
                     if (dict != null)

@@ -366,7 +366,8 @@ namespace Obnevio.Workflow.UI
             try
             {
                 // RefreshServers returns null when the context has no attached-property container;
-                // this loop then throws on a null collection.
+                // the loop is then skipped.
+                if (properties != null)
                 foreach (WorkflowWebService webService in properties)
                 {
                     if (options.CheckServiceType(webService.Type))

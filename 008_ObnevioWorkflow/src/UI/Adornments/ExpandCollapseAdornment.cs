@@ -17,6 +17,20 @@ namespace Obnevio.Workflow.UI.Adornments
         private static Image collapsedImage;
         private static Image expandedImageLarge;
         private static Image collapsedImageLarge;
+        private static Image expandedImageMirrored;
+        private static Image collapsedImageMirrored;
+        private static Image expandedImageLargeMirrored;
+        private static Image collapsedImageLargeMirrored;
+
+        private static Image Mirrored(Image source, ref Image mirrored)
+        {
+            if (mirrored == null)
+            {
+                mirrored = (Image)source.Clone();
+                mirrored.RotateFlip(RotateFlipType.RotateNoneFlipX);
+            }
+            return mirrored;
+        }
 
         /// <summary>
         /// Default options give a hot background and border only when hot.
@@ -61,9 +75,9 @@ namespace Obnevio.Workflow.UI.Adornments
                 {
                     if (owner.IsExpanded)
                     {
-                        return ExpandCollapseAdornment.ExpandedImage;
+                        return this.rightToLeft ? Mirrored(ExpandCollapseAdornment.ExpandedImage, ref expandedImageMirrored) : ExpandCollapseAdornment.ExpandedImage;
                     }
-                    return ExpandCollapseAdornment.CollapsedImage;
+                    return this.rightToLeft ? Mirrored(ExpandCollapseAdornment.CollapsedImage, ref collapsedImageMirrored) : ExpandCollapseAdornment.CollapsedImage;
                 }
                 return null;
             }
@@ -85,9 +99,9 @@ namespace Obnevio.Workflow.UI.Adornments
                 {
                     if (owner.IsExpanded)
                     {
-                        return ExpandedImageLarge;
+                        return this.rightToLeft ? Mirrored(ExpandedImageLarge, ref expandedImageLargeMirrored) : ExpandedImageLarge;
                     }
-                    return CollapsedImageLarge;
+                    return this.rightToLeft ? Mirrored(CollapsedImageLarge, ref collapsedImageLargeMirrored) : CollapsedImageLarge;
                 }
                 return null;
             }
@@ -178,7 +192,6 @@ namespace Obnevio.Workflow.UI.Adornments
                 if (this.rightToLeft != value)
                 {
                     this.rightToLeft = value;
-                    this.Image.RotateFlip(RotateFlipType.RotateNoneFlipX);
                 }
             }
         }

@@ -177,6 +177,13 @@ using Obnevio.Workflow.ComponentModel;
                     isShowingError = value;
                     this.Image = value ? ErrorImage : WarningImage;
                     this.LargeImage = value ? LargeErrorImage : LargeWarningImage;
+                    // The shared bitmaps are never mirrored, so a right-to-left adornment takes
+                    // mirrored copies of them again.
+                    if (rightToLeft)
+                    {
+                        this.Image = Mirrored(this.Image);
+                        this.LargeImage = Mirrored(this.LargeImage);
+                    }
                 }
             }
         }
@@ -193,13 +200,20 @@ using Obnevio.Workflow.ComponentModel;
                 if (rightToLeft != value)
                 {
                     rightToLeft = value;
-                    // The flip is applied in place to the shared static bitmaps, so every
-                    // adornment using the same image sees it mirrored; it runs only when the value
-                    // changes, so the images stay in step with rightToLeft.
-                    this.Image.RotateFlip(RotateFlipType.RotateNoneFlipX);
-                    this.LargeImage.RotateFlip(RotateFlipType.RotateNoneFlipX);
+                    // The flip is applied to this adornment's own copies, so the shared static
+                    // bitmaps are never changed; it runs only when the value changes, so the
+                    // images stay in step with rightToLeft.
+                    this.Image = Mirrored(this.Image);
+                    this.LargeImage = Mirrored(this.LargeImage);
                 }
             }
+        }
+
+        private static Image Mirrored(Image image)
+        {
+            Image mirrored = (Image)image.Clone();
+            mirrored.RotateFlip(RotateFlipType.RotateNoneFlipX);
+            return mirrored;
         }
 
         private static ContextMenuStrip ValidationMenu

@@ -177,7 +177,7 @@ namespace Obnevio.Workflow.UI.AttachedProperties
             {
                 // Clearing is marshalled to the UI thread because this method also runs from
                 // LoadCollection on a pool thread.
-                this.Invoke(new Action(this.uxProperties.Items.Clear));
+                this.Invoke(new Action(() => { if (collection == this.collectionBeingUpdated) this.uxProperties.Items.Clear(); }));
             }
             else
             {
@@ -198,7 +198,10 @@ namespace Obnevio.Workflow.UI.AttachedProperties
                 {
                     var collectionDesigner = container.CreateDesigner(collection);
                     // Remembers the group so the next rebuild of the group list selects it again.
-                    this.lastCollectionName = collection.Name;
+                    if (!this.InvokeRequired || collection == this.collectionBeingUpdated)
+                    {
+                        this.lastCollectionName = collection.Name;
+                    }
 
                     foreach (IAttachedProperty property in collection)
                     {
@@ -207,7 +210,7 @@ namespace Obnevio.Workflow.UI.AttachedProperties
                         {
                             // Each item is added through Invoke, so fields appear one by one while
                             // the loop runs on the pool thread.
-                            this.Invoke(new Func<object, int>(this.uxProperties.Items.Add), displayProperty);
+                            this.Invoke(new Action(() => { if (collection == this.collectionBeingUpdated) this.uxProperties.Items.Add(displayProperty); }));
                         }
                         else
                         {

@@ -69,6 +69,7 @@ namespace Obnevio.Workflow.UI.AttachedProperties
             // inner TextBox of the token control, so every keystroke is copied into the selected
             // row's folder cell.
             uxFolder.TextBox.TextChanged += HandleFolderTextChanged;
+            uxFolder.TextBox.TextChanged += UpdateFolder;
             this.HelpTopic = "Folder Collections";
         }
 
@@ -804,6 +805,7 @@ namespace Obnevio.Workflow.UI.AttachedProperties
             this.uxOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.uxOK.Name = "uxOK";
             this.uxOK.UseVisualStyleBackColor = true;
+            this.uxOK.Click += new System.EventHandler(this.HandleOkButtonClicked);
             // 
             // uxCancelButton
             // 

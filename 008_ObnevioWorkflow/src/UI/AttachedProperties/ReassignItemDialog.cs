@@ -136,11 +136,13 @@ namespace Obnevio.Workflow.UI.AttachedProperties
             }
 
             // With no eligible property nothing is selected, SelectedProperty stays null and OK is
-            // not enabled by the selection handler.
+            // disabled.
             if (uxNewObject.Items.Count > 0)
             {
                 uxNewObject.SelectedIndex = 0;
             }
+
+            uxOK.Enabled = this.SelectedProperty != null;
         }
 
         /// <summary>

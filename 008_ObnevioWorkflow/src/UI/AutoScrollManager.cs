@@ -404,10 +404,11 @@ namespace Obnevio.Workflow.UI
 
             if (control != null)
             {
-                // The handlers are removed by delegate equality. LostFocus stays subscribed, and
-                // it calls Enabled on an object whose timer has been disposed.
+                // The handlers are removed by delegate equality. All three are removed before the
+                // control reference is cleared.
                 control.MouseDown -= new MouseEventHandler(Control_MouseDown);
                 control.MouseUp -= new MouseEventHandler(Control_MouseUp);
+                control.LostFocus -= new EventHandler(Control_LostFocus);
                 control = null;
             }
         }

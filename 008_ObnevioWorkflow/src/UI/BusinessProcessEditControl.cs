@@ -311,26 +311,31 @@ namespace Obnevio.Workflow.UI
                 container.UndoManager.BeginTransaction();
               }
 
-              designer.Manage(options);
+              try
+              {
+                designer.Manage(options);
 
-              // Closing the designer with no connection profile selected clears the connection to
-              // Guid.Empty.
-              if (options.SelectedProperty != null && options.SelectedProperty is WorkflowConnectionProfile)
-              {
-                var selectedProfile = (WorkflowConnectionProfile)options.SelectedProperty;
-                this.ConnectionProfileId = selectedProfile.ProfileId;
+                // Closing the designer with no connection profile selected clears the connection to
+                // Guid.Empty.
+                if (options.SelectedProperty != null && options.SelectedProperty is WorkflowConnectionProfile)
+                {
+                  var selectedProfile = (WorkflowConnectionProfile)options.SelectedProperty;
+                  this.ConnectionProfileId = selectedProfile.ProfileId;
+                }
+                else
+                {
+                  this.ConnectionProfileId = Guid.Empty;
+                }
               }
-              else
+              finally
               {
-                this.ConnectionProfileId = Guid.Empty;
-              }
-
-              // EndTransaction is reached only if nothing above throws; on an exception the catch
-              // shows the error and the transaction begun above is not ended here.
-              if (container != null && container.UndoManager != null)
-              {
-                var undoText = string.Format(Resources.UndoTransaction_PropertyChanged, Resources.BusinessProcessOptionsDisplayName, this.ContextActivity.DisplayName);
-                container.UndoManager.EndTransaction(undoText);
+                // EndTransaction is reached whether or not anything above throws; on an exception
+                // the catch then shows the error.
+                if (container != null && container.UndoManager != null)
+                {
+                  var undoText = string.Format(Resources.UndoTransaction_PropertyChanged, Resources.BusinessProcessOptionsDisplayName, this.ContextActivity.DisplayName);
+                  container.UndoManager.EndTransaction(undoText);
+                }
               }
             }
           }

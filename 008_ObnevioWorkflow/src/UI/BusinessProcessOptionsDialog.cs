@@ -207,14 +207,14 @@ namespace Obnevio.Workflow.UI
             this.uxDoNotRecordStepEvents.Enabled = !this.ReadOnly;
             this.uxDoNotRecordMilestoneEvents.Enabled = !this.ReadOnly;
 
-            // These three boxes are enabled only while uxDoNotRecordMilestoneEvents is checked,
+            // These three boxes are enabled only while uxDoNotRecordMilestoneEvents is unchecked,
             // and only at the moment ReadOnly changes; toggling that box later does not
             // re-evaluate them.
-            this.uxRecordStartedMilestone.Enabled = !this.ReadOnly && this.uxDoNotRecordMilestoneEvents.Checked;
+            this.uxRecordStartedMilestone.Enabled = !this.ReadOnly && !this.uxDoNotRecordMilestoneEvents.Checked;
             this.uxStartedMilestone.ReadOnly = this.ReadOnly;
-            this.uxRecordCompletedMilestone.Enabled = !this.ReadOnly && this.uxDoNotRecordMilestoneEvents.Checked;
+            this.uxRecordCompletedMilestone.Enabled = !this.ReadOnly && !this.uxDoNotRecordMilestoneEvents.Checked;
             this.uxCompletedMilestone.ReadOnly = this.ReadOnly;
-            this.uxRecordCancelledMilestone.Enabled = !this.ReadOnly && this.uxDoNotRecordMilestoneEvents.Checked;
+            this.uxRecordCancelledMilestone.Enabled = !this.ReadOnly && !this.uxDoNotRecordMilestoneEvents.Checked;
             this.uxCancelledMilestone.ReadOnly = this.ReadOnly;
 
             this.uxDeleteHistory.Enabled = !this.ReadOnly;

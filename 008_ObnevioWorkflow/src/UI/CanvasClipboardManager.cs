@@ -157,6 +157,10 @@ namespace Obnevio.Workflow.UI
             int insertIndex = -1;
             // Convert the point to a actual parent and insert index
             IActivityProxyEx focusedActivityProxy = (canvas.SelectionManager.SelectionFocus != null) ? canvas.SelectionManager.SelectionFocus.Activity : null;
+            if (focusedActivityProxy == null)
+            {
+                return;
+            }
             if (focusedActivityProxy is ICompositeActivityProxyEx && ((ICompositeActivityProxyEx)focusedActivityProxy).SupportsChildren)
             {
                 ICompositeActivityUI compositeUI = (ICompositeActivityUI)canvas.SelectionManager.SelectionFocus;

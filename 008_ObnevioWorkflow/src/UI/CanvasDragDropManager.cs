@@ -83,9 +83,9 @@ namespace Obnevio.Workflow.UI{
         /// <param name="location">The location of the mouse.</param>
 		/// <param name="button">Which button on the mouse is depressed.</param>
 		public static void HandleMouseDown(ICanvasUI canvas, IActivityUI activity, Point location, MouseButtons button){
-			bool mouseDownOverCanvas = activity.Parent == null;
+			bool mouseDownOverCanvas = activity != null && activity.Parent == null;
 			bool ctrlDown = (Control.ModifierKeys & Keys.Control) == Keys.Control;
-			bool canDrag = !activity.Activity.IsRequiredByParent;
+			bool canDrag = activity != null && !activity.Activity.IsRequiredByParent;
 			if (activity is IDragDroppable){
 				canDrag &= ((IDragDroppable)activity).CanStartDragDropFromLocation(location);
             }

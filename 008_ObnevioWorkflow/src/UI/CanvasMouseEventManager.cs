@@ -385,7 +385,7 @@ namespace Obnevio.Workflow.UI
 
                             // Read-only activities can still be copied when they are dragged from
                             // another canvas.
-                            if (!CanvasDragDropManager.DraggedActivitiesAreReadOnly || this != CanvasDragDropManager.DraggedActivitiesCanvas)
+                            if (!CanvasDragDropManager.DraggedActivitiesAreReadOnly || Canvas != CanvasDragDropManager.DraggedActivitiesCanvas)
                             {
                                 canCopy = ((ICompositeActivityProxyEx)zone.Target.Activity).CanAddChildren(draggedActivities, zone.Index, true, out checkAllowMultiple);
                                 if (canCopy) { validDragCopyZones.Add(zone); }

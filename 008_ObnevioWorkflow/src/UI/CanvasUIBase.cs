@@ -135,11 +135,12 @@ namespace Obnevio.Workflow.UI
                 {
                     showToolTips = value;
 
-                    // Container is dereferenced without a null check, so every registered canvas
-                    // must have a container before this global setter is used.
+                    // Canvases without a container are skipped; they pick up the setting when a
+                    // container is attached.
                     foreach (CanvasUIBase canvasUI in Canvases.Values)
                     {
-                        canvasUI.Container.ShowToolTips = showToolTips;
+                        if (canvasUI.Container != null)
+                            canvasUI.Container.ShowToolTips = showToolTips;
                     }
                 }
             }
@@ -197,9 +198,11 @@ namespace Obnevio.Workflow.UI
 
                     foreach (CanvasUIBase canvasUI in Canvases.Values)
                     {
-                        // This casts Container to Control and dereferences it, so it has the same
-                        // requirement of an attached container. The border setting is applied only
+                        // This casts Container to Control and dereferences it, so canvases without
+                        // an attached container are skipped. The border setting is applied only
                         // to canvases hosted on the main designer form.
+                        if (canvasUI.Container == null)
+                            continue;
                         Form rootForm = ((Control)canvasUI.Container).FindForm();
                         if (rootForm != null)
                             if (rootForm == DUIManagerBase.Instance.Form)
@@ -1018,7 +1021,7 @@ namespace Obnevio.Workflow.UI
 
         bool IMouseEventHandler.OnMouseClick(Point location, MouseButtons button)
         {
-            return mouseEventManager.OnMouseDoubleClick(location, button);
+            return mouseEventManager.OnMouseClick(location, button);
         }
 
         bool IMouseEventHandler.OnMouseDoubleClick(Point location, MouseButtons button)

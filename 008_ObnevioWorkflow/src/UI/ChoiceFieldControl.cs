@@ -91,12 +91,19 @@ namespace Obnevio.Workflow.UI
         protected override void OnTextChanged(EventArgs e)
         {
             base.OnTextChanged(e);
-            // Raised on every text change, not only on leaving the field, so listeners receive
-            // each intermediate value as old/new pairs before preValue advances.
-            OnValueCommitted(new ChangedEventArgs<string>(preValue, Value));
+            // Raised on every text change; the commit waits until the field is left.
             OnValueModified();
-            // Must run after both events so the next change reports this text as its old value.
-            preValue = Value;
+        }
+
+        protected override void OnLeave(EventArgs e)
+        {
+            base.OnLeave(e);
+            if (preValue != Value)
+            {
+                OnValueCommitted(new ChangedEventArgs<string>(preValue, Value));
+                // Must run after the event so the next commit reports this text as its old value.
+                preValue = Value;
+            }
         }
         private string preValue;
 

@@ -731,9 +731,9 @@ namespace Obnevio.Workflow.UI
                 }
                 else
                 {
-                    // Unmatched entries are skipped. reader.Read on a non-empty element only moves
-                    // to its first child node and does not skip the whole subtree.
-                    reader.Read();
+                    // Unmatched entries are skipped. reader.Skip moves past the whole element,
+                    // including its child nodes.
+                    reader.Skip();
                 }
             }
 

@@ -1007,6 +1007,7 @@ namespace Obnevio.Workflow.UI
 
       if (workflowUI != null && !workflowUI.ReadOnly)
       {
+        bool transactionOpen = false;
         try
         {
           Type type = (Type)e.Data;
@@ -1047,6 +1048,7 @@ namespace Obnevio.Workflow.UI
             // The add, the preparation step and the automatic bindings are grouped into one undo
             // transaction, so a single undo removes all of them.
             workflowUI.Workflow.UndoManager.BeginTransaction();
+            transactionOpen = true;
 
             //add the activity
             workflowUI.Workflow.AddActivity(parent, activity, indexToInsertAt, WorkflowProcessorOptions.None);
@@ -1079,6 +1081,7 @@ namespace Obnevio.Workflow.UI
             }
 
             string description = string.Format(Obnevio.Workflow.Resources.UndoTransaction_ActivityAdded, activity.DisplayName);
+            transactionOpen = false;
             workflowUI.Workflow.UndoManager.EndTransaction(description);
           }
         }
@@ -1087,6 +1090,11 @@ namespace Obnevio.Workflow.UI
           // The error message is built from the name of the toolbox member the user activated.
           Exception exNew = WER.NewException(354, ex, ((IToolboxMember)e.Item).Name);
           BaseProject.ShowErrorMessage(exNew);
+
+          if (transactionOpen)
+          {
+            workflowUI.Workflow.UndoManager.EndTransaction(string.Format(Obnevio.Workflow.Resources.UndoTransaction_ActivityAdded, ((IToolboxMember)e.Item).Name));
+          }
         }
       }
     }

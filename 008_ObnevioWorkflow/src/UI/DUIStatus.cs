@@ -219,11 +219,11 @@ namespace Obnevio.Workflow.UI
 			{
 				foreach (WeakReference wr in this.currentActions)
 				{
-					// Target is read twice, and the item can be collected in between; on that path
-					// the cast gives null and the next line throws.
-					if (wr.IsAlive && wr.Target != null)
+					// Target is read once into a local, so the item cannot be collected between the
+					// check and the use.
+					DUIStatusItem statusItem = (DUIStatusItem)wr.Target;
+					if (statusItem != null)
 					{
-						DUIStatusItem statusItem = (DUIStatusItem)wr.Target;
 
 						if (statusItem.IsAlive && (statusItem.Type == statusType))
 						{
@@ -252,10 +252,9 @@ namespace Obnevio.Workflow.UI
 			{
 				foreach (WeakReference wr in this.currentActions)
 				{
-					if (wr.IsAlive && wr.Target != null)
+					DUIStatusItem statusItem = (DUIStatusItem)wr.Target;
+					if (statusItem != null)
 					{
-						DUIStatusItem statusItem = (DUIStatusItem)wr.Target;
-
 						// Custom names match without regard to case, and only on Custom items.
 						if (statusItem.IsAlive && (statusItem.Type == DUIStatusType.Custom) && string.Equals(statusType, statusItem.CustomStatusType, StringComparison.OrdinalIgnoreCase))
 						{
@@ -284,14 +283,14 @@ namespace Obnevio.Workflow.UI
 
 				// remove it if it's been garbage collected.
 				WeakReference wr = this.currentActions[i];
-				// IsAlive alone is not enough; Target is checked too because collection can happen
+				// Target is read once into a local, because collection can happen
 				// between reads.
-				shouldRemove = (!wr.IsAlive || wr.Target == null);
+				DUIStatusItem si = (DUIStatusItem)wr.Target;
+				shouldRemove = (si == null);
 
 				// if it's still alive, check to see if we think it's a zombie
 				if (!shouldRemove)
 				{
-					DUIStatusItem si = (DUIStatusItem)wr.Target;
 					shouldRemove = si.IsZombie;
 				}
 

@@ -156,7 +156,11 @@ namespace Obnevio.Workflow.UI
                     }
                     else
                     {
+                        this.binding = new ActivityBindingProxy();
+                        this.uxActivity.Text = Resources.NoActivitySelected;
+                        this.uxEntry.Text = Resources.NoPropertySelected;
                         this.uxStartingEntry.Checked = true;
+                        Height = GetHeight(Width);
                     }
                 }
 

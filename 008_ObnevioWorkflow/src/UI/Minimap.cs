@@ -214,9 +214,9 @@ namespace Obnevio.Workflow.UI
                     }
 
                     e.Graphics.DrawImage(img, x, y);
-                    // In RTL the image sits on the right, so the text moves right only by the left
-                    // padding that was already counted for the image.
-                    tooltipTextBounds.X += img.Width + tooltipImageToTextGap - (rtl ? toolTipPadding.Left : 0);
+                    // In RTL the image sits on the right, so the text keeps its position and only
+                    // becomes narrower.
+                    tooltipTextBounds.X += rtl ? 0 : img.Width + tooltipImageToTextGap;
                     tooltipTextBounds.Width -= img.Width + tooltipImageToTextGap;
                 }
             }

@@ -124,15 +124,16 @@ namespace Obnevio.Workflow.UI.Parameters
             {
                 Obnevio.Workflow.ComponentModel.ParameterCollection data = (Obnevio.Workflow.ComponentModel.ParameterCollection)Value;
                 dialog.Parameters = data;
-                dialog.SetOutputValuesViaTokens = data.SetOutputValuesViaTokens;
+                dialog.SetOutputValuesViaTokens = data != null && data.SetOutputValuesViaTokens;
                 dialog.ContextActivity = this.ContextActivity;
                 dialog.ReadOnly = this.ReadOnly;
                 if (dialog.ShowDialogRtl(this) == DialogResult.OK)
                 {
                     ReadOnlyCollection<Obnevio.Workflow.ComponentModel.IWorkflowParameter> newParameters = dialog.Parameters;
-                    // A new collection is assigned only when the token flag or the parameter
-                    // contents differ. Pressing OK with no edits therefore raises no value change.
-                    if (data.SetOutputValuesViaTokens != dialog.SetOutputValuesViaTokens ||
+                    // A new collection is assigned when there was none, or when the token flag or
+                    // the parameter contents differ. Pressing OK with no edits to an existing
+                    // collection therefore raises no value change.
+                    if (data == null || data.SetOutputValuesViaTokens != dialog.SetOutputValuesViaTokens ||
                         !new List<Obnevio.Workflow.ComponentModel.IWorkflowParameter>(data).HasSameContents(newParameters, true))
                     {
                         this.Value = new Obnevio.Workflow.ComponentModel.ParameterCollection(newParameters, dialog.SetOutputValuesViaTokens);

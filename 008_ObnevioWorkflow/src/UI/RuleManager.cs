@@ -438,11 +438,9 @@ namespace Obnevio.Workflow.UI
                     uxWorkflows.AddWorkflow(newWorkflow);
                 }
 
-                // If auto-select of updated workflows is on, newWorkflow is dereferenced only when
-                // the published flag is off, but a null newWorkflow would still reach
-                // SelectWorkflow. When the first-version option is checked, newWorkflow must be
-                // non-null.
-                if (!updateroot
+                // Auto-select applies only when the notification carries a workflow and was not
+                // published from a workflow run.
+                if (!updateroot && newWorkflow != null
                     && ((WFSettings.Current.AutoSelectPublishedWorkflowInRuleManager 
                         && newWorkflow.IsFirstVersion)
                         || WFSettings.Current.AutoSelectUpdatedWorkflowInRuleManager))
@@ -589,10 +587,13 @@ namespace Obnevio.Workflow.UI
 			this.uxWorkflowsLabel.Text = this.filterMode ? Resources.RuleManager_FilterStartingRules : Resources.RuleManager_Workflows;
 
 			// The tooltip is deactivated around SetToolTip so the new description is picked up
-			// instead of the one already showing.
-			this.uxToolTip.Active = false;
-			this.uxToolTip.SetToolTip(this.uxToggleFilterMode, this.FilterMode ? Resources.RuleManager_FolderMode_Desc : Resources.RuleManager_FilterMode_Desc);
-			this.uxToolTip.Active = true;
+			// instead of the one already showing. Before load, OnLoad creates it for the current mode.
+			if (this.uxToolTip != null)
+			{
+				this.uxToolTip.Active = false;
+				this.uxToolTip.SetToolTip(this.uxToggleFilterMode, this.FilterMode ? Resources.RuleManager_FolderMode_Desc : Resources.RuleManager_FilterMode_Desc);
+				this.uxToolTip.Active = true;
+			}
 
 			// If we've connected successfully then show the appropriate panel
 			if (this.lastError == null)

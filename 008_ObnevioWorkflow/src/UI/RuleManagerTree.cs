@@ -299,10 +299,9 @@ namespace Obnevio.Workflow.UI
 
         protected override void OnNodeMouseDoubleClick(TreeNodeMouseClickEventArgs e)
         {
-            // SelectedNode is checked, but the cast uses e.Node. The base call is assumed to have
-            // already selected the clicked node.
+            // The clicked node is checked and used, whether or not the base call has selected it.
             base.OnNodeMouseDoubleClick(e);
-            if (this.SelectedNode is WorkflowNode)
+            if (e.Node is WorkflowNode)
             {
                 CommandTracker.RecordCommand("RuleManagerTree.DownloadWorkflow", "DoubleClick");
                 WorkflowReference workflowRef = ((WorkflowNode)e.Node).Workflow;

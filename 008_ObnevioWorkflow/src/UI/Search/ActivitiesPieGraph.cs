@@ -105,7 +105,10 @@ namespace Obnevio.Workflow.UI.Search
                 if (numSlices <= NumSliceThresholdForLabels && numOther>1)
                 {
                     int index = this.SetPoint(OtherActivitiesSliceName, otherTotalTime, timePieSeries);
-                    timePieSeries.Points[index].Color = Color.Gray;
+                    if (index >= 0)
+                    {
+                        timePieSeries.Points[index].Color = Color.Gray;
+                    }
                 }
             }
             // Beyond ten own slices, the outside labels would crowd each other, so they are turned
@@ -142,15 +145,15 @@ namespace Obnevio.Workflow.UI.Search
 
         private int SetPoint(string text, double time, Series series)
         {
-            int index = 0;
+            int index = -1;
             // With no time recorded there is nothing to divide by, so no point is added and index
-            // 0 is returned.
+            // -1 is returned.
             if (totalTime != 0)
             {
                 double percentage = (time / totalTime) * 100.0;
                 percentage = Math.Round(percentage, 2);
-                // Skips a step that rounds to 0.00% of the total. The caller still receives index
-                // 0, so when it colours that index it colours the first point.
+                // Skips a step that rounds to 0.00% of the total. The caller then receives index
+                // -1, which names no point.
                 if (percentage > 0)
                 {
                     String timeSpanString = CommonWorkflowSR.Convert.ConvertTimeSpanToShortString((TimeSpan.FromMilliseconds(time)), 2, false);

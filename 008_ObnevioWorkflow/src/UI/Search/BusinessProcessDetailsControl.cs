@@ -134,7 +134,12 @@ namespace Obnevio.Workflow.UI.Search
             {
                 // The old participant controls are cleared before the null check, so an empty
                 // selection leaves the panel empty rather than stale.
+                Control[] oldControls = uxStepParticipants.Controls.Cast<Control>().ToArray();
                 uxStepParticipants.Controls.Clear();
+                foreach (Control oldControl in oldControls)
+                {
+                    oldControl.Dispose();
+                }
                 uxStepParticipants.SuspendLayout();
                 BusinessProcessStep currentStep = GetSelectedStep();
                 if (currentStep == null) { return; }
@@ -358,6 +363,7 @@ namespace Obnevio.Workflow.UI.Search
             {
                 this.uxCurrentStepRadio.Text = string.Format("{0}:", Resources.BusinessProcessDetails_CurrentStepLabel);
                 this.uxCurrentStepRadio.Enabled = true;
+                this.uxCurrentStepRadio.Visible = true;
                 this.uxCurrentStepsCombo.Visible = true;
 
                 // Populate combobox

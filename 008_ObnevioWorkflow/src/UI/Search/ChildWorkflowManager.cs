@@ -97,9 +97,16 @@ namespace Obnevio.Workflow.UI.Search
             }
 
             // Each refresh re-reads the children, while existing Details controls stay in place.
-            // If the child list has shrunk below the number of controls, UpdateChildInstances will
-            // index past its end.
+            // If the child list has shrunk below the number of controls, the controls past its end
+            // are removed.
             childInstances = new List<WorkflowInstance>(instance.GetChildrenInstances());
+            while (detailsControls.Count > childInstances.Count)
+            {
+                Details detailsControl = detailsControls[detailsControls.Count - 1];
+                detailsControls.RemoveAt(detailsControls.Count - 1);
+                ParentControl.Controls.Remove(detailsControl);
+                detailsControl.Dispose();
+            }
 
             // New controls are created only on the first refresh. After that, more are added only
             // through the "show more" link, so a refresh never grows the list by itself.
@@ -186,14 +193,16 @@ namespace Obnevio.Workflow.UI.Search
                 Details detailsControl = this.detailsControls[i];
                 // Controls and children pair up by position, so each control shows the child at
                 // the same index. This relies on childInstances having at least as many entries as
-                // detailsControls.
+                // detailsControls, which RefreshView ensures.
                 WorkflowInstance child = this.childInstances[i];
 
                 //Reset the hidden page 
                 detailsControl.ResetHiddenLabels();
 
                 //Set the activity name
-                activityName = this.Host.CurrentContext.GetActivityName(child.WorkflowRuleName);
+                activityName = (this.Host != null && this.Host.CurrentContext != null)
+                    ? this.Host.CurrentContext.GetActivityName(child.WorkflowRuleName)
+                    : child.WorkflowRuleName;
                 detailsControl.SetDescription(activityName);
                 detailsControl.SetName(child.WorkflowName);
 

@@ -930,9 +930,12 @@ namespace Obnevio.Workflow.UI.Search
                         writer.WriteEndDocument();
                     }
                     // Try launching the client.
-                    int processId = Process.Start(fileInfo.FullName).Id;
-                    // Keep track of temporary files.
-                    this.tempfiles[processId] = fileInfo.FullName;
+                    using (Process process = Process.Start(fileInfo.FullName))
+                    {
+                        // Keep track of temporary files. When the client reuses a running process, no process is returned, so a negative key is used.
+                        int processId = process != null ? process.Id : -(this.tempfiles.Count + 1);
+                        this.tempfiles[processId] = fileInfo.FullName;
+                    }
                 }
             }
         }

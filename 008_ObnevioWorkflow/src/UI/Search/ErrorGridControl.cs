@@ -40,6 +40,7 @@ namespace Obnevio.Workflow.UI.Search
       uxImageList.Images.Add("Error", TrackingResources.Error);
       uxImageList.Images.Add("Warning", TrackingResources.Warning);
       uxImageList.Images.Add("Information", TrackingResources.Information);
+      uxImageList.Images.Add("Exception", TrackingResources.Error);
       ////set the callbacks to use for sorting the grid
       uxGrid.UseCustomSorting = true;
       // Sorting reloads the whole list rather than reordering rows, because in virtual mode the
@@ -101,9 +102,8 @@ namespace Obnevio.Workflow.UI.Search
         {
         foreach (WorkflowInstanceMessage message in instance.GetAllTrackingMessages())
           {          
-          // Information messages are left out, so only the Error and Warning images in uxImageList
-          // are looked up for rows. Exception rows ask for an "Exception" key that was never
-          // added.
+          // Information messages are left out, so only the Exception, Error and Warning images in
+          // uxImageList are looked up for rows.
           if (message.MessageType == WorkflowInstanceMessageType.Exception ||
             message.MessageType == WorkflowInstanceMessageType.Error ||
               message.MessageType == WorkflowInstanceMessageType.Warning)
@@ -366,7 +366,7 @@ namespace Obnevio.Workflow.UI.Search
         WorkflowInstanceMessage message = messages[row.Index];
         // Help is offered only when the first selected message holds a bracketed code such as
         // "[123-WF2]": one to five digits, "-WF", then up to two digits.
-        uxHelpToolStripItem.Enabled = RegExUtility.IsMatch(message.RawMessageData.ToString(), @".*\[\d{1,5}\-WF\d{0,2}\].*", false);
+        uxHelpToolStripItem.Enabled = RegExUtility.IsMatch(Convert.ToString(message.RawMessageData), @".*\[\d{1,5}\-WF\d{0,2}\].*", false);
         }
       }
 

@@ -114,7 +114,10 @@ namespace Obnevio.Workflow.UI.Search
             // before this is called.
             if (activity != null)
             {
-                this.ActivityNameMap[safeName] = activity.Activity.DisplayName;
+                if (!this.ActivityNameMap.ContainsKey(safeName))
+                {
+                    this.ActivityNameMap[safeName] = activity.Activity.DisplayName;
+                }
                 this.ActivityMap[safeName] = activity;
             }
             else if (searchDynamic)
@@ -126,7 +129,8 @@ namespace Obnevio.Workflow.UI.Search
                     // The display name's trailing text, after the found activity's safe name, is
                     // the parent part; e.g. "Approve" found for "ApproveReview2" leaves "Review2",
                     // giving "Approve\r\nReview2" wrapped in parentheses.
-                    string activityParentNameTemp = safeName.Substring(activity.Activity.SafeName.Length);
+                    string matchedSafeName = safeName.StartsWith(activity.Activity.SafeName) ? activity.Activity.SafeName : ((INameValidationService)activity.Activity).GetSafeName(activity.Activity.DisplayName);
+                    string activityParentNameTemp = safeName.Substring(matchedSafeName.Length);
                     string activityNameTemp = string.Format(strFormat, activity.Activity.DisplayName, activityParentNameTemp, Environment.NewLine);
                     this.ActivityNameMap[safeName] = activityNameTemp;
                     this.ActivityMap[safeName] = activity;

@@ -151,7 +151,7 @@ namespace Obnevio.Workflow.Objects
     {
         public Guid FilterId { get; internal set; }
 
-        public string Name { get; internal set; }
+        public string Name { get; set; }
 
         internal string Owner { get; set; }
 

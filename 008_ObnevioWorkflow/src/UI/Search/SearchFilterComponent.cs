@@ -113,8 +113,9 @@ namespace Obnevio.Workflow.UI.Search
 
                 if(RtlMessageBox.Show(Container as Control, message, TrackingResources.ApplicationName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
-                    GetSafeName(name);
+                    string safeName = GetSafeName(name);
                     filter = filterProvider.GetFilter(id);
+                    filter.Name = safeName;
                     // The old entry leaves the local list and a new entry is added below with the
                     // saved name and id, so the list keeps one entry per save target.
                     filters.Remove(info);

@@ -124,25 +124,27 @@ namespace Obnevio.Workflow.UI.Search
             // overlaps the reload.
             this.uxUpdateTimer.Enabled = false;
             // Fetching tasks may be slow, so it runs on a pool thread to keep the UI responsive.
-            // Each call queues its own load; if several overlap, the one that finishes last wins.
-            System.Threading.ThreadPool.QueueUserWorkItem(this.LoadTasks);
+            // Each call queues its own load for the current context; a load whose context is no
+            // longer current when it finishes is dropped.
+            System.Threading.ThreadPool.QueueUserWorkItem(this.LoadTasks, this.context);
         }
 
         /// <summary>
         /// Loads tasks from the context.
         /// </summary>
-        /// <param name="state">The state, currently unused.</param>
+        /// <param name="state">The context captured when the load was queued.</param>
         private void LoadTasks(object state)
         {
             System.Collections.Generic.List<Obnevio.Workflow.Objects.Instances.Task> tasks = null;
+            var loadContext = state as SearchDetailsContext;
             try
             {
-                if (this.context != null)
+                if (loadContext != null)
                 {
-                    // this.context is read from the worker thread, so a SetContextInformation call
-                    // that lands during the load can change what is fetched. The copy into a new
+                    // The context captured when the load was queued is used, so a later
+                    // SetContextInformation call cannot change what is fetched. The copy into a new
                     // list means sorting never touches the collection returned by GetAllTasks.
-                    tasks = new System.Collections.Generic.List<Obnevio.Workflow.Objects.Instances.Task>(this.context.WorkflowInstance.GetAllTasks());
+                    tasks = new System.Collections.Generic.List<Obnevio.Workflow.Objects.Instances.Task>(loadContext.WorkflowInstance.GetAllTasks());
                     // Sorting happens here, before the rows are shown, because the grid is in
                     // virtual mode and cannot sort rows itself. With no sort column chosen, tasks
                     // keep the order GetAllTasks returned.
@@ -155,11 +157,37 @@ namespace Obnevio.Workflow.UI.Search
                 // This is reached with null when there is no context, which clears the grid. If an
                 // exception is thrown, it is logged and FinishLoadingTasks is never called, so the
                 // update timer stays off until the next successful load.
-                this.FinishLoadingTasks(tasks);
+                this.FinishLoadingTasks(tasks, loadContext);
             }
             catch (Exception exception)
             {
                 ExceptionHandler.DiagnosticException(exception);
+            }
+        }
+
+        /// <summary>
+        /// Finishes loading tasks on the main thread if the load's context is still current.
+        /// </summary>
+        /// <param name="tasks">The loading tasks.</param>
+        /// <param name="loadContext">The context the tasks were loaded for.</param>
+        private void FinishLoadingTasks(System.Collections.Generic.List<Obnevio.Workflow.Objects.Instances.Task> tasks, SearchDetailsContext loadContext)
+        {
+            if (this.InvokeRequired && !this.Disposing && this.IsHandleCreated)
+            {
+                try
+                {
+                    this.Invoke(new Action<System.Collections.Generic.List<Workflow.Objects.Instances.Task>, SearchDetailsContext>(this.FinishLoadingTasks), tasks, loadContext);
+                }
+                catch
+                {
+                }
+
+                return;
+            }
+
+            if (loadContext == this.context)
+            {
+                this.FinishLoadingTasks(tasks);
             }
         }
 

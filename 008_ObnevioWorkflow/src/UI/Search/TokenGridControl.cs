@@ -378,7 +378,7 @@ namespace Obnevio.Workflow.UI.Search
 			if (this.uxActivityListBox.SelectedItems.Count > 1 || (this.uxActivityListBox.SelectedItems.Count == 1 && this.uxActivityListBox.SelectedIndex != this.lastSelectedIndex))
 			{
 				this.SetItemsToGrid();
-				this.lastSelectedIndex = this.uxActivityListBox.SelectedIndex;
+				this.lastSelectedIndex = this.uxActivityListBox.SelectedItems.Count > 1 ? -1 : this.uxActivityListBox.SelectedIndex;
 			}
 		}
 

@@ -320,8 +320,8 @@ namespace Obnevio.Workflow.UI.Search
         {
             SearchFilterOptions instanceSearchFilter = new SearchFilterOptions();
 
-            // This reads the starting entry from the instance, while the refresh reads it from the
-            // host context.
+            // This reads the starting entry from the instance, while the refresh prefers the
+            // host context when one is available.
             StartingEntry se = instance.StartingEntry;
             instanceSearchFilter.EntryName = EntryInformation82.GetName(se.FullPath);
             instanceSearchFilter.EntryPath = EntryInformation82.GetPath(se.FullPath);
@@ -391,7 +391,7 @@ namespace Obnevio.Workflow.UI.Search
             ruleName = instance.WorkflowRuleName;
             // The rule name goes through GetActivityName only for a run that has a parent. A
             // top-level run shows WorkflowRuleName unchanged.
-            if ((parentInstance != null) && (host.CurrentContext != null))
+            if ((parentInstance != null) && (host != null) && (host.CurrentContext != null))
             {
                 ruleName = host.CurrentContext.GetActivityName(ruleName);
             }
@@ -422,7 +422,9 @@ namespace Obnevio.Workflow.UI.Search
         /// </summary>
         void RefreshStartingEntryDetails()
         {
-            StartingEntry se = host.CurrentContext.StartingEntry;
+            StartingEntry se = (host != null && host.CurrentContext != null)
+                ? host.CurrentContext.StartingEntry
+                : instance.StartingEntry;
             // A missing or empty starting entry hides the panel. The return comes before
             // SuspendLayout, so layout is never left suspended.
             if (se == null || se.IsEmptyEntry == true)

@@ -206,7 +206,14 @@ namespace Obnevio.Workflow.UI
 				}
 				else
 				{
-					ShowLoadedStartingRule(data.RuleInfo);
+					try
+					{
+						ShowLoadedStartingRule(data.RuleInfo);
+					}
+					catch (Exception exception)
+					{
+						ShowMessage(exception);
+					}
 				}
 			}
 		}

@@ -1320,9 +1320,8 @@ namespace Obnevio.Workflow.UI
             {
                 uxRuleGrid.ClearSelection();
                 // This uses the column of the current cell so the caret stays in the same column.
-                // It assumes a current cell exists, which it may not when the grid was empty
-                // before the add.
-                uxRuleGrid.CurrentCell = rule.Cells[uxRuleGrid.CurrentCell.ColumnIndex];
+                // When no current cell exists, the first visible column is used instead.
+                uxRuleGrid.CurrentCell = rule.Cells[uxRuleGrid.CurrentCell != null ? uxRuleGrid.CurrentCell.ColumnIndex : (uxWorkflowColumn.Visible ? 0 : 1)];
                 rule.Selected = true;
             }
 
@@ -1354,7 +1353,7 @@ namespace Obnevio.Workflow.UI
                 if (visibleRules.Count > 0)
                 {
                     uxRuleGrid.ClearSelection();
-                    uxRuleGrid.CurrentCell = visibleRules[0].Cells[uxRuleGrid.CurrentCell.ColumnIndex];
+                    uxRuleGrid.CurrentCell = visibleRules[0].Cells[uxRuleGrid.CurrentCell != null ? uxRuleGrid.CurrentCell.ColumnIndex : (uxWorkflowColumn.Visible ? 0 : 1)];
                     foreach (DataGridViewRow row in visibleRules)
                     {
                         row.Selected = true;
@@ -2023,10 +2022,9 @@ namespace Obnevio.Workflow.UI
                 {
                     // When the old current rule has gone or is filtered out, the first surviving
                     // selected rule becomes current.
-                    if (!updatedCurrentCell)
+                    if (!updatedCurrentCell && row.Visible)
                     {
-                        // This sets the current cell without checking that the row is visible,
-                        // unlike the loop above.
+                        // Like the loop above, only a visible row can become current.
                         uxRuleGrid.CurrentCell = row.Cells[uxNameColumn.Index];
                         updatedCurrentCell = true;
                     }
@@ -2440,6 +2438,7 @@ namespace Obnevio.Workflow.UI
                 try
                 {
                     Cursor.Current = Cursors.WaitCursor;
+                    List<StartingRule> deletedRules = new List<StartingRule>();
                     // When several rules are deleted, each failure is shown on its own and the
                     // loop carries on. A single failed delete instead goes through
                     // HandleException, which can clear the grid.
@@ -2452,6 +2451,7 @@ namespace Obnevio.Workflow.UI
                             {
                                 rule.PreFetchData();
                                 rule.Delete();
+                                deletedRules.Add(rule);
                             }
                             catch (Exception exception)
                             {
@@ -2467,6 +2467,7 @@ namespace Obnevio.Workflow.UI
                         {
                             rules[0].PreFetchData();
                             rules[0].Delete();
+                            deletedRules.Add(rules[0]);
                         }
                         catch (Exception exception)
                         {
@@ -2476,10 +2477,9 @@ namespace Obnevio.Workflow.UI
                         }
                     }
 
-                    // The rules are removed from the grid and recorded for undo even if their
-                    // Delete threw. The grid can therefore drop a rule that still exists on the
-                    // server.
-                    OnRulesDeleted(rules);
+                    // Only the rules whose Delete succeeded are removed from the grid and
+                    // recorded for undo.
+                    OnRulesDeleted(deletedRules.ToArray());
                 }
                 finally
                 {

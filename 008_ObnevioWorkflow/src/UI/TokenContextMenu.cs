@@ -145,7 +145,7 @@ namespace Obnevio.Workflow.UI
                         // Top-level items have no owner prefix, while items inside an activity
                         // submenu are rebuilt as owner name plus item text via
                         // Resources.TokenFormat so they can be compared with FullName.
-                        string ownerText = (curItem.Owner == this) ? null : curItem.Owner.Name;
+                        string ownerText = (curItem.Owner == this) ? null : curItem.OwnerItem.Text;
                         string text = (ownerText != null) ? String.Format(Resources.TokenFormat, ownerText, curItem.Text) : curItem.Text;
                         if (curToken.FullName == text)
                             this.TokenSelected = curToken;

@@ -99,7 +99,7 @@ namespace Obnevio.Workflow.UI
         /// <summary>
         /// Gets or sets a value indicating whether a value of 0 should be used if the value is null or an empty string.
         /// </summary>
-        [DefaultValue(true)]
+        [DefaultValue(false)]
         [Category("TextBoxWithSpinControl")]
         public bool ReplaceBlankWithMinimum
         {
@@ -208,7 +208,7 @@ namespace Obnevio.Workflow.UI
         /// <summary>
         /// Gets or sets a value indicating whether the text is a token that can resolve to 'Go to Definition'.
         /// </summary>
-        [DefaultValue(true)]
+        [DefaultValue(false)]
         [Category("TokenTextBox")]
         public bool SupportsGoToDefinition
         {

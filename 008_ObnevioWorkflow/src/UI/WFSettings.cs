@@ -165,6 +165,7 @@ namespace Obnevio.Workflow.UI
                     // for the Summary and Both styles.
                     ShowActivityDescriptionsByDefault = (style == DescriptionStyle.None ||  style == DescriptionStyle.Both);
                     ShowActivitySummariesByDefault = (style == DescriptionStyle.Summary || style == DescriptionStyle.Both );
+                    Options.Remove("DescriptionStyle");
                 }
                 else
                 {

@@ -28,6 +28,7 @@ namespace Obnevio.Workflow.UI
         private Func<Token, object, bool> shouldIncludeToken;
         private object tokenFilterState;
         private SuggestBox suggestbox;
+        private SuggestBox populatingSuggestBox;
         private bool loadChildrenActivityTokens;
         private TokenMetaTypes excludeFilter = DefaultExcludeFilter;
 
@@ -328,6 +329,8 @@ namespace Obnevio.Workflow.UI
             // The cast picks the delegate overload. A plain null would match more than one
             // overload and not compile.
             this.SetProxyTokens(null, (Func<Token, object, bool>)null, null);
+            base.Tokens = new ReadOnlyCollection<TokenListMenuItem>(new List<TokenListMenuItem>());
+            base.AllTokens = new ReadOnlyCollection<TokenListMenuItem>(new List<TokenListMenuItem>());
         }
 
         /// <summary>
@@ -540,12 +543,14 @@ namespace Obnevio.Workflow.UI
             SuggestBox suggestbox = this.TokenSuggestBox;
             if (suggestbox != null && this.InputControl is TextBoxBase)
             {
-                IProxyTokenService tokenService = TokenDesignerService;
-                // A new PopulateList handler is attached on every key press and never removed, so
-                // handlers build up. The Items.Count == 0 check is what stops the later ones from
-                // filling the list again once it is populated.
+                // The PopulateList handler is attached once per suggest box. The token service is
+                // read each time the list is populated, so it follows the current proxy.
+                if (suggestbox != this.populatingSuggestBox)
+                {
+                this.populatingSuggestBox = suggestbox;
                 suggestbox.PopulateList += (source, cancelArgs) =>
                 {
+                    IProxyTokenService tokenService = TokenDesignerService;
                     // The list is only built when it is empty. Setting Proxy clears it, so a new
                     // proxy causes the list to be rebuilt on the next populate request.
                     if (suggestbox != null && tokenService != null && proxy != null && suggestbox.Items.Count == 0)
@@ -602,6 +607,7 @@ namespace Obnevio.Workflow.UI
                         }
                     }
                 };
+                }
                 SuggestBox.ProcessKeyEvent(this.InputControl as TextBoxBase, suggestbox, e);
             }
         }

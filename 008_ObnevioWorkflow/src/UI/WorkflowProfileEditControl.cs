@@ -172,6 +172,8 @@ namespace Obnevio.Workflow.UI
 							wf.UndoManager.BeginTransaction();
 						}
 
+						try
+						{
 						PropertyDesignerOptions options = new PropertyDesignerOptions(this.ParentForm);
 
 						// Pass along the selected property, if they have one selected
@@ -185,10 +187,11 @@ namespace Obnevio.Workflow.UI
 							this.Value = AttachedPropertyUtils.GetProfiles(container);
 							this.RefreshList();
 						}
-
-						// Ends the transaction whether or not Manage reported changes. An
-						// exception thrown after BeginTransaction skips this and goes to the error
-						// dialog.
+						}
+						finally
+						{
+						// Ends the transaction whether or not Manage reported changes, and also
+						// when an exception is thrown after BeginTransaction.
 						if (wf != null && wf.UndoManager != null)
 						{
 							// Hard cast: the root activity must implement IActivityProxyEx to
@@ -196,6 +199,7 @@ namespace Obnevio.Workflow.UI
 							IActivityProxyEx context = (IActivityProxyEx)wf.RootActivity;
 							string undotitle = string.Format(Resources.UndoTransaction_PropertyChanged, Resources.WorkflowProfilesDisplayName, context.DisplayName);
 							wf.UndoManager.EndTransaction(undotitle);
+						}
 						}
 					}
 				}

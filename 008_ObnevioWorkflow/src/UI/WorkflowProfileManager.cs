@@ -19,8 +19,8 @@ namespace Obnevio.Workflow.UI
     public partial class WorkflowProfileManager : AbstractDialogForm
     {
         /// <summary>
-        /// Cancel starts false. A handler sets it to true to accept the removal without the dialog
-        /// picking a replacement profile.
+        /// Cancel starts false. A handler sets it to true when the profile is still in use; the
+        /// dialog then picks a replacement profile (and keeps the last one).
         /// </summary>
         public class RemovingProfileEventArgs 
             : CancelEventArgs<WorkflowConnectionProfile>
@@ -575,6 +575,10 @@ namespace Obnevio.Workflow.UI
             if (this.SelectedProfile != null && !valueIsBeingSetToControls)
             {
                 ConnectionProfile profile = this.SelectedProfile.GetProfile(null, null);
+                if (profile == null)
+                {
+                    profile = new ConnectionProfile();
+                }
                 profile.ProfileName = this.uxProfileName.Text;
                 this.SelectedProfile.SetProfile(profile);
                 UpdateSelectedProfile();

@@ -228,6 +228,7 @@ namespace Obnevio.Workflow.UI
                                     uxDescription.Text = string.Empty;
                                     uxStartingRules.SetStartingRules(null);
                                     uxStartingRules.Workflow = null;
+                                    uxActionsPanel.Visible = false;
                                 }
                                 uxStartingRules.SetMessage(" ", null);
 

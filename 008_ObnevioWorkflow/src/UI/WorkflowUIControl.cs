@@ -337,10 +337,9 @@ namespace Obnevio.Workflow.UI
                         // OnCanvasSizeChanged and Invalidate calls come back through it.
                         this.workflowUI.Container = this;
                         this.workflowUI.RightToLeft = RightToLeft == System.Windows.Forms.RightToLeft.Yes;
-                        // The plain readOnly flag is passed here. The ReadOnly setter also
-                        // combines IsWorkflowReadOnly, so the result depends on which of the two
-                        // sets the value last.
-                        this.workflowUI.ReadOnly = this.ReadOnly;
+                        // The readOnly flag is combined with IsWorkflowReadOnly, the same rule
+                        // the ReadOnly setter uses.
+                        this.workflowUI.ReadOnly = this.ReadOnly || IsWorkflowReadOnly;
                         if (!ReadOnly)
                         {
                             // This runs when the new UI is not null, and that UI's Workflow has

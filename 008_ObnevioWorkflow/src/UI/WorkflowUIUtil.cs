@@ -288,8 +288,7 @@ namespace Obnevio.Workflow.UI
                 IActivityProxyEx source = sources[i];
                 IActivityProxyEx copy = copies[i];
                 // Composites are expanded into a mapping of every nested activity. Sources and
-                // copies must line up by index; when Duplicate dropped a null copy, every later
-                // pair is shifted and copies may be shorter than sources.
+                // copies must line up by index.
                 if (source is ICompositeActivityProxyEx)
                 {
                     IDictionary<IActivityProxyEx, IActivityProxyEx> nestedMapping = CreateMapping((ICompositeActivityProxyEx)source, (ICompositeActivityProxyEx)copy);
@@ -440,6 +439,7 @@ namespace Obnevio.Workflow.UI
         public static ReadOnlyCollection<IActivityProxyEx> Duplicate(IWorkflowUI sourceCanvas, ReadOnlyCollection<IActivityProxyEx> activitiesToDuplicate, out IDictionary<IActivityProxyEx, IActivityProxyEx> mapping)
         {
             List<IActivityProxyEx> copies = new List<IActivityProxyEx>();
+            List<IActivityProxyEx> copiedSources = new List<IActivityProxyEx>();
             foreach (IActivityProxyEx activity in activitiesToDuplicate)
             {
                 // Copies come from the source canvas's workflow; a null copy is dropped from the
@@ -448,13 +448,14 @@ namespace Obnevio.Workflow.UI
                 if (copy != null)
                 {
                     copies.Add(copy);
+                    copiedSources.Add(activity);
                 }
             }
             ReadOnlyCollection<IActivityProxyEx> returnList = copies.AsReadOnly();
 
-            // Mapping is built by index, so it relies on every copy being non-null; a skipped copy
-            // makes later originals map to the wrong copies.
-            mapping = CreateMapping(activitiesToDuplicate, returnList);
+            // Mapping is built by index over the originals that produced a copy, so each copy
+            // pairs with its own original.
+            mapping = CreateMapping(copiedSources.AsReadOnly(), returnList);
 
             return returnList;
         }

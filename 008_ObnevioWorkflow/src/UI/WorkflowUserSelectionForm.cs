@@ -73,7 +73,7 @@ namespace Obnevio.Workflow.UI
 			this.providerNameMappings.Clear();
 			foreach (var item in providers)
 			{
-				this.providerNameMappings[item.DisplayName] = item.DisplayName;
+				this.providerNameMappings[item.Name] = item.DisplayName;
 			}
 
 			// Add the users to the List View

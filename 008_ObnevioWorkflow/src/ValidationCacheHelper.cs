@@ -463,7 +463,7 @@ namespace Obnevio.Workflow
                     qualifiedUser = string.Empty;
                 }
 
-                repo.Add(qualifiedUser, retVal);
+                repo[qualifiedUser] = retVal;
                 return retVal;
             }
         }

@@ -118,15 +118,14 @@ namespace Obnevio.Workflow
         /// <param name="activity">Name of the activity.</param>
         public void SetActivityName(string activity)
         {
-            // IsClosed is checked here only before posting, so the label is still written directly
-            // when no invoke is required.
+            // IsClosed is checked before posting and again before the label is written.
             if (this.InvokeRequired && false == this.IsClosed)
             {
                 this.BeginInvoke(
                     new UpdateTextCallback(SetActivityName),
                     new object[] { activity });
             }
-            else
+            else if (false == this.InvokeRequired && false == this.IsClosed)
             {
                 uxActivityName.Text = activity;
             }
@@ -423,6 +422,12 @@ namespace Obnevio.Workflow
 
         private void ValidateComplete(object sender, RunWorkerCompletedEventArgs e)
         {
+            // A validator that failed is listed as an error on the workflow, so the result is
+            // not taken as a pass.
+            if (e.Error != null && false == this.IsClosed)
+            {
+                AddError(new MetadataValidationError(e.Error.Message, control.Workflow.RootActivity, ErrorLevel.Error));
+            }
             CompleteValidation();
         }
 

@@ -159,6 +159,7 @@ namespace LfAuthenticationLib
 
             public LfAuthenticationResponse StoreConnection(byte[] serializedConnection, string AuthCode, string Unique)
             {
+                KeyMutex.WaitOne();
                 try
                 {
                     LfAuthenticationResponse ret = new LfAuthenticationResponse();
@@ -210,6 +211,10 @@ namespace LfAuthenticationLib
                         AuthenticationProfile.LogEvent(EVENT_SOURCE, new System.Diagnostics.EventInstance(0, 0), string.Format("Error storing connection in profile {0}: {1}", this.ProfileName, e.Message));
 
                     throw e;
+                }
+                finally
+                {
+                    KeyMutex.ReleaseMutex();
                 }
             }
 
@@ -296,19 +301,27 @@ namespace LfAuthenticationLib
             {
                 String Authcode = DecryptAuthCode(authCode);
 
-                if (Authcode == null || !this.Connections.ContainsKey(Authcode))
-                    return;
+                KeyMutex.WaitOne();
+                try
+                {
+                    if (Authcode == null || !this.Connections.ContainsKey(Authcode))
+                        return;
 
-                Dictionary<UniqueCollectionID, ConnectionEntry> values = Connections[Authcode];
-                UniqueCollectionID key = new UniqueCollectionID(UniqueID);
+                    Dictionary<UniqueCollectionID, ConnectionEntry> values = Connections[Authcode];
+                    UniqueCollectionID key = new UniqueCollectionID(UniqueID);
 
-                if (values.ContainsKey(key))
-                    values.Remove(key);
+                    if (values.ContainsKey(key))
+                        values.Remove(key);
 
-                // If unique id is empty, we'll remove all users associated with that key
-                // If while iterating through the remaining connections, none are found, we'll remove this authcode from the profile
-                if (UniqueID == "" || values.Count == 0)
-                    this.Connections.Remove(Authcode);
+                    // If unique id is empty, we'll remove all users associated with that key
+                    // If while iterating through the remaining connections, none are found, we'll remove this authcode from the profile
+                    if (UniqueID == "" || values.Count == 0)
+                        this.Connections.Remove(Authcode);
+                }
+                finally
+                {
+                    KeyMutex.ReleaseMutex();
+                }
 
 				if ((int)this.LogLevel >= 20)
                     AuthenticationProfile.LogEvent(EVENT_SOURCE, new System.Diagnostics.EventInstance(0, 0), string.Format("Connection with key '{0}' has been removed from the profile {1}. Connections remaining: {2}", Authcode, this.ProfileName, this.Connections.Count));

@@ -92,12 +92,13 @@ namespace RepAccessInterface
             X509Certificate2Collection certCollection = new X509Certificate2Collection();
             try
             {
+                SecurityIdentifier trusteeSid = String.IsNullOrEmpty(associatedTrustee) ? null : new SecurityIdentifier(associatedTrustee);
                 // With no password the bytes are loaded as a single certificate with no private
                 // key import.
                 if (String.IsNullOrEmpty(pwd))
                 {
                     cert = new X509Certificate2(bytes);
-                    new LfCertificateStore(_repConn.Session).AddCertificate(cert, null, true);
+                    new LfCertificateStore(_repConn.Session).AddCertificate(cert, trusteeSid, true);
                 }
                 else
                 {
@@ -111,7 +112,7 @@ namespace RepAccessInterface
                     //Look into certCollection
                     foreach (X509Certificate2 certificate in certCollection)
                     {
-                        new LfCertificateStore(_repConn.Session).AddCertificate(certificate, null, true);
+                        new LfCertificateStore(_repConn.Session).AddCertificate(certificate, trusteeSid, true);
                     }
                 }
             }

@@ -147,9 +147,9 @@ namespace RepAccessInterface
                         cutoffInfo.CalendarCycleId = targetCycle.Id;
                     }
 
-                    // PageRangeEvent is not in this check, so its events keep their source ids
+                    // Every event-based type, PageRangeEvent included, has its events remapped
                     // when the copy is made.
-                    if (cutoffInfo.RetentionType == RetentionType.Event || cutoffInfo.RetentionType == RetentionType.PeriodEvent)
+                    if (cutoffInfo.RetentionType == RetentionType.Event || cutoffInfo.RetentionType == RetentionType.PeriodEvent || cutoffInfo.RetentionType == RetentionType.PageRangeEvent)
                     {
                         int[] eventIDs = cutoffInfo.EventIds;
                         // The source event ids are kept before clearing, then replaced one by one

@@ -239,9 +239,8 @@ namespace RepAccessInterface
                             for (int currentIndex = 0; currentIndex != currentCycle.ItemCount; currentIndex++)
                             {
                                 PeriodAndDescription temp = currentCycle[currentIndex];
-                                if (dictCM.Keys.Contains((int)temp.DayOfWeek))
-                                    if (dictCM[(int)temp.DayOfWeek] != (temp.Description))
-                                        isSame = false;
+                                if (!dictCM.Keys.Contains((int)temp.DayOfWeek) || dictCM[(int)temp.DayOfWeek] != (temp.Description))
+                                    isSame = false;
                             }
                         }
                         else
@@ -250,9 +249,8 @@ namespace RepAccessInterface
                             for (int currentIndex = 0; currentIndex != currentCycle.ItemCount; currentIndex++)
                             {
                                 PeriodAndDescription temp = currentCycle[currentIndex];
-                                if (dictCM.Keys.Contains((int)temp.Month))
-                                    if (dictCM[(int)temp.Month] != temp.Description)
-                                        isSame = false;
+                                if (!dictCM.Keys.Contains((int)temp.Month) || dictCM[(int)temp.Month] != temp.Description)
+                                    isSame = false;
                             }
                         }
                     }

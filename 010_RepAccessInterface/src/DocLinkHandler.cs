@@ -56,6 +56,7 @@ namespace RepAccessInterface
         private WebDocLink GetDocLink(EntryLinkTypeInfo linkInfo)
         {
             WebDocLink webLink = new WebDocLink();
+            webLink.ID = linkInfo.Id;
             webLink.SourceLabel = linkInfo.SourceLabel;
             webLink.TargetLabel = linkInfo.TargetLabel;
             webLink.Description = linkInfo.Description;

@@ -129,11 +129,12 @@ namespace RepAccessInterface
         /// </summary>
         public void EditFormLogicRules(int templateId, WebFormLogicRule[] rules)
         {
+            FormLogicRuleInfoReader oldFormLogics = null;
             try
             {
                 // The existing rules are read before any save, so the removal pass below compares
                 // against the state before this edit.
-                FormLogicRuleInfoReader oldFormLogics = FormLogicRule.GetAll(templateId, m_repConn.Session);
+                oldFormLogics = FormLogicRule.GetAll(templateId, m_repConn.Session);
 
                 //logic to list dependent cascading fields first
                 Stack<WebFormLogicRule> stack = new Stack<WebFormLogicRule>(rules);
@@ -249,6 +250,11 @@ namespace RepAccessInterface
                     throw new ObnevioRepositoryException(lrex.Message);
                 else
                     throw lrex;
+            }
+            finally
+            {
+                if (oldFormLogics != null)
+                    ((IDisposable)oldFormLogics).Dispose();
             }
         }
     }

@@ -33,8 +33,8 @@ namespace RepAccessInterface
 
             //set arguments
             EntryLockListingSettings EntryLockListSetting = new EntryLockListingSettings();
-            // Temporary locks are listed too; only persistent locks are copied out below.
-            EntryLockListSetting.PersistentLocksOnly = false;
+            // Only persistent locks are listed, so paging and the total match the rows copied out below.
+            EntryLockListSetting.PersistentLocksOnly = true;
             EntryLockListSetting.SortColumn = param.SortColumn;
             EntryLockListSetting.SortDirection = param.SortDirection;
 
@@ -100,9 +100,8 @@ namespace RepAccessInterface
                 }
             }
 
-            // Total counts only the persistent locks on the current page, not all locks in the
-            // repository.
-            reqData.Total = entries.Count;
+            // Total counts all persistent locks in the repository, not only the current page.
+            reqData.Total = entryList.Count();
             return entries.ToArray();
         }
 

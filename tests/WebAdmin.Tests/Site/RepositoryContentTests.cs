@@ -43,6 +43,16 @@ public class RepositoryContentTests {
         Assert.DoesNotContain(Rows(browser.Read("EntryLockService", "GetEntryLocks", Grid)), l => l["Name"].Equals("Meeting minutes"));
     }
 
+    // A page of one lock still counts every persistent lock of the repository, so the grid
+    // reaches the others.
+    [Fact]
+    public void EntryLocksArePagedOverAllLocks() {
+        Browser browser = Admin(site);
+        int locks = Rows(browser.Read("EntryLockService", "GetEntryLocks", Grid)).Count;
+        var page = (Dictionary<string, object>)Ok(browser.Read("EntryLockService", "GetEntryLocks", new { page = 1, rows = 1, sidx = "Name", sord = "asc" }));
+        Assert.Equal(new object[] { locks, locks }, new[] { page["records"], page["total"] });
+    }
+
     [Fact]
     public void OnlyCheckedOutDocumentsAreListedAsCheckedOutUntilTheCheckOutIsUndone() {
         Browser browser = Admin(site);

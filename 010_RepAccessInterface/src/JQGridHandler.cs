@@ -73,7 +73,7 @@ public class JqGridHandler
             if (!string.IsNullOrEmpty(_jdata.FieldName) && !string.IsNullOrEmpty(_jdata.SearchStr))
             {
                 searchField = typeof(RowType).GetField(_jdata.FieldName).GetValue(list[i]).ToString();
-                Regex regex = new Regex(_jdata.SearchStr);
+                Regex regex = new Regex(_jdata.SearchStr, RegexOptions.None, TimeSpan.FromSeconds(1));
                 if (!regex.IsMatch(searchField))
                     continue;
             }

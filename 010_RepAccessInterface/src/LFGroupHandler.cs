@@ -220,15 +220,17 @@ namespace RepAccessInterface
             GroupInfo lfGroupInfo = (GroupInfo)Account.Create(groupInfo, true, m_repConn.Session);
             lfGroupInfo.Description = srcGroup.Description;
 
-            try
+            lfGroupInfo.Save();
+
+            foreach (AccountReference ar in srcGroup.Members.ToArray())
             {
-                foreach (AccountReference ar in srcGroup.Members.ToArray())
+                try
                 {
                     lfGroupInfo.AddMember(ar);
                 }
-                lfGroupInfo.Save();
+                catch (Exception) { }
             }
-            catch (Exception) { }
+            lfGroupInfo.Save();
 
             //set the rest later so members does not fail to add
             var dstGroup = Trustee.GetInfo(lfGroupInfo.Sid, m_repConn.Session);

@@ -236,15 +236,15 @@ namespace RepAccessInterface
                 // letter, a lower-case letter, a symbol and a digit, giving 31 characters.
                 uCreated.Password = Guid.NewGuid().ToString().Substring(0, 27) + "Aa#0";
 
-                uCreated.PasswordNeverExpires = uCreated.PasswordNeverExpires;
-                uCreated.CanChangePassword = uCreated.CanChangePassword;
+                uCreated.PasswordNeverExpires = userInfo.PasswordNeverExpires;
+                uCreated.CanChangePassword = userInfo.CanChangePassword;
 
                 if (uCreated.CanChangePassword)
                 {
-                    uCreated.MustChangePassword = uCreated.MustChangePassword;
+                    uCreated.MustChangePassword = userInfo.MustChangePassword;
                     if (uCreated.MustChangePassword)
                     {
-                        uCreated.TemporaryPasswordAgeLimit = uCreated.TemporaryPasswordAgeLimit;
+                        uCreated.TemporaryPasswordAgeLimit = userInfo.TemporaryPasswordAgeLimit;
                     }
                 }
                 else

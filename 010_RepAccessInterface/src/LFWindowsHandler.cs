@@ -171,9 +171,9 @@ namespace RepAccessInterface
                 }
                 else
                 {
-                    // For a non-group account, only a non-LDAP account counts as a named-users
-                    // group here.
-                    wtrustee.IsNamedUsersGroup = !trusteeInfo.IsLdapUser;
+                    // For a non-group account, only an entry that is not a user counts as a
+                    // named-users group here.
+                    wtrustee.IsNamedUsersGroup = !accountRef.IsUser;
                 }
             }
 

@@ -272,9 +272,9 @@ namespace RepAccessInterface
                         break;
                     case "2":
                         NamedDeviceDatabase db2 = new NamedDeviceDatabase(server);
-                        // For devices the key goes in as the first argument and the trailing name
+                        // For devices the trailing name goes in as the first argument and the key
                         // as the second, and both are registered as not read-only.
-                        db2.RegisterNamedDevice(allIDs[0], allIDs[2], false);
+                        db2.RegisterNamedDevice(allIDs[2], allIDs[0], false);
                         break;
                 }
             }

@@ -267,8 +267,7 @@ namespace RepAccessInterface
                     string validUsername = String.IsNullOrEmpty(username) ? System.Web.HttpContext.Current.Request.LogonUserIdentity.Name : username;
                     bool logonSuccessful = LogonImpersonate(validUsername, password, out ptrUserToken);
 
-                    // On success the token is kept open and the impersonation is not undone inside
-                    // this method.
+                    // The impersonation is undone and the token closed once the login has run.
                     if (logonSuccessful)
                     {
                         // Has logon now try impersonating
@@ -288,6 +287,19 @@ namespace RepAccessInterface
 
                             throw ex;
                         }
+                        finally
+                        {
+                            if (impersonatedUser != null)
+                            {
+                                impersonatedUser.Undo();
+                            }
+                            if (tempWindowsIdentity != null)
+                            {
+                                tempWindowsIdentity.Dispose();
+                            }
+                        }
+
+                        CloseHandle(ptrUserToken);
                     }
                     else
                     {

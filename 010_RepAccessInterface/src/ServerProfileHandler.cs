@@ -32,6 +32,7 @@ namespace RepAccessInterface
             info.ID = id;
             info.Name = sInfo.Name;
             info.ServerName = sInfo.ServerName;
+            info.IsUsingTls = sInfo.IsUsingTls;
             info.DistinguishedNameBase = sInfo.DistinguishedNameBase;
             info.SchemaType = (WebAdminShared.DataObjects.WebLdapSchemaType)sInfo.SchemaType;
             info.LfsUsername = sInfo.LdapUserName;
@@ -193,6 +194,7 @@ namespace RepAccessInterface
                 if ((dnCount > 1) || (dnCount == 1 && !referenceProfile.Exists(ldap => ldap.IndexOf(sInfo.DistinguishedNameBase) != -1)))
                 {
                     LdapServerProfile.Delete(item, this.m_repConn.Session);
+                    allProfileList.RemoveAll(l => l.ID == item);
                 }
                 else
                 {

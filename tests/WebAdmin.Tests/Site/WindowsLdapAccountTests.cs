@@ -30,4 +30,17 @@ public class WindowsLdapAccountTests {
         var account = Row(browser.Read("AccountService", "GetLdapUserList", Listing), "ID", sid);
         Assert.Equal(new object[] { dn, "Jane Roe" }, new[] { account["LdapDistinguishedName"], account["Name"] });
     }
+
+    // Of the profiles of one distinguished name that an LDAP account uses, deleting them all
+    // keeps the last one.
+    [Fact]
+    public void TheLastProfileOfADistinguishedNameInUseIsKept() {
+        Browser browser = Admin(site);
+        string dnBase = "OU=" + Unique("Team").Replace(" ", "") + ",DC=example,DC=com";
+        var ids = new[] { "a", "b" }.Select(n => (int)Ok(browser.Write("AccountService", "CreateServerProfiles",
+            new { Name = Unique("Directory"), ServerName = "ldap.example.com", DistinguishedNameBase = dnBase, SchemaType = 0, IsUsingTls = false, LfsUsername = "", Password = "", UniqueAttribute = "" }))).ToArray();
+        Ok(browser.Write("AccountService", "AddWindowsLdapAccount", new { Name = "CN=Sam Poe," + dnBase, AuthenticationType = 0, Groups = new string[0] }));
+        Assert.Equal("Profile ldap exist", Error(browser.Write("AccountService", "DeleteServerProfiles", (object)ids)));
+        Assert.Single(Rows(browser.Read("AccountService", "GetServerProfilesList", Listing)), p => (string)p["DistinguishedNameBase"] == dnBase);
+    }
 }

@@ -73,7 +73,7 @@ namespace RepAccessInterface
 
                 //return a single task or more than one as the type
 
-                LongOperation[] lOps = (info.Tasks.SkipWhile<LongOperation>(l => l.IsCompleted)).ToArray<LongOperation>();
+                LongOperation[] lOps = (info.Tasks.Where<LongOperation>(l => !l.IsCompleted)).ToArray<LongOperation>();
                 
                 if (lOps.Length == 0)
                 {

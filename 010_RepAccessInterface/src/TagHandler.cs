@@ -202,7 +202,7 @@ namespace RepAccessInterface
             tag.Watermark.Text = tagInfo.WatermarkText;
             // Angle and size are read only when watermark text exists; otherwise the defaults 0
             // degrees and 50 percent are shown.
-            if (tagInfo.WatermarkText.Length > 0)
+            if (!string.IsNullOrEmpty(tagInfo.WatermarkText))
             {
                 tag.Watermark.RotationAngle = tagInfo.WatermarkRotationAngle;
                 tag.Watermark.PercentSize = tagInfo.WatermarkTextSize;

@@ -261,11 +261,11 @@ namespace RepAccessInterface
 
             spi.IsEveryone = sid.Equals(WebTrusteeSid.EVERYONE_SID);
 
-            // An account counts as a group when it is a Windows or LDAP non-user, any IDP user
-            // account, or the Everyone identifier. IDP users are therefore shown as groups here.
+            // An account counts as a group when it is a Windows, LDAP or IDP non-user, or the
+            // Everyone identifier. IDP users are not shown as groups here.
             spi.IsGroup = (acc.TrusteeType == TrusteeType.Windows && !acc.IsUser) ||
                 (acc.TrusteeType == TrusteeType.Ldap && !acc.IsUser) ||
-                acc.TrusteeType == TrusteeType.IDPUser ||
+                (acc.TrusteeType == TrusteeType.IDPUser && !acc.IsUser) ||
                 sid.Equals(WebTrusteeSid.EVERYONE_SID);
 
             return spi;

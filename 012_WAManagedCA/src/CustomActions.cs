@@ -159,7 +159,13 @@ namespace WAManagedCA
                     foreach (DirectoryInfo diSubFolder in diFolder.GetDirectories())
                     {
                         // add the rule
-                        Directory.SetAccessControl(diSubFolder.FullName, OSecure);
+                        DirectorySecurity subSecure = Directory.GetAccessControl(diSubFolder.FullName);
+                        subSecure.AddAccessRule(new FileSystemAccessRule(securityId,
+                            FileSystemRights.Modify |
+                            FileSystemRights.DeleteSubdirectoriesAndFiles,
+                            InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
+                            PropagationFlags.None, AccessControlType.Allow));
+                        Directory.SetAccessControl(diSubFolder.FullName, subSecure);
                     }
                 }
                 else

@@ -712,7 +712,8 @@ namespace Obnevio.WebAccess.App_Services
                                             foreach (object input in pair.Value)
                                             {
                                                 DateTime v;
-                                                if (DateTime.TryParse(input as string, CultureInfo.CurrentCulture, DateTimeStyles.None, out v))
+                                                if (DateTime.TryParse(input as string, CultureInfo.InvariantCulture, DateTimeStyles.None, out v) ||
+                                                    DateTime.TryParse(input as string, CultureInfo.CurrentCulture, DateTimeStyles.None, out v))
                                                 {
                                                     convertedFieldValue[index] = v;
                                                 }

@@ -64,6 +64,7 @@ namespace Obnevio.WebAccess.App_Services
                             }
                             readbytes += eachRead.Length;
                         }
+                        lfImgStream.Close();
                         curPageId = i;
                         break;
                     }
@@ -514,7 +515,7 @@ namespace Obnevio.WebAccess.App_Services
                     else if (versionControlInfo.IsVersionControlled && (versionControlInfo.VersionHistory != null))
                     {
                         versionHistory = versionControlInfo.VersionHistory;
-                        version = doc.VersionControlInfo.VersionHistory.Count;
+                        version = doc.VersionControlInfo.VersionHistory.LatestVersionNumber;
                     }
 
                     // write pub key to temp file
@@ -593,7 +594,7 @@ namespace Obnevio.WebAccess.App_Services
                     if (versionControlInfo.IsVersionControlled && versionControlInfo.VersionHistory != null)
                     {
                         versionHistory = versionControlInfo.VersionHistory;
-                        version = doc.VersionControlInfo.VersionHistory.Count;
+                        version = doc.VersionControlInfo.VersionHistory.LatestVersionNumber;
                     }
 
                     // write pub key to temp file

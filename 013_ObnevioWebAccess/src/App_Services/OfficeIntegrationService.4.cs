@@ -199,12 +199,12 @@ namespace Obnevio.WebAccess.App_Services
                         flags |= OPEntrySecurityFlags.IsInLinkGroup;
                     }
                 }
-                // Volume rights are read through doc.Volume outside the null check above, so this
-                // line needs GetDocument to have returned a document.
+                // Volume rights are read through doc.Volume only when GetDocument returned a
+                // document; otherwise they stay 0.
                 return new OPEntrySecurity()
                 {
                     EffectiveRight = GetEffectiveRights(right),
-                    VolumeRights = GetEffectiveRights(((ILFVolume)doc.Volume).EffectiveRights),
+                    VolumeRights = doc != null ? GetEffectiveRights(((ILFVolume)doc.Volume).EffectiveRights) : 0,
                     Flags = flags
                 };
             }
@@ -360,13 +360,13 @@ namespace Obnevio.WebAccess.App_Services
                     }
 
                     folder.Update();
-                    // The folder's path, id, name and rights are still read after Dispose.
-                    folder.Dispose();
+                    // The folder's path, id, name and rights are read before Dispose.
 
                     entry.Path = folder.FullPath;
                     entry.Id = folder.ID;
                     entry.Name = folder.DisplayName;
                     entry.EffectiveRight = OPEntrySecurity.GetEffectiveRights(folder.EffectiveRights);
+                    folder.Dispose();
                 }
 
                 return entry;

@@ -228,7 +228,8 @@ namespace Obnevio.WebAccess.App_Services
         /// <summary>
         /// A TIFF is always redrawn and re-encoded as PNG, even if it is small and within bounds.
         /// Other formats are redrawn only when a side is over its maximum or the file is larger
-        /// than 131072 bytes (128 KiB). The output is PNG bytes whatever the input format was.
+        /// than 131072 bytes (128 KiB). A redrawn image is returned as PNG bytes; any other
+        /// image comes back as the file's own bytes.
         /// </summary>
         private static byte[] GetResizedSigningImage(string fileName)
         {
@@ -277,9 +278,9 @@ namespace Obnevio.WebAccess.App_Services
                 resized.Save(stream, ImageFormat.Png);
                 return stream.ToArray();
             }
-            else // do base64 conversion
+            else // return the original file bytes
             {
-                return Convert.FromBase64String(fileName);
+                return File.ReadAllBytes(fileName);
             }
         }
 

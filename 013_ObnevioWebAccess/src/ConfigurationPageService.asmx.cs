@@ -222,6 +222,7 @@ namespace Obnevio.WebAccess
                 if (false == string.Equals(Global.DummyString, ligsPassword))
                 {
                     changed = true;
+                    string previousSecret = ligsSettings.SharedSecret;
                     //save SharedSecret for WA-LIGS
                     ligsSettings.SharedSecret = IGSAccessDelegation.AccessDelegation.DecodeVerificationCode(ligsPassword);
                     try
@@ -231,7 +232,7 @@ namespace Obnevio.WebAccess
                     }
                     catch (Exception)
                     {
-                        ligsSettings.SharedSecret = null;
+                        ligsSettings.SharedSecret = previousSecret;
                         throw new Exception("Unable to set the LIGS password");
                     }
                 }

@@ -315,10 +315,11 @@ namespace Obnevio.WebAccess
         {
             get
             {
-                // Without an "is" query value or a referrer, the result is a relative path with
+                // Without an "is" query value or a same-host referrer, the result is a relative path with
                 // one ".." per folder below the app root; for example "Dialogs\Sub\" gives
                 // "../..".
-                if (String.IsNullOrEmpty(Request.QueryString["is"]) || Request.UrlReferrer == null)
+                if (String.IsNullOrEmpty(Request.QueryString["is"]) || Request.UrlReferrer == null
+                    || !string.Equals(Request.UrlReferrer.Host, Request.Url.Host, StringComparison.OrdinalIgnoreCase))
                 {
                     // use the relative path from root
                     String waBase = Server.MapPath("./").Replace(Server.MapPath("~/"), "");

@@ -249,10 +249,11 @@ namespace Obnevio.WebAccess.Dialogs
 
         private static string GetIndexPageName(HttpRequest request)
         {
-            // The .htm page is chosen only when "is" is present and there is a referrer;
+            // The .htm page is chosen only when "is" is present and there is a same-host referrer;
             // GetElectPageName and GetBasePath use the same test, so links stay consistent.
             return string.IsNullOrEmpty(request.QueryString["is"]) ||
-                   request.UrlReferrer == null
+                   request.UrlReferrer == null ||
+                   !string.Equals(request.UrlReferrer.Host, request.Url.Host, StringComparison.OrdinalIgnoreCase)
                  ? "Index.aspx"
                  : "Index.htm";
         }
@@ -260,7 +261,8 @@ namespace Obnevio.WebAccess.Dialogs
         private static string GetElectPageName(HttpRequest request)
         {
             return string.IsNullOrEmpty(request.QueryString["is"]) ||
-                   request.UrlReferrer == null
+                   request.UrlReferrer == null ||
+                   !string.Equals(request.UrlReferrer.Host, request.Url.Host, StringComparison.OrdinalIgnoreCase)
                 ? "ElectronicFile.aspx"
                 : "ElectronicFile.htm";
         }
@@ -536,7 +538,8 @@ namespace Obnevio.WebAccess.Dialogs
         {
             string path;
             if (string.IsNullOrEmpty(Request.QueryString["is"]) ||
-                Request.UrlReferrer == null)
+                Request.UrlReferrer == null ||
+                !string.Equals(Request.UrlReferrer.Host, Request.Url.Host, StringComparison.OrdinalIgnoreCase))
             {
                 path = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath;
             }

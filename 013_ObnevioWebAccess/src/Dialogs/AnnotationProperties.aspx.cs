@@ -455,7 +455,7 @@ namespace Obnevio.WebAccess.Dialogs
           SNHistoryGrid.RepositoryName = m_dbname;
           SNHistoryGrid.DocID = m_docid;
           SNHistoryGrid.PageID = m_page;
-          SNHistoryGrid.SNoteID = int.Parse(m_annotid);
+          SNHistoryGrid.SNoteID = int.Parse((m_annotid.Length > 4 && m_annotid.Substring(0, 4) == "ann_") ? m_annotid.Substring(4) : m_annotid);
         }
 
         HistoryTextSection.Disabled = isreadonly;

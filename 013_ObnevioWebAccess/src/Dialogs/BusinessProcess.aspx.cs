@@ -114,11 +114,11 @@ namespace Obnevio.WebAccess.Dialogs
             }
             EntryPathForURLObj = new JavaScriptSerializer().Serialize(EntryPath);
             EntryPathForURLObj = EntryPathForURLObj.Substring(1, EntryPathForURLObj.Length - 2);
-            EntryIds = serializer.Serialize(Request.QueryString["eid"].Split(',').Select(id => { return Int32.Parse(id); }));
+            EntryIds = serializer.Serialize(Request.QueryString["eid"].Split(',', ';').Select(id => { return Int32.Parse(id); }));
 
 
-            EntryPathLabel.Text = EntryPath;
-            EntryPathLabe2.Text = EntryPath;
+            EntryPathLabel.Text = Server.HtmlEncode(EntryPath);
+            EntryPathLabe2.Text = Server.HtmlEncode(EntryPath);
 
             BusinessProcessService bpService = new BusinessProcessService();
             Obnevio.WebAccessHandlers.BusinessProcess[] StartableBPs = bpService.GetStartableProcesses(RepositoryName, true)

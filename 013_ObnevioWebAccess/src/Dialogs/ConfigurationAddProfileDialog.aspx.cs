@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
@@ -81,10 +82,10 @@ namespace Obnevio.WebAccess.Dialogs
                 string profileName = autoLogon.ProfileName;
                 if (!string.IsNullOrEmpty(profileName) && profileName != "WAAutoLogonProfile")
                 {
-                    // Single quotes are backslash-escaped so a name cannot end the JavaScript
-                    // string literal; backslashes themselves are not escaped. Example: O'Neil
-                    // becomes 'O\'Neil'.
-                    profileNamesToAdd.Add(string.Format("'{0}'", profileName.Replace("'", "\\'")));
+                    // The name is JavaScript-string-encoded so it cannot end the JavaScript
+                    // string literal or the script block. Example: O'Neil
+                    // becomes 'O\u0027Neil'.
+                    profileNamesToAdd.Add(string.Format("'{0}'", HttpUtility.JavaScriptStringEncode(profileName)));
                 }
             }
             string profileJavaScriptBlock = string.Format(" waWindow.profileNames = [ {0} ]; ", string.Join(",", profileNamesToAdd.ToArray()));

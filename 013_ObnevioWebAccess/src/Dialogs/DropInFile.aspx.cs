@@ -37,7 +37,7 @@ namespace Obnevio.WebAccess.Dialogs
             {
                 MyUploadCtrl.StorageConfig["tempDirectory"] = Configuration.GetTempDirectoryPath();
             }
-            submitLinkButton.Click += (sender, args) => Button_Clicked();
+            submitLinkButton.Click += (sender, args) => { if (!uploadDone) Button_Clicked(); };
 
             StatusField.Value = "INIT";
             ShowButtons = false;

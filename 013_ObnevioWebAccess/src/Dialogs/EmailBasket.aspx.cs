@@ -450,7 +450,7 @@ namespace Obnevio.WebAccess.Dialogs
                         EmailBasketManager.GetManager(Session).AddAttachment(attachType);
                         ActualAttachmentList += "items.push({ r: '" + repoName.Replace("'", @"\'") + "', i: "
                             + attachType.documentID
-                            + ", pageRange: '" + attachType.pageRange
+                            + ", pageRange: '" + HttpUtility.JavaScriptStringEncode(attachType.pageRange)
                             + "', e: " + (attachType.attachEDoc ? "true" : "false")
                             + ", v: '" + attachType.versions + @"' });";
 

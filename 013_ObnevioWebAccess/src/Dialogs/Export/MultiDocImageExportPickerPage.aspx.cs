@@ -421,10 +421,10 @@ namespace Obnevio.WebAccess.Dialogs.Export
                 int maxPathLength = 65;
                 int pathLength = 0;
                 tbEntryPathTextBox.Visible = false;
-                tbEntryPath.Controls.Add(new LiteralControl("<nobr><span style=\"unicode-bidi:embed;\">&lrm;" + p[0] + "&lrm;</span>"));
+                tbEntryPath.Controls.Add(new LiteralControl("<nobr><span style=\"unicode-bidi:embed;\">&lrm;" + HttpUtility.HtmlEncode(p[0]) + "&lrm;</span>"));
                 pathLength += p[0].Length;
                 tbEntryPath.Controls.Add(new LiteralControl("<span >\\</span>"));
-                tbEntryPath.Controls.Add(new LiteralControl("<span style=\"unicode-bidi:embed;\">&lrm;" + p[p.Length - 1] + "&lrm;</span></nobr>"));
+                tbEntryPath.Controls.Add(new LiteralControl("<span style=\"unicode-bidi:embed;\">&lrm;" + HttpUtility.HtmlEncode(p[p.Length - 1]) + "&lrm;</span></nobr>"));
                 pathLength += p[p.Length - 1].Length + 1;
                 // Middle segments are inserted at index 2, between the first and last segment,
                 // working backwards from the last. Once about 65 characters would be reached, the
@@ -437,7 +437,7 @@ namespace Obnevio.WebAccess.Dialogs.Export
                         // Two inserts at index 2 put the segment first and then its separator, so
                         // they appear in the order "seg\".
                         tbEntryPath.Controls.AddAt(2, new LiteralControl("<span>\\</span>"));
-                        tbEntryPath.Controls.AddAt(2, new LiteralControl("<span style=\"unicode-bidi:embed;\">&lrm;" + p[j] + "&lrm;</span>"));
+                        tbEntryPath.Controls.AddAt(2, new LiteralControl("<span style=\"unicode-bidi:embed;\">&lrm;" + HttpUtility.HtmlEncode(p[j]) + "&lrm;</span>"));
                     }
                     else
                     {

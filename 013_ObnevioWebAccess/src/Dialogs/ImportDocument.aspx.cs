@@ -332,11 +332,11 @@ namespace Obnevio.WebAccess.Dialogs
             if (int.Parse(totalNumImport) < 2) { EachDocCheckBox.Visible = false; }
 
             UploadManager manager = UploadManager.Instance;
-            string filePath = manager.getFilePath(FileToken);
+            string filePath = manager.getFilePath(m_fileToken);
             if (filePath == null)
             {
                 string saveDirectory = this.getSaveDirectory();
-                filePath = Path.Combine(saveDirectory, "di_" + this.FileToken + "_" + this.FileName);
+                filePath = Path.Combine(saveDirectory, "di_" + this.m_fileToken + "_" + this.m_fileName);
                 if (!IsPathInDirectory(filePath, saveDirectory))
                 {
                     throw new HttpException(400, "Invalid file name.");

@@ -92,7 +92,7 @@ namespace Obnevio.WebAccess.Dialogs
 
 			Pair<string,string> displayAndSuggestedNames = this.GetSuggestedName();
 			displayMsg.Text = String.Format(StringTable.GetString("OBJECT_X_ALREADY_EXIST_IN_FOLDER_FORMATTER"),
-				displayAndSuggestedNames.First);
+				System.Web.HttpUtility.HtmlEncode(displayAndSuggestedNames.First));
 			tbNewName.Text = displayAndSuggestedNames.Second;
 		}
 

@@ -139,11 +139,11 @@ namespace Obnevio.WebAccess.Dialogs
 			resultStringBuilder.AppendFormat("EntriesPerPage=[{0}];", 50);
 			resultStringBuilder.AppendFormat("AllowMultipleSelect=[{0}];", "false");
 
-			resultStringBuilder.AppendFormat("ValidEntryTypesMsg=['{0}'];", StringTable.GetString("DOCUMENTS_CAN_ONLY_LINK_TO_OTHER_DOCUMENTS"));
-			resultStringBuilder.AppendFormat("ExcludeErrorMsg=['{0}'];", StringTable.GetString("CANNOT_LINK_DOCUMENTS_TO_ITSELF"));
+			resultStringBuilder.AppendFormat("ValidEntryTypesMsg=[{0}];", serializer.Serialize(StringTable.GetString("DOCUMENTS_CAN_ONLY_LINK_TO_OTHER_DOCUMENTS")));
+			resultStringBuilder.AppendFormat("ExcludeErrorMsg=[{0}];", serializer.Serialize(StringTable.GetString("CANNOT_LINK_DOCUMENTS_TO_ITSELF")));
 			resultStringBuilder.AppendFormat("ExcludeEntryList=[{0}];", this.m_entryID);
-			resultStringBuilder.AppendFormat("ValidEntryTypes=['{0}'];", StringTable.GetString("DOCUMENT").ToUpper());
-			resultStringBuilder.AppendFormat("ShowEntryTypes=['{0}','{1}','{2}'];", StringTable.GetString("FOLDER").ToUpper(), StringTable.GetString("DOCUMENT").ToUpper(), StringTable.GetString("SHORTCUT").ToUpper());
+			resultStringBuilder.AppendFormat("ValidEntryTypes=[{0}];", serializer.Serialize(StringTable.GetString("DOCUMENT").ToUpper()));
+			resultStringBuilder.AppendFormat("ShowEntryTypes=[{0},{1},{2}];", serializer.Serialize(StringTable.GetString("FOLDER").ToUpper()), serializer.Serialize(StringTable.GetString("DOCUMENT").ToUpper()), serializer.Serialize(StringTable.GetString("SHORTCUT").ToUpper()));
 
 			ConnectionManager connectionManager = ConnectionManager.GetConnectionManager(this.Page.Session);
 			LFDatabase repository = connectionManager.GetRepositoryByName(this.m_repositoryName);

@@ -195,7 +195,7 @@ namespace Obnevio.WebAccess.Dialogs {
         // added to it above.
         m_availableColumns = serializer.Serialize(columns.Except(toRemove).Select(c =>
           c.Type == ColType.SystemColumn ?
-          new { text = StringTable.Localize(c.SystemType), value = (int) c.Type, isSysDef = true, fieldType = (int)this.SystemTypeToFieldType(c.SystemType) } :
+          new { text = StringTable.Localize(c.SystemType), value = (int) c.SystemType, isSysDef = true, fieldType = (int)this.SystemTypeToFieldType(c.SystemType) } :
           new { text = c.FieldName, value = fieldDict[c.FieldName].ID, isSysDef = false, fieldType = (int)fieldDict[c.FieldName].Type }
         ));
 

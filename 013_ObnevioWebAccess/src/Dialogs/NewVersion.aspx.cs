@@ -211,7 +211,7 @@ namespace Obnevio.WebAccess.Dialogs
                 {
                     int lfError = ErrorHandler.ConvertToLfError((ex as COMException).ErrorCode);
                     // These converted error codes go to the lost-connection handler with OKClick
-                    // as callback. The repository name has its single quotes escaped for the JS
+                    // as callback. The repository name is escaped for the JS string
                     // literal.
                     if (lfError == 772 ||
                         lfError == 790 ||
@@ -220,7 +220,7 @@ namespace Obnevio.WebAccess.Dialogs
                         m_errorScript = string.Format(@"
                             <script>
                                 waWindow.Obnevio.Exception.lostConnectionFunc('{0}', function() {{ OKClick(); }})
-                            </script>", Repository.Replace("'", "\\'"));
+                            </script>", EncodeJsStringContent(Repository));
 
                         return;
                     }

@@ -229,7 +229,7 @@ namespace Obnevio.WebAccess.Dialogs
             {
                 WebAccessSession session = WebAccessSession.GetSessionObject();
 
-                if (versionControlInfo.IsCheckedOutByMe == false)
+                if (versionControlInfo.IsCheckedOutByMe)
                 {
                     userHasLocked = true;
                 }

@@ -292,8 +292,9 @@ namespace Obnevio.WebAccess.Dialogs
                         {
                             // For a permanent record the warning is set only when the electronic
                             // file extension is PDF, compared case-insensitively by upper-casing.
-                            // The cast assumes the record is a document with an electronic file.
-                            bool isPDFDocument = ((LFDocument) en).ElectFile.Extension.ToUpper() == "PDF";
+                            // A record that is not a document, or has no electronic file, gets no warning.
+                            LFDocument doc = en as LFDocument;
+                            bool isPDFDocument = doc != null && doc.ElectFile != null && doc.ElectFile.Extension != null && doc.ElectFile.Extension.ToUpper() == "PDF";
                             transferControl.MayNeedPDFFontWarning = isPDFDocument;
                             accessionControl.MayNeedPDFFontWarning = isPDFDocument;
                         }

@@ -278,7 +278,7 @@ namespace Obnevio.WebAccess.Dialogs
 						docRelString = String.Format("{0}:{1}", link.SourceName, link.TargetName);
 
 					if (cut.TriggerAction == Disposition_Trigger_Action.DispositionTriggerActionDoNotPerformDisposition)
-						linkDocString = StringTable.GetString("FINAL_DISPOSITION");
+						linkDocString = StringTable.GetString("NONE");
 					else
 					{
 						linkDocString = StringTable.GetString("FINAL_DISPOSITION");

@@ -158,7 +158,7 @@ namespace Obnevio.WebAccess.Dialogs
 
                 if (!String.IsNullOrEmpty(m_profile))
                 {
-                    tmpHashAttachDocUrl += "&profile=" + m_profile;
+                    tmpHashAttachDocUrl += "&profile=" + HttpUtility.UrlEncode(m_profile);
                 }
 
                 // The hash goes after the profile parameter so that it stays the last part of the
@@ -196,7 +196,7 @@ namespace Obnevio.WebAccess.Dialogs
 
             string tmpFilename = String.Empty; // Index.aspx or Index.htm
 
-            string tmpRepoName = ea.repositoryName;
+            string tmpRepoName = HttpUtility.UrlEncode(ea.repositoryName);
             int tmpDocId = ea.documentID;
 
             ILFElectFile tmpElectFile = doc.ElectFile;
@@ -331,7 +331,7 @@ namespace Obnevio.WebAccess.Dialogs
                             // mimeType receives the extension, such as "pdf", and that is what the
                             // panel shows.
                             GetMimeType(m_DocumentFormat, out ext, out mimeType);
-                            addPanel(string.Format(m_attachNameFormatter, tmpDoc.Name), mimeType, true);
+                            addPanel(string.Format(m_attachNameFormatter, tmpDoc.Name), mimeType ?? string.Empty, true);
                         }
 
                         // Add electronic attachment
@@ -397,10 +397,18 @@ namespace Obnevio.WebAccess.Dialogs
             }
 
             // Set subject
+            if (subjectAttachment == null && m_attachmentType == EmailAttachmentType.Links)
+            {
+                foreach (EmailAttachmentInfo attachment in attachments)
+                {
+                    subjectAttachment = attachment.documentName;
+                    break;
+                }
+            }
             if (attachments.Count == 1)
             {
-                // The subject is built in every mode, but subjectAttachment is filled only when
-                // the attachment loop ran, so in Preview mode it is null here.
+                // The subject is built in every mode; in Links mode subjectAttachment is taken
+                // from the first attachment's document name.
                 TextBoxSubject.Value = string.Format(StringTable.GetString("DEFAULT_EMAIL_SUBJECT_SINGLE"), subjectAttachment);
             }
             else

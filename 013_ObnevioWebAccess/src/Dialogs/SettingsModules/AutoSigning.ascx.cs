@@ -41,7 +41,10 @@ namespace Obnevio.WebAccess.Dialogs.SettingsModules
             // When the everyone-trustee setting requires auto-signing, both boxes are forced on
             // and auto-signing cannot be unchecked by the user.
             bool banSign = StringUtil.IsYesTrueOrOne(Common.UserSettings.UserSettings.RetrieveAttribute(userSettings.GetEveryoneTrustee, string.Format("[{0}]{1}", "SETTINGS", "AutoSignDocuments")));
-            EnforceNSASuiteB.Checked = StringUtil.IsYesTrueOrOne(userSettings["[SETTINGS]EnforceNSASuiteB"]);
+            if (!IsPostBack)
+            {
+                EnforceNSASuiteB.Checked = StringUtil.IsYesTrueOrOne(userSettings["[SETTINGS]EnforceNSASuiteB"]);
+            }
             if (banSign)
             {
                 SignImportedCheck.Checked = true;
@@ -50,12 +53,18 @@ namespace Obnevio.WebAccess.Dialogs.SettingsModules
             }
             else
             {
-                SignImportedCheck.Checked = StringUtil.IsYesTrueOrOne(userSettings["[SETTINGS]SignOnImport"]);
+                if (!IsPostBack)
+                {
+                    SignImportedCheck.Checked = StringUtil.IsYesTrueOrOne(userSettings["[SETTINGS]SignOnImport"]);
+                }
                 // Auto-signing only applies when signing on import is on; otherwise it is cleared
                 // and disabled.
                 if (SignImportedCheck.Checked)
                 {
-                    AutoSigningCheck.Checked = StringUtil.IsYesTrueOrOne(userSettings["[SETTINGS]AutoSignDocuments"]);
+                    if (!IsPostBack)
+                    {
+                        AutoSigningCheck.Checked = StringUtil.IsYesTrueOrOne(userSettings["[SETTINGS]AutoSignDocuments"]);
+                    }
                 }
                 else
                 {
@@ -65,11 +74,17 @@ namespace Obnevio.WebAccess.Dialogs.SettingsModules
             }
             
 
-            UseDefaultSignature.Checked = StringUtil.IsYesTrueOrOne(userSettings["[SETTINGS]UseDefaultImportSignature"]);
+            if (!IsPostBack)
+            {
+                UseDefaultSignature.Checked = StringUtil.IsYesTrueOrOne(userSettings["[SETTINGS]UseDefaultImportSignature"]);
+            }
             ConfigureSignaturesBttn.Text = StringTable.GetString("CONFIGURE_EXPANDO");
-            tbSigningCertificateThumbprint.Text = userSettings["[SETTINGS]SigningCertificateThumbprint"];
-            tbSigningComment.Text = userSettings["[SETTINGS]SigningComment"];
-            tbSigningImage.Text = userSettings["[SETTINGS]SigningImage"];
+            if (!IsPostBack)
+            {
+                tbSigningCertificateThumbprint.Text = userSettings["[SETTINGS]SigningCertificateThumbprint"];
+                tbSigningComment.Text = userSettings["[SETTINGS]SigningComment"];
+                tbSigningImage.Text = userSettings["[SETTINGS]SigningImage"];
+            }
         }
     }
 }

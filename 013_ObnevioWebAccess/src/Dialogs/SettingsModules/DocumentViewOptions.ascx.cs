@@ -67,16 +67,19 @@ namespace Obnevio.WebAccess.Dialogs.SettingsModules
             OpenEdocReadOnlyCheck.Style["margin-" + dir] = "18px";
 
             // Zoom list values: 0, 1 and 2 are the fit modes; the rest are percentages. Items are
-            // added on every load, including postbacks.
-            ZoomSelect.Items.Add(new ListItem(Obnevio.WebAccess.Resources.StringTable.GetString("FIT_WINDOW"), "0"));
-            ZoomSelect.Items.Add(new ListItem(Obnevio.WebAccess.Resources.StringTable.GetString("FIT_WIDTH"), "1"));
-            ZoomSelect.Items.Add(new ListItem(Obnevio.WebAccess.Resources.StringTable.GetString("FIT_HEIGHT"), "2"));
-            ZoomSelect.Items.Add(new ListItem(Obnevio.WebAccess.Resources.StringTable.GetString("ZOOM_TO_25_PERCENT"), "25"));
-            ZoomSelect.Items.Add(new ListItem(Obnevio.WebAccess.Resources.StringTable.GetString("ZOOM_TO_50_PERCENT"), "50"));
-            ZoomSelect.Items.Add(new ListItem(Obnevio.WebAccess.Resources.StringTable.GetString("ZOOM_TO_75_PERCENT"), "75"));
-            ZoomSelect.Items.Add(new ListItem(Obnevio.WebAccess.Resources.StringTable.GetString("ZOOM_TO_100_PERCENT"), "100"));
-            ZoomSelect.Items.Add(new ListItem(Obnevio.WebAccess.Resources.StringTable.GetString("ZOOM_TO_200_PERCENT"), "200"));
-            ZoomSelect.Items.Add(new ListItem(Obnevio.WebAccess.Resources.StringTable.GetString("ZOOM_TO_400_PERCENT"), "400"));
+            // added only when the list is empty, since postbacks restore them from view state.
+            if (ZoomSelect.Items.Count == 0)
+            {
+                ZoomSelect.Items.Add(new ListItem(Obnevio.WebAccess.Resources.StringTable.GetString("FIT_WINDOW"), "0"));
+                ZoomSelect.Items.Add(new ListItem(Obnevio.WebAccess.Resources.StringTable.GetString("FIT_WIDTH"), "1"));
+                ZoomSelect.Items.Add(new ListItem(Obnevio.WebAccess.Resources.StringTable.GetString("FIT_HEIGHT"), "2"));
+                ZoomSelect.Items.Add(new ListItem(Obnevio.WebAccess.Resources.StringTable.GetString("ZOOM_TO_25_PERCENT"), "25"));
+                ZoomSelect.Items.Add(new ListItem(Obnevio.WebAccess.Resources.StringTable.GetString("ZOOM_TO_50_PERCENT"), "50"));
+                ZoomSelect.Items.Add(new ListItem(Obnevio.WebAccess.Resources.StringTable.GetString("ZOOM_TO_75_PERCENT"), "75"));
+                ZoomSelect.Items.Add(new ListItem(Obnevio.WebAccess.Resources.StringTable.GetString("ZOOM_TO_100_PERCENT"), "100"));
+                ZoomSelect.Items.Add(new ListItem(Obnevio.WebAccess.Resources.StringTable.GetString("ZOOM_TO_200_PERCENT"), "200"));
+                ZoomSelect.Items.Add(new ListItem(Obnevio.WebAccess.Resources.StringTable.GetString("ZOOM_TO_400_PERCENT"), "400"));
+            }
 
             if (!this.Page.IsPostBack)
             {

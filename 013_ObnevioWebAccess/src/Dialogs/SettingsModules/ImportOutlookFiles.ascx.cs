@@ -46,9 +46,12 @@ namespace Obnevio.WebAccess.Dialogs.SettingsModules
 
             AttachmentsLabel.Text = Resources.StringTable.GetString("ATTACHMENTS") + ":";
             // The values 1, 2 and 3 and the item order must match the index checks in LoadValues.
-            AttachmentsDropDown.Items.Add(new ListItem(Resources.StringTable.GetString("ATTACHMENTS_LEAVE_IN"), "1"));
-            AttachmentsDropDown.Items.Add(new ListItem(Resources.StringTable.GetString("ATTACHMENTS_FILE_SEPARATELY"), "2"));
-            AttachmentsDropDown.Items.Add(new ListItem(Resources.StringTable.GetString("ATTACHMENTS_LEAVE_IN_AND_FILE_SEPARATELY"), "3"));
+            if (AttachmentsDropDown.Items.Count == 0)
+            {
+                AttachmentsDropDown.Items.Add(new ListItem(Resources.StringTable.GetString("ATTACHMENTS_LEAVE_IN"), "1"));
+                AttachmentsDropDown.Items.Add(new ListItem(Resources.StringTable.GetString("ATTACHMENTS_FILE_SEPARATELY"), "2"));
+                AttachmentsDropDown.Items.Add(new ListItem(Resources.StringTable.GetString("ATTACHMENTS_LEAVE_IN_AND_FILE_SEPARATELY"), "3"));
+            }
             ApplyFieldsToAttachments.Text = Resources.StringTable.GetString("APPLY_FIELDS_TO_ATTACHMENTS");
             FileDistributionList.Text = Resources.StringTable.GetString("FILE_DISTRIBUTION_LIST");
             TemplateLabel.Text = Resources.StringTable.GetString("TEMPLATES") + ":";

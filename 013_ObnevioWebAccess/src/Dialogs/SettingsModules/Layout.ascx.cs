@@ -45,16 +45,19 @@ namespace Obnevio.WebAccess.Dialogs.SettingsModules
         {
             base.OnLoad(e);
 
-            // A tab counts as shown unless its stored value is explicitly no, false or zero, so a
-            // missing setting leaves it checked.
-            ShowFields.Checked = !StringUtil.IsNoFalseOrZero(m_userSettings["[DocFrame]ShowFieldsTab"]);
-            ShowTags.Checked = !StringUtil.IsNoFalseOrZero(m_userSettings["[DocFrame]ShowTagsTab"]);
-            ShowLinks.Checked = !StringUtil.IsNoFalseOrZero(m_userSettings["[DocFrame]ShowLinksTab"]);
-            // The linked-groups box reads the ShowVersionsTab key, and the versions box reads
-            // ShowVersionHistoryTab.
-            ShowLinkedGroups.Checked = !StringUtil.IsNoFalseOrZero(m_userSettings["[DocFrame]ShowVersionsTab"]);
-            ShowVersions.Checked = !StringUtil.IsNoFalseOrZero(m_userSettings["[DocFrame]ShowVersionHistoryTab"]);
-            ShowDigSigs.Checked = !StringUtil.IsNoFalseOrZero(m_userSettings["[DocFrame]ShowDigitalSignatureTab"]);
+            if (!IsPostBack)
+            {
+                // A tab counts as shown unless its stored value is explicitly no, false or zero, so a
+                // missing setting leaves it checked.
+                ShowFields.Checked = !StringUtil.IsNoFalseOrZero(m_userSettings["[DocFrame]ShowFieldsTab"]);
+                ShowTags.Checked = !StringUtil.IsNoFalseOrZero(m_userSettings["[DocFrame]ShowTagsTab"]);
+                ShowLinks.Checked = !StringUtil.IsNoFalseOrZero(m_userSettings["[DocFrame]ShowLinksTab"]);
+                // The linked-groups box reads the ShowVersionsTab key, and the versions box reads
+                // ShowVersionHistoryTab.
+                ShowLinkedGroups.Checked = !StringUtil.IsNoFalseOrZero(m_userSettings["[DocFrame]ShowVersionsTab"]);
+                ShowVersions.Checked = !StringUtil.IsNoFalseOrZero(m_userSettings["[DocFrame]ShowVersionHistoryTab"]);
+                ShowDigSigs.Checked = !StringUtil.IsNoFalseOrZero(m_userSettings["[DocFrame]ShowDigitalSignatureTab"]);
+            }
 
             ShowFields.Text = StringTable.GetString("FIELDS");
             ShowTags.Text = StringTable.GetString("TAGS");

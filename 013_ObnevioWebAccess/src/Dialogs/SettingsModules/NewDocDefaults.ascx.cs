@@ -37,10 +37,10 @@ namespace Obnevio.WebAccess.Dialogs.SettingsModules
             IncludePdfAnnotsCheck.Text = StringTable.GetString("PRESERVE_PDF_ANNOTATIONS");
             GenerateAsMonochromeCheck.Text = StringTable.GetString("IMPORT_MONOCHROME_IMAGES");
 
-            // The lists are rebuilt on every request, postbacks included, because HtmlSelect items
-            // are repopulated here rather than restored from view state; only the selected values
-            // are restricted to the first load.
-            LoadInputs();
+            // The lists are built only on the first load; on a postback the HtmlSelect items are
+            // restored from view state.
+            if (!Page.IsPostBack)
+                LoadInputs();
             // User-chosen values are applied only on the first load so a postback keeps what the
             // user just picked instead of resetting it to the stored setting.
             if (!Page.IsPostBack)

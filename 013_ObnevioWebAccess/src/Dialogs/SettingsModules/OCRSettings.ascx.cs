@@ -77,9 +77,10 @@ namespace Obnevio.WebAccess.Dialogs.SettingsModules
             ImageRotationAmount.Enabled = ImageEnhancementCheck.Checked && RotateImageCheck.Checked;
             ImageRotationAmount.Attributes["onclick"] = this.ClientID + "_updateDisabled();";
 
-            // A type of 0 matches no item in the 90/180/270 list, so the assignment throws when
-            // automatic rotation is saved.
-            ImageRotationAmountList.SelectedValue = settings.Ocr_RotationType.ToString();
+            // A type of 0 matches no item in the 90/180/270 list, so the selection is made only
+            // when a rotation amount is saved.
+            if (settings.Ocr_RotationType != 0)
+                ImageRotationAmountList.SelectedValue = settings.Ocr_RotationType.ToString();
             ImageRotationAmountList.Enabled = ImageEnhancementCheck.Checked && RotateImageCheck.Checked && ImageRotationAmount.Checked;
                         
             // Line Removal

@@ -41,7 +41,14 @@ namespace Obnevio.WebAccess.Dialogs.SettingsModules
 
             if (CheckUserDocuSignAttribute())
             {
-                LoadValues();
+                if (!Page.IsPostBack)
+                {
+                    LoadValues();
+                }
+                else
+                {
+                    ValidatedEmail = m_userSettings["[SETTINGS]DocuSignEmail"];
+                }
             }
         }
 

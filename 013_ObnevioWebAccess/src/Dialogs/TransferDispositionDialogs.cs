@@ -390,9 +390,9 @@ namespace Obnevio.WebAccess.Dialogs
                 var js = new System.Web.Script.Serialization.JavaScriptSerializer();
                 this.InitialEventData = js.Serialize(eventData);
 
-                // GetEventData returns null for entries that are not record folders. This loop
-                // assumes a list is returned.
-                int eventCount = eventData.Count;
+                // GetEventData returns null for entries that are not record folders. In that case
+                // no event dates are built.
+                int eventCount = eventData == null ? 0 : eventData.Count;
                 LFEventDate[] dates = new LFEventDate[eventCount];
                 for (int i = 0; i < eventCount; i++)
                 {

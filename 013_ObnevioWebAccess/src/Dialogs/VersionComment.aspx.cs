@@ -54,6 +54,11 @@ namespace Obnevio.WebAccess.Dialogs
                 }
             }
 
+            if (doc == null)
+            {
+                return;
+            }
+
             LFVersionControlInfo vci = doc.VersionControlInfo;
             // A checkout by the current user shows the document's comment; otherwise the comment
             // from a lock is shown, if the document is locked.

@@ -220,7 +220,8 @@ namespace Obnevio.WebAccess.Dialogs
 			LFDatabase database = WebAccessSession.ConnectionManager.GetRepositoryByName(reponame);
 
 			// Getting the document
-			LFDocument doc = database.GetEntryByID(id) as LFDocument;
+			LFEntry entry = (LFEntry)database.GetEntryByID(id);
+			LFDocument doc = (entry.EntryType == Entry_Type.ENTRY_TYPE_SHORTCUT) ? ((LFShortcut)entry).EntryReferenced as LFDocument : entry as LFDocument;
 
 			return doc;
 		}
@@ -329,9 +330,9 @@ namespace Obnevio.WebAccess.Dialogs
 		private List<LFSO91Lib.LFDocumentSignature> GetSignaturesByVersion(LFDocument doc, int versionNumber)
 		{
 			var toRet = new List<LFSO91Lib.LFDocumentSignature>();
-			// The version number property is left out of the request, yet each signature's
-			// DocumentVersion is still compared below.
-			LFDocumentSignatureCollection sigs = (LFDocumentSignatureCollection)doc.GetSignatures(Document_Signature_Property.LFDOCSIG_PROP_ALL & ~Document_Signature_Property.LFDOCSIG_PROP_DOC_VERSION_NUMBER);
+			// All properties are requested, including the version number that each signature's
+			// DocumentVersion is compared by below.
+			LFDocumentSignatureCollection sigs = (LFDocumentSignatureCollection)doc.GetSignatures(Document_Signature_Property.LFDOCSIG_PROP_ALL);
 			foreach (LFDocumentSignature sig in sigs)
 			{
 				if (sig.DocumentVersion == versionNumber)

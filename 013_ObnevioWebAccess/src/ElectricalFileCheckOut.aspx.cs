@@ -106,9 +106,9 @@ namespace Obnevio.WebAccess
       LFSingleEntryListing entryListing = (LFSingleEntryListing)db.GetSingleEntryListingByID(id, columns);
 
       var extension = (string)entryListing.get_DatumByColType(1, Column_Type.ElectricFileExtension);
-      // Any non-empty extension turns the option off, even when both rights are held; only an
-      // empty extension keeps it on.
-      if (extension != "")
+      // An empty extension (no electronic file) turns the option off, even when both rights are
+      // held; any non-empty extension keeps it on.
+      if (string.IsNullOrEmpty(extension))
       {
         canCheckInOut = false;
       }

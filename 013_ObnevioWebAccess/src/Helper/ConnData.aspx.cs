@@ -642,9 +642,9 @@ namespace Obnevio.WebAccess.Helper
                 conn = FirstLoggedInRepo.CurrentConnection;
                 localtime = conn.Locale.ToLocalTime(DateTime.Now);
                 TimeSpan ts = localtime - DateTime.Now;
-                // The offset is rounded to whole hours, then turned into minutes. For example, a
-                // 5.5 hour difference becomes 6 × 60 = 360.
-                min = (int)(Math.Floor(Math.Round(ts.TotalHours) * 60));
+                // The offset is rounded to whole minutes. For example, a 5.5 hour difference
+                // becomes 330.
+                min = (int)Math.Round(ts.TotalMinutes);
 
                 // The time zone ID goes inside single quotes without escaping.
                 rsltstr = string.Format("{{ {0}:'{1}' , {2}:{3} }}", "name", conn.Locale.TimeZoneID, "offset", min);

@@ -149,7 +149,7 @@ namespace Obnevio.WebAccess
         {
             // Produces a quoted string with the current request URL and the database name as query
             // values, ready to drop into script.
-            String path = String.Format("\"OpenSearch.aspx?path={0}&db={1}\"", Context.Request.Url, CurrentDatabase.Name);
+            String path = String.Format("\"OpenSearch.aspx?path={0}&db={1}\"", HttpUtility.UrlEncode(Context.Request.Url.ToString()), HttpUtility.UrlEncode(CurrentDatabase.Name));
             return path;
         }
 

@@ -239,11 +239,9 @@ namespace RepAccessInterface
         /// </summary>
         public WebAuditClasses GetAuditingConfiguration()
         {
-            // The account name is resolved through the local machine, so translation depends on
-            // the machine's language and fails with IdentityNotMappedException if it does not
-            // resolve.
-            NTAccount account = new NTAccount("Everyone");
-            TrusteeInfo ti = Trustee.GetInfo((SecurityIdentifier)account.Translate(typeof(SecurityIdentifier)), m_repConn.Session);
+            // Everyone is taken from its well-known SID, so the machine's language does not matter.
+            SecurityIdentifier everyone = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
+            TrusteeInfo ti = Trustee.GetInfo(everyone, m_repConn.Session);
             return (WebAuditClasses)ti.SuccessAuditMask;
         }
 
@@ -253,8 +251,8 @@ namespace RepAccessInterface
         /// </summary>
         public void SetAuditingConfiguration(WebAuditClasses mask)
         {
-            NTAccount account = new NTAccount("Everyone");
-            TrusteeInfo ti = Trustee.GetInfo((SecurityIdentifier)account.Translate(typeof(SecurityIdentifier)), m_repConn.Session);
+            SecurityIdentifier everyone = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
+            TrusteeInfo ti = Trustee.GetInfo(everyone, m_repConn.Session);
             ti.SuccessAuditMask = (AuditClasses)mask;
             ti.Save();
         }

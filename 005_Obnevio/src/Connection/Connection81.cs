@@ -585,8 +585,9 @@ namespace Obnevio.Connection
 		/// <exception cref="System.Runtime.InteropServices.COMException" />
 		public void Terminate()
 		{
-			// Terminate and Dispose are the same operation: the cache is released and then the
-			// connection is closed.
+			// Unlike Dispose, the session is ended whatever TerminateOnClose was: the cache is
+			// released and then the connection is closed.
+			this.TerminateOnClose = true;
 			this.Dispose();
 		}
 

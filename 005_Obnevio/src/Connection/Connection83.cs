@@ -347,6 +347,7 @@ namespace Obnevio.Connection
 		/// </summary>
 		public void Terminate()
 		{
+			this.TerminateOnClose = true;
 			this.Dispose();
 		}
 		public void Update()

@@ -102,6 +102,7 @@ namespace Obnevio.Connection
         /// </summary>
         public void Terminate()
         {
+            this.TerminateOnClose = true;
             this.Dispose();
         }
 

@@ -527,7 +527,7 @@ namespace Obnevio.Workflow.Activities
                     ObnevioDirectorySeparator, (lastPathSeparatorIndex - 1)
                     );
 
-                return entryFullPath.Substring(0, forcedDirectoryTruePathSeparatorIndex);
+                return forcedDirectoryTruePathSeparatorIndex == 0 ? RootDirectoryPath : entryFullPath.Substring(0, forcedDirectoryTruePathSeparatorIndex);
             }
             else
             {

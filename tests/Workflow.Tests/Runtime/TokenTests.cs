@@ -55,6 +55,8 @@ namespace Workflow.Tests.Runtime
 
             Assert.Equal("[]", tokens.ResolveTokens(step, "[%(Missing)]"));
             Assert.Equal("[%(Missing)]", tokens.ResolveTokens(step, null, "[%(Missing)]", false));
+            // bound to an activity that has not run yet: the token is kept like any unknown one
+            Assert.Equal("[%(Lookup_Name#{Lookup.Name}#)]", tokens.ResolveTokens(step, null, "[%(Lookup_Name#{Lookup.Name}#)]", false));
             Assert.Equal("%(Names)", tokens.ResolveTokens(step, "/%(Names)"));
             Assert.Equal("/ann", tokens.ResolveTokens(step, "//%(Names)"));
         }

@@ -47,6 +47,7 @@ namespace Workflow.Tests.Runtime
             WfxParser reparsed = WfxParser.CreateFromSource(parser.Document.OuterXml);
             Assert.False(reparsed.GetParameters().Single().IsMultivalued);
             Assert.Equal("77", reparsed.WorkflowElement["WorkflowBusinessProcessOptions"].GetAttribute("LfProcessId"));
+            Assert.Equal(77, WorkflowBusinessProcessOptions.CreateFromParser(reparsed).LfProcessId);
         }
 
         [Fact]
@@ -60,8 +61,10 @@ namespace Workflow.Tests.Runtime
             Assert.Equal("Unknown workflow type", otherRoot.Data["Details"]);
             Assert.Equal("StateMachineProxy", otherRoot.Data["Type"]);
 
-            // a workflow without parameters has none
-            Assert.Empty(WfxParser.CreateFromSource("<Designer><SequentialWorkflowActivityProxy /></Designer>").GetParameters());
+            // a workflow without parameters or attached properties has none
+            WfxParser plain = WfxParser.CreateFromSource("<Designer><SequentialWorkflowActivityProxy /></Designer>");
+            Assert.Empty(plain.GetParameters());
+            Assert.Null(plain.GetAttachedPropertyElement("EmailServerReferenceCollection", AttachedPropertyType.EmailServers));
         }
     }
 }

@@ -56,5 +56,33 @@ namespace Workflow.Tests.DesignerApp
                 WFSettings.Current.RuleManagerConfirmDeleteRule = confirm;
             }
         }
+
+        [Fact]
+        public void ThePublishingWizardPageSavesTheAddressClearedWhileTerminationEmailsAreOff()
+        {
+            string address = WFSettings.Current.EmailAddressForPublisher;
+            bool subscribe = WFSettings.Current.AutoSubscribeToTerminationEmails;
+            try
+            {
+                WFSettings.Current.EmailAddressForPublisher = "publisher@example.com";
+                WFSettings.Current.AutoSubscribeToTerminationEmails = false;
+                Designer.Run(designer =>
+                {
+                    Designer.WhenShown<OptionsDialog>(dialog =>
+                    {
+                        dialog.SelectPage(typeof(PublishingWizardOptions));
+                        Designer.Find<TextBox>(dialog.SelectedPage, "uxEmail").Text = string.Empty;
+                        Designer.Find<Button>(dialog, "uxOK").PerformClick();
+                    });
+                    Command("Tools.Options");
+                    Assert.Equal(string.Empty, WFSettings.Current.EmailAddressForPublisher);
+                });
+            }
+            finally
+            {
+                WFSettings.Current.EmailAddressForPublisher = address;
+                WFSettings.Current.AutoSubscribeToTerminationEmails = subscribe;
+            }
+        }
     }
 }

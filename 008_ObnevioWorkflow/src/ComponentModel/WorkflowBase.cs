@@ -1131,7 +1131,13 @@ namespace Obnevio.Workflow.ComponentModel
                     if (revisedTokenNames == null)
                     {
                         // Update all the tokens from this activity and easily parse through them.
-                        TokenCollection revisedActivityTokenCollection = activity.GetTokenService().RetrieveActivityTokens(activity);
+                        // A root without a token service has no tokens to rename.
+                        IProxyTokenService tokenService = activity.GetTokenService();
+                        if (tokenService == null)
+                        {
+                            break;
+                        }
+                        TokenCollection revisedActivityTokenCollection = tokenService.RetrieveActivityTokens(activity);
                         revisedTokenNames = new HashSet<string>(StringComparer.CurrentCultureIgnoreCase);
                         foreach (Token token in revisedActivityTokenCollection.GetAllTokens())
                         {

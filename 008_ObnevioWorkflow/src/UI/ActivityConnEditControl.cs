@@ -343,41 +343,48 @@ namespace Obnevio.Workflow.UI
                                 ((IUndo)workflow.UndoManager).BeginTransaction();
                             }
 
-                            //Manage.
-                            designer.Manage(options);
-                            // The list is reloaded because the dialog may have added or removed
-                            // profiles. The selection is then restored by ProfileId rather than by
-                            // reference.
-                            this.RefreshProfiles();
-
-                            //Re-select selected profile.
-                            if (options.SelectedProperty != null
-                                && options.SelectedProperty is WorkflowConnectionProfile)
+                            try
                             {
-                                WorkflowConnectionProfile target = options.SelectedProperty as WorkflowConnectionProfile;
+                                //Manage.
+                                designer.Manage(options);
+                                // The list is reloaded because the dialog may have added or removed
+                                // profiles. The selection is then restored by ProfileId rather than by
+                                // reference.
+                                this.RefreshProfiles();
 
-                                for (int i = 0; i < this.uxProfiles.Items.Count; i++)
+                                //Re-select selected profile.
+                                if (options.SelectedProperty != null
+                                    && options.SelectedProperty is WorkflowConnectionProfile)
                                 {
-                                    WorkflowConnectionProfile profile = this.uxProfiles.Items[i] as WorkflowConnectionProfile;
+                                    WorkflowConnectionProfile target = options.SelectedProperty as WorkflowConnectionProfile;
 
-                                    if (profile != null
-                                        && profile.ProfileId == target.ProfileId)
+                                    for (int i = 0; i < this.uxProfiles.Items.Count; i++)
                                     {
-                                        // Setting SelectedIndex raises SelectedIndexChanged, which
-                                        // saves the chosen id into Value inside the open undo
-                                        // transaction.
-                                        this.uxProfiles.SelectedIndex = i;
-                                        break;
+                                        WorkflowConnectionProfile profile = this.uxProfiles.Items[i] as WorkflowConnectionProfile;
+
+                                        if (profile != null
+                                            && profile.ProfileId == target.ProfileId)
+                                        {
+                                            // Setting SelectedIndex raises SelectedIndexChanged, which
+                                            // saves the chosen id into Value inside the open undo
+                                            // transaction.
+                                            this.uxProfiles.SelectedIndex = i;
+                                            break;
+                                        }
                                     }
                                 }
                             }
-
-                            if (workflow != null
-                                && workflow.UndoManager != null)
+                            finally
                             {
-                                string text = string.Format(Resources.UndoTransaction_PropertyChanged, Resources.WorkflowProfilesDisplayName, ((IActivityProxyEx)workflow.RootActivity).DisplayName);
+                                // The transaction is ended even when the designer or the selection
+                                // throws.
+                                if (workflow != null
+                                    && workflow.UndoManager != null)
+                                {
+                                    string text = string.Format(Resources.UndoTransaction_PropertyChanged, Resources.WorkflowProfilesDisplayName, ((IActivityProxyEx)workflow.RootActivity).DisplayName);
 
-                                ((IUndo)workflow.UndoManager).EndTransaction(text);
+                                    ((IUndo)workflow.UndoManager).EndTransaction(text);
+                                }
                             }
                         }
                     }

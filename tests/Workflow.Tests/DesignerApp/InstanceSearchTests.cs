@@ -153,6 +153,28 @@ namespace Workflow.Tests.DesignerApp
             });
         }
 
+        [Fact]
+        public void TheTokensOfTheActivitiesLeftSelectedAreShown()
+        {
+            Designer.Run(designer =>
+            {
+                Search(designer).RunSearch(new SearchFilterOptions { WorkflowName = "Invoice Approval" });
+                InstanceDetails details = Open(designer, @"\Invoices\INV-1001");
+                TabControl tabs = Designer.Find<TabControl>(details, "uxTabContainer");
+                tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(p => p.Text == "Token");
+                ListBox activities = Designer.Find<ListBox>(tabs.SelectedTab, "uxActivityListBox");
+                DataGridView tokens = Designer.Find<DataGridView>(tabs.SelectedTab, "uxGrid");
+                Func<string, int> item = name => activities.Items.Cast<object>().ToList().FindIndex(i => i.ToString().StartsWith(name + " - "));
+                // Review, then Manager with it, then Review alone again
+                activities.ClearSelected();
+                activities.SetSelected(item("Review"), true);
+                activities.SetSelected(item("Manager"), true);
+                Assert.Equal(3, tokens.RowCount);
+                activities.SetSelected(item("Manager"), false);
+                Assert.Equal(new[] { "Amount 1200", "Vendor Acme Supplies" }, tokens.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + " " + r.Cells[1].Value).OrderBy(t => t));
+            });
+        }
+
         private static System.Collections.Generic.IEnumerable<SearchFilter> SavedSearches()
         {
             return Obnevio.Workflow.Actions.UtilityActions.RetrieveUserSearchFilters(Environment.UserName, false);

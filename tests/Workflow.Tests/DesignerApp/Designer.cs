@@ -98,15 +98,16 @@ namespace Workflow.Tests.DesignerApp
         }
 
         /// <summary>
-        /// Handles the next dialog of the type (and title, when given) shown on the window thread
-        /// (as the user would), from a timer that runs inside the dialog's own message loop.
+        /// Handles the next dialog of the type (and title, and what the match asks, when given)
+        /// shown on the window thread (as the user would), from a timer that runs inside the
+        /// dialog's own message loop.
         /// </summary>
-        public static void WhenShown<T>(Action<T> handle, string title = null) where T : Form
+        public static void WhenShown<T>(Action<T> handle, string title = null, Func<T, bool> match = null) where T : Form
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += delegate
             {
-                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (title == null || f.Text == title));
+                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (title == null || f.Text == title) && (match == null || match(f)));
                 if (dialog != null)
                 {
                     timer.Stop();

@@ -556,6 +556,54 @@ namespace Workflow.Tests.DesignerApp
         }
 
         [Fact]
+        public void AFolderMapRootsTheTypedFolderAndAsksBeforeOKDropsARowWithoutOne()
+        {
+            Designer.Run(designer =>
+            {
+                Command("File.New");
+                IAttachedPropertyContainer root = (IAttachedPropertyContainer)designer.CurrentDocument.Workflow.RootActivity;
+                WorkflowFolderMap inboxes = new WorkflowFolderMap();
+                inboxes.SetMap(new TrusteeFolderMap { Name = "Inboxes", Items = new List<TrusteeFolderMapItem> { new TrusteeFolderMapItem(@"localhost\admin", string.Empty) } });
+                root.GetFolderMaps(true).Add(inboxes);
+                Select(designer, (IActivityProxyEx)root);
+                PropertiesPane pane = Pane(designer);
+                pane.ActiveCategory = "Advanced";
+                EditPanelControlBase objects = pane.GetEditControl("AttachedProperties");
+                ComboBox types = Designer.Find<ComboBox>(objects, "uxTypes");
+                types.SelectedIndex = types.Items.Cast<object>().Select(type => type.ToString()).ToList().IndexOf("Folder Collections");
+                Designer.WaitFor(() => Designer.Find<ListBox>(objects, "uxProperties").Items.Count == 1);
+
+                bool asked = false;
+                Designer.WhenShown<GenericManagerDialog>(dialog =>
+                {
+                    Designer.Find<ListView>(dialog, "uxLocalItems").Items[0].Selected = true;
+                    Designer.WhenShown<FolderMappingDialog>(map =>
+                    {
+                        // OK while the row has no folder: the user is warned and keeps the dialog
+                        Designer.WhenShown<Form>(box =>
+                        {
+                            asked = true;
+                            box.DialogResult = DialogResult.No;
+                        }, map.Text, box => box.GetType().DeclaringType == typeof(MessageBox));
+                        Designer.Find<Button>(map, "uxOK").PerformClick();
+                        if (asked)
+                        {
+                            // the folder is typed without its leading backslash
+                            Designer.Find<TokenTextboxWithMenu>(map, "uxFolder").TextBox.Text = "Inbox";
+                            Designer.Find<Button>(map, "uxOK").PerformClick();
+                        }
+                    });
+                    Designer.Find<Button>(dialog, "uxEditLocal").PerformClick();
+                    Designer.Find<Button>(dialog, "uxOK").PerformClick();
+                });
+                ClickLink(objects, "uxManage");
+                Assert.True(asked);
+                TrusteeFolderMapItem row = root.GetFolderMaps(false).Single().GetMap(null, null).Items.Single();
+                Assert.Equal(@"\Inbox", row.Folder);
+            });
+        }
+
+        [Fact]
         public void ParametersAreEditedThroughTheirLink()
         {
             Designer.Run(designer =>

@@ -273,7 +273,7 @@ namespace Obnevio.Workflow.UI
         /// </summary>
         /// <value><c>true</c> if the textbox supports the option to go to a token definition otherwise, <c>false</c>.</value>
         [Category("TokenTextBox")]
-        [DefaultValue(true)]
+        [DefaultValue(false)]
         public bool SupportsGoToDefinition
         {
             get

@@ -201,10 +201,10 @@ namespace Obnevio.Workflow.UI
         /// </value>
         /// <remarks>
         /// <para>If this setting is set to true, the go to definition is
-        /// available. The default setting is true.</para>
+        /// available. The default setting is false.</para>
         /// </remarks>
         [Category("TokenTextBox")]
-        [DefaultValue(true)]
+        [DefaultValue(false)]
         public bool SupportsGoToDefinition
         {
             set

@@ -218,7 +218,7 @@ namespace Obnevio.Custom.Activities.UI
 		/// 	<c>true</c> if [supports go to definition]; otherwise, <c>false</c>.
 		/// </value>
 		[Category("Appearance")]
-		[DefaultValue(true)]
+		[DefaultValue(false)]
 		public bool SupportsGoToDefinition
 		{
 			get

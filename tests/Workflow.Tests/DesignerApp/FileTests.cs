@@ -6,12 +6,14 @@ using System.Linq;
 using System.Windows.Forms;
 using Obnevio.Workflow;
 using Obnevio.Workflow.Actions;
+using Obnevio.Workflow.Activities.Proxies;
 using Obnevio.Workflow.ComponentModel;
 using Obnevio.Workflow.ComponentModel.Parser;
 using Obnevio.Workflow.Objects;
 using Obnevio.Workflow.UI;
 using Xunit;
 using static Workflow.Tests.DesignerApp.DesignTests;
+using static Workflow.Tests.DesignerApp.PropertiesPaneTests;
 
 namespace Workflow.Tests.DesignerApp
 {
@@ -72,6 +74,33 @@ namespace Workflow.Tests.DesignerApp
                 });
                 // the runtime reads the same file
                 Assert.Equal("SequentialWorkflowActivityProxy", WfxParser.CreateFromFile(path).WorkflowElement.Name);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void AWorkflowMarkedReadOnlyOpensReadOnly()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "designer-" + Path.GetRandomFileName() + ".wfx");
+            try
+            {
+                Designer.Run(designer =>
+                {
+                    Command("File.New");
+                    AddFromToolbox(designer, "Sequence");
+                    // the workflow's properties mark it read-only, and it is saved so
+                    ((SequentialWorkflowActivityProxy)designer.CurrentDocument.Workflow.RootActivity).ReadOnly = true;
+                    designer.SaveWorkflow(designer.CurrentDocument, path);
+
+                    IWorkflowUIDocument opened = designer.OpenWorkflow(path);
+                    Assert.True(opened.WorkflowUI.ReadOnly);
+                    // the properties pane doesn't let the name of its activity be changed
+                    Select(designer, opened.Workflow.RootActivity.Children[0]);
+                    Assert.True(Pane(designer).GetEditControl("DisplayName").ReadOnly);
+                });
             }
             finally
             {

@@ -109,7 +109,7 @@ namespace Obnevio.WebAccessHandlers
         {
             try
             {
-                return doc.VersionControlInfo.VersionHistory.Count;
+                return doc.VersionControlInfo.VersionHistory.LatestVersionNumber;
             }
             catch (Exception)
             {
@@ -181,7 +181,7 @@ namespace Obnevio.WebAccessHandlers
             }
             else if (doc.VersionControlInfo != null && doc.VersionControlInfo.IsVersionControlled)
             {
-                int ver = doc.VersionControlInfo.VersionHistory.Count;
+                int ver = doc.VersionControlInfo.VersionHistory.LatestVersionNumber;
                 bytes = (byte[])db.GetDocumentManifestByIDAndVersionNumber(id, ver, manifestSigs);
             }
             else

@@ -630,7 +630,7 @@ namespace Obnevio.WebAccess
                 foreach (IAutoLogon profile in profiles)
                 {
                     int loginType = (profile.PromptForLogin) ? 2 : (string.IsNullOrEmpty(profile.UserName)) ? 0 : 1;
-                    string profileString = string.Format("'{0}' : {{ profileName : '{0}' , loginType : {1} , userName : '{2}' }}", profile.ProfileName.Replace("'", "\\'"), loginType, profile.UserName.Replace("'", "\\'"));
+                    string profileString = string.Format("'{0}' : {{ profileName : '{0}' , loginType : {1} , userName : '{2}' }}", HttpUtility.JavaScriptStringEncode(profile.ProfileName), loginType, profile.UserName.Replace("'", "\\'"));
                     profileList.Add(profileString);
                 }
 

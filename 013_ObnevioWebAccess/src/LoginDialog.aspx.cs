@@ -486,7 +486,7 @@ namespace Obnevio.WebAccess
                // Profile and user names are escaped for single-quoted JavaScript literals. A null
                // UserName here would throw.
                string profile = String.Format("'{0}' : {{ profileName : '{0}' , loginType : {1} , userName : '{2}' }}",
-                                              profileSetting.ProfileName.Replace("'", "\\'"),
+                                              HttpUtility.JavaScriptStringEncode(profileSetting.ProfileName),
                                               loginType,
                                               profileSetting.UserName.Replace("'", "\\'")
                );

@@ -85,7 +85,8 @@ namespace Obnevio.WebAccess
             {
                 // calculate the path to the web access root dynamically, without any 
                 // configuration
-                if (string.IsNullOrEmpty(Request.QueryString["is"]))
+                if (string.IsNullOrEmpty(Request.QueryString["is"])
+                    || (Request.UrlReferrer != null && !string.Equals(Request.UrlReferrer.Host, Request.Url.Host, StringComparison.OrdinalIgnoreCase)))
                 {
                     // we were loaded from WA (not docbrowse).
                     // The number of levels in is from the root

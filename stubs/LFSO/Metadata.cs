@@ -52,6 +52,8 @@ namespace LFSO91Lib
             if (v == null || v is DBNull) return null;
             if (v is object[] && F.MultiValued) return ((object[])v).Select(Convert).Where(x => x != null).ToArray();
             if (v is string[] && F.MultiValued) return ((string[])v).Select(x => Convert(x)).Where(x => x != null).ToArray();
+            // a single-valued field given as a list of values takes the first
+            if (v is object[] && !F.MultiValued) return ((object[])v).Length == 0 ? null : Convert(((object[])v)[0]);
             var s = v as string;
             if (s == "") return null;
             try

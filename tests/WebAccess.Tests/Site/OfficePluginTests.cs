@@ -1,0 +1,52 @@
+using System;
+using System.Globalization;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+
+namespace WebAccess.Tests.SiteJobs {
+    /// <summary>The Office plug-in's web service (App_Services/OfficeIntegrationService.asmx), called over SOAP as the plug-in calls it.</summary>
+    [Collection("Web Access site")]
+    public class OfficePluginTests {
+        readonly SiteHost m_host;
+
+        public OfficePluginTests(WebSite site) {
+            m_host = site.Host;
+        }
+
+        Reply Soap(string method, string arguments) {
+            const string ns = "http://www.vendor.example/webservices/webaccess8/";
+            string envelope = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap12:Envelope xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" "
+                + "xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:soap12=\"http://www.w3.org/2003/05/soap-envelope\"><soap12:Body>"
+                + "<" + method + " xmlns=\"" + ns + "\">" + arguments + "</" + method + "></soap12:Body></soap12:Envelope>";
+            Reply reply = m_host.Service("App_Services/OfficeIntegrationService.asmx", "application/soap+xml; charset=utf-8; action=\"" + ns + method + "\"", envelope);
+            Assert.Equal(200, reply.Status);
+            return reply;
+        }
+
+        // the culture the site gives the requests of a user whose language is British English (Global.asax)
+        static CultureInfo s_siteCulture;
+        static void British() { s_siteCulture = Thread.CurrentThread.CurrentCulture; Thread.CurrentThread.CurrentCulture = new CultureInfo("en-GB"); }
+        static void Restore() { Thread.CurrentThread.CurrentCulture = s_siteCulture; }
+
+        [Fact]
+        public void ADateThePluginSendsBackAsItReadItKeepsItsDayAndMonthOnADayFirstSite() {
+            m_host.LogIn("admin", "admin");
+            int document = m_host.Import(m_host.NewProjectFolder("Plug-in " + Guid.NewGuid().ToString("N")), "letter.txt", Encoding.UTF8.GetBytes("Dear"));
+            string args = "<repositoryName>Repository</repositoryName><entryId>" + document + "</entryId>";
+            m_host.Domain.DoCallBack(British);
+            try {
+                // the plug-in sends a date back in the form GetEntryMetadata gave it: month first (4 March 2024)
+                Reply set = Soap("SetEntryMetadata", args + "<metadata><EmptyTemplate>false</EmptyTemplate><TemplateName>General</TemplateName><FieldValues><OPFieldValue>"
+                    + "<FieldName>Document Date</FieldName><FieldType>Date</FieldType><FieldValue><anyType xsi:type=\"xsd:string\">03/04/2024 00:00:00</anyType></FieldValue>"
+                    + "</OPFieldValue></FieldValues><Options>Fields Template</Options></metadata>");
+                Assert.Contains("<SetEntryMetadataResult><Success>true</Success>", set.Body);
+                Reply get = Soap("GetEntryMetadata", args);
+                Assert.Equal("03/04/2024 00:00:00", Regex.Match(get.Body, "<FieldName>Document Date</FieldName><FieldType>Date</FieldType><FieldValue><anyType [^>]*>([^<]*)<").Groups[1].Value);
+            } finally {
+                m_host.Domain.DoCallBack(Restore);
+            }
+        }
+    }
+}

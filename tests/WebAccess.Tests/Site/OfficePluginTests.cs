@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -46,6 +47,23 @@ namespace WebAccess.Tests.SiteJobs {
                 Assert.Equal("03/04/2024 00:00:00", Regex.Match(get.Body, "<FieldName>Document Date</FieldName><FieldType>Date</FieldType><FieldValue><anyType [^>]*>([^<]*)<").Groups[1].Value);
             } finally {
                 m_host.Domain.DoCallBack(Restore);
+            }
+        }
+
+        [Fact]
+        public void GivesThePluginTheSigningImageChosenForImports() {
+            m_host.LogIn("admin", "admin");
+            string image = Path.Combine(Path.GetTempPath(), "signature-" + Guid.NewGuid().ToString("N") + ".png");
+            byte[] png = SiteSteps.Png(40, 30);
+            File.WriteAllBytes(image, png);
+            try {
+                Assert.Equal("{\"d\":true}", m_host.Call("SigningService", "SetImportAutoSigningSettings",
+                    "{\"repository\":\"Repository\",\"certThumbprint\":\"\",\"signingComment\":\"\",\"signingImagePath\":" + SiteSteps.Q(image) + "}").Body);
+                // a small PNG within the size limits is given as it is
+                Reply settings = Soap("GetSettings", "<repositoryName>Repository</repositoryName>");
+                Assert.Equal(Convert.ToBase64String(png), Regex.Match(settings.Body, "<ImportSigningImage>([^<]*)</ImportSigningImage>").Groups[1].Value);
+            } finally {
+                File.Delete(image);
             }
         }
     }

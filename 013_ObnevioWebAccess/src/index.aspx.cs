@@ -698,9 +698,8 @@ namespace Obnevio.WebAccess
                 LFConnection conn = CurrentDatabase.CurrentConnection;
                 var curTime = conn.Locale.ToLocalTime(DateTime.Now);
                 var diff = curTime - DateTime.Now;
-                // Offset is rounded to whole hours and given in minutes: a 5.5 hour difference
-                // rounds to 6 and gives 360.
-                int off = (int)Math.Floor(Math.Round(diff.TotalHours) * 60);
+                // Offset is rounded to whole minutes: a 5.5 hour difference gives 330.
+                int off = (int)Math.Round(diff.TotalMinutes);
                 s = String.Format("{{ {0}:'{1}' , {2}:{3} }}", 
                     "name", conn.Locale.TimeZoneID, "offset", off);
             }

@@ -578,13 +578,12 @@ namespace Obnevio.WebAccess
             {
                 LFConnection Conn = CurrentDatabase.CurrentConnection;
 
-                // The offset is the locale time minus server time, rounded to whole hours and
-                // converted to minutes. A difference of 2.02 hours gives 120. Math.Round rounds
-                // halves to even, so 5.5 hours gives 360.
+                // The offset is the locale time minus server time, rounded to whole minutes. A
+                // difference of 5.5 hours gives 330.
                 DateTime LocTime = ((ILFLocale)Conn.Locale).ToLocalTime(DateTime.Now);
                 DateTime ServerTime = DateTime.Now;
                 TimeSpan now = LocTime - ServerTime;
-                int OffSetInMin = (int)Math.Floor(Math.Round(now.TotalHours) * 60);
+                int OffSetInMin = (int)Math.Round(now.TotalMinutes);
 
                 str = string.Format("{{ {0}:'{1}' , {2}:{3} }}",
                             "name", ((ILFLocale)Conn.Locale).TimeZoneID,     // always escape ':

@@ -246,7 +246,7 @@ namespace Obnevio.WebAccess.Light
         {
             LinkUrlObject linkObject = new LinkUrlObject();
             string subLocation = string.Empty;
-            string databaseName = ea.repositoryName;
+            string databaseName = HttpUtility.UrlEncode(ea.repositoryName);
             int documentId = ea.documentID;
             ILFElectFile ilfElectFile = ((ILFDocument)doc).ElectFile;
             ILFDocumentPageStats ilfPageStats = ((ILFDocument)doc).PageStats;
@@ -766,7 +766,7 @@ namespace Obnevio.WebAccess.Light
                             string baseUrl = url.baseUrl + "{0}" + url.hashValue;
 
                             string fullLink = String.Format(baseUrl,
-                                string.IsNullOrEmpty(this.ProfileDropDown.SelectedValue) ? "" : string.Format("&profile={0}", ProfileDropDown.SelectedValue));
+                                string.IsNullOrEmpty(this.ProfileDropDown.SelectedValue) ? "" : string.Format("&profile={0}", HttpUtility.UrlEncode(ProfileDropDown.SelectedValue)));
 
                             msg.Body += string.Format("<a href=\"{0}\">{1}</a>", Server.HtmlEncode(fullLink), Server.HtmlEncode(((ILFDocument)workDocument).DisplayName));
                             msg.Body = msg.Body.Replace("\r\n", "<br/>");

@@ -21,75 +21,88 @@ namespace Obnevio.WebAccess.Dialogs.SettingsModules
         private static readonly int COMMON_LANGUAGES = 7;
         protected override void OnLoad(EventArgs e)
         {
-            // Lists are rebuilt on every load, so the saved settings are applied again over
-            // anything posted back.
+            // Lists are built and the saved settings applied on the first load only, so a
+            // postback keeps what was posted.
             base.OnLoad(e);
 
             string repName = Request.QueryString["db"];
             ConnectionManager mgr = WebAccessSession.GetSessionObject().ConnectionManager;
             UserSettings settings = mgr.GetUserSettings(mgr.GetRepositoryByName(repName));
 
-            // populate lists and selection
-            PopulateLists(settings);
+            if (!IsPostBack)
+            {
+                // populate lists and selection
+                PopulateLists(settings);
 
-            // OCR Optimization
-            OcrOptimizationList.SelectedValue = settings.Ocr_Optimization.ToString();
+                // OCR Optimization
+                OcrOptimizationList.SelectedValue = settings.Ocr_Optimization.ToString();
+            }
 
             // De-columnize
             DecolumnizeCheck.Text = StringTable.GetString("DECOLUMNIZE");
             // The Enabled values below set only the first render state. The onclick handlers
             // refresh them on the client through a script named after ClientID.
-            DecolumnizeCheck.Checked = settings.Ocr_Decolumnize;
+            if (!IsPostBack)
+                DecolumnizeCheck.Checked = settings.Ocr_Decolumnize;
 
             // Perform Image Enhancement
             ImageEnhancementCheck.Text = StringTable.GetString("PERFORM_IMAGE_ENHANCEMENT");
-            ImageEnhancementCheck.Checked = settings.Ocr_PerformImageEnhancement;
+            if (!IsPostBack)
+                ImageEnhancementCheck.Checked = settings.Ocr_PerformImageEnhancement;
             ImageEnhancementPanel.Enabled = ImageEnhancementCheck.Checked;
             ImageEnhancementCheck.Attributes["onclick"] = this.ClientID + "_updateDisabled();";
 
             // Deskew Images
             DeskewImageCheck.Text = StringTable.GetString("DESKEW_IMAGE");
-            DeskewImageCheck.Checked = settings.Ocr_Deskew;
+            if (!IsPostBack)
+                DeskewImageCheck.Checked = settings.Ocr_Deskew;
 
             // Speckle Removal
             DespeckleImageCheck.Text = StringTable.GetString("DESPECKLE_IMAGE");
-            DespeckleImageCheck.Checked = settings.Ocr_Despeckle;
+            if (!IsPostBack)
+                DespeckleImageCheck.Checked = settings.Ocr_Despeckle;
             DespeckleImageCheck.Attributes["onclick"] = this.ClientID + "_updateDisabled();";
             
             // Must run after PopulateLists. A saved value outside 1 to 10 would make the
             // assignment throw.
-            SpeckleSizeList.SelectedValue = settings.Ocr_SpeckleSize.ToString();
+            if (!IsPostBack)
+                SpeckleSizeList.SelectedValue = settings.Ocr_SpeckleSize.ToString();
             SpeckleSizeList.Enabled = ImageEnhancementCheck.Checked && DespeckleImageCheck.Checked;
 
             // Rotate Image
             RotateImageCheck.Text = StringTable.GetString("ROTATE_IMAGE");
-            RotateImageCheck.Checked = settings.Ocr_RotateImage;
+            if (!IsPostBack)
+                RotateImageCheck.Checked = settings.Ocr_RotateImage;
             RotateImageCheck.Attributes["onclick"] = this.ClientID + "_updateDisabled();";
             
             ImageRotationAuto.Text = StringTable.GetString("AUTOMATICALLY");
             // Rotation type 0 means automatic. Any other value is taken as a rotation in degrees.
-            ImageRotationAuto.Checked = settings.Ocr_RotationType == 0;
+            if (!IsPostBack)
+                ImageRotationAuto.Checked = settings.Ocr_RotationType == 0;
             ImageRotationAuto.Enabled = ImageEnhancementCheck.Checked && RotateImageCheck.Checked;
             ImageRotationAuto.Attributes["onclick"] = this.ClientID + "_updateDisabled();";
 
             ImageRotationAmount.Text = StringTable.GetString("IMAGE_ROTATION_AMOUNT_PROMPT");
-            ImageRotationAmount.Checked = (settings.Ocr_RotationType != 0);
+            if (!IsPostBack)
+                ImageRotationAmount.Checked = (settings.Ocr_RotationType != 0);
             ImageRotationAmount.Enabled = ImageEnhancementCheck.Checked && RotateImageCheck.Checked;
             ImageRotationAmount.Attributes["onclick"] = this.ClientID + "_updateDisabled();";
 
             // A type of 0 matches no item in the 90/180/270 list, so the selection is made only
             // when a rotation amount is saved.
-            if (settings.Ocr_RotationType != 0)
+            if (!IsPostBack && settings.Ocr_RotationType != 0)
                 ImageRotationAmountList.SelectedValue = settings.Ocr_RotationType.ToString();
             ImageRotationAmountList.Enabled = ImageEnhancementCheck.Checked && RotateImageCheck.Checked && ImageRotationAmount.Checked;
                         
             // Line Removal
             LineRemovalHorizontalCheck.Text = StringTable.GetString("LINE_REMOVAL_HORIZONTAL");
-            LineRemovalHorizontalCheck.Checked = settings.Ocr_HorizLineRemoval;
+            if (!IsPostBack)
+                LineRemovalHorizontalCheck.Checked = settings.Ocr_HorizLineRemoval;
             LineRemovalHorizontalCheck.Enabled = ImageEnhancementCheck.Checked;
 
             LineRemovalVerticalCheck.Text = StringTable.GetString("LINE_REMOVAL_VERTICAL");
-            LineRemovalVerticalCheck.Checked = settings.Ocr_VertLineRemoval;
+            if (!IsPostBack)
+                LineRemovalVerticalCheck.Checked = settings.Ocr_VertLineRemoval;
             LineRemovalVerticalCheck.Enabled = ImageEnhancementCheck.Checked;
 
         }

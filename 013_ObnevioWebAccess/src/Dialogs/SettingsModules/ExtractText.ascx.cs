@@ -34,12 +34,19 @@ namespace Obnevio.WebAccess.Dialogs.SettingsModules
                 string RepositoryName = Request.QueryString[ "db" ];
                 ConnectionManager cm = WebAccessSession.GetSessionObject().ConnectionManager;
                 UserSettings us = cm.GetUserSettings(cm.GetRepositoryByName(RepositoryName));
-                NativeButton.Checked = us.UseNativePdfTextExtract;
-                // The two radio buttons are set as opposites, so exactly one of them is checked.
-                IFilterButton.Checked = !NativeButton.Checked;
+                // The stored values are shown on the first load only; a postback keeps the posted ones.
+                if (!Page.IsPostBack)
+                {
+                    NativeButton.Checked = us.UseNativePdfTextExtract;
+                    // The two radio buttons are set as opposites, so exactly one of them is checked.
+                    IFilterButton.Checked = !NativeButton.Checked;
+                }
 
                 AutomaticallyExtractCheck.Text = StringTable.GetString("AUTO_EXTRA_TEXT");
-                AutomaticallyExtractCheck.Checked = us.AutoExtractTextForOP;
+                if (!Page.IsPostBack)
+                {
+                    AutomaticallyExtractCheck.Checked = us.AutoExtractTextForOP;
+                }
 
 			}
 			#endregion

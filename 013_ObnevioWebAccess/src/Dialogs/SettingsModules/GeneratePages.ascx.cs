@@ -33,10 +33,14 @@ namespace Obnevio.WebAccess.Dialogs.SettingsModules
             UserSettings us = session.ConnectionManager.GetUserSettings(db);
 
             PreserveAnnotationsCheck.Text = StringTable.GetString("PRESERVE_PDF_ANNOTATIONS");
-            PreserveAnnotationsCheck.Checked = us.IncludePdfAnnotsWhenGeneratingPages;
-
             GeneratePagesAsMonochromeCheck.Text = StringTable.GetString("GENERATE_PAGES_AS_MONOCHROME");
-            GeneratePagesAsMonochromeCheck.Checked = us.GeneratePagesAsMonochrome;
+
+            // The stored values are shown on the first load only; a postback keeps the posted ones.
+            if (!Page.IsPostBack)
+            {
+                PreserveAnnotationsCheck.Checked = us.IncludePdfAnnotsWhenGeneratingPages;
+                GeneratePagesAsMonochromeCheck.Checked = us.GeneratePagesAsMonochrome;
+            }
 
         }
         #endregion

@@ -40,12 +40,11 @@ namespace Obnevio.WebAccess.Dialogs.SettingsModules
 
 
 
-            // Items are rebuilt on every request, postbacks included, because HtmlSelect options
-            // are not kept between requests and the posted value must match an existing option.
-            LoadInputs();
-
+            // The lists are built only on the first load; on a postback the HtmlSelect items are
+            // restored from view state.
             if (!Page.IsPostBack)
             {
+                LoadInputs();
                 LoadValues();
             }
 

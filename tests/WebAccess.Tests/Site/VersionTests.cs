@@ -41,6 +41,18 @@ namespace WebAccess.Tests.SiteJobs {
         }
 
         [Fact]
+        public void TheVersionDetailsOpenThroughAShortcutToTheDocument() {
+            Host.LogIn("admin", "admin");
+            int document = Versioned("first draft"), folder = NewFolder("\\Projects", Unique("Shortcuts"));
+            Assert.Equal("{\"d\":true}", Host.Call("ActionsWebService", "NewShortcut",
+                "{\"repoName\":\"Repository\",\"parentFolderId\":\"" + folder + "\",\"entryIds\":\"" + document + "\",\"entryCount\":1}").Body);
+
+            Reply details = Host.Page("Dialogs/VersioningDetails.aspx", "r=Repository&i=" + Rows(folder).Single()["id"] + "&v=1", null);
+            Assert.Equal(200, details.Status);
+            Assert.Contains("value=\"first draft\" name=\"VersionDetailsEditor$CommentTextBox\"", details.Body);
+        }
+
+        [Fact]
         public void SavesNoVersionWhileAnotherUserHoldsTheCheckOut() {
             Host.LogIn("jdoe", "jdoe");
             int document = Versioned("draft");

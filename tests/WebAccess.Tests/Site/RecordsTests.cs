@@ -33,6 +33,7 @@ namespace WebAccess.Tests.SiteJobs {
             int record = ImportFile(folder, "memo.txt", Encoding.UTF8.GetBytes("memo"));
             Assert.Equal(200, Host.Page("Dialogs/RecordManagement.aspx", "dialog=myDialog&r=Repository&i=" + folder, null).Status);
             Assert.Equal(200, Host.Page("Dialogs/VitalRecord.aspx", "dialog=myDialog&db=Repository&id=" + record, null).Status);
+            Assert.Equal(200, Host.Page("Dialogs/EventProjection.aspx", "db=Repository&id=" + record, null).Status);
             Reply plan = Host.Page("RMFilePlan.aspx", "r=Repository&t=1&i=" + folder, null);
             Assert.Contains("<li><b>Cutoff criterion</b>: Contract ended</li>", plan.Body);
             Assert.EndsWith("</html>", plan.Body);

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Obnevio.WebAccess.Resources;
 using Xunit;
@@ -25,6 +27,29 @@ namespace WebAccess.Tests.SiteJobs {
             Assert.Contains("<div>" + StringTable.GetString("RESETTING_CONFIRMATION_DESCRIPTION") + "</div>", resetting.Body);
         }
 
+        /// <summary>Each list of the page: its name and the values of its choices.</summary>
+        static List<string> Choices(Reply page) {
+            return Regex.Matches(page.Body, "<select name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline).Cast<Match>()
+                .Select(list => list.Groups[1].Value + ": " + string.Join(",", Regex.Matches(list.Groups[2].Value, "<option[^>]* value=\"([^\"]*)\"").Cast<Match>().Select(choice => choice.Groups[1].Value)))
+                .ToList();
+        }
+
+        [Fact]
+        public void TheSettingsDialogPostedBackKeepsWhatTheUserChanged() {
+            m_host.LogIn("jdoe", "jdoe");
+            Reply settings = m_host.Page("Dialogs/Settings.aspx", "db=Repository&folid=1", null);
+            Assert.Contains("<input id=\"LayoutSection_ShowFields\" type=\"checkbox\" name=\"LayoutSection$ShowFields\" checked=\"checked\" />", settings.Body);
+            Dictionary<string, string> form = settings.Form();
+            form.Remove("LayoutSection$ShowFields");
+            form["AutoSigningSection$tbSigningComment"] = "Approved";
+
+            Reply posted = m_host.Page("Dialogs/Settings.aspx", "db=Repository&folid=1", form);
+            Assert.Equal(200, posted.Status);
+            Assert.Contains("<input id=\"LayoutSection_ShowFields\" type=\"checkbox\" name=\"LayoutSection$ShowFields\" />", posted.Body);
+            Assert.Contains("value=\"Approved\" name=\"AutoSigningSection$tbSigningComment\"", posted.Body);
+            Assert.Equal(Choices(settings), Choices(posted));
+        }
+
         [Fact]
         public void RegionalSettingsOfferTheTimeZonesAndKeepTheChosenOne() {
             m_host.LogIn("admin", "admin");
@@ -34,6 +59,8 @@ namespace WebAccess.Tests.SiteJobs {
 
             m_host.Post(regional, Fields("TimeZoneList", "Asia/Kolkata", "SaveChangesButton", "Save changes"));
             Assert.Contains("<option selected=\"selected\" value=\"Asia/Kolkata\">(UTC+05:30) Asia/Kolkata</option>", m_host.Page("Light/RegionalSettings.aspx", "db=Repository", null).Body);
+            // the full client is given the zone's offset in minutes
+            Assert.Contains("SettingsTZ:{ name:'Asia/Kolkata' , offset:330 }", m_host.Page("Helper/ConnData.aspx", "db=Repository", null).Body);
             m_host.Post(regional, Fields("TimeZoneList", "", "SaveChangesButton", "Save changes"));
         }
     }

@@ -307,6 +307,16 @@ namespace Obnevio.WebAccess
 
         #endregion
         /// <summary>
+        /// Whether the page was opened with an "is" query value from a page of this same host,
+        /// whose path then gives the base of Web Access.
+        /// </summary>
+        internal static bool IsOpenedFromSameHost(HttpRequest request)
+        {
+            return !String.IsNullOrEmpty(request.QueryString["is"]) && request.UrlReferrer != null
+                && string.Equals(request.UrlReferrer.Host, request.Url.Host, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
         /// Returns the /relative/ path from a Dialog page to the root 
         /// of the web server.
         /// This may not work for static URLs
@@ -315,11 +325,10 @@ namespace Obnevio.WebAccess
         {
             get
             {
-                // Without an "is" query value or a same-host referrer, the result is a relative path with
+                // Unless opened with an "is" query value from this host, the result is a relative path with
                 // one ".." per folder below the app root; for example "Dialogs\Sub\" gives
                 // "../..".
-                if (String.IsNullOrEmpty(Request.QueryString["is"]) || Request.UrlReferrer == null
-                    || !string.Equals(Request.UrlReferrer.Host, Request.Url.Host, StringComparison.OrdinalIgnoreCase))
+                if (!IsOpenedFromSameHost(Request))
                 {
                     // use the relative path from root
                     String waBase = Server.MapPath("./").Replace(Server.MapPath("~/"), "");

@@ -249,20 +249,16 @@ namespace Obnevio.WebAccess.Dialogs
 
         private static string GetIndexPageName(HttpRequest request)
         {
-            // The .htm page is chosen only when "is" is present and there is a same-host referrer;
+            // The .htm page is chosen only when the page was opened from this host with "is";
             // GetElectPageName and GetBasePath use the same test, so links stay consistent.
-            return string.IsNullOrEmpty(request.QueryString["is"]) ||
-                   request.UrlReferrer == null ||
-                   !string.Equals(request.UrlReferrer.Host, request.Url.Host, StringComparison.OrdinalIgnoreCase)
+            return !IsOpenedFromSameHost(request)
                  ? "Index.aspx"
                  : "Index.htm";
         }
 
         private static string GetElectPageName(HttpRequest request)
         {
-            return string.IsNullOrEmpty(request.QueryString["is"]) ||
-                   request.UrlReferrer == null ||
-                   !string.Equals(request.UrlReferrer.Host, request.Url.Host, StringComparison.OrdinalIgnoreCase)
+            return !IsOpenedFromSameHost(request)
                 ? "ElectronicFile.aspx"
                 : "ElectronicFile.htm";
         }
@@ -545,9 +541,7 @@ namespace Obnevio.WebAccess.Dialogs
         private string GetBasePath()
         {
             string path;
-            if (string.IsNullOrEmpty(Request.QueryString["is"]) ||
-                Request.UrlReferrer == null ||
-                !string.Equals(Request.UrlReferrer.Host, Request.Url.Host, StringComparison.OrdinalIgnoreCase))
+            if (!IsOpenedFromSameHost(Request))
             {
                 path = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath;
             }

@@ -55,9 +55,8 @@ namespace Obnevio.WebAccess.Light
                 LFDatabase repository = webSession.ConnectionManager.GetRepositoryByName(this.RepositoryName);
                 ILFEntry entry = (ILFEntry)repository.GetEntryByID(this.EntryID);
 
-                // The cast is done before the shortcut check; a shortcut then makes it fail and
-                // the error message is shown.
-                LFDocument document = (LFDocument)entry; 
+                // The entry itself is cast only when it is not a shortcut.
+                LFDocument document = entry.EntryType == LFEntryType.leShortcut ? null : (LFDocument)entry; 
                 if (entry.EntryType == LFEntryType.leShortcut)
                 {
                     // For a shortcut, the referenced entry's checkout state is shown.

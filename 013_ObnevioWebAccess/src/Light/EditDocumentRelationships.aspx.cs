@@ -141,6 +141,7 @@ namespace Obnevio.WebAccess.Light
                     // finally block only disposes the final entry.
                     entry.Dispose();
                     entry = realEntry;
+                    this.EntryID = entry.ID;
                 }
 
                 List<Pair<int,string>> locationPair = new List<Pair<int, string>>(5);
@@ -398,7 +399,7 @@ namespace Obnevio.WebAccess.Light
                 MessageDiv.Visible = true;
                 // Update all active documents.
                 wsession.ClearActivePages(RepositoryName, doc.ID);
-                wsession.ClearActivePages(RepositoryName, targetDoc.ID);
+                wsession.ClearActivePages(RepositoryName, selectedEntry.ID);
             }
             catch (Exception ex)
             {

@@ -206,9 +206,11 @@ namespace Obnevio.WebAccess.Light
 
                     string[] newvalue = CreateField(SuppFieldInputs, field, formvalue);
                     // An extra field is only written back when it differs from the field's
-                    // default, both joined with the delimiter; for example a default of "0" and a
-                    // value of ["0"] both give "0", so nothing is written.
-                    if (String.Join(DELIMITER.ToString(), defaultvalue) != String.Join(DELIMITER.ToString(), newvalue))
+                    // default or from its stored value, all joined with the delimiter; for example
+                    // a default of "0", a stored ["0"] and a value of ["0"] all give "0", so
+                    // nothing is written.
+                    if (String.Join(DELIMITER.ToString(), defaultvalue) != String.Join(DELIMITER.ToString(), newvalue) ||
+                        value == null || String.Join(DELIMITER.ToString(), value) != String.Join(DELIMITER.ToString(), newvalue))
                     {
                         newvalues.Add(new Pair<string, string[]>(name, newvalue));
                     }
@@ -800,10 +802,9 @@ namespace Obnevio.WebAccess.Light
                 for (int i = 1; i <= fielddata.FieldCount; i++)
                 {
                     string fieldname = fielddata.get_FieldName(i);
-                    // The list was never sorted, so this binary search only finds a name when the
-                    // dictionary's key order happens to be sorted; names it misses end up in
-                    // badFields and are removed from the entry.
-                    if (inputiveControls.BinarySearch(fieldname) < 0)
+                    // Names without an input control end up in badFields and are removed from
+                    // the entry.
+                    if (!inputiveControls.Contains(fieldname))
                         badFields.Add(fieldname);
                 }
 

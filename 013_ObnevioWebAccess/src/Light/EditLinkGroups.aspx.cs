@@ -189,14 +189,15 @@ namespace Obnevio.WebAccess.Light
                     return;
                 }
 
-                // EntryID holds the requested ID, not the shortcut target. The handlers re-fetch
-                // by this ID and cast it straight to LFDocument.
+                // EntryID holds the requested ID until a shortcut is resolved below, when it
+                // takes the target's ID. The handlers re-fetch by this ID and cast it to LFDocument.
                 currentEntry = (ILFEntry)repository.GetEntryByID(EntryID);
 
                 // if current entry is a shortcut, update the information to the destined entry
                 if (currentEntry.EntryType == FileSystemEntryTypeConstants.FS_ENTRYTYPE_SHORTCUT)
                 {
                     ILFEntry destinedEntry = (ILFEntry)(((ILFShortcut)currentEntry).EntryReferenced);
+                    EntryID = destinedEntry.ID;
                     // The shortcut is disposed once its target is taken, and the finally block
                     // then disposes the target.
                     currentEntry.Dispose();

@@ -20,7 +20,7 @@ namespace Obnevio.WebAccess.Light
         /// Entry type value that marks a shortcut. Shortcuts are swapped for their target before
         /// anything else is read.
         /// </summary>
-        private const int SHORTCUT_ENTRY_TYPE = -1;
+        private const int SHORTCUT_ENTRY_TYPE = (int)Entry_Type.SHORTCUT;
 
         protected HtmlForm form1;
         protected Header LightHeader;
@@ -153,13 +153,15 @@ namespace Obnevio.WebAccess.Light
 
                 currentEntry = ((ILFDatabase)database).GetEntryByID(EntryID) as ILFEntry;
                 ILFEntry tempEntry;
-                // An entry type of -1 marks a shortcut. The page works on the entry it points to,
-                // and the shortcut object is disposed once its target has been read.
+                // For a shortcut, the page works on the entry it points to and EntryID takes its
+                // ID, so the save writes the target's tags; the shortcut object is disposed once
+                // its target has been read.
                 if ((int)((ILFEntry)currentEntry).EntryType == SHORTCUT_ENTRY_TYPE)
                 {
                     tempEntry = ((LFShortcut)currentEntry).EntryReferenced as ILFEntry;
                     currentEntry.Dispose();
                     currentEntry = tempEntry as ILFEntry;
+                    this.EntryID = currentEntry.ID;
                 }
 
                 List<Pair<int, string>> locations = new List<Pair<int, string>>();

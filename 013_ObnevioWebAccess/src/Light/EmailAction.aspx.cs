@@ -639,7 +639,7 @@ namespace Obnevio.WebAccess.Light
                     throw new Exception(StringTable.GetString("VALID_DATA_IN_X_FIELDS_REQUIRED") + " '" + invalidFields + "'");
                 }
 
-                msg.SubjectEncoding = System.Text.Encoding.UTF7;
+                msg.SubjectEncoding = System.Text.Encoding.UTF8;
                 msg.Subject = hfSubject.Value;
                 msg.Body = TextArea1.Value;
 
@@ -932,6 +932,7 @@ namespace Obnevio.WebAccess.Light
                 finally
                 {
                     EmailBasketManager.GetManager(Session).ClearAttachments();
+                    msg.Dispose();
 
                     if (lFilesToZip.Count > 0)
                     {

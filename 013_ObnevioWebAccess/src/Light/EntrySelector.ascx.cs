@@ -234,6 +234,10 @@ namespace Obnevio.WebAccess.Light
                     // using recent/memory entries
                     if (ListedEntriesButton.Checked)
                     {
+                        // prompt and section headers carry an empty value
+                        if (string.IsNullOrEmpty(EntriesList.Value))
+                            return null;
+
                         pathInput = EntriesList.Value;
                     }
                     // navigating by path

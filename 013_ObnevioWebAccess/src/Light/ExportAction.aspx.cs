@@ -429,6 +429,7 @@ namespace Obnevio.WebAccess.Light
                         this.ExportSection.Style["display"] = "none";
                         this.ConfirmSection.Style["display"] = "";
                         this.PDFExceededMessage.InnerText = string.Format(text, param);
+                        Session["ExportActionPdfPassword"] = pdfpassword.Value;
                         return;
                     }
 
@@ -437,6 +438,10 @@ namespace Obnevio.WebAccess.Light
                     options.Add("PageRange", pages);
                     options.Add("Watermark", watermark);
                     string pdfpass = pdfpassword.Value;
+                    if (m_confirmed && string.IsNullOrEmpty(pdfpass)) {
+                        pdfpass = Session["ExportActionPdfPassword"] as string;
+                    }
+                    Session.Remove("ExportActionPdfPassword");
                     if (!string.IsNullOrEmpty(pdfpass)) {
                         // The same password is used as both the user and owner password, so
                         // whoever opens the file also holds owner rights.

@@ -446,6 +446,7 @@ namespace Obnevio.WebAccess.Light
           // The next start follows the rows actually returned, not EntriesPerPage, so a short page
           // cannot skip or repeat entries.
           int nextStart = start + entryListing.count;
+          NextLink.Visible = true;
           NextLink.InnerText = string.Format(GetString("NEXT_X_FORMATTER"), (object) EntriesPerPage);
           NextLink.HRef = string.Format("FolderListing.aspx?db={0}&id={1}&start={2}&listing={3}", (object) RepositoryName, (object) EntryID, (object) nextStart, (object) ListingID);
           // The jump controls are shown again only when more entries follow this page. They are

@@ -66,7 +66,7 @@ namespace Obnevio.WebAccess.Light
                         pageNumber, searchText, DateTime.Now.Ticks);
 
                 // With equal dpi, the bitmap is sent as is and disposed by the using block.
-                // Otherwise it is not used further.
+                // Otherwise it is disposed unused.
                 Bitmap bitmap = new Bitmap(filePath);
 
                 // If there is no need for a dpi-adjustment, send the bitmap directly
@@ -83,6 +83,7 @@ namespace Obnevio.WebAccess.Light
                     // load the image into a bitmap processor.
                     // (This is a special case, so we don't bother checking the
                     //  image server process count here first.)
+                    bitmap.Dispose();
                     WebAccessSession was = WebAccessSession.GetSessionObject(this.Session);
                     BitmapProcessor bitmapProcessor = new BitmapProcessor();
                     byte[] imageData;

@@ -134,13 +134,19 @@ namespace Obnevio.WebAccess.Light
                         string[] entryIds = Request.Form.GetValues("SelectedEntries");
                         if (entryIds == null || entryIds.Length < 1)
                         {
-                            // If we are just viewing a document and not coming from folder listing,
-                            //  we will not get an ID but will get the path.
-                            Response.Redirect("Main.aspx");
-                            return;
+                            if (String.IsNullOrEmpty(this.Path) && this.EntryID == 0)
+                            {
+                                // If we are just viewing a document and not coming from folder listing,
+                                //  we will not get an ID but will get the path.
+                                Response.Redirect("Main.aspx");
+                                return;
+                            }
                         }
-                        int tmpId = 0;
-                        if(Int32.TryParse(entryIds[0], out tmpId)) {EntryID = tmpId;}
+                        else
+                        {
+                            int tmpId = 0;
+                            if(Int32.TryParse(entryIds[0], out tmpId)) {EntryID = tmpId;}
+                        }
                     }
                 }
 
@@ -924,10 +930,19 @@ namespace Obnevio.WebAccess.Light
             WebAccessSession waSession = WebAccessSession.GetSessionObject();
             LFDocumentPages pages = waSession.GetPages(this.RepositoryName, this.EntryID);
 
-            // Only the page size, image panel and text-link visibility are refreshed here.
+            // The page size, image panel, text-link visibility, tile and links are refreshed here.
             CalculateDimensions(pages);
             LFPage page = pages[PageNum];
             ViewTextLink.Visible = (page.TextSize > 0);
+            if (ImagePanel.Visible)
+            {
+                SetZoom(Scale > 0 ? Scale : -1);
+            }
+            else
+            {
+                ViewTextLink.HRef = String.Format("DocumentView.aspx?db={0}&id={1}&p={2}&showtext=1&s={3}", this.RepositoryName, this.EntryID, this.PageNum, DocScale.ToString());
+                ViewPagesLink.HRef = String.Format("DocumentView.aspx?db={0}&id={1}&p={2}&s={3}", this.RepositoryName, this.EntryID, this.PageNum, DocScale.ToString());
+            }
         }
 
         protected void TopFlushLeftButton_Click(object sender, EventArgs e)

@@ -191,9 +191,9 @@ namespace Obnevio.WebAccess.Light
 				ProfileSection.Visible = (ProfileList.Items.Count > 0);
 				if (ProfileSection.Visible)
 				{
-					// Pressing Enter in the login panel submits the profile login when any profile
-					// exists.
-					this.LoginSection.DefaultButton = "ProfileLoginButton";
+					// Pressing Enter in the login panel submits the typed credentials even when
+					// profiles exist.
+					this.LoginSection.DefaultButton = "LoginButton";
 				}
 			}
 			else

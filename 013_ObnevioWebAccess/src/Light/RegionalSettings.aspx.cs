@@ -140,6 +140,7 @@ namespace Obnevio.WebAccess.Light
 
                 //save time zone setting
                 settings.SetAttribute("[SETTINGS]TimeZone", TimeZoneList.SelectedValue);
+                settings.Update();
 
                 //set the time zone in the database
                 string newTZ = null;

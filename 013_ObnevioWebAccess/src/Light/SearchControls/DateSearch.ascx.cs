@@ -233,13 +233,13 @@ namespace Obnevio.WebAccess.Light.SearchControls
                 }
                 else if (prop.Name == "Date1")
                 {
-                    // DateTime.Parse throws on text that is not a date in the current culture, so
+                    // DateTime.Parse throws on text that is not a date in the UI culture, so
                     // a stored date that is not a valid date fails the whole load.
-                    date1 = DateTime.Parse(prop.Value);
+                    date1 = DateTime.Parse(prop.Value, CultureInfo.CurrentUICulture);
                 }
                 else if (prop.Name == "Date2")
                 {
-                    date2 = DateTime.Parse(prop.Value);
+                    date2 = DateTime.Parse(prop.Value, CultureInfo.CurrentUICulture);
                 }
             }
 

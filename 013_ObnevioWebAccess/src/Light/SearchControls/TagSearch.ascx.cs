@@ -112,13 +112,15 @@ namespace Obnevio.WebAccess.Light.SearchControls
                 else if (prop.Name == "TagList")
                 {
                     // IDs are matched against item values; FindByValue returns null for a tag no
-                    // longer listed, and setting Selected on it then throws.
+                    // longer listed, and such a tag is skipped.
                     string[] ids = prop.Value.Split(',');
                     // Clears the previous selection before applying the stored one.
                     TagList.SelectedIndex = -1;
                     foreach (string id in ids)
                     {
-                        TagList.Items.FindByValue(id).Selected = true;
+                        ListItem found = TagList.Items.FindByValue(id);
+                        if (found != null)
+                            found.Selected = true;
                     }
                 }
 

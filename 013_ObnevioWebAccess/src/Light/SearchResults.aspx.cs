@@ -333,7 +333,7 @@ namespace Obnevio.WebAccess.Light
 
             if ((searchTypeFlags & SearchTypeFlags.Text) > 0)
             {
-                conditionBuilder.AppendFormat("\"{0}\"", searchstring);
+                conditionBuilder.AppendFormat("\"{0}\"", quoteEscapedExactSearchString);
             }
             if ((searchTypeFlags & SearchTypeFlags.Name) > 0)
             {
@@ -347,7 +347,7 @@ namespace Obnevio.WebAccess.Light
                     conditionBuilder.Append(" | ");
                 conditionBuilder.AppendFormat("{{[]:[]=\"{0}\"}}", quoteEscapedPartSearchstring);
                 if (matchSubstrings)
-                    conditionBuilder.AppendFormat(" | {{[]:[]=\"{0}\"}}", searchstring);
+                    conditionBuilder.AppendFormat(" | {{[]:[]=\"{0}\"}}", quoteEscapedExactSearchString);
             }
             if ((searchTypeFlags & SearchTypeFlags.Annotations) > 0)
             {

@@ -18,10 +18,26 @@ namespace Obnevio.WebAccess
     [System.Web.Script.Services.ScriptService]
     public class MFUWebService : WebService
     {
-        private static bool m_complete;
-        private static List<UploadedEntry> uploadedMSGTokens; // holds MSG tokens
-        private static List<UploadedEntry> uploadednonMSGTokens; // holds non-MSG tokens
-        private static int totalUploads;
+        private bool m_complete
+        {
+            get { object v = Session["MFUWebService.m_complete"]; return v is bool && (bool)v; }
+            set { Session["MFUWebService.m_complete"] = value; }
+        }
+        private List<UploadedEntry> uploadedMSGTokens // holds MSG tokens
+        {
+            get { return Session["MFUWebService.uploadedMSGTokens"] as List<UploadedEntry>; }
+            set { Session["MFUWebService.uploadedMSGTokens"] = value; }
+        }
+        private List<UploadedEntry> uploadednonMSGTokens // holds non-MSG tokens
+        {
+            get { return Session["MFUWebService.uploadednonMSGTokens"] as List<UploadedEntry>; }
+            set { Session["MFUWebService.uploadednonMSGTokens"] = value; }
+        }
+        private int totalUploads
+        {
+            get { object v = Session["MFUWebService.totalUploads"]; return v is int ? (int)v : 0; }
+            set { Session["MFUWebService.totalUploads"] = value; }
+        }
 
 
         #region Service Methods

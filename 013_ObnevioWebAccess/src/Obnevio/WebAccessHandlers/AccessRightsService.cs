@@ -619,12 +619,13 @@ namespace Obnevio.WebAccessHandlers
                 }
             }
             // record changes in session
-            string[][] acesToAdd = (string[][])dict["updatedACE"];
-            foreach (string[] astr in acesToAdd)
+            IList acesToAdd = (IList)dict["updatedACE"];
+            foreach (object item in acesToAdd)
             {
-                int right = Int32.Parse(astr[0]);
-                bool allowed = Boolean.Parse(astr[1]);
-                bool denied = Boolean.Parse(astr[2]);
+                IList astr = (IList)item;
+                int right = Int32.Parse(Convert.ToString(astr[0]));
+                bool allowed = Boolean.Parse(Convert.ToString(astr[1]));
+                bool denied = Boolean.Parse(Convert.ToString(astr[2]));
                 Access_Right rightToUpdate = (Access_Right)System.Enum.ToObject(typeof(Access_Right), right);
                 // Allow takes precedence. Deny is set only when allow is false, and with neither
                 // flag both are cleared. An allow does not clear an existing deny.
@@ -792,6 +793,10 @@ namespace Obnevio.WebAccessHandlers
             foreach (LFAccessControlEntry ace in accessRights)
             {
                 string trusteeName = ((ILFSecurableTrustee)ace.Trustee).Name;
+                if (ace.TrusteeName.ToUpper().Equals("EVERYONE") && (ace.TrusteeType == Trustee_Type.TRUSTEE_USERDOMAIN))
+                {
+                    trusteeName = @"\EVERYONE";
+                }
 
                 // Iterate all ACEs and update the scope
                 foreach (TrusteeACEChange change in arChanges.getModifiedEntries())

@@ -230,8 +230,9 @@ namespace Obnevio.WebAccessHandlers
             string[] split = request.UrlReferrer.Host.Split(new char[] { '.' });
             if (split.Length >= 2)
             {
-                string refereeDomain = split[split.Length-2] + "." + split[split.Length-1];
-                if (!String.Equals(refereeDomain.Trim(), MachineDomainName, StringComparison.InvariantCultureIgnoreCase))
+                string refereeDomain = request.UrlReferrer.Host.Trim();
+                if (!String.Equals(refereeDomain, MachineDomainName, StringComparison.InvariantCultureIgnoreCase)
+                    && !refereeDomain.EndsWith("." + MachineDomainName, StringComparison.InvariantCultureIgnoreCase))
                     referee_is_in_same_domain = false;
             }
 

@@ -216,9 +216,9 @@ namespace Obnevio.WebAccessHandlers
                         System.IO.File.Delete(docPageCacheFilePath);
                     }
 
-                    // The lock is released whether or not this user owns it; only a document that
-                    // was not locked makes the result false.
-                    if (pLock.IsLocked)
+                    // The lock is released only when this user owns it; a document that is not
+                    // locked, or is locked by another user, makes the result false.
+                    if (pLock.IsLocked && pLock.IsOwnedByMe)
                     {
                         pLock.Comment = string.Empty;
                         pLock.IsLocked = false;

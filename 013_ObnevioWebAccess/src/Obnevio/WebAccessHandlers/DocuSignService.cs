@@ -130,8 +130,8 @@ namespace Obnevio.WebAccessHandlers
             Util.WebAccessSession WASession = Obnevio.WebAccess.Common.Util.WebAccessSession.GetSessionObject(context.Session);
             Obnevio.WebAccess.Common.Util.DocuSignTaskStatus dssStatus = null;
 
-            // The status is registered by the worker thread itself, not here at start-up. A poll
-            // that arrives before the thread has run lands in this branch and throws.
+            // The status is registered when the send task is started. A token with no registered
+            // status lands in this branch and throws.
             if (!WASession.DSSendStatus.ContainsKey(token))
             {
                 throw new System.Exception("Unable to look up status of DocuSign send task.");
@@ -262,6 +262,10 @@ namespace Obnevio.WebAccessHandlers
             // can also sit in a thread name.
             string token = System.IO.Path.GetRandomFileName().Replace(".", "");
             DocuSignTask dssTask = new DocuSignTask(repository, ids, templateID, subj, text, roles, WASession, docuSignProxy, settingsobj, token);
+            Obnevio.WebAccess.Common.Util.DocuSignTaskStatus dssStatus = new Obnevio.WebAccess.Common.Util.DocuSignTaskStatus();
+            dssStatus.Token = token;
+            dssStatus.InProgress = true;
+            WASession.DSSendStatus[token] = dssStatus;
 
             ParameterizedThreadStart start = new ParameterizedThreadStart(DocuSignService.DoDocuSignTask);
             // The request thread's cultures are copied so that localised text and formatting in
@@ -288,8 +292,11 @@ namespace Obnevio.WebAccessHandlers
             try
             {
                 dssTask = (DocuSignTask)task;
-                dssStatus = new Obnevio.WebAccess.Common.Util.DocuSignTaskStatus();
                 string token = dssTask.m_token;
+                if (!dssTask.m_WASession.DSSendStatus.TryGetValue(token, out dssStatus))
+                {
+                    dssStatus = new Obnevio.WebAccess.Common.Util.DocuSignTaskStatus();
+                }
 
                 dssStatus.Token = token;
                 // Registered before any document is read, so polling can find the task while it is
@@ -315,7 +322,7 @@ namespace Obnevio.WebAccessHandlers
                     DocuSignService.RememberLastSelectedTemplate(dssTask.m_templateID, dssTask.m_settingsobj);
                 }
 
-                    dssStatus.Success = true;
+                    dssStatus.Success = success;
             }
             catch (Exception ex)
             {

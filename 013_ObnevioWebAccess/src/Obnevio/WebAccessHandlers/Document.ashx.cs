@@ -1097,7 +1097,7 @@ namespace Obnevio.WebAccessHandlers
                 int pageCount = 0;
                 int imageCount = 0;
                 LFSO91Lib.ILFDocument document = WASession.OpenEntries.GetEntry(repoName, documentId, WebAccess.Common.Util.OpenOption.Default, WebAccess.Common.Util.ShortcutOption.Semantic) as LFSO91Lib.ILFDocument;
-                LFSO91Lib.LFDocumentPageStats pageStats = document.PageStats;
+                LFSO91Lib.LFDocumentPageStats pageStats = document != null ? document.PageStats : null;
 
                 if (pageStats != null)
                 {
@@ -1503,7 +1503,7 @@ namespace Obnevio.WebAccessHandlers
             }
             finally
             {
-                if (doc != null && doc.IsLocked)
+                if (!ret && doc != null && doc.IsLocked && (!isLocked || isCheckedOut))
                 {
                     try
                     {
@@ -1535,6 +1535,7 @@ namespace Obnevio.WebAccessHandlers
                 try
                 {
                     doc = WASession.OpenEntries.OpenEntry(repoName, documentId, WebAccess.Common.Util.OpenOption.Default, WebAccess.Common.Util.ShortcutOption.Semantic) as LFSO91Lib.ILFDocument;
+                    isCheckedOut = doc.IsLocked && doc.LockType == LFSO91Lib.Lock_Type.LFSO_LOCK_TYPE_CHECKED_OUT;
                     destDocPages = this.getPages(repoName, doc.ID);
                     // Position Count + 1 means "after the last page". A larger moveLocation is
                     // lowered to that value.
@@ -2698,7 +2699,7 @@ namespace Obnevio.WebAccessHandlers
                                 for (int j = 0; j < diffs[curDiffIndex].deletedA; j++)
                                 {
                                     // delete the word = do not set it in the dictionary
-                                    mapOrigToModified[lastOldWordIndex + j] = -1;
+                                    mapOrigToModified[lastOldWordIndex] = -1;
                                     lastOldWordIndex += 1;
                                     // we don't update i because this isn't a new word
 
@@ -3046,9 +3047,8 @@ namespace Obnevio.WebAccessHandlers
             int start = int.MaxValue;
             int end = int.MinValue;
 
-            // hints must not be null whenever the annotation pass finds inserted words next to a
-            // text-linked annotation.
-            foreach (AnnotationHelpInfo hint in hints)
+            // A null hints array is treated as empty, so the annotation is not extended.
+            foreach (AnnotationHelpInfo hint in hints ?? new AnnotationHelpInfo[0])
             {
                 if (hint.annType == ann.Type)
                 {
@@ -3294,7 +3294,10 @@ namespace Obnevio.WebAccessHandlers
                             (srcPages.Count + 1);
 
 
-                        srcPages.CopyMarkedPages(location, srcPages);
+                        if (deletePages)
+                            srcPages.MoveMarkedPages(location, srcPages);
+                        else
+                            srcPages.CopyMarkedPages(location, srcPages);
                         srcPages.Update();
                         srcDoc.UnlockObject();
                     }
@@ -4512,9 +4515,10 @@ namespace Obnevio.WebAccessHandlers
                 WASession.ConnectionManager.GetRepositoryByName(repoName);
                 LFSO91Lib.LFFolder folder = (LFSO91Lib.LFFolder)WASession.OpenEntries.GetEntry(repoName, folderId, WebAccess.Common.Util.OpenOption.Default, WebAccess.Common.Util.ShortcutOption.Semantic);
                 LFSO91Lib.ILFEntry entry = WASession.OpenEntries.GetEntry(repoName, entryId, WebAccess.Common.Util.OpenOption.Default, WebAccess.Common.Util.ShortcutOption.Default);
-                // Counts as under the folder when the entry's full path starts with the folder's
-                // full path.
-                return entry.FullPath.IndexOf(folder.FullPath) == 0;
+                // Counts as under the folder when the entry's full path equals the folder's full
+                // path or starts with it followed by a separator.
+                string folderPrefix = folder.FullPath.EndsWith("\\") ? folder.FullPath : folder.FullPath + "\\";
+                return entry.FullPath == folder.FullPath || entry.FullPath.IndexOf(folderPrefix) == 0;
             }
             catch (System.Runtime.InteropServices.COMException coex)
             {
@@ -4792,8 +4796,8 @@ namespace Obnevio.WebAccessHandlers
 
                 // normalize the javascript time of last change for the time zone offset - 
                 // timeOfLastChange = browserTimeZoneOffset + WebAccessOffset + LFSlifespanOfLastChangeInserver
-                jsticks.Add(WASession.WebAccess_Browser_TimeOffset);
-                jsticks.Add(WASession.GetLFS_WAOffset(connectionManager.GetRepositoryByName(repoName)));
+                jsticks = jsticks.Add(WASession.WebAccess_Browser_TimeOffset);
+                jsticks = jsticks.Add(WASession.GetLFS_WAOffset(connectionManager.GetRepositoryByName(repoName)));
 
                 jsticks.ToUniversalTime();
 

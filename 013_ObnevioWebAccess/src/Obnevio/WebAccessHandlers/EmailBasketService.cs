@@ -117,8 +117,8 @@ namespace Obnevio.WebAccessHandlers
 
                 maxWatermarkCount += groupWatermarks.Count;
                 retValues["HasImagePages"] = hasImagePages;
-                // True only when more than one group watermark applies to the connection.
-                retValues["HasMultiWatermarks"] = groupWatermarks.Count > 1;
+                // True when more than one watermark, tag or group, can apply to a single document.
+                retValues["HasMultiWatermarks"] = maxWatermarkCount > 1;
                 retValues["ExceedPageLimit"] = exceedPageLimit;
                 retValues["PageLimit"] = pageLimit;
 

@@ -135,20 +135,25 @@ namespace Obnevio.WebAccessHandlers
                 }
 
                 MetadataWrapper metaWrapper = new MetadataWrapper(entries.ToArray());
-                metaWrapper.UpdateMetadata(changes, new SessionCountObj(context.Session), out rowsAffected);
-
-                // Every entry still locked after the update is unlocked; an unlock failure is
-                // ignored so that the remaining entries are still released.
-                foreach (ILFHasTemplate entry in entries)
+                try
                 {
-                    if (entry.LockType != Lock_Type.LOCK_NONE)
+                    metaWrapper.UpdateMetadata(changes, new SessionCountObj(context.Session), out rowsAffected);
+                }
+                finally
+                {
+                    // Every entry still locked after the update is unlocked; an unlock failure is
+                    // ignored so that the remaining entries are still released.
+                    foreach (ILFHasTemplate entry in entries)
                     {
-                        try
+                        if (entry.LockType != Lock_Type.LOCK_NONE)
                         {
-                            entry.UnlockObject();
+                            try
+                            {
+                                entry.UnlockObject();
+                            }
+                            catch (Exception)
+                            { }
                         }
-                        catch (Exception)
-                        { }
                     }
                 }
             }
@@ -740,8 +745,7 @@ namespace Obnevio.WebAccessHandlers
                 {
                     int curFieldId = field.ID;
                     // Array.BinarySearch needs excludeFields sorted ascending; the public overload
-                    // sorts it first, but GetFieldDefinitions passes the caller's array as it
-                    // arrives.
+                    // and GetFieldDefinitions sort it first.
                     if (Array.BinarySearch(excludeFields, curFieldId) < 0)
                     {
                         FieldDefinition curField = new FieldDefinition(field);
@@ -826,6 +830,7 @@ namespace Obnevio.WebAccessHandlers
                 // get template fields
                 if (templateId > 0)
                 {
+                    Array.Sort(excludeFields);
                     FieldDefinition[] templateFields = GetTemplateFields(repo, templateId, excludeFields);
                     resultSet["templateFields"] = templateFields;
                 }

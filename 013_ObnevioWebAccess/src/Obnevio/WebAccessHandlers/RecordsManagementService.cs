@@ -682,7 +682,7 @@ namespace Obnevio.WebAccessHandlers
             {
                 if (calcRetention == "calcRetention")
                 {
-                    DateTime cutOffDate = RMHijriDateHelper(dateString);
+                    DateTime cutOffDate = RMHijriDateHelper(dateString, dateFormat);
                     return COP_GetCalculatedRetention(WebAccessSession.GetSessionObject(), repoName, entryIds, cutOffDate);
                 }
 

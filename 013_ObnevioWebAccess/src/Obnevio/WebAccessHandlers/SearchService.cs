@@ -235,26 +235,32 @@ namespace Obnevio.WebAccessHandlers
                     searches.Add(index, GetSearch(repoName, savedsearches[index].Name));
                 }
 
-                //found some errors while trying to modify inplace, so now we;ll just remove all of the searchs and re-instert in the correct order. 
-                RemoveAllSavedSearches(repoName);
-
                 string values = CurrentValues;
                 values = values.Replace("\r", "");
+                List<KeyValuePair<SearchDefinition, string>> ordered = new List<KeyValuePair<SearchDefinition, string>>();
                 // CurrentValues holds pairs on alternate lines, old index then new name, e.g.
                 // "1\nB\n0\nA" saves B first, then A.
                 if (values != "")
                 {
                     string[] tokens = values.Split(new char[] { '\n' });
-                    // An odd line count makes tokens[index + 1] throw after the earlier pairs have
-                    // already been saved.
+                    // An odd line count makes tokens[index + 1] throw before any search has
+                    // been removed.
                     for (int index = 0; index < tokens.Length; index += 2)
                     {
                         // Searches missing from the list are left deleted, so the list sets both
                         // the order and which searches are kept.
                         SearchDefinition sd = searches[int.Parse(tokens[index])];
-                        sd.Name = tokens[index + 1];
-                        SaveSearch(repoName, sd, true);
+                        ordered.Add(new KeyValuePair<SearchDefinition, string>(sd, tokens[index + 1]));
                     }
+                }
+
+                //found some errors while trying to modify inplace, so now we;ll just remove all of the searchs and re-instert in the correct order. 
+                RemoveAllSavedSearches(repoName);
+
+                foreach (KeyValuePair<SearchDefinition, string> pair in ordered)
+                {
+                    pair.Key.Name = pair.Value;
+                    SaveSearch(repoName, pair.Key, true);
                 }
                 return true;
             }

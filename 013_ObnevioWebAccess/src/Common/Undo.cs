@@ -108,6 +108,24 @@ namespace Obnevio.WebAccess.Common.Util
             }
         }
 
+        /// <summary>
+        /// Records an action the browser did: its command and its entries as the browser gives them to the clipboard,
+        /// <c>{ items: [ id | { id | EntryId, path, name } ] }</c>.
+        /// </summary>
+        public void AddEvent(string repositoryName, string command, object source)
+        {
+            IEnumerable<object> items = ((System.Collections.IEnumerable)((IDictionary<string, object>)source)["items"]).Cast<object>();
+            PushUndoEvent(repositoryName, new UndoContents((UndoCommand)Enum.Parse(typeof(UndoCommand), command, true),
+                items.Select(Entry), UndoItemType.Entry));
+        }
+
+        static UndoEntry Entry(object item)
+        {
+            IDictionary<string, object> values = item as IDictionary<string, object> ?? new Dictionary<string, object>();
+            return new UndoEntry(((EntryClipboardEntry)ClipboardContents.ParseItem(ClipboardItemType.ENTRIES, item)).EntryId,
+                values.ContainsKey("path") ? Convert.ToString(values["path"]) : null, values.ContainsKey("name") ? Convert.ToString(values["name"]) : null);
+        }
+
         public bool HasEvents(string repositoryName)
         {
             Stacks stacks = Get(repositoryName);

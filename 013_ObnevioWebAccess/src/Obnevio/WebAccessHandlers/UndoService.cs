@@ -18,9 +18,9 @@ namespace Obnevio.WebAccessHandlers
             try
             {
                 WebAccessSession wasSession = WebAccessSession.GetSessionObject();
-                // Events are recorded through the clipboard manager rather than the UndoManager;
+                // Events are recorded through the UndoManager;
                 // the call always returns true unless it throws.
-                wasSession.ClipboardManager.SetClipboard(repoName, myevent, srcObj);
+                wasSession.UndoManager.AddEvent(repoName, myevent, srcObj);
                 return true;
             }
             catch (Exception e)

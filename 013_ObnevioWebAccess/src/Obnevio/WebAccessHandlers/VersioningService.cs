@@ -352,7 +352,8 @@ namespace Obnevio.WebAccessHandlers
                     if (!oper.PLockData.IsLocked)
                     {
                         LFSO91Lib.LFVersionControlInfo v = oper.VersionControlInfo;
-                        if (v.IsCheckedOutByMe)
+                        bool wasCheckedOutByMe = v.IsCheckedOutByMe;
+                        if (wasCheckedOutByMe)
                         {
                             if (args.Comment != null)
                             {
@@ -375,7 +376,7 @@ namespace Obnevio.WebAccessHandlers
                             vdu.Update(args.Labels, null, true);
                         }
 
-                        if (v.IsCheckedOutByMe)
+                        if (wasCheckedOutByMe)
                         {
                             entriesSuccessfullyCheckedIn.Add(entryId);
                         }
@@ -567,12 +568,13 @@ namespace Obnevio.WebAccessHandlers
 
                     // Undo is attempted whenever the entry is checked out, whoever holds it; a
                     // refusal raises an exception that ends the whole batch.
+                    bool wasCheckedOutByMe = v.IsCheckedOutByMe;
                     if (v.IsCheckedOut)
                     {
                         v.UndoCheckOut();
                     }
 
-                    if (v.IsCheckedOutByMe)
+                    if (wasCheckedOutByMe)
                     {
                         entriesSuccessfullyUndoCheckedOut.Add(entryId);
                     }
@@ -736,9 +738,9 @@ namespace Obnevio.WebAccessHandlers
 
                 for (int i = 0; i < verNums.Length; i++)
                 {
-                    // Each requested number is used directly as an index into the history, and the
+                    // Each requested number is looked up by version number in the history, and the
                     // result array keeps the order of verNums.
-                    LFSO91Lib.LFDocumentVersion docVer = verHist[verNums[i]];
+                    LFSO91Lib.LFDocumentVersion docVer = verHist.get_VersionByNumber(verNums[i]);
                     verInfos[i] = new VersionInformation(docVer, true);
                 }
                 return verInfos;

@@ -243,7 +243,7 @@ namespace Obnevio.WebAccess
                     }
                 }
 
-                if (login && (properties.Options & ScanningNegotiationOptions.DisableLoginCache) == ScanningNegotiationOptions.DisableLoginCache)
+                if (login && (properties.Options & ScanningNegotiationOptions.DisableLoginCache) != ScanningNegotiationOptions.DisableLoginCache)
                 {
                     string cachedUser = string.Empty;
                     string cachedPassword = string.Empty;

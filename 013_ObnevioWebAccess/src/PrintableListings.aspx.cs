@@ -232,7 +232,7 @@ namespace Obnevio.WebAccess
 
                         // Process any potential delimiters in the text and escape them accordingly
                         string value = data.columnNames[i];
-                        if (!string.IsNullOrEmpty(value) && value.Contains(","))
+                        if (!string.IsNullOrEmpty(value) && (value.Contains(m_sepChar) || value.Contains("\"") || value.Contains("\n") || value.Contains("\r")))
                         {
                             value = '"' + value.Replace("\"", "\"\"") + '"';
                         }
@@ -253,7 +253,7 @@ namespace Obnevio.WebAccess
 
                             // Process any potential delimiters in the text and escape them accordingly
                             string value = aRow[i];
-                            if (!string.IsNullOrEmpty(value) && value.Contains(","))
+                            if (!string.IsNullOrEmpty(value) && (value.Contains(m_sepChar) || value.Contains("\"") || value.Contains("\n") || value.Contains("\r")))
                             {
                                 value = '"' + value.Replace("\"", "\"\"") + '"';
                             }

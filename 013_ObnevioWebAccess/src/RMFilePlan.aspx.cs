@@ -1240,7 +1240,7 @@ namespace Obnevio.WebAccess
         private string GetEscapedString( string strSource )
         {
             // this only escapes strings that are CSV
-            if ( m_sepChar == "," && strSource.IndexOf( "," ) != -1 )
+            if ( m_sepChar == "," && strSource != null && strSource.IndexOf( "," ) != -1 )
             {
                 strSource = strSource.Replace( "\"", "\"\"" );
                 strSource = "\"" + strSource + "\"";

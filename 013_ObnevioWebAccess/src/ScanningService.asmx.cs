@@ -1312,9 +1312,14 @@ namespace Obnevio.WebAccess
 					byte[] signatureData = properties.SignatureData;
 					byte[] signatureImage = properties.SignatureImage;
 
-					// The entry to sign comes only from CachedScanEntry, not from the cached
-					// document, unlike GetDocumentManifest.
-					int entryId = ScanningCacheManager.CachedScanEntry;
+					// The entry to sign is chosen the same way as in GetDocumentManifest: the
+					// cached document first, then the cached scan entry.
+					LFSO91Lib.LFDocument doc = ScanningCacheManager.CachedDocument;
+					int entryId = (doc == null) ? ScanningCacheManager.CachedScanEntry : doc.ID;
+					if (entryId == -1)
+					{
+						throw new System.ArgumentNullException("entryId");
+					}
 
 					// Certificate and signature data must not be null, because
 					// Convert.ToBase64String throws on null. Only the signature image may be null,

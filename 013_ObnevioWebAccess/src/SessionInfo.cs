@@ -125,7 +125,10 @@ namespace Obnevio.WebAccess
         public static void CacheVersion(string key, Assembly asm)
         {
             AssemblyName name = new AssemblyName(asm.FullName);
-            VersionCache[key] = name.Version.ToString();
+            lock (VersionCache)
+            {
+                VersionCache[key] = name.Version.ToString();
+            }
         }
 
         /// <summary>
@@ -145,7 +148,7 @@ namespace Obnevio.WebAccess
         {
             // This throws KeyNotFoundException unless CacheVersion was called earlier with an
             // empty key.
-            get { return VersionCache[string.Empty]; }
+            get { lock (VersionCache) { return VersionCache[string.Empty]; } }
         }
 
         /// <summary>
@@ -163,9 +166,13 @@ namespace Obnevio.WebAccess
                 // Names are cached without regard to case, so "Repo" and "REPO" share one entry.
                 string key = repository.ToUpper();
 
-                if (VersionCache.ContainsKey(key))
+                lock (VersionCache)
                 {
-                    return VersionCache[key];
+                    string cached;
+                    if (VersionCache.TryGetValue(key, out cached))
+                    {
+                        return cached;
+                    }
                 }
 
                 LFSO91Lib.LFDatabase rep = cm.GetRepositoryByName(repository, false);
@@ -176,8 +183,12 @@ namespace Obnevio.WebAccess
                 LFSO91Lib.ILFServer server = rep.Server;
                 // Only versions that were actually found are cached; a missing repository or any
                 // exception leaves the cache untouched.
-                VersionCache[key] = server.Version;
-                return VersionCache[key];
+                string version = server.Version;
+                lock (VersionCache)
+                {
+                    VersionCache[key] = version;
+                }
+                return version;
             }
             catch
             {

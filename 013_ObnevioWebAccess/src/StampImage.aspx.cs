@@ -174,6 +174,7 @@ namespace Obnevio.WebAccess {
             //Load it into a .NET image
             MemoryStream tempOutputStream = new MemoryStream();
             bmp.Save(tempOutputStream, ImageFormat.Gif);
+            bmp.Dispose();
             System.Drawing.Image gifImage = null;
             try {
                 gifImage = System.Drawing.Image.FromStream(tempOutputStream);
@@ -189,6 +190,7 @@ namespace Obnevio.WebAccess {
             }
             if (gifImage.Width == 0 || gifImage.Height == 0) {
                 Logger.LogMessage(Logger.LogLevel.Debug, "StampImage.aspx gifImage has zero height or width {0}/{1}/{2}", m_docid, m_page, m_stampid);
+                gifImage.Dispose();
                 return;
             }
 
@@ -231,6 +233,7 @@ namespace Obnevio.WebAccess {
             }
 
             ((Bitmap)gifImage).UnlockBits(srcdata);
+            gifImage.Dispose();
             IndexedBmp.UnlockBits(dstdata);
 
             if (m_inListView && m_inAllListView) {
@@ -264,6 +267,7 @@ namespace Obnevio.WebAccess {
 
                 output.Write(outputfileData, 0, outputfileData.Length);
             }
+            IndexedBmp.Dispose();
 
         }
 

@@ -83,7 +83,7 @@ namespace Obnevio.WebAccess {
         /// <returns>The output image with the desired color</returns>
         private System.Drawing.Image GetMaskedImage(string location, int red, int green, int blue) {
             //Open a stream for the base.bmp and load the bytes from base.bmp into a bitmap.
-            FileStream fs = new FileStream(location, FileMode.Open);
+            FileStream fs = new FileStream(location, FileMode.Open, FileAccess.Read, FileShare.Read);
             byte[] data = new byte[fs.Length];
 
             fs.Read(data, 0, (int)fs.Length);

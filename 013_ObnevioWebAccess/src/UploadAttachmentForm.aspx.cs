@@ -58,6 +58,8 @@ namespace Obnevio.WebAccess
             else
             {
                 UploadHandler = UploadHandlerInput.Value;
+                if (!Regex.IsMatch(UploadHandler, @"\Aif \(waWindow\.([a-zA-Z0-9]+)\) waWindow\.\1\(token, filename, mime\);\z"))
+                    UploadHandler = "";
             }
 		}
         /// <summary>

@@ -74,6 +74,8 @@ namespace Obnevio.WebAccess
             else
             {
                 UploadHandler = UploadHandlerInput.Value;
+                if (!Regex.IsMatch(UploadHandler, @"^(if \(waWindow\.([a-zA-Z0-9]+)\) waWindow\.\2\(token\);)?\z"))
+                    UploadHandler = "";
             }
 		}
 		protected bool IsSafeFunctionName(string testname)

@@ -132,7 +132,12 @@ namespace WebAdmin
                 try
                 {
                     Key key = new Key(server, repoName);
-                    if (!m_dict.TryGetValue(key, out conn) ||
+                    bool found;
+                    lock (m_dict)
+                    {
+                        found = m_dict.TryGetValue(key, out conn);
+                    }
+                    if (!found ||
                         conn.Session != null && conn.Session.Repository == null
                     )
                     {
@@ -140,7 +145,10 @@ namespace WebAdmin
                         Connect(conn, server, repoName, SessionState);
                         // Stored only after Connect succeeds, so a failed sign-in leaves no
                         // half-open entry.
-                        m_dict[key] = conn;
+                        lock (m_dict)
+                        {
+                            m_dict[key] = conn;
+                        }
                     }
                 }
                 catch (Exception e)
@@ -222,7 +230,10 @@ namespace WebAdmin
                 }
                 conn = new RepositoryConnection();
                 conn.ConnectToRepository(repoName, server, username, password, authType, useSSL);
-                m_dict[key] = conn;
+                lock (m_dict)
+                {
+                    m_dict[key] = conn;
+                }
                 ProfileHelper profileHelper = new SessionCache(c.Session).GetProfileHelper();
                 conn.ChangeLocale(userLang);
 
@@ -424,7 +435,10 @@ namespace WebAdmin
                 if (m_dict.TryGetValue(key, out conn))
                 {
                     conn.DisconnectRepository();
-                    m_dict.Remove(key);
+                    lock (m_dict)
+                    {
+                        m_dict.Remove(key);
+                    }
                 }
                 if (RemoveAutoLogin)
                 {

@@ -156,8 +156,8 @@ namespace WebAdmin
                     }
 
                     // For a zh- entry outside the four known forms this stays an empty string,
-                    // which every name starts with, so such an entry matches any culture.
-                    if (currentLangName.ToUpper(CultureInfo.InvariantCulture).StartsWith(langnameToCompare2.ToUpper(CultureInfo.InvariantCulture)))
+                    // so no region comparison is made for such an entry.
+                    if (langnameToCompare2.Length > 0 && currentLangName.ToUpper(CultureInfo.InvariantCulture).StartsWith(langnameToCompare2.ToUpper(CultureInfo.InvariantCulture)))
                     {
                         ret = index;
                         break;

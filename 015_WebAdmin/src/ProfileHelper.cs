@@ -808,6 +808,7 @@ namespace WebAdmin
             if (repos == null || repos.Length == 0)
             {
                 this.Repositories = new[] { rr };
+                this.profile.Save();
                 return;
             }
 

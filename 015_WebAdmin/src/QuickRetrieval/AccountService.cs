@@ -776,8 +776,10 @@ namespace WebAdmin.QuickRetrieval
             else 
             {
                 // Returning early here means no directory search runs when only other trustee
-                // types were requested. The impersonation context opened above is not disposed on
-                // this path.
+                // types were requested. The impersonation context opened above is disposed before
+                // returning.
+                if (imp != null)
+                    imp.Dispose();
                 return new JqGridHandler().Process(reqData, finalResult.ToList());
             }
 

@@ -168,11 +168,17 @@ namespace WebAdmin.QuickRetrieval
         public void SetTamperDetectionData(String serverName, String repoName, TamperDetectionData data)
         {
             ImpersonationContext cntxt = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            GetAuditingHandler(serverName, repoName).SetTamperDetectionData(data);
-            // A null context means no impersonation was set up, so there is nothing to dispose. An
-            // exception from the update skips this dispose.
-            if (cntxt != null)
-                cntxt.Dispose();
+            try
+            {
+                GetAuditingHandler(serverName, repoName).SetTamperDetectionData(data);
+            }
+            finally
+            {
+                // A null context means no impersonation was set up, so there is nothing to dispose. An
+                // exception from the update still reaches this dispose.
+                if (cntxt != null)
+                    cntxt.Dispose();
+            }
         }
 
 

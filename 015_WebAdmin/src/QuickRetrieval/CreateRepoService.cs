@@ -32,11 +32,17 @@ namespace WebAdmin.QuickRetrieval
             // Impersonates the caller so server enumeration uses the caller's Windows rights.
             ImpersonationContext ctx = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
            
-            String[] rtnStr = new ServerHandler().GetAllLFServers();
-
-            // If the call throws, the context is never disposed.
-            if (ctx != null)
-                ctx.Dispose();
+            String[] rtnStr;
+            try
+            {
+                rtnStr = new ServerHandler().GetAllLFServers();
+            }
+            finally
+            {
+                // If the call throws, the context is still disposed here.
+                if (ctx != null)
+                    ctx.Dispose();
+            }
 
             return rtnStr;
         }
@@ -88,15 +94,21 @@ namespace WebAdmin.QuickRetrieval
         {
             ImpersonationContext ctx = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
                       
-            // Created on the server named inside the repository object.
-            String[] list = new ServerHandler(repository.ServerName).CreateRepository(repository);
+            String[] list;
+            try
+            {
+                // Created on the server named inside the repository object.
+                list = new ServerHandler(repository.ServerName).CreateRepository(repository);
 
 
-            //add it to cache
-            new SessionCache(Context.Session).GetProfileHelper().RegisterRepositories(repository.ServerName, new String[] { repository.Name });
-
-            if (ctx != null)
-                ctx.Dispose();            
+                //add it to cache
+                new SessionCache(Context.Session).GetProfileHelper().RegisterRepositories(repository.ServerName, new String[] { repository.Name });
+            }
+            finally
+            {
+                if (ctx != null)
+                    ctx.Dispose();
+            }
             return list;
         }
 
@@ -142,11 +154,15 @@ namespace WebAdmin.QuickRetrieval
             ImpersonationContext ctx = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
             // Detach runs first; the session profile and status cache are only cleared if it
             // succeeds.
-            new ServerHandler(serverName).DetachRepository(repoName);
-
-
-            if (ctx != null)
-                ctx.Dispose();
+            try
+            {
+                new ServerHandler(serverName).DetachRepository(repoName);
+            }
+            finally
+            {
+                if (ctx != null)
+                    ctx.Dispose();
+            }
 
 
             //remove it from cache
@@ -167,10 +183,16 @@ namespace WebAdmin.QuickRetrieval
 
             // The returned status code is passed to the client unchanged. forceUnMount and verify
             // are handed to the handler as given.
-            int status = new ServerHandler().ChangeDBMSConnection(repository, forceUnMount, verify);
-
-            if (ctx != null)
-                ctx.Dispose();
+            int status;
+            try
+            {
+                status = new ServerHandler().ChangeDBMSConnection(repository, forceUnMount, verify);
+            }
+            finally
+            {
+                if (ctx != null)
+                    ctx.Dispose();
+            }
 
             return status;
         }

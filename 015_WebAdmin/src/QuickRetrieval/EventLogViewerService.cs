@@ -35,14 +35,21 @@ namespace WebAdmin.QuickRetrieval
             // handler reads events; it may be null, in which case the read runs under the current
             // identity.
             ImpersonationContext imp = WindowsAuthentication.GetWindowsContextFromSerializedConnection(this.Context);
-            LocalizationDateTimeSetting localeInfo = WebAdminCommon.GetLocalizationDateTimeSetting(this.Context);
-            EventsLog[] logs  = new EventLogViewerHandler(server, startDate).GetEventsLog(reqData, this.Context.Session, localeInfo);
-            // Disposal happens only after the read, so the events are fetched under the
-            // impersonated identity. An exception from the read skips this block and leaves the
-            // context undisposed.
-            if(imp != null)
+            EventsLog[] logs;
+            try
             {
-                imp.Dispose();
+                LocalizationDateTimeSetting localeInfo = WebAdminCommon.GetLocalizationDateTimeSetting(this.Context);
+                logs  = new EventLogViewerHandler(server, startDate).GetEventsLog(reqData, this.Context.Session, localeInfo);
+            }
+            finally
+            {
+                // Disposal happens only after the read, so the events are fetched under the
+                // impersonated identity. An exception from the read still disposes the
+                // context.
+                if(imp != null)
+                {
+                    imp.Dispose();
+                }
             }
             // Paging and sorting run on the full in-memory list after the read, so every event
             // since startDate is loaded before one page is returned.

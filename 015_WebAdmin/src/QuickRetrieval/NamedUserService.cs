@@ -37,11 +37,11 @@ namespace WebAdmin.QuickRetrieval
 
         public bool HasLFNamedUsers(string server, string repository)
         {
-            // The context is disposed only on the normal path. If the server call throws, it is
-            // left for disposal elsewhere.
+            // The context is disposed on the normal path and also when the server call throws.
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            bool ret = GetInterface(server).HasLFNamedUsers(repository);
-            if (context != null) context.Dispose();
+            bool ret;
+            try { ret = GetInterface(server).HasLFNamedUsers(repository); }
+            finally { if (context != null) context.Dispose(); }
             return ret;
         }
 
@@ -50,8 +50,9 @@ namespace WebAdmin.QuickRetrieval
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
             // The server query runs under impersonation. Grid paging and sorting below run after
             // the context is released.
-            NamedUsersDevice[] devices = GetInterface(server).GetContents(isAvante);
-            if (context != null) context.Dispose();
+            NamedUsersDevice[] devices;
+            try { devices = GetInterface(server).GetContents(isAvante); }
+            finally { if (context != null) context.Dispose(); }
             JqGrid<NamedUsersDevice> ret = new JqGridHandler().Process(data, devices.ToList());
             // This starts as true, so an empty clipboard, or one without named users, counts as
             // "paste allowed" before it is inverted below.
@@ -149,8 +150,8 @@ namespace WebAdmin.QuickRetrieval
                 ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
                 // The clipboard object carries the source server. The target server is the one
                 // passed in.
-                GetInterface(server).PasteAccounts(o);
-                if (context != null) context.Dispose();
+                try { GetInterface(server).PasteAccounts(o); }
+                finally { if (context != null) context.Dispose(); }
             }
         }
     }

@@ -44,13 +44,15 @@ namespace WebAdmin.QuickRetrieval
 		public FolderNode[] GetSeverDrives(string serverName)
 		{
 			// Drive lookups run as the user from the serialized connection; the context is
-			// disposed only on the normal path, so an exception leaves it undisposed.
+			// disposed once the lookup finishes, whether or not it succeeds.
 			String[] drives;
 			//Impersonate
 			ImpersonationContext context=WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
+			List<FolderNode> jrNodes = new List<FolderNode>();
+			try
+			{
 			ServerHandler handler =new ServerHandler(serverName);
 			drives=handler.GetDrives();
-			List<FolderNode> jrNodes = new List<FolderNode>();
 			foreach (string d in drives)
 			{
 				FolderNode jrNode = new FolderNode();
@@ -61,10 +63,14 @@ namespace WebAdmin.QuickRetrieval
 				jrNodes.Add(jrNode);
 			}
 
-			//undo the impersonation
-			if (context!=null)
+			}
+			finally
 			{
-				context.Dispose();
+				//undo the impersonation
+				if (context!=null)
+				{
+					context.Dispose();
+				}
 			}
 
 			//return node collection
@@ -101,10 +107,11 @@ namespace WebAdmin.QuickRetrieval
 			String[] dires;
 			//Impersonate
 			ImpersonationContext context=WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-
+			List<FolderNode> jrNodes = new List<FolderNode>();
+			try
+			{
 			ServerHandler handler = new ServerHandler(serverName);
 			dires = handler.GetDirectories(path);
-			List<FolderNode> jrNodes = new List<FolderNode>();
 
 			foreach (string d in dires)
 			{
@@ -116,10 +123,14 @@ namespace WebAdmin.QuickRetrieval
 				jrNode.type = "folder";
 				jrNodes.Add(jrNode);
 			}
-			//undo the impersonation
-			if (context!=null)
+			}
+			finally
 			{
-				context.Dispose();
+				//undo the impersonation
+				if (context!=null)
+				{
+					context.Dispose();
+				}
 			}
 			return jrNodes.ToArray();
 		}

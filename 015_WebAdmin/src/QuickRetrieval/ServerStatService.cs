@@ -61,15 +61,20 @@ namespace WebAdmin.QuickRetrieval
                 //Impersonate the user
                 ImpersonationContext  context=WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
                // Impersonation is only set up when there is at least one server to check.
+               try
+               {
                foreach (string serverName in serverNames)
                {
                    ServerInfo info = new ServerInfo{Name=serverName,IsSM=WebNetUtil.IsSM(serverName)};
                    infos.Add(info);
                }
-
+               }
+               finally
+               {
                if (context!=null)
                {
                    context.Dispose();
+               }
                }
             }
             //update the server list in the cookie if needed

@@ -31,6 +31,7 @@ namespace WebAdmin
         static Dictionary<string, string> m_dict = new Dictionary<string, string>();
         static XmlDocument m_xmlDoc = null;
         static string lang = "";
+        static readonly object s_lock = new object();
         private TimeZoneReader() { }
 
         public TimeZoneReader( HttpContext c)
@@ -86,8 +87,8 @@ namespace WebAdmin
             }
             else if (lang.StartsWith("zh"))
             {
-                // A zh value outside both lists leaves TimeZoneFile empty. The load then fails
-                // silently and the document stays empty.
+                // A zh value outside both lists falls back to the default file.
+                TimeZoneFile = HttpContext.Current.Server.MapPath("~/TimeZones/TimeZones.xml");
                 if (lang.Equals("zh-hans", StringComparison.InvariantCultureIgnoreCase) ||
                     lang.Equals("zh-chs", StringComparison.InvariantCultureIgnoreCase) ||
                     lang.Equals("zh-cn", StringComparison.InvariantCultureIgnoreCase) ||
@@ -121,9 +122,9 @@ namespace WebAdmin
 
         private void Initialize()
         {
-            // Locks per session, which does not serialize access to the static document across
-            // different sessions.
-            lock (QuickRetrieval.SessionCache.LockSessionObject.RetrieveLockSessionObject(Context.Session.SessionID))
+            // The static lock serializes access to the static document across sessions; a session
+            // lock is taken only inside it, as in GetTimeZones, so the two cannot deadlock.
+            lock (s_lock)
             {
                 if (m_xmlDoc == null || m_xmlDoc.InnerXml == "")
                 {
@@ -138,6 +139,8 @@ namespace WebAdmin
         /// <returns> A Dictionary of String to String containing the display name and the olson names </returns>
         public Dictionary<string, string> GetTimeZones()
         {
+            lock (s_lock)
+            {
             // Compared against the original, un-lowercased language ignoring case, so a change of
             // user language forces a full reload.
             if (!lang.Equals(new QuickRetrieval.SessionCache(Context.Session).GetProfileHelper().Language, StringComparison.InvariantCultureIgnoreCase))
@@ -181,7 +184,8 @@ namespace WebAdmin
                 }
             }
 
-            return m_dict;
+            return new Dictionary<string, string>(m_dict);
+            }
         }
 
         /// <summary>
@@ -193,18 +197,22 @@ namespace WebAdmin
         /// <returns>The olson name and the label of the timezone</returns>
         public string[] GetTimeZoneByName(string name, int offset)
         {
-            if (!lang.Equals(new QuickRetrieval.SessionCache(Context.Session).GetProfileHelper().Language, StringComparison.InvariantCultureIgnoreCase))
-            {
-                Reset();
-                LoadXMLFile();
-            }
             List<string> tz = new List<string>();
-            if (m_xmlDoc == null || m_xmlDoc.InnerXml == "")
+            XmlNode node;
+            lock (s_lock)
             {
-                LoadXMLFile();
-            }
+                if (!lang.Equals(new QuickRetrieval.SessionCache(Context.Session).GetProfileHelper().Language, StringComparison.InvariantCultureIgnoreCase))
+                {
+                    Reset();
+                    LoadXMLFile();
+                }
+                if (m_xmlDoc == null || m_xmlDoc.InnerXml == "")
+                {
+                    LoadXMLFile();
+                }
 
-            XmlNode node = m_xmlDoc.SelectSingleNode("TimeZones");
+                node = m_xmlDoc.SelectSingleNode("TimeZones");
+            }
 
             // Certain timeZones are not observed by DST, which is represented by the absence of the DST attribute.
             if (!string.IsNullOrEmpty( name ))
@@ -299,10 +307,13 @@ namespace WebAdmin
         /// </summary>
         public void Reset()
         {
-            m_xmlDoc = null;
-            if (m_dict != null)
+            lock (s_lock)
             {
-                m_dict.Clear();
+                m_xmlDoc = null;
+                if (m_dict != null)
+                {
+                    m_dict.Clear();
+                }
             }
         }
     }

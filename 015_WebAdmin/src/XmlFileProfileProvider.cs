@@ -28,6 +28,7 @@ namespace WebAdmin
         private XmlDocument xmlDoc = null;
         private Dictionary<String, LfProfileProperty> userSettings = new Dictionary<string, LfProfileProperty>();
         private String configPath;
+        private bool loadFailed;
 
         readonly TimeSpan InactiveTimeSpan = new TimeSpan(0, 30, 0);
 
@@ -55,10 +56,11 @@ namespace WebAdmin
                 {
                     // Create a default configuration file in memory in case of a problem with the file on disk.
                     xmlDoc.LoadXml("<?xml version='1.0' encoding='utf-8'?><Registration></Registration>");
-                    // If the load fails, including a file that cannot be parsed, the file on disk
-                    // is replaced with an empty Registration root and every stored user setting is
-                    // lost.
-                    xmlDoc.Save(configPath);
+                    // If the load fails, the empty Registration root is written to disk only when
+                    // no file exists there; an existing file is left as it is and never saved over.
+                    loadFailed = File.Exists(configPath);
+                    if (!loadFailed)
+                        xmlDoc.Save(configPath);
                 }
             }
         }
@@ -362,7 +364,7 @@ namespace WebAdmin
                             {
                                 ClusterName = clusterName,
                                 Scheduler = dp.Attributes["scheduler"].Value,
-                                NodeId = dp.Attributes["nodeId"].Value,
+                                NodeId = dp.Attributes["nodeId"] != null ? dp.Attributes["nodeId"].Value : String.Empty,
                                 Port = port
                             };
                             // An entry with no scheduler is dropped, and needSave then rewrites
@@ -612,8 +614,10 @@ namespace WebAdmin
                 userNode.AppendChild(gridListNode);
                 
                 usersnode.AppendChild(userNode);
-                // The whole document is written back on every save, including other users' nodes.
-                xmlDoc.Save(configPath);
+                // The whole document is written back on every save, including other users' nodes,
+                // unless it is the empty stand-in for a file that could not be loaded.
+                if (!loadFailed)
+                    xmlDoc.Save(configPath);
             }
         }
 
@@ -636,7 +640,11 @@ namespace WebAdmin
 
             // A user with no node in the file gets null here, and each property below then falls
             // back to its default.
-            LfProfileProperty profile = userSettings.ContainsKey(userName) ? userSettings[userName] : LoadProfile(userName);
+            LfProfileProperty profile = null;
+            lock (userSettings)
+                userSettings.TryGetValue(userName, out profile);
+            if (profile == null)
+                profile = LoadProfile(userName);
 
             if(profile != null)
                 profile.NoteActivity();

@@ -126,7 +126,7 @@ namespace WebAdminQuickFieldsAgentInterface
                     items.Add(item);
                     break;
                 case HistoryType.Range:
-                    string dateRange2 = string.Format("{0}|{1}", StartDate, EndDate);
+                    string dateRange2 = string.Format("{0}|{1}", StartDate.ToUniversalTime(), EndDate.ToUniversalTime());
                     FilterItem item2 = new FilterItem();
                     item2.name = "DATERANGE";
                     item2.value = dateRange2;

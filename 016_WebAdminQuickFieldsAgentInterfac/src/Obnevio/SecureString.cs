@@ -177,6 +177,10 @@ namespace Obnevio
 
         public override bool Equals(object obj)
         {
+            if (!(obj is char[] || obj is SecureString || obj is IConvertible))
+            {
+                return false;
+            }
             return this.CompareTo(obj) == 0;
         }
 

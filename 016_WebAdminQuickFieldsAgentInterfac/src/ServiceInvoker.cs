@@ -15,13 +15,16 @@ namespace WebAdminQuickFieldsAgentInterface
 
         private static QFAClientDecorator GetClient(string server, int port)
         {
-            if (!clientDictionary.ContainsKey(server))
-                clientDictionary[server] = new QFAClientDecorator(server, port);
-            
-            if (clientDictionary[server].Port != port)
-                clientDictionary[server].Port = port;
+            lock (clientDictionary)
+            {
+                if (!clientDictionary.ContainsKey(server))
+                    clientDictionary[server] = new QFAClientDecorator(server, port);
 
-            return clientDictionary[server];
+                if (clientDictionary[server].Port != port)
+                    clientDictionary[server].Port = port;
+
+                return clientDictionary[server];
+            }
         }
 
         public static void Invoke(string server, int port, Action<QFAServerStatus> action)

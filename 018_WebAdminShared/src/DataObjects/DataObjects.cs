@@ -956,9 +956,10 @@ namespace WebAdminShared.DataObjects
     }
 
     /// <summary>
-    /// This class has no Serializable attribute, unlike TemplateDynamicFields, which holds an array
-    /// of it, so that container cannot be binary-serialized when Rules is not null.
+    /// This class is Serializable, like TemplateDynamicFields, which holds an array of it, so that
+    /// container can be binary-serialized when Rules is not null.
     /// </summary>
+    [Serializable]
     public class WebFormLogicRule
     {
         /// <summary>

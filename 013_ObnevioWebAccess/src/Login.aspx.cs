@@ -291,8 +291,8 @@ namespace Obnevio.WebAccess
         }
         protected void Finish()
         {
-            // Redirect to destination URL (or index.aspx if none specified)
-            if (DestURL != null)
+            // Redirect to destination URL (or index.aspx if none specified or not local)
+            if (DestURL != null && Light.Login.IsLocalUrl(Server.UrlDecode(DestURL)))
             {
                 try
                 {
@@ -624,13 +624,13 @@ namespace Obnevio.WebAccess
                 {
                     int loginType = (autologon.PromptForLogin) ? 2 : (string.IsNullOrEmpty(autologon.UserName)) ? 0 : 1;
                     profileList.Add(
-                        string.Format("'{0}' : {{ profileName : '{0}' , loginType : {1} , userName : '{2}' }}", "WAAutoLogonProfile", loginType, autologon.UserName.Replace("'", "\\'")));
+                        string.Format("'{0}' : {{ profileName : '{0}' , loginType : {1} , userName : '{2}' }}", "WAAutoLogonProfile", loginType, (autologon.UserName ?? string.Empty).Replace("'", "\\'")));
                 }
                 var profiles = repo.Profiles;
                 foreach (IAutoLogon profile in profiles)
                 {
                     int loginType = (profile.PromptForLogin) ? 2 : (string.IsNullOrEmpty(profile.UserName)) ? 0 : 1;
-                    string profileString = string.Format("'{0}' : {{ profileName : '{0}' , loginType : {1} , userName : '{2}' }}", HttpUtility.JavaScriptStringEncode(profile.ProfileName), loginType, profile.UserName.Replace("'", "\\'"));
+                    string profileString = string.Format("'{0}' : {{ profileName : '{0}' , loginType : {1} , userName : '{2}' }}", HttpUtility.JavaScriptStringEncode(profile.ProfileName), loginType, (profile.UserName ?? string.Empty).Replace("'", "\\'"));
                     profileList.Add(profileString);
                 }
 

@@ -479,7 +479,7 @@ namespace Obnevio.WebAccess.Light
 		/// would be a scheme. Example: "Main.aspx?t=a:b" is local because its colon follows '?'.
 		/// "x:y/z" is not local.
 		/// </summary>
-		private static bool IsLocalUrl(string url)
+		internal static bool IsLocalUrl(string url)
 		{
 			foreach (char c in url)
 			{

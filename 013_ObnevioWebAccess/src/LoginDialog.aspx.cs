@@ -470,7 +470,7 @@ namespace Obnevio.WebAccess
                   String.Format("'{0}' : {{ profileName : '{0}' , loginType : {1} , userName : '{2}' }}",
                                 "WAAutoLogonProfile",
                                 loginType,
-                                profileAutoLogon.UserName.Replace("'", "\\'")
+                                (profileAutoLogon.UserName ?? String.Empty).Replace("'", "\\'")
                   )
                );
             }
@@ -484,11 +484,11 @@ namespace Obnevio.WebAccess
                   : String.IsNullOrEmpty(profileSetting.UserName) ? 0 : 1;
 
                // Profile and user names are escaped for single-quoted JavaScript literals. A null
-               // UserName here would throw.
+               // UserName is taken as empty.
                string profile = String.Format("'{0}' : {{ profileName : '{0}' , loginType : {1} , userName : '{2}' }}",
                                               HttpUtility.JavaScriptStringEncode(profileSetting.ProfileName),
                                               loginType,
-                                              profileSetting.UserName.Replace("'", "\\'")
+                                              (profileSetting.UserName ?? String.Empty).Replace("'", "\\'")
                );
 
                settings.Add(profile);

@@ -78,6 +78,8 @@ namespace Obnevio.WebAccess.Dialogs.Annotations
             else
             {
                 UploadHandler = UploadHandlerInput.Value;
+                if (!Regex.IsMatch(UploadHandler, @"^(if \(waWindow\.([a-zA-Z0-9]+)\) waWindow\.\2\(token\);)?\z"))
+                    UploadHandler = "";
             }
 		}
 

@@ -1239,8 +1239,8 @@ namespace Obnevio.WebAccess
         /// <returns>The escaped string</returns>
         private string GetEscapedString( string strSource )
         {
-            // this only escapes strings that are CSV
-            if ( m_sepChar == "," && strSource != null && strSource.IndexOf( "," ) != -1 )
+            // this quotes strings holding the separator, quotes or line breaks
+            if ( strSource != null && ( strSource.IndexOf( m_sepChar ) != -1 || strSource.IndexOfAny( "\"\r\n".ToCharArray() ) != -1 ) )
             {
                 strSource = strSource.Replace( "\"", "\"\"" );
                 strSource = "\"" + strSource + "\"";

@@ -66,6 +66,7 @@ namespace Obnevio.WebAccess {
             }
 
             outputimage.Save(output, System.Drawing.Imaging.ImageFormat.Gif);
+            outputimage.Dispose();
         }
 
         protected double ALPHA = 0.40; //This represents the alpha of the original stickynote image.  We guessed that the value was around 40% and performed various.
@@ -158,6 +159,7 @@ namespace Obnevio.WebAccess {
             bmp2.Palette = pal;
 
 
+            img.Dispose();
             polystream.Close();
             return bmp2;
 

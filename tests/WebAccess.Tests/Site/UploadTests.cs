@@ -56,5 +56,15 @@ namespace WebAccess.Tests.SiteJobs {
             ImportAuto(folder, minutes);
             Assert.Equal(new[] { "minutes|txt", "report.pdf|pdf" }, Rows(folder).Select(r => r["name"] + "|" + r["ext"]).OrderBy(n => n));
         }
+
+        [Fact]
+        public void AMultiFileUploadMarkedCompleteByOneUserIsNotCompleteForAnother() {
+            const string json = "application/json; charset=utf-8";
+            Host.LogIn("admin", "admin");
+            Host.Service("MFUWebService.asmx/SetComplete", json, "{\"b\":true}");
+            Assert.Contains("\"Result\":true", Host.Service("MFUWebService.asmx/IsCompleted", json, "{}").Body);
+            Host.LogIn("jdoe", "jdoe");
+            Assert.Contains("\"Result\":false", Host.Service("MFUWebService.asmx/IsCompleted", json, "{}").Body);
+        }
     }
 }

@@ -580,6 +580,7 @@ namespace Obnevio.WebAccess.Light
                     this.EmailSection.Style["display"] = "none";
                     this.ConfirmSection.Style["display"] = "";
                     PDFExceededMessage.InnerText = String.Format(pdfPageExceededMessage, pageLimitNotice);
+                    Session["EmailActionPassword"] = TBPassword.Value;
                     return;
                 }
                 // warn user if we cannot append some documents
@@ -587,6 +588,11 @@ namespace Obnevio.WebAccess.Light
                 {
                     throw new System.Exception(StringTable.GetString("EMAIL_ERROR_COULD_NOT_ATTACH_DOCS") + "\n" + string.Join("\n", emailErrors.ToArray()));
                 }
+                if (m_confirmed && string.IsNullOrEmpty(TBPassword.Value))
+                {
+                    TBPassword.Value = Session["EmailActionPassword"] as string ?? "";
+                }
+                Session.Remove("EmailActionPassword");
 
                 Common.ConnectionManager manager = session.ConnectionManager;
                 if (string.IsNullOrEmpty(RepositoryName))

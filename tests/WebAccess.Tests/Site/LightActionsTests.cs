@@ -94,6 +94,18 @@ namespace WebAccess.Tests.SiteJobs {
         }
 
         [Fact]
+        public void MovesNothingWhenTheRecentEntriesListShowsItsPrompt() {
+            m_host.LogIn("jdoe", "jdoe");
+            int folder = NewFolder(), target = NewFolder(), memo = m_host.Import(folder, "memo.txt", Encoding.UTF8.GetBytes("memo"));
+            // the target's listing puts it among the recent folders, so the list is offered
+            Assert.Equal(0, m_host.IdIn(target, "memo.txt"));
+
+            Reply moved = m_host.Post(m_host.Act(folder, memo, "MoveCopyAction"), Fields("LocationSelector$ListedEntriesButton", "ListedEntriesButton", "MoveCopyItems", "Move"));
+            Assert.Equal(StringTable.GetString("NOT_A_FOLDER"), moved.Error());
+            Assert.Equal(memo, m_host.IdIn(folder, "memo.txt"));
+        }
+
+        [Fact]
         public void DownloadsTheElectronicFileByTheListingsLinkAndThroughTheBar() {
             m_host.LogIn("jdoe", "jdoe");
             int folder = m_host.NewProjectFolder("Export " + Guid.NewGuid().ToString("N")), document = m_host.Import(folder, "table.csv", Encoding.UTF8.GetBytes("x,y"));

@@ -64,6 +64,17 @@ namespace WebAccess.Tests.SiteJobs {
         }
 
         [Fact]
+        public void ShowsThePageTypedInTheImageViewer() {
+            m_host.LogIn("jdoe", "jdoe");
+            int folder = m_host.NewProjectFolder("Pages " + Guid.NewGuid().ToString("N")), scan = m_host.Import(folder, "scan.png", Png());
+            m_host.Post(m_host.Page("Light/ThumbnailView.aspx", "db=Repository&id=" + scan, null), Fields("Pages", "1", "CopyCheck", "1", "MoveButton", StringTable.GetString("MOVE_PAGES")));
+
+            Reply viewer = m_host.Page("Light/ImageView.aspx", "db=Repository&id=" + scan + "&p=1", null);
+            Reply second = m_host.Post(viewer, Fields("PageInput", "2", "ChangePageButton", "Go"));
+            Assert.Contains("&p=2&", HttpUtility.HtmlDecode(Regex.Match(second.Body, "src=\"ImageViewTile.aspx\\?([^\"]*)\"").Groups[1].Value));
+        }
+
+        [Fact]
         public void OpensTheFolderAndTheDocumentByPathsWithTheRepositoryNameInFront() {
             m_host.LogIn("jdoe", "jdoe");
             string name = "Paths " + Guid.NewGuid().ToString("N"), path = HttpUtility.UrlEncode("Repository\\Projects\\" + name);

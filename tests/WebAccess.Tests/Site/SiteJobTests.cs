@@ -207,6 +207,14 @@ namespace WebAccess.Tests.SiteJobs {
         }
 
         [Fact]
+        public void QuickSearchTakesATermWithAQuote() {
+            m_host.LogIn("admin", "admin");
+            Reply results = m_host.Page("Light/SearchResults.aspx", "db=Repository&q=" + HttpUtility.UrlEncode("12\" pipe"), null);
+            Assert.Equal(200, results.Status);
+            Assert.Null(results.Error());
+        }
+
+        [Fact]
         public void DeletesADocumentToTheRecycleBinAndRestoresIt() {
             m_host.LogIn("admin", "admin");
             string folderName = "Recycle " + Guid.NewGuid().ToString("N");

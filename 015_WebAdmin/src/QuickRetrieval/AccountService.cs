@@ -105,9 +105,16 @@ namespace WebAdmin.QuickRetrieval
             // The Windows context is disposed right after the directory list is fetched. It has to
             // span GetList, but the grid processing and clipboard checks below do not need it.
             var imp = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            var list = this.GetLDAPHandler(server, repository).GetList(reqData);
-            if (imp != null)
-                imp.Dispose();
+            WebTrustee[] list;
+            try
+            {
+                list = this.GetLDAPHandler(server, repository).GetList(reqData);
+            }
+            finally
+            {
+                if (imp != null)
+                    imp.Dispose();
+            }
             var result = new JqGridHandler().Process(reqData, list.ToList());
 
             // enablePaste starts as true and stays true only if no clipboard cache is returned.
@@ -263,21 +270,33 @@ namespace WebAdmin.QuickRetrieval
         public void SetWindowsAccountGeneralInfo(string server, string repository, string id, WebWindowsUser info)
         {
             // The handler call runs inside the Windows context taken from the serialized
-            // connection. The context is then disposed; there is no finally, so it is skipped when
-            // the call throws.
+            // connection. The context is then disposed in a finally, so also when the call
+            // throws.
             var imp = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            GetWindowsHandler(server, repository).SetGeneralInfo(id, info);
-            if (imp != null)
-                imp.Dispose();
+            try
+            {
+                GetWindowsHandler(server, repository).SetGeneralInfo(id, info);
+            }
+            finally
+            {
+                if (imp != null)
+                    imp.Dispose();
+            }
         }
 
         public WebAdminShared.DataObjects.WebTrustee GetWindowsAccountGeneralInfo(string server, string repository, string id)
         {
             var imp = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            var info = GetWindowsHandler(server, repository).GetGeneralInfo(id);
-
-            if (imp != null)
-                imp.Dispose();
+            WebTrustee info;
+            try
+            {
+                info = GetWindowsHandler(server, repository).GetGeneralInfo(id);
+            }
+            finally
+            {
+                if (imp != null)
+                    imp.Dispose();
+            }
 
             return info;
         }
@@ -345,10 +364,16 @@ namespace WebAdmin.QuickRetrieval
         public AuditInfo GetAuditInfo(string server, string repository, string id)
         {
             var imp = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            var auditInfo = GetTrusteeHandler(server, repository).GetAuditInfo(id);
-
-            if (imp != null)
-                imp.Dispose();
+            AuditInfo auditInfo;
+            try
+            {
+                auditInfo = GetTrusteeHandler(server, repository).GetAuditInfo(id);
+            }
+            finally
+            {
+                if (imp != null)
+                    imp.Dispose();
+            }
 
             return auditInfo;
         }
@@ -381,10 +406,16 @@ namespace WebAdmin.QuickRetrieval
         public string AddWindowsLdapAccount(string server, string repository, WebWindowsUser info)
         {
             var imp = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            var sid = GetWindowsHandler(server, repository).AddWindowsLdapAccount(info);
-
-            if(imp != null)
-                imp.Dispose();
+            string sid;
+            try
+            {
+                sid = GetWindowsHandler(server, repository).AddWindowsLdapAccount(info);
+            }
+            finally
+            {
+                if (imp != null)
+                    imp.Dispose();
+            }
             return sid;
         }
 
@@ -630,9 +661,10 @@ namespace WebAdmin.QuickRetrieval
             string[] tmpInfo = null;
             List<string[]> list = new List<string[]>();
             // The impersonation context is opened before enumerating forest domains and server
-            // profiles. It is released only on the normal return path; an exception in between
-            // skips the Dispose call.
+            // profiles. It is released also when an exception is thrown in between.
             var imp = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
+            try
+            {
             if (isWindowsAccount)
             {
                 System.DirectoryServices.ActiveDirectory.Forest forest = System.DirectoryServices.ActiveDirectory.Forest.GetCurrentForest();
@@ -672,8 +704,12 @@ namespace WebAdmin.QuickRetrieval
                     }
                 }
             }
-            if(imp != null)
-                imp.Dispose();
+            }
+            finally
+            {
+                if(imp != null)
+                    imp.Dispose();
+            }
  
             return list.ToArray();
         }
@@ -687,22 +723,34 @@ namespace WebAdmin.QuickRetrieval
             // disposed before the grid is processed, because processing works only on the
             // in-memory list.
             var imp = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            var infoList = GetTrusteeHandler(server, repository).SearchLDAPAccount(ldapServer, name, types, sids, isIpad);
-
-            if (imp != null)
-                imp.Dispose();
+            AccessControlTrusee[] infoList;
+            try
+            {
+                infoList = GetTrusteeHandler(server, repository).SearchLDAPAccount(ldapServer, name, types, sids, isIpad);
+            }
+            finally
+            {
+                if (imp != null)
+                    imp.Dispose();
+            }
 
             return new JqGridHandler().Process(reqData, infoList.ToList());
         }
 
         public void SaveNamedInfo(string server, string repository, WebAdminShared.DataObjects.NamedUsersModifyInfo info)
         {
-            // The context is held across the save. If the cast or the save throws, it is not
-            // disposed.
+            // The context is held across the save, and disposed also when the cast or the save
+            // throws.
             var imp = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            ((RepAccessInterface.TrusteeHandlerWindowsLDAPBase)this.GetWindowsLDAPHandler(server, repository)).SaveNamedInfo(info);
-            if (imp != null)
-                imp.Dispose();
+            try
+            {
+                ((RepAccessInterface.TrusteeHandlerWindowsLDAPBase)this.GetWindowsLDAPHandler(server, repository)).SaveNamedInfo(info);
+            }
+            finally
+            {
+                if (imp != null)
+                    imp.Dispose();
+            }
         }
 
         public NamedUsersLDAPFrendlyNameItem[] UpdateLDAPNames(string server, string repository, WebLDAPFrendly[] sids)
@@ -790,11 +838,12 @@ namespace WebAdmin.QuickRetrieval
             // (CN=a\28b*).
             searcher.Filter = string.Format("(&({0})({1}))", typeFilter, string.Format("|(|(|(CN={0}*)(SAMAccountName={0}*))(sn={0}*))(givenName={0}*)", EscapeLdapFilterValue(name)));
 
-            System.DirectoryServices.SearchResultCollection results = searcher.FindAll();
+            System.DirectoryServices.SearchResultCollection results = null;
             // The try/finally disposes the SearchResultCollection even if reading the properties
-            // of one entry throws.
+            // of one entry throws, and the impersonation context even if the search throws.
             try
             {
+                results = searcher.FindAll();
                 foreach (System.DirectoryServices.SearchResult result in results)
                 {
                     AccessControlTrusee temp = new AccessControlTrusee();
@@ -840,10 +889,10 @@ namespace WebAdmin.QuickRetrieval
                   {
                       results.Dispose();
                   }
+                  if (imp != null)
+                      imp.Dispose();
             }
             
-            if (imp != null)
-                imp.Dispose();
             return new JqGridHandler().Process(reqData, finalResult.ToList());
         }
     }

@@ -59,10 +59,16 @@ namespace WebAdmin.QuickRetrieval
 
            
 
-            String[] rtnStr = new ServerHandler().GetAllSQLServers();
-
-            if (ctx != null)
-                ctx.Dispose();
+            String[] rtnStr;
+            try
+            {
+                rtnStr = new ServerHandler().GetAllSQLServers();
+            }
+            finally
+            {
+                if (ctx != null)
+                    ctx.Dispose();
+            }
 
             return rtnStr;
         }
@@ -77,10 +83,16 @@ namespace WebAdmin.QuickRetrieval
             ImpersonationContext ctx = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
                        
             // The SQL credentials are passed straight through; nothing is checked here.
-            String[] rtnStr = new ServerHandler().GetAllSQLDatabases(server, user, password);
-
-            if (ctx != null)
-                ctx.Dispose();
+            String[] rtnStr;
+            try
+            {
+                rtnStr = new ServerHandler().GetAllSQLDatabases(server, user, password);
+            }
+            finally
+            {
+                if (ctx != null)
+                    ctx.Dispose();
+            }
             return rtnStr;
         }
 
@@ -120,10 +132,16 @@ namespace WebAdmin.QuickRetrieval
         {
             ImpersonationContext ctx = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
                        
-            String[] rtnStr = new ServerHandler().ConnectToDBServer(dataSource,userId,password);
-
-            if (ctx != null)
-                ctx.Dispose();
+            String[] rtnStr;
+            try
+            {
+                rtnStr = new ServerHandler().ConnectToDBServer(dataSource,userId,password);
+            }
+            finally
+            {
+                if (ctx != null)
+                    ctx.Dispose();
+            }
             return rtnStr;
         }
 
@@ -134,10 +152,16 @@ namespace WebAdmin.QuickRetrieval
         public String[] AttachRepository(WebRepository repository)
         {
             ImpersonationContext ctx = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            String[] rtnStr = new ServerHandler(repository.ServerName).AttachRepository(repository);
-
-            if (ctx != null)
-                ctx.Dispose();
+            String[] rtnStr;
+            try
+            {
+                rtnStr = new ServerHandler(repository.ServerName).AttachRepository(repository);
+            }
+            finally
+            {
+                if (ctx != null)
+                    ctx.Dispose();
+            }
 
             //add it to cache
             new SessionCache(Context.Session).GetProfileHelper().RegisterRepositories(repository.ServerName, new String[] { repository.Name });           

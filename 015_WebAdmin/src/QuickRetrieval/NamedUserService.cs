@@ -81,22 +81,23 @@ namespace WebAdmin.QuickRetrieval
         public void DeleteNamedUser(string[] list, string server)
         {
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            GetInterface(server).DeleteNamedUser(list);
-            if (context != null) context.Dispose();
+            try { GetInterface(server).DeleteNamedUser(list); }
+            finally { if (context != null) context.Dispose(); }
         }
 
         public void EditNamedUser(string Server, string Sid, bool IsReadOnly)
         {
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            GetInterface(Server).EditNamedUser(Sid, IsReadOnly);
-            if (context != null) context.Dispose();
+            try { GetInterface(Server).EditNamedUser(Sid, IsReadOnly); }
+            finally { if (context != null) context.Dispose(); }
         }
 
         public string[] GetAllRepos(string server)
         {
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            string[] ret = GetInterface(server).GetAllRepos();
-            if (context != null) context.Dispose();
+            string[] ret;
+            try { ret = GetInterface(server).GetAllRepos(); }
+            finally { if (context != null) context.Dispose(); }
             return ret;
         }
 
@@ -105,15 +106,16 @@ namespace WebAdmin.QuickRetrieval
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
             // The integer from the client is cast straight to the device type enum. It is not
             // range-checked here.
-            GetInterface(server).RegisterNamedUser(name, reposName, macAddr, (NamedUsersDevicesType)type, readOnly);
-            if (context != null) context.Dispose();
+            try { GetInterface(server).RegisterNamedUser(name, reposName, macAddr, (NamedUsersDevicesType)type, readOnly); }
+            finally { if (context != null) context.Dispose(); }
         }
 
         public string LookupMacAddr(string machineName, string server)
         {
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            string ret = GetInterface(server).LookupMacAddr(machineName);
-            if (context != null) context.Dispose();
+            string ret;
+            try { ret = GetInterface(server).LookupMacAddr(machineName); }
+            finally { if (context != null) context.Dispose(); }
             return ret;
         }
 

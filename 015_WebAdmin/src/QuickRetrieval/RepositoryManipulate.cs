@@ -54,12 +54,18 @@ namespace WebAdmin.QuickRetrieval
         public RepositoryContext GetWebAdminRepositoryContext(string serverName, string repoName)
         {
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            RepositoryContext ret = GetRepositoryInfoHandler(serverName, repoName).GetWebAdminRepositoryContext();
+            RepositoryContext ret;
+            try
+            {
+                ret = GetRepositoryInfoHandler(serverName, repoName).GetWebAdminRepositoryContext();
 
-            // IsSM is computed from the server name alone, while still impersonating.
-            ret.IsSM = WebAdminUtil.WebNetUtil.IsSM(serverName);
-
-            if (context != null) context.Dispose();
+                // IsSM is computed from the server name alone, while still impersonating.
+                ret.IsSM = WebAdminUtil.WebNetUtil.IsSM(serverName);
+            }
+            finally
+            {
+                if (context != null) context.Dispose();
+            }
 
             return ret;
         }
@@ -71,6 +77,8 @@ namespace WebAdmin.QuickRetrieval
         {
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
 
+            try
+            {
             // Named-user registrations for the repository are removed before the detach, while the
             // repository name still matches on the server.
             if (removeNamedUser)
@@ -108,8 +116,11 @@ namespace WebAdmin.QuickRetrieval
             Context.Response.AddHeader("Pragma", "no-cache");
             Context.Response.Expires = -1;
             Context.Response.Buffer = true;
-
-            if (context != null) context.Dispose();
+            }
+            finally
+            {
+                if (context != null) context.Dispose();
+            }
         }
 
         /// <summary>
@@ -118,14 +129,19 @@ namespace WebAdmin.QuickRetrieval
         public void DeleteRepository(string serverName, string repoName)
         {
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            GetRepositoryInfoHandler(serverName, repoName).DeleteRepository();
+            try
+            {
+                GetRepositoryInfoHandler(serverName, repoName).DeleteRepository();
 
-            string key = serverName + "_Status";
-            // Same "_Status" cache key as in DetachRepository. Removing it makes the deleted
-            // repository disappear from the server status.
-            Context.Cache.Remove(key);
-
-            if (context != null) context.Dispose();
+                string key = serverName + "_Status";
+                // Same "_Status" cache key as in DetachRepository. Removing it makes the deleted
+                // repository disappear from the server status.
+                Context.Cache.Remove(key);
+            }
+            finally
+            {
+                if (context != null) context.Dispose();
+            }
         }
 
         /// <summary>
@@ -179,8 +195,9 @@ namespace WebAdmin.QuickRetrieval
         public string[] GetAllLFServers()
         {
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            string[] ret = new RepAccessInterface.ServerHandler().GetAllLFServers();
-            if (context != null) context.Dispose();
+            string[] ret;
+            try { ret = new RepAccessInterface.ServerHandler().GetAllLFServers(); }
+            finally { if (context != null) context.Dispose(); }
             return ret;
         }
 
@@ -190,8 +207,9 @@ namespace WebAdmin.QuickRetrieval
         public string[] GetAllSQLServers()
         {
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            string[] ret = new RepAccessInterface.ServerHandler().GetAllSQLServers();
-            if (context != null) context.Dispose();
+            string[] ret;
+            try { ret = new RepAccessInterface.ServerHandler().GetAllSQLServers(); }
+            finally { if (context != null) context.Dispose(); }
             return ret;
         }
 
@@ -201,8 +219,9 @@ namespace WebAdmin.QuickRetrieval
         public string[] GetAllSQLDatabases(string server, string user, string password)
         {
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            string[] ret = new RepAccessInterface.ServerHandler().GetAllSQLDatabases(server, user, password);
-            if (context != null) context.Dispose();
+            string[] ret;
+            try { ret = new RepAccessInterface.ServerHandler().GetAllSQLDatabases(server, user, password); }
+            finally { if (context != null) context.Dispose(); }
             return ret;
         }
 
@@ -212,12 +231,18 @@ namespace WebAdmin.QuickRetrieval
         public string[] CreateRepository(WebRepository repository)
         {
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            string[] ret = new RepAccessInterface.ServerHandler(repository.ServerName).CreateRepository(repository);
-            // The repository is registered in the profile only if creation returned without
-            // throwing.
-            new SessionCache(Context.Session).GetProfileHelper().RegisterRepositories(repository.ServerName, new string[1] { repository.Name });
-
-            if (context != null) context.Dispose();
+            string[] ret;
+            try
+            {
+                ret = new RepAccessInterface.ServerHandler(repository.ServerName).CreateRepository(repository);
+                // The repository is registered in the profile only if creation returned without
+                // throwing.
+                new SessionCache(Context.Session).GetProfileHelper().RegisterRepositories(repository.ServerName, new string[1] { repository.Name });
+            }
+            finally
+            {
+                if (context != null) context.Dispose();
+            }
 
             return ret;
         }
@@ -228,10 +253,10 @@ namespace WebAdmin.QuickRetrieval
         public string[] AttachRepository(WebRepository repository)
         {
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            string[] ret = new RepAccessInterface.ServerHandler(repository.ServerName).AttachRepository(repository);
-
+            string[] ret;
+            try { ret = new RepAccessInterface.ServerHandler(repository.ServerName).AttachRepository(repository); }
             // Unlike CreateRepository, impersonation ends before the profile update.
-            if (context != null) context.Dispose();
+            finally { if (context != null) context.Dispose(); }
 
             new SessionCache(Context.Session).GetProfileHelper().RegisterRepositories(repository.ServerName, new string[1] { repository.Name });
 
@@ -244,8 +269,9 @@ namespace WebAdmin.QuickRetrieval
         public int ChangeDBMSConnection(WebRepository repository, bool forceUnMount, bool verify)
         {
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            int ret = new RepAccessInterface.ServerHandler().ChangeDBMSConnection(repository, forceUnMount, verify);
-            if (context != null) context.Dispose();
+            int ret;
+            try { ret = new RepAccessInterface.ServerHandler().ChangeDBMSConnection(repository, forceUnMount, verify); }
+            finally { if (context != null) context.Dispose(); }
             return ret;
         }
         #endregion

@@ -51,13 +51,19 @@ namespace WebAdmin.QuickRetrieval
 			ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
 
 
-			this.m_strServerName = serverName;
-			ServerHandler handler= new ServerHandler(serverName);
-			WebServerInfomation info= handler.GetServerGeneralInfomation();
-
-            if (context != null)
+			WebServerInfomation info;
+			try
 			{
-                context.Dispose();
+				this.m_strServerName = serverName;
+				ServerHandler handler= new ServerHandler(serverName);
+				info= handler.GetServerGeneralInfomation();
+			}
+			finally
+			{
+				if (context != null)
+				{
+					context.Dispose();
+				}
 			}
 			return info;
 		}
@@ -80,13 +86,18 @@ namespace WebAdmin.QuickRetrieval
 
 			//impersonate
 			ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-			ServerHandler handler = new ServerHandler(serverName);
-			handler.SetServerSettings(port, defaultRepository, addedNames, removedNames, usepudge);
-
-			//cancel impersonation
-			if (context!=null)
+			try
 			{
-				context.Dispose();
+				ServerHandler handler = new ServerHandler(serverName);
+				handler.SetServerSettings(port, defaultRepository, addedNames, removedNames, usepudge);
+			}
+			finally
+			{
+				//cancel impersonation
+				if (context!=null)
+				{
+					context.Dispose();
+				}
 			}
 		}
 
@@ -95,14 +106,20 @@ namespace WebAdmin.QuickRetrieval
 			//Impersonate
 			ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
 
-			ServerHandler handler = new ServerHandler(serverName);
-			WebServerSettings settings = handler.GetServerSettings();
-			this.m_strServerName = serverName;
-
-			//stop impersonation
-			if (context!=null)
+			WebServerSettings settings;
+			try
 			{
-				context.Dispose();
+				ServerHandler handler = new ServerHandler(serverName);
+				settings = handler.GetServerSettings();
+				this.m_strServerName = serverName;
+			}
+			finally
+			{
+				//stop impersonation
+				if (context!=null)
+				{
+					context.Dispose();
+				}
 			}
 			return settings;
 		}
@@ -118,16 +135,21 @@ namespace WebAdmin.QuickRetrieval
 		{
 			ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
 
-			ServerHandler handler = new ServerHandler(serverName);
 			ServerStatus[] statuses = new ServerStatus[2];
-			statuses[0] = handler.ChangeServiceStatus("LFS",SERVICE_CALLBACK_METHODS.GetStatus);
-			statuses[1] = handler.ChangeServiceStatus("LFFTSrv",SERVICE_CALLBACK_METHODS.GetStatus);
-
-			this.m_strServerName = serverName;
-
-			if (context!=null)
+			try
 			{
-				context.Dispose();
+				ServerHandler handler = new ServerHandler(serverName);
+				statuses[0] = handler.ChangeServiceStatus("LFS",SERVICE_CALLBACK_METHODS.GetStatus);
+				statuses[1] = handler.ChangeServiceStatus("LFFTSrv",SERVICE_CALLBACK_METHODS.GetStatus);
+
+				this.m_strServerName = serverName;
+			}
+			finally
+			{
+				if (context!=null)
+				{
+					context.Dispose();
+				}
 			}
 			return statuses;
 		}
@@ -136,13 +158,19 @@ namespace WebAdmin.QuickRetrieval
 		{
 			ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
 
-			ServerHandler handler = new ServerHandler(serverName);
-			ServerStatus status = handler.ChangeServiceStatus(servicename, method);
-			this.m_strServerName = serverName;
-
-			if (context != null)
+			ServerStatus status;
+			try
 			{
-				context.Dispose();
+				ServerHandler handler = new ServerHandler(serverName);
+				status = handler.ChangeServiceStatus(servicename, method);
+				this.m_strServerName = serverName;
+			}
+			finally
+			{
+				if (context != null)
+				{
+					context.Dispose();
+				}
 			}
 			return status;
 		}
@@ -151,12 +179,18 @@ namespace WebAdmin.QuickRetrieval
 		public Boolean IsSM(string serverName)
 		{
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            Boolean b=WebNetUtil.IsSM(serverName);
-			this.m_strServerName = serverName;
-
-			if (context!=null)
+			Boolean b;
+			try
 			{
-				context.Dispose();
+				b=WebNetUtil.IsSM(serverName);
+				this.m_strServerName = serverName;
+			}
+			finally
+			{
+				if (context!=null)
+				{
+					context.Dispose();
+				}
 			}
 
 			return b;

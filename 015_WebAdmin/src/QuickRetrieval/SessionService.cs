@@ -50,11 +50,18 @@ namespace WebAdmin.QuickRetrieval
         {
             //Impersonate the user
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            ServerHandler handler= new ServerHandler(serverName);
-            WebConnection[] conns = handler.GetCurrentConnections();
-            if (context != null)
+            WebConnection[] conns;
+            try
             {
-                context.Dispose();
+                ServerHandler handler= new ServerHandler(serverName);
+                conns = handler.GetCurrentConnections();
+            }
+            finally
+            {
+                if (context != null)
+                {
+                    context.Dispose();
+                }
             }
             
             
@@ -70,11 +77,17 @@ namespace WebAdmin.QuickRetrieval
         public void TerminateServerConnection(String serverName, int[] sessionIds)
         {
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
-            ServerHandler handler=new ServerHandler(serverName);
-            handler.TerminateConnection(sessionIds);
-            if (context != null)
+            try
             {
-                context.Dispose();
+                ServerHandler handler=new ServerHandler(serverName);
+                handler.TerminateConnection(sessionIds);
+            }
+            finally
+            {
+                if (context != null)
+                {
+                    context.Dispose();
+                }
             }
         }
 
@@ -94,17 +107,23 @@ namespace WebAdmin.QuickRetrieval
 		{
             ImpersonationContext context = WindowsAuthentication.GetWindowsContextFromSerializedConnection(Context);
 			Boolean b;
-			if (type == LFProductType.Webadmin)
+			try
 			{
-				b = WebNetUtil.IsSM(server);
+				if (type == LFProductType.Webadmin)
+				{
+					b = WebNetUtil.IsSM(server);
+				}
+				else
+				{
+					b = (AdminRoleCache.GetCurrent(Context.Session).IsAdmin(type, server, WindowsIdentity.GetCurrent().Name));
+				}
 			}
-			else
+			finally
 			{
-				b = (AdminRoleCache.GetCurrent(Context.Session).IsAdmin(type, server, WindowsIdentity.GetCurrent().Name));
-			}
-			if (context!=null)
-			{
-				context.Dispose();
+				if (context!=null)
+				{
+					context.Dispose();
+				}
 			}
             return b;
         }

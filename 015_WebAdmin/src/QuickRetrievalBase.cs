@@ -150,11 +150,18 @@ namespace WebAdmin
                         }
                     }
 
-                    ServerHandler handler = new ServerHandler(serverName); //no login required
-                    ServerInfo result = handler.GetServerInfo(isLFS, needSystemCheck);
-                    if (null != win)
+                    ServerInfo result;
+                    try
                     {
-                        win.Dispose();
+                        ServerHandler handler = new ServerHandler(serverName); //no login required
+                        result = handler.GetServerInfo(isLFS, needSystemCheck);
+                    }
+                    finally
+                    {
+                        if (null != win)
+                        {
+                            win.Dispose();
+                        }
                     }
 
                     if (!isLFS)
@@ -405,11 +412,18 @@ namespace WebAdmin
             if (!(string.IsNullOrEmpty(ServerName)))
             {
                 ImpersonationContext imp = WindowsAuthentication.GetWindowsContextFromSerializedConnection(context);
-                ServerHandler sh = new ServerHandler(ServerName);
-                bool result = sh.GetHasSystemManagerPrivilege();
-                if (null != context && null != imp)
+                bool result;
+                try
                 {
-                    imp.Dispose();
+                    ServerHandler sh = new ServerHandler(ServerName);
+                    result = sh.GetHasSystemManagerPrivilege();
+                }
+                finally
+                {
+                    if (null != context && null != imp)
+                    {
+                        imp.Dispose();
+                    }
                 }
                 return result;
             }

@@ -85,6 +85,29 @@ namespace WebAccess.Tests.SiteJobs {
                 Assert.Contains("id=" + scan + "&", m_host.Page("Light/" + page + ".aspx", "db=Repository&path=" + path + "%5Cscan.png", null).Body);
         }
 
+        [Fact]
+        public void LinksAndTagsADocumentOpenedByItsShortcut() {
+            m_host.LogIn("jdoe", "jdoe");
+            string name = "Shortcut " + Guid.NewGuid().ToString("N");
+            int folder = m_host.NewProjectFolder(name), letter = m_host.Import(folder, "letter.txt", Encoding.UTF8.GetBytes("Dear")), answer = m_host.Import(folder, "answer.txt", Encoding.UTF8.GetBytes("Thanks"));
+            m_host.Call("ActionsWebService", "NewShortcut", "{\"repoName\":\"Repository\",\"parentFolderId\":\"" + folder + "\",\"entryIds\":\"" + letter + "\",\"entryCount\":1}");
+            int shortcut = m_host.Listed(folder, "").Single(e => e.Key == string.Format(StringTable.GetString("SHORTCUT_TO_X_FORMATTER"), "letter.txt")).Value;
+
+            string path = "Repository\\Projects\\" + name + "\\answer.txt", answerLink = "DocumentView.aspx?db=Repository&amp;id=" + answer;
+            Reply links = m_host.Page("Light/EditDocumentRelationships.aspx", "db=Repository&id=" + shortcut, null);
+            string type = Regex.Match(links.Body, "<option value=\"(S\\d+)\">Original/Copy</option>").Groups[1].Value;
+            Reply linked = m_host.Post(links, Fields("LinkEntrySelector$PathButton", "PathButton", "LinkEntrySelector$PathInput", path, "LinkTypeList", type, "AddButton", StringTable.GetString("ADD_LINK")));
+            Assert.Null(linked.Error());
+            Assert.Contains(answerLink, linked.Body);
+            Reply group = m_host.Page("Light/EditLinkGroups.aspx", "db=Repository&id=" + shortcut, null);
+            Assert.Contains(answerLink, m_host.Post(group, Fields("VersionSelector$PathButton", "PathButton", "VersionSelector$PathInput", path, "AddButton", StringTable.GetString("ADD_LINK"))).Body);
+
+            Reply tags = m_host.Page("Light/EditTags.aspx", "db=Repository&id=" + shortcut, null);
+            string review = Regex.Match(tags.Body, "value='(\\d+)' [^>]*>(?:(?!<input).)*Review", RegexOptions.Singleline).Groups[1].Value;
+            Assert.Equal("/Light/MetadataView.aspx?db=Repository&id=" + letter, m_host.Post(tags, Fields("Tags", review, "SaveButton", StringTable.GetString("SAVE_CHANGES"))).Location);
+            Assert.Contains(" Review <span class='Details'>", m_host.Page("Light/MetadataView.aspx", "db=Repository&id=" + letter, null).Body);
+        }
+
         /// <summary>The field editor of the document, from its metadata view's link.</summary>
         Reply Editor(int document) {
             Reply metadata = m_host.Page("Light/MetadataView.aspx", "db=Repository&id=" + document, null);

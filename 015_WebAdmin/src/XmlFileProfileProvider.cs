@@ -741,17 +741,16 @@ namespace WebAdmin
             string userName = ((string)context["UserName"]).ToLowerInvariant();
             bool isAuthenticated = (bool)context["IsAuthenticated"];
 
+            LfProfileProperty profile;
             lock (userSettings)
             {
                 // A first write for an uncached user starts from a blank profile, not from the
                 // file. Fields not sent in this call are saved with their defaults.
                 if (!userSettings.ContainsKey(userName))
                     userSettings.Add(userName, new LfProfileProperty(userName, !isAuthenticated, DateTime.Now, DateTime.Now, 0));
+                profile = userSettings[userName];
             }
 
-            // The entry was just ensured inside the lock, but it is read outside the lock, so a
-            // trim running at the same moment could remove it first.
-            LfProfileProperty profile = userSettings[userName];
             profile.NoteUpdated();
 
             bool needsave = false;

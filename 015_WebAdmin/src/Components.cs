@@ -76,7 +76,8 @@ namespace WebAdmin
                 {
                     try
                     {
-                        using (StreamWriter sw = new StreamWriter(path))
+                        // CreateNew writes only a missing file; a file that failed to read is kept.
+                        using (StreamWriter sw = new StreamWriter(new FileStream(path, FileMode.CreateNew)))
                         {
                             xs.Serialize(sw, DefaultComponents);
                         }

@@ -169,7 +169,7 @@ namespace Obnevio
         {
             if (other == null)
             {
-                throw new ArgumentNullException();
+                return false;
             }
 
             return string.Equals(other.cipherValue, this.cipherValue);

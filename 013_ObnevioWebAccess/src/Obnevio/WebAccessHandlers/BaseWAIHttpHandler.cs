@@ -425,7 +425,9 @@ namespace Obnevio.WebAccessHandlers
         {
             HttpRequest request = context.Request;
             Byte[] requestBuffer = new Byte[request.ContentLength];
-            request.InputStream.Read(requestBuffer, 0, request.ContentLength);
+            int read = 0, count;
+            while (read < requestBuffer.Length && (count = request.InputStream.Read(requestBuffer, read, requestBuffer.Length - read)) > 0)
+                read += count;
             string commonString = System.Text.Encoding.UTF8.GetString(requestBuffer);
 
             return commonString;

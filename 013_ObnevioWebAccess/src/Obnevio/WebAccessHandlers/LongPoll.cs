@@ -148,7 +148,9 @@ namespace Obnevio.WebAccessHandlers
             // Create an array to store the contents of the stream in.
             byte[] bytes = new byte[request.ContentLength];
 
-            request.InputStream.Read(bytes, 0, request.ContentLength);
+            int read = 0, count;
+            while (read < bytes.Length && (count = request.InputStream.Read(bytes, read, bytes.Length - read)) > 0)
+                read += count;
 
             // Return the RequestString.
             return System.Text.Encoding.UTF8.GetString(bytes);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Text.RegularExpressions;
 using System.Linq;
 using Xunit;
@@ -43,5 +44,23 @@ public class PreferencesTests {
         browser.Call(Browser.HandlerRW, "ConfigurationService", "SetPreferences", "", "en-US", "Tokyo Standard Time:Asia/Tokyo", false, 0, 3);
         Assert.Equal(new[] { "3", "Asia/Tokyo", "0" }, Selected(browser));
         Assert.Equal("\"Asia/Tokyo\"", browser.Cookies["TZ"]);
+    }
+
+    // A profile file cut off while being written cannot be read; it is left as it is, also when
+    // preferences are saved afterwards.
+    [Fact]
+    public void AProfileFileThatCannotBeReadIsLeftAsItIs() {
+        using (var cut = new CutProfileSite()) {
+            new Browser(cut).Call(Browser.HandlerRW, "ConfigurationService", "SetPreferences", "", "en-US", "Asia/Tokyo", false, 0, 3);
+            Assert.Equal(CutProfileSite.Profile, File.ReadAllText(Path.Combine(cut.Root, "Registration.xml")));
+        }
+    }
+
+    sealed class CutProfileSite : WebAdminSite {
+        public const string Profile = "<Registration><UserSettings UserName=\"someone\" Language=\"fr-FR\"><Servers>";
+
+        protected override void Prepare() {
+            File.WriteAllText(Path.Combine(Root, "Registration.xml"), Profile);
+        }
     }
 }

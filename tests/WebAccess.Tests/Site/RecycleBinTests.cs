@@ -29,5 +29,17 @@ namespace WebAccess.Tests.SiteJobs {
             Assert.Equal(new[] { first + " first", second + " second" }, Rows(target).Select(r => r["id"] + " " + r["name"]).OrderBy(n => n));
             Assert.Empty(Rows(source));
         }
+
+        [Fact]
+        public void UndoesADeleteTheBrowserRecordedThroughTheUndoService() {
+            Host.LogIn("admin", "admin");
+            int folder = NewFolder("\\Projects", Unique("Undo"));
+            int document = ImportFile(folder, "note.txt", Encoding.UTF8.GetBytes("note"));
+            Delete(document);
+
+            Assert.Equal("{\"d\":true}", Host.Call("UndoService", "AddEvent", "{\"repoName\":\"Repository\",\"myevent\":\"Delete\",\"srcObj\":{\"items\":[" + document + "]}}").Body);
+            Assert.Contains("\"success\":true", Host.Call("UndoService", "ExecuteUndoCommand", "{\"repoName\":\"Repository\"}").Body);
+            Assert.Equal(new[] { document + " note" }, Rows(folder).Select(r => r["id"] + " " + r["name"]));
+        }
     }
 }

@@ -427,7 +427,7 @@ namespace Obnevio.WebAccess.Common.Util
             LFDocument document = m_entry as LFDocument;
             if (includeVersionControl && document != null && document.VersionControlInfo.IsVersionControlled)
             {
-                LFDocumentVersion version = document.VersionControlInfo.VersionHistory[m_version];
+                LFDocumentVersion version = document.VersionControlInfo.VersionHistory.get_VersionByNumber(m_version);
                 info.VersionControl["version"] = m_version;
                 info.VersionControl["comment"] = version.Comment;
                 info.VersionControl["labels"] = version.Labels.Cast<string>().ToArray();

@@ -408,7 +408,7 @@ namespace Obnevio.WebAccess.Dialogs
 
                     if (versionNumberInt > 0)
                     {
-                        LFDocumentVersion docVersion = doc.VersionControlInfo.VersionHistory[versionNumberInt];
+                        LFDocumentVersion docVersion = doc.VersionControlInfo.VersionHistory.get_VersionByNumber(versionNumberInt);
                         electFile = docVersion.ElectFile;
                         docStats = docVersion.PageStats;
                     }

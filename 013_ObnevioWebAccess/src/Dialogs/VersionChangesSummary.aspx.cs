@@ -83,8 +83,8 @@ namespace Obnevio.WebAccess.Dialogs
 
         private string GetDiffExtension(LFVersionHistory verHist)
         {
-            var elA = verHist[AVersionNumber].ElectFile;
-            var elB = verHist[BVersionNumber].ElectFile;
+            var elA = verHist.get_VersionByNumber(AVersionNumber).ElectFile;
+            var elB = verHist.get_VersionByNumber(BVersionNumber).ElectFile;
             // An extension is returned only when both versions have a non-empty electronic file
             // with the same extension; otherwise it is empty.
             if (elA != null && elB != null &&

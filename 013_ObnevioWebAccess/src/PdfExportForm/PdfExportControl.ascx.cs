@@ -100,8 +100,6 @@ namespace Obnevio.WebAccess.PdfExportForm
 					int tempVersion = Version;
 					LFSO91Lib.LFDocumentPages pages = null;
 
-					// Here the version number is read by item, not by number as in the page
-					// dialogs.
 					if (tempVersion > 0)
 					{
 						LFSO91Lib.ILFVersionControlInfo versionControlInfo = tempDoc.VersionControlInfo;
@@ -109,7 +107,7 @@ namespace Obnevio.WebAccess.PdfExportForm
 						if (versionControlInfo.IsVersionControlled)
 						{
 							LFSO91Lib.LFVersionHistory versionHistory = versionControlInfo.VersionHistory;
-							LFSO91Lib.LFDocumentVersion version = (LFSO91Lib.LFDocumentVersion)versionHistory.get_Item(tempVersion);
+							LFSO91Lib.LFDocumentVersion version = (LFSO91Lib.LFDocumentVersion)versionHistory.get_VersionByNumber(tempVersion);
 							pages = version.Pages;
 						}
 						else

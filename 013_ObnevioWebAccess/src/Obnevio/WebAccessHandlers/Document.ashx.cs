@@ -389,10 +389,10 @@ namespace Obnevio.WebAccessHandlers
 
         private static LFSO91Lib.LFDocumentPages GetPages(LFSO91Lib.LFDocument doc, int version)
         {
-            // Version 0 and below mean the current pages. Positive numbers select that entry from
-            // the version history.
+            // Version 0 and below mean the current pages. Positive numbers select the version of
+            // that number from the version history.
             if (version > 0)
-                return doc.VersionControlInfo.VersionHistory[version].Pages;
+                return doc.VersionControlInfo.VersionHistory.get_VersionByNumber(version).Pages;
 
             return doc.get_PagesEx(0);
         }
@@ -1127,7 +1127,7 @@ namespace Obnevio.WebAccessHandlers
             {
                 WebAccess.Common.Util.WebAccessSession WASession = WebAccess.Common.Util.WebAccessSession.GetSessionObject();
                 LFSO91Lib.LFDocument document = WASession.OpenEntries.OpenEntry(repoName, documentId, WebAccess.Common.Util.OpenOption.Default, WebAccess.Common.Util.ShortcutOption.Semantic) as LFSO91Lib.LFDocument;
-                LFSO91Lib.LFDocumentVersion version = document.VersionControlInfo.VersionHistory[verNum];
+                LFSO91Lib.LFDocumentVersion version = document.VersionControlInfo.VersionHistory.get_VersionByNumber(verNum);
 
                 int pageCount = 0;
                 int imageCount = 0;
@@ -4675,7 +4675,7 @@ namespace Obnevio.WebAccessHandlers
                     if (versionNum > 0)
                     {
                         LFSO91Lib.ILFDocument doc = en as LFSO91Lib.ILFDocument;
-                        LFSO91Lib.LFDocumentVersion v = doc.VersionControlInfo.VersionHistory[versionNum];
+                        LFSO91Lib.LFDocumentVersion v = doc.VersionControlInfo.VersionHistory.get_VersionByNumber(versionNum);
                         AddVersionPreviewProps(props, v);
                     }
                     else
@@ -4911,7 +4911,7 @@ namespace Obnevio.WebAccessHandlers
                 LFSO91Lib.LFDocumentPageStats pageStats = null;
                 if (verNum > 0)
                 {
-                    LFSO91Lib.LFDocumentVersion v = doc.VersionControlInfo.VersionHistory[verNum];
+                    LFSO91Lib.LFDocumentVersion v = doc.VersionControlInfo.VersionHistory.get_VersionByNumber(verNum);
                     pages = v.Pages;
                     pageStats = v.PageStats;
                 }

@@ -566,10 +566,10 @@ namespace Obnevio.WebAccessHandlers
 
                     LFSO91Lib.LFVersionControlInfo v = oper.VersionControlInfo;
 
-                    // Undo is attempted whenever the entry is checked out, whoever holds it; a
-                    // refusal raises an exception that ends the whole batch.
+                    // Undo is done only for a checkout this user holds; one held by another
+                    // user is left as it is.
                     bool wasCheckedOutByMe = v.IsCheckedOutByMe;
-                    if (v.IsCheckedOut)
+                    if (wasCheckedOutByMe)
                     {
                         v.UndoCheckOut();
                     }

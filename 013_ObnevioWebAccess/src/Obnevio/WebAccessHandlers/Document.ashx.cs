@@ -4552,6 +4552,7 @@ namespace Obnevio.WebAccessHandlers
                     WebAccess.Common.Util.WebAccessSession WASession = WebAccess.Common.Util.WebAccessSession.GetSessionObject();
                     WASession.ConnectionManager.GetRepositoryByName(repoName);
                     LFSO91Lib.LFFolder folder = (LFSO91Lib.LFFolder)WASession.OpenEntries.GetEntry(repoName, folderId, WebAccess.Common.Util.OpenOption.Default, WebAccess.Common.Util.ShortcutOption.Semantic);
+                    string folderPrefix = folder.FullPath.EndsWith("\\") ? folder.FullPath : folder.FullPath + "\\";
 
                     string[] ids = entryIds.Split(";".ToCharArray());
                     for (int i = 0; i < ids.Length; i++)
@@ -4559,7 +4560,7 @@ namespace Obnevio.WebAccessHandlers
                         try
                         {
                             LFSO91Lib.ILFEntry entry = WASession.OpenEntries.GetEntry(repoName, int.Parse(ids[i]), WebAccess.Common.Util.OpenOption.Default, WebAccess.Common.Util.ShortcutOption.Default);
-                            if (entry.FullPath.IndexOf(folder.FullPath) == 0)
+                            if (entry.FullPath == folder.FullPath || entry.FullPath.IndexOf(folderPrefix) == 0)
                             {
                                 // Matching IDs are returned in input order, separated by ";". IDs
                                 // that fail to load are skipped.

@@ -481,14 +481,20 @@ namespace Obnevio.WebAccessHandlers
 
             //set version information
             LFSO91Lib.LFVersionData childVerData = childEntry.VersionData;
-            // A write lock is held while the version fields are set; an exception before
-            // UnlockObject leaves the lock in place.
+            // A write lock is held while the version fields are set, and released also when
+            // setting them throws.
             childVerData.LockObject(LFSO91Lib.Lock_Type.LockType_WRITE);
-            childVerData.Version = newVersionNumber;
-            childVerData.VersionGroup = verGrp;
-            childVerData.VersionNotes = comment;
-            childVerData.Update();
-            childVerData.UnlockObject();
+            try
+            {
+                childVerData.Version = newVersionNumber;
+                childVerData.VersionGroup = verGrp;
+                childVerData.VersionNotes = comment;
+                childVerData.Update();
+            }
+            finally
+            {
+                childVerData.UnlockObject();
+            }
 
             Obnevio.WebAccess.Common.LinkedGroupsWrapper.GetEntryVersionInfo(childEntry, childVerData);
             childEntry.Dispose();

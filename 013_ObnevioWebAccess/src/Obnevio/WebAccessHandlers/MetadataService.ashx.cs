@@ -476,11 +476,17 @@ namespace Obnevio.WebAccessHandlers
                 LFDocument docObj = (LFDocument)wac.OpenEntries.GetEntry(repoName, documentId, OpenOption.Default, ShortcutOption.Semantic);
                 LFVersionData verData = docObj.VersionData;
                 // Version data must be locked for writing before the group is changed, and it is
-                // unlocked again after the update; if the update throws, the unlock is skipped.
+                // unlocked again after the update, also when the update throws.
                 verData.LockObject(Lock_Type.LOCK_VERSIONDATAWRITE);
-                verData.VersionGroup = null;
-                verData.Update();
-                verData.UnlockObject();
+                try
+                {
+                    verData.VersionGroup = null;
+                    verData.Update();
+                }
+                finally
+                {
+                    verData.UnlockObject();
+                }
                 return true;
             }
             catch (Exception e)
@@ -501,9 +507,15 @@ namespace Obnevio.WebAccessHandlers
                 LFDocument docObj = (LFDocument)wac.OpenEntries.GetEntry(repoName, documentId, OpenOption.Default, ShortcutOption.Semantic);
                 LFVersionData verData = docObj.VersionData;
                 verData.LockObject(Lock_Type.LOCK_VERSIONDATAWRITE);
-                verData.VersionNotes = newNotes;
-                verData.Update();
-                verData.UnlockObject();
+                try
+                {
+                    verData.VersionNotes = newNotes;
+                    verData.Update();
+                }
+                finally
+                {
+                    verData.UnlockObject();
+                }
                 return true;
             }
             catch (Exception e)

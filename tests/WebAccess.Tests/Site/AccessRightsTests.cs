@@ -57,6 +57,20 @@ namespace WebAccess.Tests.SiteJobs {
         }
 
         [Fact]
+        public void ChangesTheRightsOfAnEntrysOwnTrustee() {
+            m_host.LogIn("admin", "admin");
+            int folder = m_host.NewProjectFolder("Rights " + Guid.NewGuid().ToString("N"));
+            Save(folder, () => Add(folder, "jdoe", 0), "", true);
+            Open(folder);
+            string rows = m_host.Call("AccessRightsService", "ARC_Callback", "{\"dict\":{\"dbname\":\"Repository\",\"id\":" + folder + ",\"showInherited\":false}}").Body;
+            string key = Regex.Match(rows, "\"key\":(-?\\d+)").Groups[1].Value, ace = "\"dbname\":\"Repository\",\"id\":" + folder + ",\"KeyValue\":" + key;
+
+            Assert.Equal("{\"d\":true}", m_host.Call("AccessRightsService", "ACEC_Callback", "{\"dict\":{\"Command\":\"Update\"," + ace + ",\"updatedACE\":[[32,true,false]]}}").Body);
+            Assert.Contains("{\"AccessRight\":32,\"Allow\":true,\"Deny\":false}", m_host.Call("AccessRightsService", "ACEC_Callback",
+                "{\"dict\":{" + ace + ",\"Scope\":3,\"TrusteeID\":\"jdoe\",\"TrusteeType\":\"TRUSTEE_USER\"}}").Body);
+        }
+
+        [Fact]
         public void AUsersTrailBeginsBelowTheFolderHeMayNotSee() {
             m_host.LogIn("admin", "admin");
             string name = "Private " + Guid.NewGuid().ToString("N");

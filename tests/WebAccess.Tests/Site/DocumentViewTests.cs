@@ -94,6 +94,19 @@ namespace WebAccess.Tests.SiteJobs {
         }
 
         [Fact]
+        public void MovesAPageWithinItsDocumentWithoutCopyingIt() {
+            m_host.LogIn("admin", "admin");
+            int folder = m_host.NewProjectFolder("Pages " + Guid.NewGuid().ToString("N"));
+            int document = m_host.Import(folder, "wide.png", SiteSteps.Png(40, 30)), other = m_host.Import(folder, "small.png", SiteSteps.Png(20, 10));
+            Func<string, int, int, string> pages = (method, source, at) => m_host.Call("DocumentService", method, "{\"repoName\":\"Repository\",\"srcDocumentId\":" + source
+                + ",\"markedPages\":[1],\"tgtDocumentID\":" + document + ",\"tgtPageNum\":" + at + "}").Body;
+            Assert.Equal("{\"d\":true}", pages("CopyPagesBetweenDocs", other, 2));
+
+            Assert.Equal("{\"d\":true}", pages("MovePagesBetweenDocs", document, 3));
+            Assert.Contains("\"NumPages\":\"2\",\"DisplayName\":\"wide.png\",\"PageDims\":[null,[10,20],[30,40]]", m_host.Page("DocInfo.aspx", "db=Repository&docId=" + document + "&divName=viewer&Id=c1", null).Body);
+        }
+
+        [Fact]
         public void DrawsAStickyNoteOfTheColourAsked() {
             m_host.LogIn("admin", "admin");
             Reply image = m_host.Page("StickyNoteImage.aspx", "color=ffff00", null);

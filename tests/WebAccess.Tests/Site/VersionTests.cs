@@ -53,6 +53,18 @@ namespace WebAccess.Tests.SiteJobs {
         }
 
         [Fact]
+        public void ReportsTheDocumentsCheckedInAndThoseWhoseCheckOutIsUndone() {
+            Host.LogIn("admin", "admin");
+            int first = Versioned("first"), second = Versioned("second");
+            System.Func<string, string, string> call = (method, ids) => Host.Call("VersioningService", method,
+                "{\"args\":{\"Repository\":\"Repository\",\"EntryIds\":[" + ids + "],\"Comment\":null,\"Labels\":[]}}").Body;
+            Assert.Equal("{\"d\":[" + first + "," + second + "]}", call("VersioningCheckOut", first + "," + second));
+
+            Assert.Equal("{\"d\":[" + first + "]}", call("VersioningCheckIn", first.ToString()));
+            Assert.Equal("{\"d\":[" + second + "]}", call("VersioningUndoCheckOut", second.ToString()));
+        }
+
+        [Fact]
         public void SavesNoVersionWhileAnotherUserHoldsTheCheckOut() {
             Host.LogIn("jdoe", "jdoe");
             int document = Versioned("draft");

@@ -75,5 +75,17 @@ namespace WebAccess.Tests.SiteJobs {
                 "{\"repoName\":\"Repository\",\"documentId\":" + document + ",\"comment\":\"not mine\",\"labels\":[]}").Body);
             Assert.Single(Regex.Matches(History(document), "\"VersionNumber\""));
         }
+
+        [Fact]
+        public void UndoingACheckOutLeavesAnotherUsersCheckOutInPlace() {
+            Host.LogIn("jdoe", "jdoe");
+            int document = Versioned("draft");
+            Assert.Equal("{\"d\":true}", Host.Call("CICOService", "CheckoutDocument", "{\"repoName\":\"Repository\",\"documentId\":" + document + ",\"comment\":\"mine\"}").Body);
+
+            Host.LogIn("admin", "admin");
+            Assert.Equal("{\"d\":false}", Host.Call("CICOService", "UndoCheckoutDocument", "{\"repoName\":\"Repository\",\"documentIds\":[" + document + "]}").Body);
+            Host.LogIn("jdoe", "jdoe");
+            Assert.Contains("\"id\":" + document + ",", Host.Call("CICOService", "GetCheckedOutDocuments", "{\"repoName\":\"Repository\"}").Body);
+        }
     }
 }

@@ -7,6 +7,10 @@ using System.Xml.Linq;
 using LfAuthenticationLib;
 using Xunit;
 
+// Mono's configuration reads are not safe across threads: two service hosts opened at once (this
+// one and the authentication tests') break the configuration for the whole run, so classes run in turn.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 // Web Admin with the authentication service (009) beside it at the address its web.config names,
 // and a user (an anonymous id, which ASP.NET under Mono keeps in the .ASPXANONYMOUS cookie) whose
 // registration of the seeded server is in Registration.xml as ProfileHelper writes it: the licence

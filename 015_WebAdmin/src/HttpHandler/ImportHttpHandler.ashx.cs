@@ -58,17 +58,9 @@ namespace WebAdmin.HttpHandler
 
                         if (hpf.ContentLength > 0)
                         {
-                            byte[] content_buffer = new byte[hpf.ContentLength];
-                            // The whole upload is buffered in memory; reads repeat until the
+                            // The whole upload is buffered in memory; ReadBytes reads until the
                             // buffer is full or the stream ends.
-                            int total_read = 0;
-                            while (total_read < hpf.ContentLength)
-                            {
-                                int bytes_read = hpf.InputStream.Read(content_buffer, total_read, hpf.ContentLength - total_read);
-                                if (bytes_read <= 0)
-                                    break;
-                                total_read += bytes_read;
-                            }
+                            byte[] content_buffer = new BinaryReader(hpf.InputStream).ReadBytes(hpf.ContentLength);
 
                             // The file is decoded as UTF-8 regardless of any encoding declared in
                             // the XML header.

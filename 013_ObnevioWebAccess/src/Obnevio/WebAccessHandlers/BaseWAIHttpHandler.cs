@@ -424,10 +424,7 @@ namespace Obnevio.WebAccessHandlers
         private static string GetRequestPostString(HttpContext context)
         {
             HttpRequest request = context.Request;
-            Byte[] requestBuffer = new Byte[request.ContentLength];
-            int read = 0, count;
-            while (read < requestBuffer.Length && (count = request.InputStream.Read(requestBuffer, read, requestBuffer.Length - read)) > 0)
-                read += count;
+            Byte[] requestBuffer = new System.IO.BinaryReader(request.InputStream).ReadBytes(request.ContentLength);
             string commonString = System.Text.Encoding.UTF8.GetString(requestBuffer);
 
             return commonString;

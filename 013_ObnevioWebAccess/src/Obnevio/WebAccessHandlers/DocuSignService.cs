@@ -293,15 +293,9 @@ namespace Obnevio.WebAccessHandlers
             {
                 dssTask = (DocuSignTask)task;
                 string token = dssTask.m_token;
-                if (!dssTask.m_WASession.DSSendStatus.TryGetValue(token, out dssStatus))
-                {
-                    dssStatus = new Obnevio.WebAccess.Common.Util.DocuSignTaskStatus();
-                }
-
-                dssStatus.Token = token;
-                // Registered before any document is read, so polling can find the task while it is
+                // Registered when the task was started, so polling finds the task while it is
                 // still in progress.
-                dssTask.m_WASession.DSSendStatus[token] = dssStatus;
+                dssStatus = dssTask.m_WASession.DSSendStatus[token];
 
                 List<DocumentData> docDataList = new List<DocumentData>();
                 for (int i = 0; i < dssTask.m_ids.Length; i++)

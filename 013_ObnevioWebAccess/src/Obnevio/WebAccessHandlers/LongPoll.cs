@@ -146,11 +146,7 @@ namespace Obnevio.WebAccessHandlers
             HttpRequest request = context.Request;
 
             // Create an array to store the contents of the stream in.
-            byte[] bytes = new byte[request.ContentLength];
-
-            int read = 0, count;
-            while (read < bytes.Length && (count = request.InputStream.Read(bytes, read, bytes.Length - read)) > 0)
-                read += count;
+            byte[] bytes = new System.IO.BinaryReader(request.InputStream).ReadBytes(request.ContentLength);
 
             // Return the RequestString.
             return System.Text.Encoding.UTF8.GetString(bytes);

@@ -1,147 +1,80 @@
 using System;
-using System.ComponentModel;
-using Obnevio.ComponentModel;
+using System.ComponentModel.Design;
+using System.Resources;
 
 namespace Obnevio.Workflow
 {
-    #region Tracking Resource Attribute Classes
-
     /// <summary>
-    /// DisplayName attribute that replaces values with localized strings from TrackSR.
+    /// String resource wrapper used for exposing types/events as strings for external componentry.
     /// </summary>
-    [AttributeUsage(AttributeTargets.All)]
-    internal sealed class TrackSRDisplayNameAttribute : DisplayNameAttribute
+    internal sealed class TrackSR
     {
-        /// <summary>
-        /// Constructor
-        /// </summary>
-        /// <param name="stringId">String ID from TrackingResources to display</param>
-        public TrackSRDisplayNameAttribute(string stringId) : base(stringId)
+        private static TrackSR instance = null;
+        private ResourceManager resources = null;
+
+        // The resource class depends on the namespace. This is a bit gross because we
+        // internally use a completely separate namespace from our public facing namespace,
+        // so this must be kept in sync.
+        private string resourceClass = typeof(TrackSR).Namespace + ".TrackingResources";
+
+        private TrackSR()
         {
+            // The field initializer runs before this body, so the base name is
+            // "Obnevio.Workflow.TrackingResources", looked up in the assembly that defines this
+            // class.
+            resources = new ResourceManager(resourceClass, GetType().Assembly);
         }
 
         /// <summary>
-        /// Internal name of attribute.
+        /// Private utility that gets a single instantiation of this class.
         /// </summary>
-        public override string DisplayName
+        private static TrackSR Instance
         {
             get
             {
-                // The lookup happens once per attribute instance. After the first read, the stored
-                // value holds the localized text instead of the resource id.
-                if(!replaced)
+                // The instance is created on first use of Resources, GetObject or GetString, and
+                // is then reused.
+                if (instance == null)
                 {
-                    // At this point base.DisplayName still returns the string id given to the
-                    // constructor.
-                    DisplayNameValue = TrackSR.GetString(base.DisplayName);
-                    replaced = true;
+                    instance = new TrackSR();
                 }
-                return base.DisplayName;
+
+                return instance;
             }
         }
 
         /// <summary>
-        /// The flag is not synchronized. Two threads reading at the same time may both look up the
-        /// string, but they store the same result.
+        /// Gets the resource manager that is tied to this wrapper.
         /// </summary>
-        private bool replaced = false;
-    }
-
-    /// <summary>
-    /// Description attribute that replaces values with localized strings from TrackSR.
-    /// </summary>
-    [AttributeUsage(AttributeTargets.All)]
-    internal sealed class TrackSRDescriptionAttribute : DescriptionAttribute
-    {
-        /// <summary>
-        /// Constructor
-        /// </summary>
-        /// <param name="stringId">String ID from TrackingResources to display</param>
-        public TrackSRDescriptionAttribute(string stringId) : base(stringId)
-        {
-        }
-
-        /// <summary>
-        /// Internal description of attribute.
-        /// </summary>
-        public override string Description
+        public static ResourceManager Resources
         {
             get
             {
-                if(!replaced)
-                {
-                    // The same once-only replacement as the display name: the id is swapped for
-                    // TrackSR text on first read.
-                    DescriptionValue = TrackSR.GetString(base.Description);
-                    replaced = true;
-                }
-                return base.Description;
+                // Every caller gets this same shared ResourceManager.
+                return Instance.resources;
             }
         }
 
-        private bool replaced = false;
-    }
-
-    /// <summary>
-    /// Instructions attribute that replaces values with localized strings from TrackSR.
-    /// </summary>
-    [AttributeUsage(AttributeTargets.All)]
-    internal sealed class TrackSRInstructionsAttribute : InstructionsAttribute
-    {
         /// <summary>
-        /// Constructor
+        /// Gets an object from the resources with the specified name.
         /// </summary>
-        /// <param name="stringId">String ID from TrackingResources to display</param>
-        public TrackSRInstructionsAttribute(string stringId) : base(stringId)
+        /// <param name="name">The name of resource.</param>
+        /// <returns>The retrieved resource.</returns>
+        public static object GetObject(string name)
         {
+            return Instance?.resources.GetObject(name);
         }
 
         /// <summary>
-        /// Instructions.
+        /// Gets a string from the string resources with the specified name.
         /// </summary>
-        public override string Instructions
+        /// <param name="name">The name of resource.</param>
+        /// <returns>The retrieved resource.</returns>
+        public static string GetString(string name)
         {
-            get
-            {
-                if(!replaced)
-                {
-                    // The same once-only replacement: the id is swapped for TrackSR text on first
-                    // read.
-                    InstructionsValue = TrackSR.GetString(base.Instructions);
-                    replaced = true;
-                }
-                return base.Instructions;
-            }
-        }
-
-        private bool replaced = false;
-    }
-
-    /// <summary>
-    /// Category attribute that replaces values with localized strings from TrackSR.
-    /// </summary>
-    [AttributeUsage(AttributeTargets.All)]
-    internal sealed class TrackSRCategoryAttribute : CategoryAttribute
-    {
-        /// <summary>
-        /// Constructor
-        /// </summary>
-        /// <param name="stringId">String ID from TrackingResources to display</param>
-        public TrackSRCategoryAttribute(string stringId) : base(stringId)
-        {
-        }
-
-        /// <summary>
-        /// Get the localized string for the category.
-        /// </summary>
-        /// <param name="value">String value to localize</param>
-        /// <returns>Localized string value</returns>
-        protected override string GetLocalizedString(string value)
-        {
-            // CategoryAttribute calls this itself when Category is first read and keeps the
-            // result, so no replaced flag is needed here.
-            return TrackSR.GetString(value);
+            // Returns null when no resource has this name, and throws when the name itself is
+            // null.
+            return Instance?.resources.GetString(name);
         }
     }
-    #endregion
 }

@@ -11,7 +11,7 @@ using OpenMcdf;
 using Web.Util;
 using Xunit;
 
-namespace WebAccess.Tests.Common2
+namespace WebAccess.Tests.Common
 {
     public class LibraryTests
     {

@@ -41,9 +41,9 @@ namespace Obnevio.WebAccess.Light
       {
         if (ViewState["Path"] != null)
           return (string) ViewState["Path"];
-        return (string) null;
+        return null;
       }
-      set => ViewState["Path"] = (object) value;
+      set => ViewState["Path"] = value;
     }
 
     public string FolderName
@@ -54,7 +54,7 @@ namespace Obnevio.WebAccess.Light
           return (string) ViewState["FolderName"];
         return "";
       }
-      set => ViewState["FolderName"] = (object) value;
+      set => ViewState["FolderName"] = value;
     }
 
     public int EntryID
@@ -65,7 +65,7 @@ namespace Obnevio.WebAccess.Light
           return (int) ViewState["ID"];
         return 0;
       }
-      set => ViewState["ID"] = (object) value;
+      set => ViewState["ID"] = value;
     }
 
     public int NumChildren
@@ -76,7 +76,7 @@ namespace Obnevio.WebAccess.Light
           return (int) ViewState["NumChildren"];
         return 0;
       }
-      set => ViewState["NumChildren"] = (object) value;
+      set => ViewState["NumChildren"] = value;
     }
 
     public int StartIndex
@@ -87,7 +87,7 @@ namespace Obnevio.WebAccess.Light
           return (int) ViewState["StartIndex"];
         return -1;
       }
-      set => ViewState["StartIndex"] = (object) value;
+      set => ViewState["StartIndex"] = value;
     }
 
     public int ListingID
@@ -98,7 +98,7 @@ namespace Obnevio.WebAccess.Light
           return (int) ViewState["ListingID"];
         return -1;
       }
-      set => ViewState["ListingID"] = (object) value;
+      set => ViewState["ListingID"] = value;
     }
 
     public string RepositoryName
@@ -111,10 +111,10 @@ namespace Obnevio.WebAccess.Light
         string s = connectionManager.GetLoggedInRepositoryName();
         if (string.IsNullOrEmpty(s) || !ConnectionManager.IsLoggedIn(s, Session))
           s = connectionManager.GetDefaultRepositoryName();
-        ViewState["RepositoryName"] = (object) s;
+        ViewState["RepositoryName"] = s;
         return s;
       }
-      set => ViewState["RepositoryName"] = (object) value;
+      set => ViewState["RepositoryName"] = value;
     }
 
     protected int EntriesPerPage
@@ -227,13 +227,13 @@ namespace Obnevio.WebAccess.Light
             // An empty folder has no last page, so the redirect drops the start parameter and the
             // page falls back to starting at 1.
             if (NumChildren == 0)
-              Response.Redirect(string.Format("FolderListing.aspx?db={0}&id={1}", (object) RepositoryName, (object) EntryID));
+              Response.Redirect(string.Format("FolderListing.aspx?db={0}&id={1}", RepositoryName, EntryID));
             else {
               // Start of the last page for NumChildren entries: with 25 entries and 10 per page,
               // (25 - 1) / 10 * 10 + 1 = 21. A start past the end is redirected here so the page
               // never asks for rows beyond the last one.
               int lastPageStart = (NumChildren - 1) / EntriesPerPage * EntriesPerPage + 1;
-              string redirectUrl = string.Format("FolderListing.aspx?db={0}&id={1}&start={2}", (object) RepositoryName, (object) EntryID, (object) lastPageStart);
+              string redirectUrl = string.Format("FolderListing.aspx?db={0}&id={1}&start={2}", RepositoryName, EntryID, lastPageStart);
               if (!string.IsNullOrEmpty(Request["listing"]))
                 redirectUrl = redirectUrl + "&listing=" + Request["listing"];
               Response.Redirect(redirectUrl);
@@ -244,13 +244,13 @@ namespace Obnevio.WebAccess.Light
           StartIndex = 1;
         if (EntryID == recycleBinId) {
           HtmlAnchor htmlAnchor = new HtmlAnchor();
-          htmlAnchor.HRef = string.Format("FolderListing.aspx?db={0}&id={1}", (object) RepositoryName, (object) rootId);
+          htmlAnchor.HRef = string.Format("FolderListing.aspx?db={0}&id={1}", RepositoryName, rootId);
           htmlAnchor.InnerText = RepositoryName;
-          LocationSpan.Controls.Add((Control) htmlAnchor);
-          LocationSpan.Controls.Add((Control) new LiteralControl(Server.HtmlEncode("\\" + GetString("RECYCLE_BIN"))));
+          LocationSpan.Controls.Add(htmlAnchor);
+          LocationSpan.Controls.Add(new LiteralControl(Server.HtmlEncode("\\" + GetString("RECYCLE_BIN"))));
         }
         else if (EntryID == rootId)
-          LocationSpan.Controls.Add((Control) new LiteralControl(Server.HtmlEncode(RepositoryName)));
+          LocationSpan.Controls.Add(new LiteralControl(Server.HtmlEncode(RepositoryName)));
         else {
           List<Pair<int, string>> pairList = new List<Pair<int, string>>();
           try {
@@ -276,10 +276,10 @@ namespace Obnevio.WebAccess.Light
             // COM errors are rethrown as standardized exceptions.
             if (ErrorHandler.ConvertToLfError(ex.ErrorCode) == 9013) {
               HtmlAnchor htmlAnchor = new HtmlAnchor();
-              htmlAnchor.HRef = string.Format("FolderListing.aspx?db={0}&id={1}", (object) RepositoryName, (object) rootId);
+              htmlAnchor.HRef = string.Format("FolderListing.aspx?db={0}&id={1}", RepositoryName, rootId);
               htmlAnchor.InnerText = RepositoryName;
-              LocationSpan.Controls.Add((Control) htmlAnchor);
-              LocationSpan.Controls.Add((Control) new LiteralControl(Server.HtmlEncode("\\...\\")));
+              LocationSpan.Controls.Add(htmlAnchor);
+              LocationSpan.Controls.Add(new LiteralControl(Server.HtmlEncode("\\...\\")));
             }
             else
               throw ErrorHandler.Standardize(ex);
@@ -287,12 +287,12 @@ namespace Obnevio.WebAccess.Light
           pairList.Reverse();
           foreach (Pair<int, string> pair in pairList) {
             HtmlAnchor htmlAnchor = new HtmlAnchor();
-            htmlAnchor.HRef = string.Format("FolderListing.aspx?db={0}&id={1}", (object) RepositoryName, (object) pair.First);
+            htmlAnchor.HRef = string.Format("FolderListing.aspx?db={0}&id={1}", RepositoryName, pair.First);
             htmlAnchor.InnerText = pair.Second;
-            LocationSpan.Controls.Add((Control) htmlAnchor);
-            LocationSpan.Controls.Add((Control) new LiteralControl(Server.HtmlEncode("\\")));
+            LocationSpan.Controls.Add(htmlAnchor);
+            LocationSpan.Controls.Add(new LiteralControl(Server.HtmlEncode("\\")));
           }
-          LocationSpan.Controls.Add((Control) new LiteralControl(Server.HtmlEncode(FolderName)));
+          LocationSpan.Controls.Add(new LiteralControl(Server.HtmlEncode(FolderName)));
         }
         if (lfFolder != null)
           lfFolder.Dispose();
@@ -355,24 +355,24 @@ namespace Obnevio.WebAccess.Light
           HtmlGenericControl row = new HtmlGenericControl("div");
           LiteralControl checkbox = new LiteralControl();
           string checkboxId = "check" + entryId;
-          checkbox.Text = string.Format("<input type='checkbox' id='{0}' name='SelectedEntries' value='{1}' />", (object) checkboxId, (object) entryId);
-          row.Controls.Add((Control) checkbox);
+          checkbox.Text = string.Format("<input type='checkbox' id='{0}' name='SelectedEntries' value='{1}' />", checkboxId, entryId);
+          row.Controls.Add(checkbox);
           HtmlGenericControl label = new HtmlGenericControl("label");
           label.Attributes["for"] = checkboxId;
-          row.Controls.Add((Control) label);
+          row.Controls.Add(label);
           HtmlImage icon = new HtmlImage();
           Obnevio.WebAccess.Common.IconParams iconFromListingParams = EntryHelper.GetIconFromListingParams(Server, entry[requiredColumnIndices.flagIndex], entry[requiredColumnIndices.extIndex], entry[requiredColumnIndices.volIndex], entry[requiredColumnIndices.templateIndex], entry[requiredColumnIndices.typeIndex], false, entryListing.DisableEdocIcons, entryListing.ColorByVolume, entry[requiredColumnIndices.plockOwnerIndex], currentConnection.UserName, entry[requiredColumnIndices.lockOwnerIndex], entry[requiredColumnIndices.linkToIndex], entry[requiredColumnIndices.entryColorIndex], entry[requiredColumnIndices.dispDateIndex], entry[requiredColumnIndices.isDispIndex]);
           icon.Alt = iconFromListingParams.Tooltip;
           icon.Attributes["title"] = iconFromListingParams.Tooltip;
           icon.Src = "../Assets/images/icons/" + iconFromListingParams.Src;
-          label.Controls.Add((Control) icon);
+          label.Controls.Add(icon);
           if (iconFromListingParams.LeftOverlay != null) {
             HtmlImage overlay = new HtmlImage();
             overlay.Alt = iconFromListingParams.LeftOverlayTooltip;
             overlay.Attributes["title"] = iconFromListingParams.Tooltip + ", " + iconFromListingParams.LeftOverlayTooltip;
             overlay.Attributes.Add("class", "OverlayIconLeft");
             overlay.Src = iconFromListingParams.LeftOverlay;
-            label.Controls.Add((Control) overlay);
+            label.Controls.Add(overlay);
           }
           if (iconFromListingParams.RightOverlay != null) {
             HtmlImage overlay = new HtmlImage();
@@ -380,16 +380,16 @@ namespace Obnevio.WebAccess.Light
             overlay.Attributes["title"] = iconFromListingParams.Tooltip + (iconFromListingParams.LeftOverlayTooltip != null ? ", " + iconFromListingParams.LeftOverlayTooltip : "") + ", " + iconFromListingParams.RightOverlayTooltip;
             overlay.Attributes.Add("class", "OverlayIconRight");
             overlay.Src = iconFromListingParams.RightOverlay;
-            label.Controls.Add((Control) overlay);
+            label.Controls.Add(overlay);
           }
-          label.Controls.Add((Control) new LiteralControl(" "));
+          label.Controls.Add(new LiteralControl(" "));
           HtmlAnchor htmlAnchor = new HtmlAnchor();
           // Flag bit 256 marks an entry that opens as a folder listing. Every other entry links to
           // the document view.
           if ((int.Parse(entry[requiredColumnIndices.flagIndex]) & 256) > 0)
-            htmlAnchor.HRef = string.Format("FolderListing.aspx?db={0}&id={1}", (object) RepositoryName, (object) entryId);
+            htmlAnchor.HRef = string.Format("FolderListing.aspx?db={0}&id={1}", RepositoryName, entryId);
           else
-            htmlAnchor.HRef = string.Format("DocumentView.aspx?db={0}&id={1}", (object) RepositoryName, (object) entryId);
+            htmlAnchor.HRef = string.Format("DocumentView.aspx?db={0}&id={1}", RepositoryName, entryId);
           // In right-to-left UI, names containing non-ASCII characters are wrapped in RLM marks
           // and all others in LRM marks. This keeps each name's direction intact among
           // neighbouring text. The name is HTML-encoded because InnerHtml is used.
@@ -397,39 +397,39 @@ namespace Obnevio.WebAccess.Light
             htmlAnchor.InnerHtml = "&rlm;" + Server.HtmlEncode(entryName) + "&rlm;";
           else
             htmlAnchor.InnerHtml = "&lrm;" + Server.HtmlEncode(entryName) + "&lrm;";
-          label.Controls.Add((Control) htmlAnchor);
+          label.Controls.Add(htmlAnchor);
           // The download link appears only with the export right and only for entries with an
           // extension value.
           if (hasFeatureRight && !string.IsNullOrEmpty(entry[requiredColumnIndices.extIndex])) {
             HtmlGenericControl openParen = new HtmlGenericControl("span");
             openParen.InnerHtml = "&nbsp;(";
-            label.Controls.Add((Control) openParen);
+            label.Controls.Add(openParen);
             HtmlAnchor downloadLink = new HtmlAnchor();
-            downloadLink.HRef = string.Format("ExportAction.aspx?db={0}&id={1}&start={2}", (object) RepositoryName, (object) entryId, (object) entryListing.start);
+            downloadLink.HRef = string.Format("ExportAction.aspx?db={0}&id={1}&start={2}", RepositoryName, entryId, entryListing.start);
             downloadLink.InnerHtml = GetString("DOWNLOAD");
-            label.Controls.Add((Control) downloadLink);
+            label.Controls.Add(downloadLink);
             HtmlGenericControl closeParen = new HtmlGenericControl("span");
             closeParen.InnerHtml = ")";
-            label.Controls.Add((Control) closeParen);
+            label.Controls.Add(closeParen);
           }
           HtmlGenericControl detailsSpan = new HtmlGenericControl("span");
           detailsSpan.Attributes["class"] = "Details";
           detailsSpan.InnerHtml = details;
-          label.Controls.Add((Control) new LiteralControl(" "));
-          label.Controls.Add((Control) detailsSpan);
-          ListingPanel.Controls.Add((Control) row);
+          label.Controls.Add(new LiteralControl(" "));
+          label.Controls.Add(detailsSpan);
+          ListingPanel.Controls.Add(row);
         }
-        SummaryText.InnerText = string.Format(GetString("FOLDER_LISTING_SUMMARY_TEXT_FORMATTER"), (object) entryListing.start, (object) (entryListing.start + entryListing.count - 1), (object) entryListing.total, entryListing.total == 1 ? (object) GetString("ENTRY_LOWERCASE") : (object) GetString("ENTRIES_LOWERCASE"));
+        SummaryText.InnerText = string.Format(GetString("FOLDER_LISTING_SUMMARY_TEXT_FORMATTER"), entryListing.start, entryListing.start + entryListing.count - 1, entryListing.total, entryListing.total == 1 ? GetString("ENTRY_LOWERCASE") : GetString("ENTRIES_LOWERCASE"));
         bool paged = entryListing.total > EntriesPerPage;
         FirstLink.Visible = paged && start != 1;
-        FirstLink.HRef = string.Format("FolderListing.aspx?db={0}&id={1}&start=1&listing={2}", (object) RepositoryName, (object) EntryID, (object) ListingID);
+        FirstLink.HRef = string.Format("FolderListing.aspx?db={0}&id={1}&start=1&listing={2}", RepositoryName, EntryID, ListingID);
         // Same last-page arithmetic as in OnLoad, but over the total reported by the listing: 25
         // entries at 10 per page gives a start of 21.
         int lastStart = (entryListing.total - 1) / EntriesPerPage * EntriesPerPage + 1;
         // The Last link is hidden when this page already ends on the final entry. That is checked
         // by position, not by page number, so a start that is not on a page boundary still counts.
         LastLink.Visible = paged && start + entryListing.count - 1 != entryListing.total;
-        LastLink.HRef = string.Format("FolderListing.aspx?db={0}&id={1}&start={2}&listing={3}", (object) RepositoryName, (object) EntryID, (object) lastStart, (object) ListingID);
+        LastLink.HRef = string.Format("FolderListing.aspx?db={0}&id={1}&start={2}&listing={3}", RepositoryName, EntryID, lastStart, ListingID);
         if (start == 1)
           PreviousLink.Visible = false;
         else {
@@ -437,8 +437,8 @@ namespace Obnevio.WebAccess.Light
           // Clamped to 1 so that a start that is not a multiple of the page size, such as 4 with
           // 10 per page, still links back to the first row instead of a negative start.
           int previousStart = Math.Max(start - EntriesPerPage, 1);
-          PreviousLink.InnerText = string.Format(GetString("PREVIOUS_X_FORMATTER"), (object) EntriesPerPage);
-          PreviousLink.HRef = string.Format("FolderListing.aspx?db={0}&id={1}&start={2}&listing={3}", (object) RepositoryName, (object) EntryID, (object) previousStart, (object) ListingID);
+          PreviousLink.InnerText = string.Format(GetString("PREVIOUS_X_FORMATTER"), EntriesPerPage);
+          PreviousLink.HRef = string.Format("FolderListing.aspx?db={0}&id={1}&start={2}&listing={3}", RepositoryName, EntryID, previousStart, ListingID);
         }
         if (start + entryListing.count - 1 == entryListing.total)
           NextLink.Visible = false;
@@ -447,8 +447,8 @@ namespace Obnevio.WebAccess.Light
           // cannot skip or repeat entries.
           int nextStart = start + entryListing.count;
           NextLink.Visible = true;
-          NextLink.InnerText = string.Format(GetString("NEXT_X_FORMATTER"), (object) EntriesPerPage);
-          NextLink.HRef = string.Format("FolderListing.aspx?db={0}&id={1}&start={2}&listing={3}", (object) RepositoryName, (object) EntryID, (object) nextStart, (object) ListingID);
+          NextLink.InnerText = string.Format(GetString("NEXT_X_FORMATTER"), EntriesPerPage);
+          NextLink.HRef = string.Format("FolderListing.aspx?db={0}&id={1}&start={2}&listing={3}", RepositoryName, EntryID, nextStart, ListingID);
           // The jump controls are shown again only when more entries follow this page. They are
           // hidden in the empty branch below and are not touched on a final page.
           JumpInput.Visible = true;
@@ -493,7 +493,7 @@ namespace Obnevio.WebAccess.Light
         // an error is shown and the start resets to 1.
         StartIndex = activeListing.GetRowNumberForName(name, StartIndex);
         if (StartIndex <= 0) {
-          ErrorMessage.InnerText = string.Format(GetString("FOLDER_LISTING_JUMP_BUTTON_NOT_FOUND_ERROR_MESSAGE_FORMATTER"), (object) name);
+          ErrorMessage.InnerText = string.Format(GetString("FOLDER_LISTING_JUMP_BUTTON_NOT_FOUND_ERROR_MESSAGE_FORMATTER"), name);
           ErrorMessage.Visible = true;
         }
         if (StartIndex <= 0)

@@ -500,7 +500,7 @@ namespace Obnevio.WebAccess.Dialogs
   
       m_dbname = HttpContext.Current.Request.QueryString["r"];
 
-      m_annotid = (string)HttpContext.Current.Request.QueryString["i"];
+      m_annotid = HttpContext.Current.Request.QueryString["i"];
       string annotid;
       if (m_annotid.Length > 4 && m_annotid.Substring(0, 4) == "ann_")
         annotid = m_annotid.Substring(4);

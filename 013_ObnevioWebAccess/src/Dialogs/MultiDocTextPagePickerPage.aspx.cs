@@ -59,7 +59,7 @@ namespace Obnevio.WebAccess.Dialogs
                     pages = doc.Pages;
                 }
 
-                Obnevio.WebAccess.Common.UserSettings.UserSettings settings = ((ConnectionManager)connectionManager).GetUserSettings(database);
+                Obnevio.WebAccess.Common.UserSettings.UserSettings settings = connectionManager.GetUserSettings(database);
                 // Shares the apply-to-all setting with the watermark picker, so both dialogs start
                 // in the same state.
                 ApplyToAllCB.Checked = String.Equals(settings["[WEBACCESS]MultiExportApplyAllState"], "1");

@@ -198,7 +198,7 @@ namespace Obnevio.WebAccess.Dialogs.Annotations
                             // judged by their colour alone.
                             if (sPixel.GetBrightness() > 0.8)
                             {
-                                dstByte |= (byte)(Convert.ToByte((1 << (7 - (i % 8)))));
+                                dstByte |= Convert.ToByte((1 << (7 - (i % 8))));
                             }
                         }
                         // The last, possibly partial byte is flushed after the row. For a 10-pixel

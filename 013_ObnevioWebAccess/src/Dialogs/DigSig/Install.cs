@@ -136,7 +136,7 @@ namespace Obnevio.WebAccess.Dialogs.DigSig
 
             // Each step divides by 1024 while the value is still at least 1024, so 1,572,864 bytes
             // becomes 1536 KB and then 1.5 MB; anything at or above 1024 TB stays in TB.
-            double fileSize = file != null ? (double)file.Length : 0;
+            double fileSize = file != null ? file.Length : 0;
             string extension = "b";
             if (fileSize >= 1024)
             {
@@ -190,7 +190,7 @@ namespace Obnevio.WebAccess.Dialogs.DigSig
          get
          {
             System.IO.FileInfo file = new System.IO.FileInfo(Server.MapPath("../../" + StringTable.GetString("_DIG_SIG_ACTIVEX_LP_INSTALL_LOCATION")));
-            double fileSize = (double)file.Length;
+            double fileSize = file.Length;
             string extension = "b";
             if (fileSize >= 1024)
             {

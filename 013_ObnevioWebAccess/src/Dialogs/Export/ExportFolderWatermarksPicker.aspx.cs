@@ -77,7 +77,7 @@ namespace Obnevio.WebAccess.Dialogs.Export
                 LFDatabase database = repo.DB;
                 LFConnection connection = repo.Conn;
 
-                Obnevio.WebAccess.Common.UserSettings.UserSettings settings = ((ConnectionManager)connectionManager).GetUserSettings(database);
+                Obnevio.WebAccess.Common.UserSettings.UserSettings settings = connectionManager.GetUserSettings(database);
                 // The apply-to-all checkbox starts from a per-user setting that is shared with the
                 // text page picker, where "1" means checked.
                 ApplyToAllCB.Checked = String.Equals(settings["[WEBACCESS]MultiExportApplyAllState"], "1");

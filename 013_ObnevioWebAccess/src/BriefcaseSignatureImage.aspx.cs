@@ -43,7 +43,7 @@ namespace Obnevio.WebAccess
                  string filePath = mgr.getFilePath(tokenID.ToString());
                  Logger.LogMessage(Logger.LogLevel.Debug, "briefcaseFilePath:" + filePath);
 
-                 briefcaseSignature.LoadBriefcase((string)(filePath), true);
+                 briefcaseSignature.LoadBriefcase(filePath, true);
 
                  LFSO91Lib.LFBriefcaseSignatureElement[] refElementArray = (LFSO91Lib.LFBriefcaseSignatureElement[])briefcaseSignature.SignatureElementInfo;
                  

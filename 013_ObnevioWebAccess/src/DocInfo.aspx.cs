@@ -28,7 +28,7 @@ namespace Obnevio.WebAccess
             string compId = Request.QueryString.Get("Id");
 
             Dictionary<string, object> jsonObj = new Dictionary<string, object>();
-            bool callbackMode = (bool)Page.IsCallback;
+            bool callbackMode = Page.IsCallback;
 
             //login failed/not logged in
             string redirect = String.Format("DocInfoLogin.aspx?Id={0}", compId);

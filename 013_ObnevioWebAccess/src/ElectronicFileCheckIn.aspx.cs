@@ -467,7 +467,7 @@ namespace Obnevio.WebAccess
             VersionDetailsUpdater versionUpdater = new VersionDetailsUpdater(version);
             // A label-in-use error counts as success, so the method carries on as if labelling had
             // worked.
-            if (versionUpdater.Update(Labels, null, bOverrideChkin) || (int)versionUpdater.LabelErr == (int)LfErrorEnum.LF_E_DUPLICATE_VERSION_LABEL)
+            if (versionUpdater.Update(Labels, null, bOverrideChkin) || versionUpdater.LabelErr == (int)LfErrorEnum.LF_E_DUPLICATE_VERSION_LABEL)
             {
                 if (ChkApplyToAll.Checked)
                 {

@@ -26,7 +26,7 @@ namespace Obnevio.WebAccess
 
             Response.Expires = 0;
 
-            string err = (string)Request["err"];
+            string err = Request["err"];
             if (!string.IsNullOrEmpty(err))
             {
                 try

@@ -384,7 +384,7 @@ namespace Obnevio.WebAccess
                 // A missing Toolbars element keeps this default.
                 int actionToolbars = 1 /* 1 is default: main menu bar */;
 
-                XmlNode actionDefinition = (XmlNode)actionDefList[i];
+                XmlNode actionDefinition = actionDefList[i];
 
                 XmlAttribute idAttr = actionDefinition.Attributes["ID"];
                 if (idAttr != null)
@@ -481,7 +481,7 @@ namespace Obnevio.WebAccess
             XmlNodeList itemList = searchMenuDoc.SelectNodes("/SearchMenuDefinition/SearchItem");
             for (int i = 0; i < itemList.Count; i++)
             {
-                XmlNode item = (XmlNode)itemList[i];
+                XmlNode item = itemList[i];
                 // Item names are stored encoded with XmlConvert rules and are decoded back to
                 // plain names here.
                 string itemName = System.Xml.XmlConvert.DecodeName(item.FirstChild.Value);

@@ -381,7 +381,7 @@ namespace Obnevio.WebAccess
             ILFUser user = (ILFUser)_repository.DB.GetTrusteeByID(connection.UserID);
             // The server checks the old password and the password rules. Its specific rule
             // violations are mapped to localized messages below.
-            user.set_AccountPassword((String)OldPasswordBox.Value, NewPasswordBox.Value);
+            user.set_AccountPassword(OldPasswordBox.Value, NewPasswordBox.Value);
             user.Update();
 
             Logger.LogMessage(Logger.LogLevel.Information, String.Format("Change password successful. Repository: {0} User name: {1}", RepositoryName, UserNameBox.Value));

@@ -928,7 +928,7 @@ namespace Obnevio.WebAccess
                                         sb.Append( "<ul class='Circle'>" );
                                         for ( int i = 0; i < rmInfo.CutoffCriterionEvents.Count; i++ )
                                         {
-                                            string sEvent = (string)rmInfo.CutoffCriterionEvents[ i ];
+                                            string sEvent = rmInfo.CutoffCriterionEvents[ i ];
                                             // Empty event names are skipped, so the nested list
                                             // may come out empty even when the event count is
                                             // above zero.
@@ -980,7 +980,7 @@ namespace Obnevio.WebAccess
                                         sb.Append( "<ul class='Circle'>" );
                                         for ( int i = 0; i < rmInfo.CutoffCriterionEvents.Count; i++ )
                                         {
-                                            string sEvent = (string)rmInfo.CutoffCriterionEvents[ i ];
+                                            string sEvent = rmInfo.CutoffCriterionEvents[ i ];
                                             if ( !String.IsNullOrEmpty( sEvent ) )
                                             {
                                                 sb.AppendFormat( "<li>{0}: {1}</li>",

@@ -54,7 +54,7 @@ namespace Obnevio.WebAccess {
             m_dbname = HttpContext.Current.Request.QueryString["r"];
             m_stampid = HttpContext.Current.Request.QueryString["i"];
             m_isCommon = HttpContext.Current.Request.QueryString["c"] == "1";
-            m_isPersonal = ((string)m_stampid).ToUpper().StartsWith("P");
+            m_isPersonal = m_stampid.ToUpper().StartsWith("P");
             m_color = int.Parse(HttpContext.Current.Request.QueryString["color"]);
             if (!string.IsNullOrEmpty(HttpContext.Current.Request.QueryString["ro"])) {
                 m_rotation = int.Parse(HttpContext.Current.Request.QueryString["ro"]);

@@ -100,7 +100,7 @@ namespace Obnevio.WebAccess
 
                 // The size is truncated to whole kilobytes: 1536 bytes shows as 1 KB, and 1023
                 // bytes as 0 KB.
-                MessageDiv.InnerText = strFile + " - " + (int)((double)nSize / 1024.0) + " KB";
+                MessageDiv.InnerText = strFile + " - " + (int)(nSize / 1024.0) + " KB";
                 MessageDiv.Visible = true;
 
             }

@@ -492,7 +492,7 @@ namespace Obnevio.WebAccess.Light
                         // The page box is sized to the digit count plus one: 250 pages gives
                         // ceiling(log10 250) = 3, so 4; a single-page document gives log10 1 = 0,
                         // so 1.
-                        PageInput.Size = Convert.ToInt32(Math.Ceiling(Math.Log10((double)TotalPages))) + 1;
+                        PageInput.Size = Convert.ToInt32(Math.Ceiling(Math.Log10(TotalPages))) + 1;
                         PreparePage(lfpages, true);                       
 
                         RotationList.Items.Add(new ListItem(StringTable.GetString("ROTATE_RIGHT"), "90"));

@@ -33,19 +33,19 @@ namespace Obnevio.WebAccess.Light
                 // The error codes map to the password-policy messages: username contained, minimum
                 // length, too simple, previously used and old password incorrect. These mappings
                 // must be kept in step with SaveChangesButton_Click.
-                if (lfError == 9157)
+                if (lfError == (long)LfErrorEnum.FCSERR_PASSWORD_USERNAME_CONTAINED)
                 {
                     this.ErrorMessage.InnerText = StringTable.GetString("PASSWORD_USERNAME_CONTAINED_ERROR");
                 } 
-                else if (lfError == 9158)
+                else if (lfError == (long)LfErrorEnum.FCSERR_PASSWORD_MINIMUM_LENGTH_EXCEPTION)
                 {
                     this.ErrorMessage.InnerText = StringTable.GetString("PASSWORD_MINIMUM_LENGTH_EXCEPTION_ERROR");
                 }
-                else if (lfError == 9027)
+                else if (lfError == (long)LfErrorEnum.FCSERR_PASSWORD_SIMPLE)
                 {
                     this.ErrorMessage.InnerText = StringTable.GetString("PASSWORD_SIMPLE_ERROR");
                 }
-                else if (lfError == 9113)
+                else if (lfError == (long)LfErrorEnum.FCSERR_PASSWORD_PREVIOUSLY_USED)
                 {
                     this.ErrorMessage.InnerText = StringTable.GetString("PASSWORD_PREVIOUSLY_USED_ERROR");
                 }
@@ -145,19 +145,19 @@ namespace Obnevio.WebAccess.Light
             catch (COMException ex)
             {
                 long lfError = ErrorHandler.ConvertToLfError(ex.ErrorCode);
-                if (lfError == 9157)
+                if (lfError == (long)LfErrorEnum.FCSERR_PASSWORD_USERNAME_CONTAINED)
                 {
                     this.ErrorMessage.InnerText = StringTable.GetString("PASSWORD_USERNAME_CONTAINED_ERROR");
                 } 
-                else if (lfError == 9158)
+                else if (lfError == (long)LfErrorEnum.FCSERR_PASSWORD_MINIMUM_LENGTH_EXCEPTION)
                 {
                     this.ErrorMessage.InnerText = StringTable.GetString("PASSWORD_MINIMUM_LENGTH_EXCEPTION_ERROR");
                 }
-                else if (lfError == 9027)
+                else if (lfError == (long)LfErrorEnum.FCSERR_PASSWORD_SIMPLE)
                 {
                     this.ErrorMessage.InnerText = StringTable.GetString("PASSWORD_SIMPLE_ERROR");
                 }
-                else if (lfError == 9113)
+                else if (lfError == (long)LfErrorEnum.FCSERR_PASSWORD_PREVIOUSLY_USED)
                 {
                     this.ErrorMessage.InnerText = StringTable.GetString("PASSWORD_PREVIOUSLY_USED_ERROR");
                 }

@@ -258,7 +258,7 @@ namespace Obnevio.WebAccess.Light
             {
                 // Error 9013 during the walk up to the root ends it early: only a root link and
                 // "\...\" are written, followed by any folders already collected.
-                if (ErrorHandler.ConvertToLfError(insufficientRightsException.ErrorCode) == 9013)
+                if (ErrorHandler.ConvertToLfError(insufficientRightsException.ErrorCode) == (int)LfErrorEnum.LF_E_ACCESS_DENIED)
                 {
                     HtmlAnchor anchor = new HtmlAnchor();
                     anchor.HRef = string.Format("FolderListing.aspx?db={0}&id={1}", RepositoryName, (int)SpecialEntryNumber.RootFolder);

@@ -196,7 +196,7 @@ namespace Obnevio.WebAccess.Light
                     // If the repository reports error 9013 while walking up the tree, the path is
                     // cut short. It shows a root link followed by "\...\" and then the folders
                     // already collected. Any other COM error is rethrown.
-                    if (ErrorHandler.ConvertToLfError(exc.ErrorCode) == 9013)
+                    if (ErrorHandler.ConvertToLfError(exc.ErrorCode) == (int)LfErrorEnum.LF_E_ACCESS_DENIED)
                     {
                         HtmlAnchor anchor = new HtmlAnchor();
                         anchor.HRef = string.Format("FolderListing.aspx?db={0}&id={1}",

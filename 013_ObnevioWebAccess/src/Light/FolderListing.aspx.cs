@@ -274,7 +274,7 @@ namespace Obnevio.WebAccess.Light
             // On error 9013 while walking up, the breadcrumb is shortened to a root link followed
             // by an ellipsis. Any ancestors collected so far are still appended after it. Other
             // COM errors are rethrown as standardized exceptions.
-            if (ErrorHandler.ConvertToLfError(ex.ErrorCode) == 9013) {
+            if (ErrorHandler.ConvertToLfError(ex.ErrorCode) == (int)LfErrorEnum.LF_E_ACCESS_DENIED) {
               HtmlAnchor htmlAnchor = new HtmlAnchor();
               htmlAnchor.HRef = string.Format("FolderListing.aspx?db={0}&id={1}", RepositoryName, rootId);
               htmlAnchor.InnerText = RepositoryName;

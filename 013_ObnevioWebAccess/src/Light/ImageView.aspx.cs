@@ -219,7 +219,7 @@ namespace Obnevio.WebAccess.Light
                     // When a folder higher up cannot be read for lack of rights, a link to the
                     // root and an ellipsis are written first. The folders already collected are
                     // still appended after it, so the trail reads root\...\known folders\document.
-                    if (ErrorHandler.ConvertToLfError(comex.ErrorCode) == 9013)
+                    if (ErrorHandler.ConvertToLfError(comex.ErrorCode) == (int)LfErrorEnum.LF_E_ACCESS_DENIED)
                     { // Missing rights exception
                         HtmlAnchor link = new HtmlAnchor();
                         link.HRef = "FolderListing.aspx?db=" + this.RepositoryName + "&id=" + ROOT_ID;

@@ -190,7 +190,7 @@ namespace Obnevio.WebAccess.Light
                     // failing the page. Any other COM error is standardized and rethrown to the
                     // outer catch.
                     long lfError = ErrorHandler.ConvertToLfError(comException.ErrorCode);
-                    if (lfError == 9013)
+                    if (lfError == (long)LfErrorEnum.LF_E_ACCESS_DENIED)
                     {
                         // no permission to view current entry, we just render repo name to the Entry Info.
                         HtmlAnchor repoAnchor = new HtmlAnchor();

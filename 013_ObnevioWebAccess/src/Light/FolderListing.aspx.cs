@@ -108,11 +108,11 @@ namespace Obnevio.WebAccess.Light
         if (ViewState["RepositoryName"] != null)
           return (string) ViewState["RepositoryName"];
         ConnectionManager connectionManager = ConnectionManager.GetConnectionManager(Session);
-        string s = connectionManager.GetLoggedInRepositoryName();
-        if (string.IsNullOrEmpty(s) || !ConnectionManager.IsLoggedIn(s, Session))
-          s = connectionManager.GetDefaultRepositoryName();
-        ViewState["RepositoryName"] = s;
-        return s;
+        string repositoryName = connectionManager.GetLoggedInRepositoryName();
+        if (string.IsNullOrEmpty(repositoryName) || !ConnectionManager.IsLoggedIn(repositoryName, Session))
+          repositoryName = connectionManager.GetDefaultRepositoryName();
+        ViewState["RepositoryName"] = repositoryName;
+        return repositoryName;
       }
       set => ViewState["RepositoryName"] = value;
     }
@@ -179,9 +179,9 @@ namespace Obnevio.WebAccess.Light
             // A shortcut is swapped for the entry it references, so a shortcut to a folder lists
             // that folder. The shortcut object is disposed once its target is taken.
             if (lfEntry.EntryType == Entry_Type.SHORTCUT) {
-              object obj = ((ILFShortcut) lfEntry).EntryReferenced;
+              object referencedEntry = ((ILFShortcut) lfEntry).EntryReferenced;
               lfEntry.Dispose();
-              lfEntry = (ILFEntry) obj;
+              lfEntry = (ILFEntry) referencedEntry;
             }
             if (lfEntry.EntryType == Entry_Type.FOLDER || lfEntry.EntryType == Entry_Type.PROCESS)
               lfFolder = (LFFolder) lfEntry;

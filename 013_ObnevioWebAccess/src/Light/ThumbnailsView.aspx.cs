@@ -148,14 +148,14 @@ namespace Obnevio.WebAccess.Light
                 }
 
                 List<Pair<int, string>> folderList = new List<Pair<int, string>>();
-                ILFEntry prevFolder, temp2;
+                ILFEntry prevFolder, parentFolder;
 
                 try
                 {
                     // Walks up from the document to the root, collecting child to parent; each
                     // folder is disposed once its parent is fetched. The list is reversed below so
                     // links read root first.
-                    for (prevFolder = document.ParentFolder; prevFolder != null; prevFolder = temp2) {
+                    for (prevFolder = document.ParentFolder; prevFolder != null; prevFolder = parentFolder) {
                         // The root folder is shown under the repository name instead of its own
                         // display name.
                         if (prevFolder.ID == ROOT_ID) {
@@ -165,7 +165,7 @@ namespace Obnevio.WebAccess.Light
                             folderList.Add(new Pair<int, string>(prevFolder.ID, prevFolder.DisplayName));
                         }
 
-                        temp2 = prevFolder.ParentFolder;
+                        parentFolder = prevFolder.ParentFolder;
                         prevFolder.Dispose();
                     }
                 }

@@ -1736,8 +1736,8 @@ namespace Obnevio.WebAccess
 
 				// The client is told the contents changed only after the final chunk of every file
 				// has arrived, not after each partial upload.
-				bool boolean = imageFile != null && imageFile.MoreData || (textFile != null && textFile.MoreData) || (locationFile != null && locationFile.MoreData);
-				if (!boolean)
+				bool moreDataPending = imageFile != null && imageFile.MoreData || (textFile != null && textFile.MoreData) || (locationFile != null && locationFile.MoreData);
+				if (!moreDataPending)
 				{
 					// send a message to the client that the view is updated
 					LongPollMessageQueue.GetLongPollQueue(HttpContext.Current).SendMessage(new LongPollMessage()

@@ -286,13 +286,13 @@ namespace Obnevio.WebAccess
 			{
 				maxRequestLengthString = node.Attributes["maxRequestLength"].Value;
 			}
-			int kb = Int32.Parse(maxAllowedContentLengthString);
+			int maxAllowedContentLength = Int32.Parse(maxAllowedContentLengthString);
 			// Converted to bytes in a long so large kilobyte values do not overflow before the
 			// comparison.
-			long kk = Int64.Parse(maxRequestLengthString) * 1024;
-			// The cast is in range because the result is never above kb, which already fits in an
+			long maxRequestLengthBytes = Int64.Parse(maxRequestLengthString) * 1024;
+			// The cast is in range because the result is never above maxAllowedContentLength, which already fits in an
 			// int.
-			int maxImportFileSize = (int)Math.Min(kk, kb);
+			int maxImportFileSize = (int)Math.Min(maxRequestLengthBytes, maxAllowedContentLength);
 			return maxImportFileSize;
         }
 		

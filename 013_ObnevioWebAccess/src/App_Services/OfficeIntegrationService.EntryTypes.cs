@@ -633,8 +633,7 @@ namespace Obnevio.WebAccess.App_Services
             public OPEntry Parent
             {
                 get { return this.parent; }
-                // The cast is to the property's own type and changes nothing.
-                set { this.parent = (OPEntry)value; }
+                set { this.parent = value; }
             }
 
             /// <summary>

@@ -281,7 +281,7 @@ namespace Obnevio.WebAccess.App_Services
 
 					//In login ex set TimeZone offset only if TimeZone offset has changed
 					var context = HttpContext.Current;
-					object lastUTCOffset = context.Session["UTCOffset"] ?? (object)0;
+					object lastUTCOffset = context.Session["UTCOffset"] ?? 0;
 
 					if (utcOffset.Equals(lastUTCOffset) == false)
 					{

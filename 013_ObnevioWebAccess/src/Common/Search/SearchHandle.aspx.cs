@@ -171,8 +171,8 @@ namespace Obnevio.WebAccess.Common.Search
                         ArrayList offsetList = new ArrayList();
                         ArrayList pageList = new ArrayList();
                         int i;
-                        offsetList.Add((int)0);
-                        pageList.Add((int)0);
+                        offsetList.Add(0);
+                        pageList.Add(0);
                         ArrayList highlightOffset = new ArrayList();
                         highlightOffset.Add(null);
                         if (rowCount > 0)

@@ -909,7 +909,7 @@ namespace Obnevio.WebAccessHandlers
 
         private static void ChangeDocRightsInherit(ILFEntry en, ILFAccessRights accessRights, bool inheritRights)
         {
-            accessRights.InheritsRights = (bool)inheritRights;
+            accessRights.InheritsRights = inheritRights;
         }
 
         private static string[] CheckForEmptyACEs(ILFAccessRights accessRights)

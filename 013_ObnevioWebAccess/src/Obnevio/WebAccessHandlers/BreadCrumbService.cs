@@ -141,7 +141,7 @@ namespace Obnevio.WebAccessHandlers
                             node.Add("id", entryId);
                             node.Add("label", entryName);
                             node.Add("folder", entryType == Entry_Type.FOLDER);
-                            string iconPath = EntryHelper.GetIconPathFromEntry(entryId, db, context.Server, (System.Web.SessionState.HttpSessionState)null, false, false, false, singleEntryListing);
+                            string iconPath = EntryHelper.GetIconPathFromEntry(entryId, db, context.Server, null, false, false, false, singleEntryListing);
                             node.Add("iconPath", iconPath);
                             breadCrumbNodes.Add(node);
 

@@ -99,7 +99,7 @@ namespace Obnevio.WebAccessHandlers
             Util.WebAccessSession WASession = Obnevio.WebAccess.Common.Util.WebAccessSession.GetSessionObject(context.Session);
             DocusignIntegration.DSProxy docuSignProxy = WASession.DocuSignProxy;
 
-            Repository repo = (Repository)
+            Repository repo =
                 WASession.ConnectionManager.GetRepositoryByNameEx(repository);
             if (!this.AllowDocuSign(repo.DB))
             {

@@ -23,7 +23,7 @@ namespace Obnevio.WebAccessHandlers
         [WAWebMethod]
         public bool FTC_SetMaxFolder(int maxFolderSize)
         {
-            context.Session["TreeMaxFolders"] = (int)maxFolderSize;
+            context.Session["TreeMaxFolders"] = maxFolderSize;
             return true;
         }
     }

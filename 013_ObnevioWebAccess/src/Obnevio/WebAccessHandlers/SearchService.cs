@@ -38,7 +38,7 @@ namespace Obnevio.WebAccessHandlers
                 if (searchname == "")
                 {
                     SearchDefinition searchDef = new SearchDefinition();
-                    SearchTypeFlags searchType = (SearchTypeFlags)CustomQuickSearch.GetDefaultSearchFlags(repoName);
+                    SearchTypeFlags searchType = CustomQuickSearch.GetDefaultSearchFlags(repoName);
                     // No flags set falls back to 3, which is bits 1 and 2, so text and fields are
                     // searched.
                     if (searchType == (SearchTypeFlags)0)
@@ -107,7 +107,7 @@ namespace Obnevio.WebAccessHandlers
                     SearchDefinition searchDef = new SearchDefinition();
                     // Unlike GetSavedSearchByType, zero flags are kept here, so no search areas
                     // are set.
-                    SearchTypeFlags searchType = (SearchTypeFlags)CustomQuickSearch.GetDefaultSearchFlags(repoName);
+                    SearchTypeFlags searchType = CustomQuickSearch.GetDefaultSearchFlags(repoName);
                     if (((int)searchType & 1) == 1)
                     {
                         searchDef.SearchText = "1";

@@ -41,7 +41,7 @@ namespace Obnevio.WebAccessHandlers
                     SearchTypeFlags searchType = CustomQuickSearch.GetDefaultSearchFlags(repoName);
                     // No flags set falls back to 3, which is bits 1 and 2, so text and fields are
                     // searched.
-                    if (searchType == (SearchTypeFlags)0)
+                    if (searchType == SearchTypeFlags.None)
                     {
                         searchType = (SearchTypeFlags)3;
                     }

@@ -158,10 +158,10 @@ namespace Obnevio.WebAccess.App_Services
                     }
                 }
 
-                object value2 = row.get_DatumByColType(1, Column_Type.CT_TEMPLATE_LOCK);
+                object templateLock = row.get_DatumByColType(1, Column_Type.CT_TEMPLATE_LOCK);
                 // Only a boxed int equal to 1 counts as template-locked; other types or values
                 // leave the flag clear.
-                if (value2 != null && (value2 is int) && ((int)value2) == 1)
+                if (templateLock != null && (templateLock is int) && ((int)templateLock) == 1)
                 {
                     flags |= OPEntrySecurityFlags.IsTempLocked;
                 }

@@ -414,9 +414,9 @@ namespace Obnevio.WebAccessHandlers
                 MethodInfo deserialize = typeof(System.Web.Script.Serialization.JavaScriptSerializer).GetMethod("Deserialize", new Type[] { typeof(string) });
 
                 MethodInfo generic = deserialize.MakeGenericMethod(parameters[i].ParameterType);
-                object obj2 = o == null ? null : generic.Invoke(serializer, new object[] { parameterString });
+                object arg = o == null ? null : generic.Invoke(serializer, new object[] { parameterString });
                 //all args in this list are in order
-                listArgs.Add(obj2);
+                listArgs.Add(arg);
             }
             return listArgs;
         }

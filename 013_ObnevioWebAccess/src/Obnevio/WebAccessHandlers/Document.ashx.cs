@@ -1821,11 +1821,11 @@ namespace Obnevio.WebAccessHandlers
                 {
                     LFSO91Lib.LFPage nextPage = pages[pagenum + 1];
                     retInfo.NextPageID = nextPage.PageID;
-                    LFSO91Lib.ILFImage i2 = nextPage.Image;
-                    retInfo.NextRotation = (int)(i2.Rotation);
+                    LFSO91Lib.ILFImage nextImage = nextPage.Image;
+                    retInfo.NextRotation = (int)(nextImage.Rotation);
                     // Marks the next page as unusable ("-1") when both its width and its height
                     // differ from the current page.
-                    if (curImage.Height != i2.Height && curImage.Width != i2.Width)
+                    if (curImage.Height != nextImage.Height && curImage.Width != nextImage.Width)
                     { // hack to work on mac, search is different for different page heights
                         retInfo.NextPageID = "-1";
                     }
@@ -2887,15 +2887,15 @@ namespace Obnevio.WebAccessHandlers
             if (wordIndex < 0)
                 throw new System.IO.InvalidDataException();
 
-            int ret1 = 0;
+            int start = 0;
             for (int i = 1; i < words.Count; i++)
             {
                 int iLen = words[i].Text.Length + words[i].TrailingDelimiters.Length;
                 if (i == wordIndex)
                 {
-                    return new Web.Util.Pair<int, int>(ret1, ret1 + iLen);
+                    return new Web.Util.Pair<int, int>(start, start + iLen);
                 }
-                ret1 += iLen;
+                start += iLen;
             }
 
             throw new System.IO.InvalidDataException();
@@ -4171,8 +4171,8 @@ namespace Obnevio.WebAccessHandlers
                 }
 
                 LFSO91Lib.LFDocumentPageStats pageStats = null;
-                var en2 = en as LFSO91Lib.ILFDocument;
-                if (en2 != null)
+                var doc = en as LFSO91Lib.ILFDocument;
+                if (doc != null)
                 {
                     // Version 0 uses the current page statistics. A positive version uses that
                     // version's statistics only when the document is version-controlled.
@@ -4180,11 +4180,11 @@ namespace Obnevio.WebAccessHandlers
                     {
                         // the version number is 0, but we might have opened this with a versioned or checkedout document while unauthenticated, and we don't want to update the cache.
 
-                        pageStats = en2.PageStats;
+                        pageStats = doc.PageStats;
                     }
                     else
                     {
-                        LFSO91Lib.LFVersionControlInfo vci = en2.VersionControlInfo;
+                        LFSO91Lib.LFVersionControlInfo vci = doc.VersionControlInfo;
                         if (vci.IsVersionControlled)
                         {
                             LFSO91Lib.LFVersionHistory vh = vci.VersionHistory;
@@ -4192,7 +4192,7 @@ namespace Obnevio.WebAccessHandlers
                         }
                         else
                         {
-                            pageStats = en2.PageStats;
+                            pageStats = doc.PageStats;
                         }
                     }
                 }

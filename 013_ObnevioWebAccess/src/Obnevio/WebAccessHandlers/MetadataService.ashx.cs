@@ -646,7 +646,7 @@ namespace Obnevio.WebAccessHandlers
         {
             try
             {
-                DateTime s1 = DateTime.Now;
+                DateTime startTime = DateTime.Now;
                 ConnectionManager cm = ConnectionManager.GetConnectionManager(context.Session);
                 LFDatabase db = cm.GetRepositoryByName(repoName).CloneDatabase();
 
@@ -683,8 +683,8 @@ namespace Obnevio.WebAccessHandlers
                     }
                 }
                 query.Dispose();
-                DateTime s2 = DateTime.Now;
-                long retrievetime = (s2 - s1).Ticks / TimeSpan.TicksPerMillisecond;
+                DateTime endTime = DateTime.Now;
+                long retrievetime = (endTime - startTime).Ticks / TimeSpan.TicksPerMillisecond;
                 // Templates are ordered by name using the culture-aware string comparison.
                 list.Sort(
                      delegate(TemplateInfo t1, TemplateInfo t2)
@@ -716,15 +716,15 @@ namespace Obnevio.WebAccessHandlers
         {
             try
             {
-                DateTime s1 = DateTime.Now;
+                DateTime startTime = DateTime.Now;
                 // Sorted here because the lookup in the protected overload searches excludeFields
                 // by binary search.
                 Array.Sort(excludeFields);
                 ConnectionManager cm = ConnectionManager.GetConnectionManager(context.Session);
                 Repository repo = cm.GetRepositoryByNameEx(repoName);
                 FieldDefinition[] result = GetTemplateFields(repo, templateId, excludeFields);
-                DateTime s2 = DateTime.Now;
-                long retrievetime = (s2 - s1).Ticks / TimeSpan.TicksPerMillisecond;
+                DateTime endTime = DateTime.Now;
+                long retrievetime = (endTime - startTime).Ticks / TimeSpan.TicksPerMillisecond;
                 return result;
             }
             catch (Exception e)
@@ -832,7 +832,7 @@ namespace Obnevio.WebAccessHandlers
         {
             try
             {
-                DateTime s1 = DateTime.Now;
+                DateTime startTime = DateTime.Now;
 
                 Dictionary<String, FieldDefinition[]> resultSet = new Dictionary<String, FieldDefinition[]>();
 
@@ -859,8 +859,8 @@ namespace Obnevio.WebAccessHandlers
                     resultSet["fields"] = fieldDefs;
                 }
 
-                DateTime s2 = DateTime.Now;
-                long retrievetime = (s2 - s1).Ticks / TimeSpan.TicksPerMillisecond;
+                DateTime endTime = DateTime.Now;
+                long retrievetime = (endTime - startTime).Ticks / TimeSpan.TicksPerMillisecond;
 
 
                 return resultSet;

@@ -953,11 +953,11 @@ namespace Obnevio.WebAccessHandlers
                     if (!rmi.IsRecordFolder)
                     {
                         LFRecordProperties rec = entry.RecordProperties;
-                        int tmp = 0;
+                        int scheduleId = 0;
                         if (dict.ContainsKey("RetentionSchedule") && dict["RetentionSchedule"] != null
-                            && Int32.TryParse((string)dict["RetentionSchedule"], out tmp))
+                            && Int32.TryParse((string)dict["RetentionSchedule"], out scheduleId))
                         {
-                            rec.RetentionSchedule = rmProps.GetRetentionScheduleByID(tmp);
+                            rec.RetentionSchedule = rmProps.GetRetentionScheduleByID(scheduleId);
                         }
                         else rec.RetentionSchedule = null;
 
@@ -1032,12 +1032,12 @@ namespace Obnevio.WebAccessHandlers
                             }
                             rfp.ReviewCycle = cycle;
                         }
-                        int tmp = 0;
+                        int scheduleId = 0;
                         LFRetentionSchedule retSched = null;
                         if (dict.ContainsKey("RetentionSchedule") && dict["RetentionSchedule"] != null
-                            && Int32.TryParse((string)dict["RetentionSchedule"], out tmp))
+                            && Int32.TryParse((string)dict["RetentionSchedule"], out scheduleId))
                         {
-                            retSched = rmProps.GetRetentionScheduleByID(tmp);
+                            retSched = rmProps.GetRetentionScheduleByID(scheduleId);
                         }
                         // Schedules are compared the same way: by ID, with null versus non-null
                         // counting as a change.
@@ -1049,12 +1049,12 @@ namespace Obnevio.WebAccessHandlers
                         }
                         rfp.RetentionSchedule = retSched;
 
-                        int tmp2 = 0;
+                        int instructionId = 0;
                         LFCutoffCriterion ccritInstruction = null;
                         if (dict.ContainsKey("CutoffInstruction") && dict["CutoffInstruction"] != null
-                            && Int32.TryParse((string)dict["CutoffInstruction"], out tmp2))
+                            && Int32.TryParse((string)dict["CutoffInstruction"], out instructionId))
                         {
-                            ccritInstruction = rmProps.GetCutoffCriterionByID(tmp2);
+                            ccritInstruction = rmProps.GetCutoffCriterionByID(instructionId);
                         }
                         // Cutoff instructions are compared by ID in the same way. A change means
                         // the client must reload retention data.
@@ -1190,12 +1190,12 @@ namespace Obnevio.WebAccessHandlers
                         }
                         rsp.ReviewCycle = cycle;
                     }
-                    int tmp = 0;
+                    int scheduleId = 0;
                     LFRetentionSchedule retSched = null;
                     if (dict.ContainsKey("RetentionSchedule") && dict["RetentionSchedule"] != null
-                        && Int32.TryParse((string)dict["RetentionSchedule"], out tmp))
+                        && Int32.TryParse((string)dict["RetentionSchedule"], out scheduleId))
                     {
-                        retSched = rmProps.GetRetentionScheduleByID(tmp);
+                        retSched = rmProps.GetRetentionScheduleByID(scheduleId);
                     }
                     if (!refresh)
                     {
@@ -1205,12 +1205,12 @@ namespace Obnevio.WebAccessHandlers
                     }
                     rsp.RetentionSchedule = retSched;
 
-                    int tmp2 = 0;
+                    int instructionId = 0;
                     LFCutoffCriterion ccritInstruction = null;
                     if (dict.ContainsKey("CutoffInstruction") && dict["CutoffInstruction"] != null
-                        && Int32.TryParse((string)dict["CutoffInstruction"], out tmp2))
+                        && Int32.TryParse((string)dict["CutoffInstruction"], out instructionId))
                     {
-                        ccritInstruction = rmProps.GetCutoffCriterionByID(tmp2);
+                        ccritInstruction = rmProps.GetCutoffCriterionByID(instructionId);
                     }
                     if (!refresh)
                     {

@@ -195,14 +195,14 @@ namespace Obnevio.WebAccessHandlers
                 // The keys o, n and c hold the old, new and confirm passwords; a missing key
                 // throws KeyNotFoundException.
                 string repository = (string)obj["repository"];
-                string o = (string)obj["o"];
-                string n = (string)obj["n"];
-                string c = (string)obj["c"];
+                string oldPassword = (string)obj["o"];
+                string newPassword = (string)obj["n"];
+                string confirmPassword = (string)obj["c"];
                 string username = (string)obj["userName"];
 
                 // The new and confirm values are compared exactly, including case, before the
                 // server is contacted.
-                if (n != c)
+                if (newPassword != confirmPassword)
                 {
                     throw new Exception(StringTable.GetString("PASSWORD_DO_NOT_MATCH_ERROR"));
                 }
@@ -213,7 +213,7 @@ namespace Obnevio.WebAccessHandlers
                 LFConnection conn = r.Conn;
                 // A separate test login with the old password checks it before any change is made;
                 // a wrong old password throws here.
-                ConnectionManager.TestConnection(r.Server.Name, repository, username, o, conn.Secure);
+                ConnectionManager.TestConnection(r.Server.Name, repository, username, oldPassword, conn.Secure);
 
                 Logger.LogMessage(Logger.LogLevel.Information, "Change password attempt. Repository: {0} User name: {1}", repository, username);
                 int trusteeId = conn.UserID;
@@ -221,7 +221,7 @@ namespace Obnevio.WebAccessHandlers
 
                 // The old password is given again, so the server can reject a mismatch with
                 // FCSERR_PASSWORD_NOT_MATCH.
-                user.set_AccountPassword(o, n);
+                user.set_AccountPassword(oldPassword, newPassword);
                 user.Update();
 
                 Logger.LogMessage(Logger.LogLevel.Information, "Change password successful. Repository: {0} User name: {1}", r.Name, username);

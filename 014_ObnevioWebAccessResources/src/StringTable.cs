@@ -64,14 +64,12 @@ namespace Obnevio.WebAccess.Resources
 
         public static System.Resources.ResourceSet GetEnglishResource()
         {
-            ResourceSet res = WAStringsResourceManager.GetResourceSet(CultureInfo.CreateSpecificCulture("en-US"), true, true);
-            return res;
+            return WAStringsResourceManager.GetResourceSet(CultureInfo.CreateSpecificCulture("en-US"), true, true);
         }
 
         public static System.Resources.ResourceSet GetEnglishResourceNoTranslate()
         {
-            ResourceSet res = WAStringsResourceManagerNoTranslate.GetResourceSet(CultureInfo.CreateSpecificCulture("en-US"), true, true);
-            return res;
+            return WAStringsResourceManagerNoTranslate.GetResourceSet(CultureInfo.CreateSpecificCulture("en-US"), true, true);
         }
 
         /// <summary>

@@ -1693,8 +1693,7 @@ namespace Obnevio.WebAccessHandlers
             imagePageInfo.VersionNumber = version;
             imagePageInfo.Redactions = null;
 
-            string pi = IGSAccessDelegation.AccessDelegation.EncryptImagePageInfo(imagePageInfo, (string)null);
-            return pi;
+            return IGSAccessDelegation.AccessDelegation.EncryptImagePageInfo(imagePageInfo, (string)null);
         }
 
         private static string GetPassbookInfoString(int documentId, LFSO91Lib.LFDocument doc, WebAccess.Common.Util.WebAccessSession WASession)
@@ -1724,8 +1723,7 @@ namespace Obnevio.WebAccessHandlers
             passbook.Expiry = System.DateTime.Now.AddMinutes(ligsIntegrationSettings.LIGSTimeOutMinutes);
             passbook.RepositoryGUID = new Guid(doc.Database.GUID);
 
-            string ii = IGSAccessDelegation.AccessDelegation.EncryptPassbook(passbook, (string)null);
-            return ii;
+            return IGSAccessDelegation.AccessDelegation.EncryptPassbook(passbook, (string)null);
         }
 
         private static IGSAccessDelegation.TagWatermark[] GetWatermarks(LFSO91Lib.LFDocument doc)

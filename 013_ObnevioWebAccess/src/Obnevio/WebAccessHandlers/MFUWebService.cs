@@ -80,8 +80,7 @@ namespace Obnevio.WebAccessHandlers
             {
                 m_complete[context.Session.SessionID] = b;
             }
-            ScanningResult sr = ScanningResult.Default;
-            return sr;
+            return ScanningResult.Default;
         }
 
         /// <summary>

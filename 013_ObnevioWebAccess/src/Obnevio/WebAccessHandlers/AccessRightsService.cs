@@ -838,8 +838,8 @@ namespace Obnevio.WebAccessHandlers
                 try
                 {
                     LFEffectiveRights rights = en.get_ACLDisplayRightsByName(trusteeName);
-                    Access_Right[] accessRights02 = AccessRightsHelpers.Instance.getValidEntryAccessRights(lfServer);
-                    foreach (Access_Right right in accessRights02)
+                    Access_Right[] validRights = AccessRightsHelpers.Instance.getValidEntryAccessRights(lfServer);
+                    foreach (Access_Right right in validRights)
                     {
                         if (rights.get_HasRight(right))
                         {

@@ -91,10 +91,10 @@ namespace Obnevio.WebAccessHandlers
                         name = en.Name;
 
                         WebAccess.Common.ConnectionManager connectionManager = WebAccess.Common.ConnectionManager.GetConnectionManager(context.Session);
-                        WebAccess.Common.Repository repo2 = connectionManager.GetRepositoryByNameEx(repo);
-                        LFSO91Lib.LFDatabase db = repo2.DB;
+                        WebAccess.Common.Repository repository = connectionManager.GetRepositoryByNameEx(repo);
+                        LFSO91Lib.LFDatabase db = repository.DB;
                         WebAccess.Common.UserSettings.UserSettings userSettings = connectionManager.GetUserSettings(db);
-                        WebAccess.Common.EntryHelper.RecordRecentEntry(repo2, userSettings, repo + en.FullPath, en.EntryType == LFSO91Lib.Entry_Type.FT_FOLDER);
+                        WebAccess.Common.EntryHelper.RecordRecentEntry(repository, userSettings, repo + en.FullPath, en.EntryType == LFSO91Lib.Entry_Type.FT_FOLDER);
                     }
                 }
 

@@ -820,12 +820,12 @@ namespace Obnevio.WebAccessHandlers
                 }
                 string[] folderNames = fullPath.Split('\\');
                 LFFolder root = (LFFolder)db.GetEntryByPath(@"\");
-                LFFolder folder2 = null;
+                LFFolder childFolder = null;
                 foreach (string folderName in folderNames)
                 {
                     try
                     {
-                        folder2 = (LFFolder)db.GetEntryByNameAndParent(folderName, root);
+                        childFolder = (LFFolder)db.GetEntryByNameAndParent(folderName, root);
                     }
                     catch (System.Runtime.InteropServices.COMException coEx)
                     {
@@ -854,8 +854,8 @@ namespace Obnevio.WebAccessHandlers
                     // Each parent folder is disposed once its child has been found. Only the
                     // folder where the walk ends stays open.
                     root.Dispose();
-                    root = folder2;
-                    folder2 = null;
+                    root = childFolder;
+                    childFolder = null;
                 }
                 return true;
             }

@@ -220,7 +220,7 @@ namespace Obnevio.WebAccess.App_Services
             }
             catch (COMException ce)
             {
-                if ((ce.ErrorCode & 0xFFFF) != 9002)
+                if ((ce.ErrorCode & 0xFFFF) != (int)LfErrorEnum.LF_E_NAMECONFLICT)
                     throw ce;
             }
         }

@@ -1207,7 +1207,7 @@ namespace Obnevio.WebAccessHandlers
             catch (System.Runtime.InteropServices.COMException e)
             {
                 int lfError = ErrorHandler.ConvertToLfError(e.ErrorCode);
-                if (lfError != 9002)
+                if (lfError != (int)LfErrorEnum.LF_E_NAMECONFLICT)
                 {
                     throw;
                 }

@@ -411,7 +411,7 @@ namespace Obnevio.WebAccess.Helper
                 {
                     // Entry ID 1 is treated as the root folder. If it cannot be read, or it has no
                     // template, "-1" is sent.
-                    LFFolder rootFolder = (LFFolder)CurrentDatabase.GetEntryByID(1);
+                    LFFolder rootFolder = (LFFolder)CurrentDatabase.GetEntryByID((int)SpecialEntryNumber.RootFolder);
                     return rootFolder.Template.Color.ToString();
                 }
                 catch (Exception)

@@ -490,7 +490,7 @@ namespace Obnevio.WebAccessHandlers
                 return StringTable.GetString("NOT_INHERITED");
             }
             // fix Bug 117921 and 135023
-            if (entry.ID == 1)
+            if (entry.ID == (int)SpecialEntryNumber.RootFolder)
             {
                 return entry.Database.Name;
             }

@@ -85,7 +85,7 @@ namespace Obnevio.WebAccessHandlers
                     node.Add("iconPath", "Assets/images/icons/recycle.gif");
                     breadCrumbNodes.Add(node);
                 }
-                else if (entryId == 1)
+                else if (entryId == (int)SpecialEntryNumber.RootFolder)
                 {
                     var node = new Dictionary<string, object>();
                     node.Add("id", 1);
@@ -173,7 +173,7 @@ namespace Obnevio.WebAccessHandlers
 
                     // The root is added only when the walk reached it itself; a cached trail
                     // already ends with the root.
-                    if (entryId == 1 && (!nodesInCache))
+                    if (entryId == (int)SpecialEntryNumber.RootFolder && (!nodesInCache))
                     {
                         var node = new Dictionary<string, object>();
                         node.Add("id", 1);

@@ -204,9 +204,9 @@ namespace Obnevio.WebAccessHandlers
         {
             List<int> pathids = new List<int>();
             // if root id is 1, this is a regular repo
-            if (entryId == rootid && entryId == 1)
+            if (entryId == rootid && entryId == (int)SpecialEntryNumber.RootFolder)
             {
-                pathids.Add(1);
+                pathids.Add((int)SpecialEntryNumber.RootFolder);
             }
             else
             {

@@ -193,8 +193,8 @@ namespace RepAccessWrapper
             //auditMask, feature flags, or privileges
             if (!isFirst)
             {
-                auditing_success = (WebAuditClasses)auditing_success | (WebAuditClasses)info.SuccessAuditMask;
-                auditing_fail = (WebAuditClasses)auditing_fail | (WebAuditClasses)info.FailureAuditMask;
+                auditing_success = auditing_success | (WebAuditClasses)info.SuccessAuditMask;
+                auditing_fail = auditing_fail | (WebAuditClasses)info.FailureAuditMask;
             }
             else
             {

@@ -123,9 +123,9 @@ namespace RepAccessInterface
             foreach (WebCycleDefinition webCycleDef in webCycle.Definitions)
             {
                 if (webCycle.Type == WebCycleType.Annual)
-                    cycleInfo.Add((MonthOfYear)((Int32)webCycleDef.Name), webCycleDef.Description);
+                    cycleInfo.Add((MonthOfYear)webCycleDef.Name, webCycleDef.Description);
                 else if (webCycle.Type == WebCycleType.Weekly)
-                    cycleInfo.Add((DayOfWeek)((Int32)webCycleDef.Name), webCycleDef.Description);
+                    cycleInfo.Add((DayOfWeek)webCycleDef.Name, webCycleDef.Description);
             }
             cycleInfo.Save();
         }
@@ -142,9 +142,9 @@ namespace RepAccessInterface
             foreach (WebCycleDefinition webCycleDef in webCycle.Definitions)
             {
                 if (webCycle.Type == WebCycleType.Annual)
-                    cycleInfo.Add((MonthOfYear)((Int32)webCycleDef.Name), webCycleDef.Description);
+                    cycleInfo.Add((MonthOfYear)webCycleDef.Name, webCycleDef.Description);
                 else if (webCycle.Type == WebCycleType.Weekly)
-                    cycleInfo.Add((DayOfWeek)((Int32)webCycleDef.Name), webCycleDef.Description);
+                    cycleInfo.Add((DayOfWeek)webCycleDef.Name, webCycleDef.Description);
             }
             cycleInfo.Save();
 

@@ -57,7 +57,7 @@ public class JqGridHandler
             // only instantiate a new Dictionary if necessary
             if (gridData.userdata == null)
                 gridData.userdata = new Dictionary<string, object>();
-            ((Dictionary<string, object>)gridData.userdata)["reservation"] = _jdata.reservation;
+            gridData.userdata["reservation"] = _jdata.reservation;
         }
 
         string searchField = "";

@@ -128,7 +128,7 @@ namespace RepAccessInterface
             // whether this session may edit accounts.
             wgroup.HasPrivilege_Trustee = m_repConn.Session.HasAnyPrivileges(Privileges.ManageAccounts);
 
-            return (WebAdminShared.DataObjects.WebTrustee)wgroup;
+            return wgroup;
         }
 
         /// <summary>

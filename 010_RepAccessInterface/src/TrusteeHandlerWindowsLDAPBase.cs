@@ -162,8 +162,8 @@ namespace RepAccessInterface
             // nothing.
             if (WebNetUtil.IsSM(this.m_serverName) && info.IsLicAvante && !(info.NamedUserStatus == WebNamedUserStatus.Unlicensed))
             {
-                AccountReference Account = new AccountReference(new SecurityIdentifier(((WebTrustee)info).ID), this.m_repConn.Session);
-                TrusteeInfo trustee = Trustee.GetInfo(new SecurityIdentifier(((WebTrustee)info).ID), this.m_repConn.Session);
+                AccountReference Account = new AccountReference(new SecurityIdentifier(info.ID), this.m_repConn.Session);
+                TrusteeInfo trustee = Trustee.GetInfo(new SecurityIdentifier(info.ID), this.m_repConn.Session);
 
                 string path = "LDAP://<SID={0}>";
 
@@ -184,7 +184,7 @@ namespace RepAccessInterface
                     this.RegisterNamedUserGroup(entry, Account.TrusteeType == TrusteeType.Ldap);
                     return;
                 }
-                this.RegisterSingleNamedUser(((WebTrustee)info).Name, trustee.Sid);
+                this.RegisterSingleNamedUser(info.Name, trustee.Sid);
             }
         }
 

@@ -136,7 +136,7 @@ namespace WebAdmin
 
             // The last-login notice is shown only when the client cookie reads "true" and a
             // repository is open.
-            HttpCookie cookie = System.Web.HttpContext.Current.Request.Cookies.Get(jquerycookieName) as HttpCookie;
+            HttpCookie cookie = System.Web.HttpContext.Current.Request.Cookies.Get(jquerycookieName);
             if (cookie != null && cookie.Value == "true" && !string.IsNullOrEmpty(this.LfRepository))
             {
                 // Any failure loading the last-login data only suppresses the notice.

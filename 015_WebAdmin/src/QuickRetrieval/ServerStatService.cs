@@ -34,7 +34,7 @@ namespace WebAdmin.QuickRetrieval
         public ServerStat[] GetServerStats()
         {
             ProfileHelper profileHelper = new SessionCache(Context.Session).GetProfileHelper();
-            RegisteredServer[] list = (RegisteredServer[])profileHelper.ServerList;
+            RegisteredServer[] list = profileHelper.ServerList;
             // Queries all servers in parallel; one failing server yields an Error entry instead of
             // failing the whole call.
             var statlist = WebAdmin.Util.Threading.Parallel.Invoke<ServerStat,RegisteredServer>(list,(a => GetServerStat(a))).ToList();
@@ -53,7 +53,7 @@ namespace WebAdmin.QuickRetrieval
         public ServerInfo[] GetServerList()
         {
             ProfileHelper profileHelper = new SessionCache(Context.Session).GetProfileHelper();
-            RegisteredServer[] list = (RegisteredServer[])profileHelper.ServerList;
+            RegisteredServer[] list = profileHelper.ServerList;
             List<ServerInfo> infos = new List<ServerInfo>();
             string[] serverNames = list.Select(s => s.ServerName).ToArray();
             if (serverNames.Length > 0)

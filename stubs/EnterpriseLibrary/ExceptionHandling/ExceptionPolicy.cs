@@ -29,7 +29,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.ExceptionHandling
             string typeName = ConfigurationManager.AppSettings[FormatterTypeSetting];
             Type formatterType = string.IsNullOrEmpty(typeName) ? typeof(XmlExceptionFormatter) : Type.GetType(typeName, true);
             var text = new StringWriter(CultureInfo.InvariantCulture);
-            var formatter = (XmlExceptionFormatter)Activator.CreateInstance(formatterType, (TextWriter)text, exceptionToHandle, Guid.NewGuid());
+            var formatter = (XmlExceptionFormatter)Activator.CreateInstance(formatterType, text, exceptionToHandle, Guid.NewGuid());
             formatter.Format();
             Logger.Write(text.ToString(), policyName, 0, 100, TraceEventType.Error);
             return true;

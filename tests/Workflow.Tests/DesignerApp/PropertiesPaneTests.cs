@@ -398,7 +398,7 @@ namespace Workflow.Tests.DesignerApp
         private static void InBusinessProcessOptions(DUIManager designer, Action<BusinessProcessOptionsDialog> work)
         {
             Command("File.New");
-            Select(designer, (IActivityProxyEx)designer.CurrentDocument.Workflow.RootActivity);
+            Select(designer, designer.CurrentDocument.Workflow.RootActivity);
             EditPanelControlBase options = Pane(designer).GetEditControl("BusinessProcessOptions");
             Designer.Find<CheckBox>(options, "uxIsABusinessProcess").Checked = true;
             Designer.WhenShown<BusinessProcessOptionsDialog>(dialog =>

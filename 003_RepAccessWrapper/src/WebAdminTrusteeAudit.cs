@@ -242,8 +242,8 @@ namespace RepAccessWrapper
 			AuditInfo result = new AuditInfo();
 			SecurityIdentifier sid = new SecurityIdentifier(id);
 						
-			result.GroupSuccessAuditMask = (WebAuditClasses)0;
-			result.GroupFailureAuditMask = (WebAuditClasses)0;
+			result.GroupSuccessAuditMask = WebAuditClasses.None;
+			result.GroupFailureAuditMask = WebAuditClasses.None;
 			
 			TrusteeInfo info = Trustee.GetInfo(sid, m_Session);
 			

@@ -383,7 +383,7 @@ namespace RepAccessInterface
             }
 
             // LOGON32_LOGON_INTERACTIVE = 2, LOGON32_PROVIDER_DEFAULT = 0
-            bool bRet = LogonUser(parsedusername, userdomain, password, 2, 0, out ptrUserToken);
+            bool bRet = LogonUser(parsedusername, userdomain, password, (int)LOGON_TYPE.LOGON32_LOGON_INTERACTIVE, (int)LOGON_PROVIDER.LOGON32_PROVIDER_DEFAULT, out ptrUserToken);
             return bRet;
         }
 

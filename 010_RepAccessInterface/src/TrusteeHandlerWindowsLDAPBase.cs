@@ -222,8 +222,8 @@ namespace RepAccessInterface
                     // LDAP members are named by distinguished name; Windows members as
                     // DOMAIN\NAME, for example a domain "CORP" and account "jdoe" give
                     // "CORP\JDOE".
-                    string text = isLdapAccount ? entryMember.Properties["distinguishedName"].Value.ToString() : (this.m_domain + "\\" + entryMember.Properties["samaccountname"].Value.ToString().ToUpper());
-                    this.RegisterSingleNamedUser(text, Trustee.GetInfo(text, this.m_repConn.Session).Sid);
+                    string memberName = isLdapAccount ? entryMember.Properties["distinguishedName"].Value.ToString() : (this.m_domain + "\\" + entryMember.Properties["samaccountname"].Value.ToString().ToUpper());
+                    this.RegisterSingleNamedUser(memberName, Trustee.GetInfo(memberName, this.m_repConn.Session).Sid);
                 }
             }
         }
@@ -449,13 +449,13 @@ namespace RepAccessInterface
         /// <returns>Return a list that contain allowed and denied, secured LDAP user and LDAP groups.</returns>
         private List<TrusteeInfo> GetLDAPList()
         {
-            IEnumerable<TrusteeInfo> listTrusteeInfo0 = Trustee.EnumGrantedLdapAccounts(this.m_repConn.Session);
-            IEnumerable<TrusteeInfo> listTrusteeInfo1 = Trustee.EnumDeniedLdapAccounts(this.m_repConn.Session);
-            IEnumerable<TrusteeInfo> listTrusteeInfo2 = Trustee.EnumSecuredLdapAccounts(m_repConn.Session);
+            IEnumerable<TrusteeInfo> grantedAccounts = Trustee.EnumGrantedLdapAccounts(this.m_repConn.Session);
+            IEnumerable<TrusteeInfo> deniedAccounts = Trustee.EnumDeniedLdapAccounts(this.m_repConn.Session);
+            IEnumerable<TrusteeInfo> securedAccounts = Trustee.EnumSecuredLdapAccounts(m_repConn.Session);
 
             // Union drops accounts found in more than one list (under TrusteeInfo's own equality)
             // and the result is sorted by friendly name.
-            return listTrusteeInfo0.Union(listTrusteeInfo1).Union(listTrusteeInfo2).OrderBy(l => l.LdapFriendlyName).ToList();
+            return grantedAccounts.Union(deniedAccounts).Union(securedAccounts).OrderBy(l => l.LdapFriendlyName).ToList();
         }
 
 
@@ -489,27 +489,27 @@ namespace RepAccessInterface
                 foreach (LfDirectoryEntry entry in searchResultCollection.OrderBy(l => l.DistinguishedName))
                 {
                     WebAdminShared.DataObjects.NamedUsersStoreItemBase member = null;
-                    SecurityIdentifier listc = Trustee.GetInfo(entry.DistinguishedName, m_repConn.Session).Sid;
+                    SecurityIdentifier memberSid = Trustee.GetInfo(entry.DistinguishedName, m_repConn.Session).Sid;
 
-                    bool listx = entry.DirectoryEntryType == DirectoryEntryType.Group;
+                    bool isGroup = entry.DirectoryEntryType == DirectoryEntryType.Group;
 
                     // m_findedList holds every SID already put in the store, so each account
                     // appears once and cycles of nested groups stop here.
-                    if (this.m_findedList.Contains(listc))
+                    if (this.m_findedList.Contains(memberSid))
                     {
-                        member = m_store.items.Find(i => i.sid == listc.Value);
+                        member = m_store.items.Find(i => i.sid == memberSid.Value);
                     }
                     else
                     {
                         // Groups always get a checkbox; a user gets one only when already
                         // registered as a named user.
-                        member = this.CreateNamedUsersStoreItem(entry.DistinguishedName, listx || this.whetherNamedUserExist(listc), listx ? "parent" : "child", listc.Value, true, listx ? WebTrusteeType.LdapGroup : WebTrusteeType.LdapUser);
+                        member = this.CreateNamedUsersStoreItem(entry.DistinguishedName, isGroup || this.whetherNamedUserExist(memberSid), isGroup ? "parent" : "child", memberSid.Value, true, isGroup ? WebTrusteeType.LdapGroup : WebTrusteeType.LdapUser);
 
-                        this.m_findedList.Add(listc);
+                        this.m_findedList.Add(memberSid);
                         this.m_store.items.Add(member);
 
                         // Recursion follows only groups seen for the first time.
-                        if (listx)
+                        if (isGroup)
                             this.RecursiveLDAPNamedUserGroup(entry.DistinguishedName, member);
                     }
                     parent.children.Add(new WebAdminShared.DataObjects.NamedUsersReference { _reference = member.sid });
@@ -707,8 +707,8 @@ namespace RepAccessInterface
 
             // The root gets the group's account name and is marked as a Windows group; the LDAP
             // branch below overwrites both.
-            WebAdminShared.DataObjects.NamedUsersStoreItemBase eFork = this.CreateNamedUsersStoreItem(account.AccountName, true, "parent", sid, false, WebTrusteeType.WindowsGroup);
-            m_store.items.Add(eFork);
+            WebAdminShared.DataObjects.NamedUsersStoreItemBase root = this.CreateNamedUsersStoreItem(account.AccountName, true, "parent", sid, false, WebTrusteeType.WindowsGroup);
+            m_store.items.Add(root);
 
             Obnevio.RepositoryAccess.Server server = WebNetUtil.GetServer(this.m_serverName);
             this.m_NamedUserDatabase = new NamedUserDatabase(server);
@@ -720,14 +720,14 @@ namespace RepAccessInterface
             {
                 var path = @"LDAP://<SID={0}>";
                 DirectoryEntry entry = new DirectoryEntry(string.Format(path, sid));
-                this.RecursiveNamedUserGroup(entry, eFork);
+                this.RecursiveNamedUserGroup(entry, root);
             }
             else//ldap
             {
-                eFork.name = account.LdapFriendlyName;
-                eFork.updateName = true;
-                eFork.trusteeType = WebTrusteeType.LdapGroup;
-                this.RecursiveLDAPNamedUserGroup(account.LdapFriendlyName, eFork);
+                root.name = account.LdapFriendlyName;
+                root.updateName = true;
+                root.trusteeType = WebTrusteeType.LdapGroup;
+                this.RecursiveLDAPNamedUserGroup(account.LdapFriendlyName, root);
             }
             return m_store;
         }
@@ -745,14 +745,14 @@ namespace RepAccessInterface
             m_store.label = "name";
             m_store.items = new List<WebAdminShared.DataObjects.NamedUsersStoreItemBase>();
 
-            WebAdminShared.DataObjects.NamedUsersStoreItemBase eFork = new WebAdminShared.DataObjects.NamedUsersStoreItemBase();
-            eFork.children = new List<object>();
-            eFork.name = "everyone";
-            eFork.type = "parent";
-            eFork.sid = "S-1-1-0";
-            eFork.trusteeType = WebTrusteeType.Everyone;
+            WebAdminShared.DataObjects.NamedUsersStoreItemBase root = new WebAdminShared.DataObjects.NamedUsersStoreItemBase();
+            root.children = new List<object>();
+            root.name = "everyone";
+            root.type = "parent";
+            root.sid = "S-1-1-0";
+            root.trusteeType = WebTrusteeType.Everyone;
 
-            m_store.items.Add(eFork);
+            m_store.items.Add(root);
 
             Obnevio.RepositoryAccess.Server server = WebNetUtil.GetServer(this.m_serverName);
             this.m_NamedUserDatabase = new NamedUserDatabase(server);
@@ -764,9 +764,9 @@ namespace RepAccessInterface
 
             // LDAP groups are handled before Windows groups, so a SID found under an LDAP group is
             // reused and not added again by the Windows pass.
-            this.HandlerNamedUserLDAP(eFork);
+            this.HandlerNamedUserLDAP(root);
 
-            this.HandlerNamedUserWindows(eFork);
+            this.HandlerNamedUserWindows(root);
 
             // Users already reached through some group are removed, so the independent node lists
             // only users that belong to no listed group. ToArray lets the list change while it is
@@ -784,9 +784,9 @@ namespace RepAccessInterface
             {
                 // The literal sid "0" is the key of the independent-users node, and the root
                 // refers to it by that key.
-                WebAdminShared.DataObjects.NamedUsersStoreItemBase eTask = this.CreateNamedUsersStoreItem(locInd, true, "parent", "0", true, WebTrusteeType.WindowsGroup);
-                this.m_store.items.Add(eTask);
-                eFork.children.Add(new WebAdminShared.DataObjects.NamedUsersReference { _reference = "0" });
+                WebAdminShared.DataObjects.NamedUsersStoreItemBase independentUsers = this.CreateNamedUsersStoreItem(locInd, true, "parent", "0", true, WebTrusteeType.WindowsGroup);
+                this.m_store.items.Add(independentUsers);
+                root.children.Add(new WebAdminShared.DataObjects.NamedUsersReference { _reference = "0" });
                 foreach (NamedUser nu in m_IndependentNamedUserList.ToArray())
                 {
                     try
@@ -794,12 +794,12 @@ namespace RepAccessInterface
                         WebAdminShared.DataObjects.NamedUsersStoreItemBase leaf = this.CreateNamedUsersStoreItem(nu.Name, whetherNamedUserExist(nu.Sid), "child", nu.Sid.Value, true, WebTrusteeType.WindowsUser);
                         this.m_store.items.Add(leaf);
 
-                        if (!((WebAdminShared.DataObjects.NamedUsersStoreItemCheckBox)leaf).checkbox && ((WebAdminShared.DataObjects.NamedUsersStoreItemCheckBox)eTask).checkbox)
+                        if (!((WebAdminShared.DataObjects.NamedUsersStoreItemCheckBox)leaf).checkbox && ((WebAdminShared.DataObjects.NamedUsersStoreItemCheckBox)independentUsers).checkbox)
                         {//if child checkbox is false, parent checkbox also be false.
-                            ((WebAdminShared.DataObjects.NamedUsersStoreItemCheckBox)eTask).checkbox = false;
+                            ((WebAdminShared.DataObjects.NamedUsersStoreItemCheckBox)independentUsers).checkbox = false;
                         }
 
-                        eTask.children.Add(new WebAdminShared.DataObjects.NamedUsersReference { _reference = nu.Sid.Value });
+                        independentUsers.children.Add(new WebAdminShared.DataObjects.NamedUsersReference { _reference = nu.Sid.Value });
                     }
                     catch (Exception)
                     {
@@ -814,9 +814,9 @@ namespace RepAccessInterface
             {
                 // The sid "1" keys the repository-users node. The node itself goes into the root's
                 // children, not into m_store.items, unlike the other parent nodes.
-                WebAdminShared.DataObjects.NamedUsersStoreItemBase eLock = this.CreateNamedUsersStoreItem(locNamed, true, "parent", "1", false, WebTrusteeType.LocalGroup);
+                WebAdminShared.DataObjects.NamedUsersStoreItemBase repositoryUsers = this.CreateNamedUsersStoreItem(locNamed, true, "parent", "1", false, WebTrusteeType.LocalGroup);
 
-                eFork.children.Add(eLock);
+                root.children.Add(repositoryUsers);
                 foreach (UserInfo uInfo in users)
                 {
                     try
@@ -826,7 +826,7 @@ namespace RepAccessInterface
                         {
                             WebAdminShared.DataObjects.NamedUsersStoreItemBase lNamedUser = this.CreateNamedUsersStoreItem(uInfo.Name, true, "child", uInfo.Sid.Value, false, WebTrusteeType.ObnevioUser);
                             this.m_store.items.Add(lNamedUser);
-                            eLock.children.Add(new WebAdminShared.DataObjects.NamedUsersReference { _reference = uInfo.Sid.Value });
+                            repositoryUsers.children.Add(new WebAdminShared.DataObjects.NamedUsersReference { _reference = uInfo.Sid.Value });
                         }
                     }
                     catch (Exception)
@@ -922,10 +922,10 @@ namespace RepAccessInterface
             // Returns the value of the first CN= part, up to the next comma, for example "CN=Ann
             // Lee,OU=Staff" gives "Ann Lee". Without a match Groups.Count is still 2, so an empty
             // string comes back, not name.
-            Match m1 = new Regex("CN=([^,]+)").Match(name);
-            if (m1.Groups.Count > 1)
+            Match match = new Regex("CN=([^,]+)").Match(name);
+            if (match.Groups.Count > 1)
             {
-                return m1.Groups[1].Value;
+                return match.Groups[1].Value;
             }
             return name;
         }

@@ -161,29 +161,29 @@ namespace RepAccessInterface
                             count++;
                             List<string> rec = new List<string>();
 
-                            int index1 = 0;
+                            int columnIndex = 0;
                             foreach (string col in colmns)
                             {
                                 // Null values are shown as "[Null]" and binary columns as "[Data]"
                                 // rather than read as text.
-                                if (reader.IsDBNull(index1))
+                                if (reader.IsDBNull(columnIndex))
                                 {
                                     rec.Add("[Null]");
                                 }
                                 else
                                 {
-                                    string dbType = reader.GetDataTypeName(index1);
+                                    string dbType = reader.GetDataTypeName(columnIndex);
                                     if (dbType == "System.Byte[]")
                                     {
                                         rec.Add("[Data]");
                                     }
                                     else
                                     {
-                                        string temp = reader.GetString(index1);
+                                        string temp = reader.GetString(columnIndex);
                                         rec.Add(temp);
                                     }
                                 }
-                                index1++;
+                                columnIndex++;
                             }
                             records.Add(rec.ToArray());
                         }

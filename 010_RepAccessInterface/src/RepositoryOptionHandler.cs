@@ -257,8 +257,8 @@ namespace RepAccessInterface
                 // Throws if the stored value is not a decimal integer. For example, 800 (0x0320)
                 // masks to 0x20 and gives FileSeparately, and bits 0x100 and 0x200 set ApplyEMailField and
                 // FileDistributionList.
-                int num = Int32.Parse(option);
-                switch (num & (int)AttachOptions.MSGOPT_ATCH_MASK)       //get the checkbox selection for attachment handling
+                int behavior = Int32.Parse(option);
+                switch (behavior & (int)AttachOptions.MSGOPT_ATCH_MASK)       //get the checkbox selection for attachment handling
                 {
                     case (int)AttachOptions.MSGOPT_ATCH_FILE:
                         webOption.AttachOption = AttachmentOption.FileSeparately;
@@ -274,7 +274,7 @@ namespace RepAccessInterface
                         break;
                 }
 
-                if ((num & (int)AttachOptions.MSGOPT_APPLYFIELDS) == 0)
+                if ((behavior & (int)AttachOptions.MSGOPT_APPLYFIELDS) == 0)
                 {
                     webOption.ApplyEMailField = false;
                 }
@@ -282,7 +282,7 @@ namespace RepAccessInterface
                 {
                     webOption.ApplyEMailField = true;
                 }
-                if ((num & (int)AttachOptions.MSGOPT_FILELIST) == 0)
+                if ((behavior & (int)AttachOptions.MSGOPT_FILELIST) == 0)
                 {
                     webOption.FileDistributionList = false;
                 }
@@ -378,7 +378,7 @@ namespace RepAccessInterface
         public WebRepositoryOption SetOutlookImport(WebRepositoryOption webOption, 
             bool isClear)
         {
-            int num;
+            int behavior;
             AccountReference acc = new AccountReference(new SecurityIdentifier("S-1-1-0"), m_repConn.Session);
             TrusteeAttributeCollection attri = Trustee.GetAttributes(acc, m_repConn.Session);
             // The all-default choice (LeaveInEmailDocument with no flags) removes the key instead of storing it.
@@ -392,28 +392,28 @@ namespace RepAccessInterface
             {
                 // For example, LeaveInEmailDocument plus ApplyEMailField gives 0x0010 | 0x0100 = 0x0110, which is
                 // stored as "272".
-                num = 0;
+                behavior = 0;
                 switch (webOption.AttachOption)     //save the radio button selection for attachment handling
                 {
                     case AttachmentOption.LeaveInEmailDocument:
-                        num |= (int)AttachOptions.MSGOPT_ATCH_LEAVE;
+                        behavior |= (int)AttachOptions.MSGOPT_ATCH_LEAVE;
                         break;
                     case AttachmentOption.FileSeparately:
-                        num |= (int)AttachOptions.MSGOPT_ATCH_FILE;
+                        behavior |= (int)AttachOptions.MSGOPT_ATCH_FILE;
                         break;
                     case AttachmentOption.LeaveInAndFileCopy:
-                        num |= (int)AttachOptions.MSGOPT_ATCH_BOTH;
+                        behavior |= (int)AttachOptions.MSGOPT_ATCH_BOTH;
                         break;
                 }
                 if (webOption.ApplyEMailField == true)
                 {
-                    num |= (int)AttachOptions.MSGOPT_APPLYFIELDS;
+                    behavior |= (int)AttachOptions.MSGOPT_APPLYFIELDS;
                 }
                 if (webOption.FileDistributionList == true)
                 {
-                    num |= (int)AttachOptions.MSGOPT_FILELIST;
+                    behavior |= (int)AttachOptions.MSGOPT_FILELIST;
                 }
-                attri[PREFEXOUTLOOK + DEFAULTBEHAVIOR] = num.ToString();
+                attri[PREFEXOUTLOOK + DEFAULTBEHAVIOR] = behavior.ToString();
             }
 
             if (webOption.DefaultTemplate == "")

@@ -179,8 +179,7 @@ namespace RepAccessInterface
                                     }
                                     else
                                     {
-                                        string temp = reader.GetString(columnIndex);
-                                        rec.Add(temp);
+                                        rec.Add(reader.GetString(columnIndex));
                                     }
                                 }
                                 columnIndex++;

@@ -1571,10 +1571,9 @@ namespace RepAccessInterface
                         continue;//do nth
                     }
 
-                    int num = template.FieldCount;
                     // Fields are removed from the last position down, so the field list is rebuilt
                     // exactly in the order given in the XML.
-                    for (int i = num; i > 0; i--)
+                    for (int i = template.FieldCount; i > 0; i--)
                     {
                         template.RemoveFieldAt(i);
                     }

@@ -196,8 +196,7 @@ namespace RepAccessInterface
         {
             Obnevio.RepositoryAccess.Admin.NamedUser nu = default(Obnevio.RepositoryAccess.Admin.NamedUser);
 
-            bool check = this.m_NamedUserDatabase.GetNamedUser(sid, out nu);
-            if (!check)
+            if (!this.m_NamedUserDatabase.GetNamedUser(sid, out nu))
             {
                 this.m_NamedUserDatabase.RegisterNamedUser(name, sid, false);
             }

@@ -39,11 +39,11 @@ namespace WAManagedCA
         protected static void EnableASPNETExtensionIIS6Ex(string aspnetExtName, Session session)
         {
             DirectoryEntry info = new DirectoryEntry("IIS://localhost/W3SVC/Info");
-            int majorNet = (int)info.InvokeGet("MajorIIsVersionNumber");
+            int majorVersion = (int)info.InvokeGet("MajorIIsVersionNumber");
 
             // Web service extensions exist only on IIS 6; every other major version is left
             // untouched.
-            if (majorNet == 6)
+            if (majorVersion == 6)
             {
                 DirectoryEntry DE = new DirectoryEntry("IIS://localhost/W3SVC");
                 DE.Invoke("EnableWebServiceExtension", aspnetExtName);
@@ -242,10 +242,10 @@ namespace WAManagedCA
 
         private static void AddExtensionsToEntry(DirectoryEntry dirEnt, string[] extensionToCompress)
         {
-            PropertyValueCollection gzipColl = dirEnt.Properties["HcFileExtensions"];
+            PropertyValueCollection fileExtensions = dirEnt.Properties["HcFileExtensions"];
             // The cast expects HcFileExtensions to hold several values; with exactly one value the
             // property returns a single string and the cast throws.
-            List<object> currentExtensionsList = new List<object>((object[])gzipColl.Value);
+            List<object> currentExtensionsList = new List<object>((object[])fileExtensions.Value);
             List<object> objectsToAdd = new List<object>();
 
             foreach (string extension in extensionToCompress)
@@ -260,7 +260,7 @@ namespace WAManagedCA
 
             if (objectsToAdd.Count != 0)
             {
-                gzipColl.AddRange(objectsToAdd.ToArray());
+                fileExtensions.AddRange(objectsToAdd.ToArray());
             }
 
             // The commit runs even when nothing was added, which leaves the metabase unchanged.

@@ -117,7 +117,7 @@ namespace Obnevio.Custom.Activities
             {
                 if (entryInformation.Id > 0)
                 {
-                    entry = (LFSO82Lib.ILFEntry)database.GetEntryByID((int)entryInformation.Id);
+                    entry = (LFSO82Lib.ILFEntry)database.GetEntryByID(entryInformation.Id);
                 }
                 else if (!string.IsNullOrEmpty(entryInformation.FullPath))
                 {
@@ -265,7 +265,7 @@ namespace Obnevio.Custom.Activities
             {
                 if (entryInformation.Id > 0)
                 {
-                    entry = (LFSO81Lib.ILFEntry)database.GetEntryByID((int)entryInformation.Id);
+                    entry = (LFSO81Lib.ILFEntry)database.GetEntryByID(entryInformation.Id);
                 }
                 else if (!string.IsNullOrEmpty(entryInformation.FullPath))
                 {

@@ -103,7 +103,7 @@ namespace Obnevio.Custom.Activities
             {
                 if (entryInformation.Id > 0)
                 {
-                    entry = (LFSO83Lib.ILFEntry)database.GetEntryByID((int)entryInformation.Id);
+                    entry = (LFSO83Lib.ILFEntry)database.GetEntryByID(entryInformation.Id);
                 }
                 else if (!string.IsNullOrEmpty(entryInformation.FullPath))
                 {

@@ -580,7 +580,7 @@ namespace Obnevio.Custom.Activities
                 .GetServerOption(Workflow.ComponentModel.WorkflowServerOptionType.RetryableErrorDelayDefaultMinutes));
             // With a profile, the delay is the configured minutes times 60 seconds; for example, 5
             // minutes gives 300 seconds. Without a profile, the delay is a fixed 2 seconds.
-            TimeSpan minuteDelay = new TimeSpan(0, 0, profile != null ? (int)delay * 60 : 2);
+            TimeSpan minuteDelay = new TimeSpan(0, 0, profile != null ? delay * 60 : 2);
 
             DateTime queueTime = DateTime.UtcNow + minuteDelay;
 

@@ -49,7 +49,7 @@ namespace Obnevio.Custom.Activities
         {
             // A clone is stored, so later changes to the caller's EntryInformation82 do not reach
             // this object.
-            actualInfo = (EntryInformation82)workflowEntry.Clone();
+            actualInfo = workflowEntry.Clone();
         }
 
         /// <summary>
@@ -240,7 +240,7 @@ namespace Obnevio.Custom.Activities
         /// </summary>
         public static explicit operator EntryInformation82(ObnevioEntryInfo entry)
         {
-            return (EntryInformation82)entry.actualInfo.Clone();
+            return entry.actualInfo.Clone();
         }
 
         public static explicit operator ObnevioEntryInfo(EntryInformation82 entry)

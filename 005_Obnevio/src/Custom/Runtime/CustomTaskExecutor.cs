@@ -161,7 +161,7 @@ namespace Obnevio.Custom.Runtime
                 result.Retry = false;
                 WfLog.HandleException(ex);
             }
-            return (IResult)result;
+            return result;
         }
 
         /// <summary>

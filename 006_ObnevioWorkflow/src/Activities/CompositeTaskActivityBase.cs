@@ -292,7 +292,7 @@ namespace Obnevio.Workflow.Activities
 
         protected virtual ITaskServiceBase GetTaskService(ActivityExecutionContext context)
         {
-            return (ITaskServiceBase) ActivityUtils.GetTaskService<T>(context);
+            return ActivityUtils.GetTaskService<T>(context);
         }
 
         protected virtual TaskResults ConstructTaskResults()

@@ -194,7 +194,7 @@ namespace Obnevio.Workflow.Activities {
             // the type must carry [Serializable].
             if ((Obnevio.Workflow.Activities.ActivityUtils.AreRegressionChecksActive(context.Activity) 
                         && (queueItem.Data is Obnevio.Serialization.ILfSerializable))) {
-                Obnevio.Serialization.ILfSerializable data = ((Obnevio.Serialization.ILfSerializable)(queueItem.Data as Obnevio.Serialization.ILfSerializable));
+                Obnevio.Serialization.ILfSerializable data = queueItem.Data as Obnevio.Serialization.ILfSerializable;
                 string xml = string.Empty;
                 string xml2 = string.Empty;
                 try {

@@ -142,14 +142,14 @@ namespace Obnevio.Workflow.ComponentModel.Parser
                 this.DesignerElement = designerElement;
                 // Get the top level element within the designer node.
                 // This must be a SequentialWorkflowActivityProxy
-                XmlElement workflowElement = (XmlElement)designerElement["SequentialWorkflowActivityProxy"];
+                XmlElement workflowElement = designerElement["SequentialWorkflowActivityProxy"];
                 if (workflowElement != null)
                 {
                     string workflowType = workflowElement.GetAttribute("Type");
                     // Set the workflow element
-                    this.WorkflowElement = (XmlElement)workflowElement;
+                    this.WorkflowElement = workflowElement;
                     // get the parameter element from the wfx
-                    this.ParametersElement = (XmlElement)workflowElement["WorkflowParameters"];
+                    this.ParametersElement = workflowElement["WorkflowParameters"];
                 }
                 else
                 {

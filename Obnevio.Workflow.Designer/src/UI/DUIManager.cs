@@ -280,7 +280,7 @@ namespace Obnevio.Workflow.UI
             XmlRootAttribute root = (XmlRootAttribute)Attribute.GetCustomAttribute(workflow.RootActivity.GetType(), typeof(XmlRootAttribute));
             writer.WriteStartElement("Designer");
             writer.WriteStartElement(root != null ? root.ElementName : "SequentialWorkflowActivityProxy");
-            ((IXmlSerializable)workflow).WriteXml(writer);
+            workflow.WriteXml(writer);
             writer.WriteEndElement();
             writer.WriteEndElement();
         }

@@ -381,7 +381,7 @@ namespace Obnevio.Workflow.UI
                                 if (workflow != null
                                     && workflow.UndoManager != null)
                                 {
-                                    string text = string.Format(Resources.UndoTransaction_PropertyChanged, Resources.WorkflowProfilesDisplayName, ((IActivityProxyEx)workflow.RootActivity).DisplayName);
+                                    string text = string.Format(Resources.UndoTransaction_PropertyChanged, Resources.WorkflowProfilesDisplayName, workflow.RootActivity.DisplayName);
 
                                     ((IUndo)workflow.UndoManager).EndTransaction(text);
                                 }

@@ -211,7 +211,7 @@ namespace Obnevio.Workflow.UI
                     return true;
                 }
                 IWorkflowUI workflowUI = this.GetWorkflowUI();
-                return workflowUI != null && workflowUI != (object)this && workflowUI.ReadOnly;
+                return workflowUI != null && workflowUI != this && workflowUI.ReadOnly;
             }
             set
             {

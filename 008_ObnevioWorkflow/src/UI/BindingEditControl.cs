@@ -133,7 +133,7 @@ namespace Obnevio.Workflow.UI
         {
             // The height is unconstrained so the binding control reports the height it needs to
             // wrap at proposedWidth.
-            Size uxPreferredSize = ((Control)uxBinding).GetPreferredSize(new Size(proposedWidth, Int32.MaxValue));
+            Size uxPreferredSize = uxBinding.GetPreferredSize(new Size(proposedWidth, Int32.MaxValue));
             return uxPreferredSize.Height;
         }
 

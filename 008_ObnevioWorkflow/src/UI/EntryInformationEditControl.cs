@@ -246,7 +246,7 @@ namespace Obnevio.Workflow.UI
                     DisplayNameAttribute[] attributes = (DisplayNameAttribute[])info.GetCustomAttributes(typeof(DisplayNameAttribute), true);
                     if (attributes != null && attributes.Length > 0)
                     {
-                        DisplayNameAttribute attribute = (DisplayNameAttribute)attributes[0];
+                        DisplayNameAttribute attribute = attributes[0];
                         return attribute.DisplayName;
                     }
                 }

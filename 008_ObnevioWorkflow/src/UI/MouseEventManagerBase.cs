@@ -201,7 +201,7 @@ namespace Obnevio.Workflow.UI
             bool activityHit = activity != null && activity.IsPointWithinBounds(location);
 
             // In compact layout the root activity can be hit anywhere within its bounds.
-            if (!activityHit && ((ISupportCompactLayout)this.canvas).UseCompactLayout)
+            if (!activityHit && this.canvas.UseCompactLayout)
             {
                 // The cast requires the canvas to implement ISupportCompactLayout; any other
                 // canvas throws InvalidCastException here.
@@ -309,7 +309,7 @@ namespace Obnevio.Workflow.UI
             bool activityHit = activity != null && activity.IsPointWithinBounds(mouseDownLocation);
 
             // In compact layout the root activity can be hit anywhere within its bounds.
-            if (!activityHit && ((ISupportCompactLayout)this.canvas).UseCompactLayout)
+            if (!activityHit && this.canvas.UseCompactLayout)
             {
                 if (this.canvas.RootActivityUI.Bounds.Contains(mouseDownLocation))
                 {

@@ -686,7 +686,7 @@ namespace Obnevio.Workflow.UI
 			XmlUtility.WriteAttributeString(writer, "IsFilterMode", this.FilterMode);
             // Stored as a fraction so the layout scales to a different pane width; a zero-width
             // container would produce a non-finite value here.
-            XmlUtility.WriteAttributeString(writer, XmlAttributeWorkflowListWidth, (float)uxContainer.SplitterDistance / (float)uxContainer.Width);
+            XmlUtility.WriteAttributeString(writer, XmlAttributeWorkflowListWidth, (float)uxContainer.SplitterDistance / uxContainer.Width);
             XmlUtility.WriteAttributeString(writer, XmlAttributeStartingRulesHeight, uxRulePreview.StartingRulesHeight);
 
             this.uxRulePreview.WriteXml(writer);

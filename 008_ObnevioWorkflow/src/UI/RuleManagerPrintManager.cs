@@ -127,13 +127,13 @@ namespace Obnevio.Workflow.UI
         /// </summary>
         protected override IWin32Window GetOwnerWindow( ISupportPrinting objectToPrint )
         {
-          return ( IWin32Window ) ( WorkflowRulePreview ) objectToPrint;
+          return ( WorkflowRulePreview ) objectToPrint;
         }
 
         protected override bool IsRightToLeft( ISupportPrinting objectToPrint )
         {
           // Only an explicit Yes counts; Inherit is treated as left to right.
-          return ( ( Control ) ( WorkflowRulePreview ) objectToPrint ).RightToLeft == RightToLeft.Yes;
+          return ( ( WorkflowRulePreview ) objectToPrint ).RightToLeft == RightToLeft.Yes;
         }
 
         /// <summary>

@@ -60,7 +60,7 @@ namespace Obnevio.Workflow.UI
         }
 
         public TokenBindingDialog(IActivityProxyEx proxy, IProxyTokenService tokenDesigner, List<Token> customTokens = null, Type tokenType = null, TokenResolver resolver = null, Func<Token, object, bool> tokenFilter = null, object tokenFilterState = null)
-            : this((IActivityProxyEx)proxy.RootActivity, tokenDesigner.RetrieveTokenDataFromContextActivity(proxy), customTokens, tokenType, resolver, tokenFilter, tokenFilterState)
+            : this(proxy.RootActivity, tokenDesigner.RetrieveTokenDataFromContextActivity(proxy), customTokens, tokenType, resolver, tokenFilter, tokenFilterState)
         {
         }
 

@@ -132,7 +132,7 @@ namespace Obnevio.Workflow.UI
 
             set
             {
-                ((Obnevio.UI.TokenTextBox)this.uxTextbox).CacheTokens = value;
+                this.uxTextbox.CacheTokens = value;
             }
         }
 

@@ -480,7 +480,7 @@ namespace Obnevio.Workflow.UI
                     }
                     else
                     {
-                        SelectActivity((IActivityUI)previousParentUI, true);
+                        SelectActivity(previousParentUI, true);
                     }
                 }
 

@@ -196,7 +196,7 @@ namespace Obnevio.Workflow.UI
 						{
 							// Hard cast: the root activity must implement IActivityProxyEx to
 							// build the undo title.
-							IActivityProxyEx context = (IActivityProxyEx)wf.RootActivity;
+							IActivityProxyEx context = wf.RootActivity;
 							string undotitle = string.Format(Resources.UndoTransaction_PropertyChanged, Resources.WorkflowProfilesDisplayName, context.DisplayName);
 							wf.UndoManager.EndTransaction(undotitle);
 						}

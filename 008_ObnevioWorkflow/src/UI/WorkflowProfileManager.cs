@@ -148,7 +148,7 @@ namespace Obnevio.Workflow.UI
             // bitmap is disposed in Dispose.
             using (Icon icon = new Icon(Resources.server1, 32, 32))
             {
-                this.uxDlgIcon.Image = icon.ToBitmap() as Image;
+                this.uxDlgIcon.Image = icon.ToBitmap();
             }
 
             LfHelpProvider.RegisterControl(this);

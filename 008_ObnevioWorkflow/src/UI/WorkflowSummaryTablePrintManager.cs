@@ -64,7 +64,7 @@ namespace Obnevio.Workflow.UI
         {
             WorkflowSummaryPage workflowUI = (WorkflowSummaryPage)objectToPrint;
 
-            return ((IActivityProxyEx)workflowUI.RootActivity).DisplayName;
+            return workflowUI.RootActivity.DisplayName;
         }
         #endregion
         #region GetOwnerWindow
@@ -108,7 +108,7 @@ namespace Obnevio.Workflow.UI
         {
             base.OnBeforeShowingPrintPreviewDialog(dialog, objectToPrint);
 
-            Rectangle appBounds = ((Control)DUIManagerBase.Instance.Form).Bounds;
+            Rectangle appBounds = DUIManagerBase.Instance.Form.Bounds;
             // The preview is inset 50 pixels on each side of the main form. For example, a
             // 1200x800 form gives a 1100x700 dialog.
             dialog.Bounds = new Rectangle(appBounds.X + 50,

@@ -57,7 +57,7 @@ namespace Obnevio.Workflow.UI
         {
             // The object must be a WorkflowSummaryPage whose root activity implements
             // IActivityProxyEx, or the cast throws.
-            return ((IActivityProxyEx)((WorkflowSummaryPage)objectToPrint).RootActivity).DisplayName;
+            return ((WorkflowSummaryPage)objectToPrint).RootActivity.DisplayName;
         }
 
         /// <inheritdoc />
@@ -69,7 +69,7 @@ namespace Obnevio.Workflow.UI
         /// <inheritdoc />
         protected override bool IsRightToLeft(ISupportPrinting objectToPrint)
         {
-            return ((Control)((WorkflowSummaryPage)objectToPrint)).RightToLeft == RightToLeft.Yes;
+            return ((WorkflowSummaryPage)objectToPrint).RightToLeft == RightToLeft.Yes;
         }
 
         /// <inheritdoc />

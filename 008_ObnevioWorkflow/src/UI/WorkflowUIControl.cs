@@ -2523,10 +2523,10 @@ namespace Obnevio.Workflow.UI
                     }
                     if (child != null)
                     {
-                        ((IWorkflowProcessor)WorkflowUI.Workflow).AddActivity(parent, child, -1, WorkflowProcessorOptions.None);
+                        WorkflowUI.Workflow.AddActivity(parent, child, -1, WorkflowProcessorOptions.None);
 
                         // Make sure it's unique before doing anything...
-                        child.DisplayName = ((INameValidationService)child).UniquifyName(child.DisplayName);
+                        child.DisplayName = child.UniquifyName(child.DisplayName);
                         if (WorkflowUI.SelectionManager != null)
                         {
                             WorkflowUI.SelectionManager.SelectActivity(child, true);
@@ -2789,7 +2789,7 @@ namespace Obnevio.Workflow.UI
                     CommandTracker.RecordCommand("WorkflowUI.Help", "ContextMenu", null);
                     // A HelpTopicAttribute on the activity's runtime type picks its help topic;
                     // without one, the general designer topic is shown.
-                    System.Type type = ((object)activity.Activity).GetType();
+                    System.Type type = activity.Activity.GetType();
                     var attribute = AttributeHelper.GetAttribute<HelpTopicAttribute>(type, false, null);
                     if (attribute != null)
                     {

@@ -133,7 +133,7 @@ namespace Obnevio.Workflow.UI
                     // plus the workflow's file extension, so an unsaved document still gets a
                     // stable autosave location. This cast requires the root activity to implement
                     // IActivityProxyEx.
-                    this.autoSaveFilePath = System.IO.Path.Combine( System.Environment.GetFolderPath( Environment.SpecialFolder.ApplicationData ), ( @"Obnevio\WF\Autosave\" ), String.Format( "~${0}", ( ( ( IActivityProxyEx )this.Workflow.RootActivity).Key ) + this.Workflow.FileExtension ) );
+                    this.autoSaveFilePath = System.IO.Path.Combine( System.Environment.GetFolderPath( Environment.SpecialFolder.ApplicationData ), ( @"Obnevio\WF\Autosave\" ), String.Format( "~${0}", ( this.Workflow.RootActivity.Key ) + this.Workflow.FileExtension ) );
                 }
                 return this.autoSaveFilePath;
             }
@@ -168,7 +168,7 @@ namespace Obnevio.Workflow.UI
         {
             get
             {
-                return ( (IActivityProxyEx)this.Workflow.RootActivity).DisplayName;
+                return this.Workflow.RootActivity.DisplayName;
             }
         }
 
@@ -245,7 +245,7 @@ namespace Obnevio.Workflow.UI
                         // The handlers must be removed while the old workflow is still referenced.
                         // Reassigning the field first would unsubscribe from the new one instead.
                         this.Workflow.PropertyChanged -= new EventHandler<PropertyChangedEventArgs>( Canvas_PropertyChanged );
-                        ( (IActivityProxyEx)this.Workflow.RootActivity).PropertyChanged -= new EventHandler<PropertyChangedEventArgs>( this.RootActivity_PropertyChanged );
+                        this.Workflow.RootActivity.PropertyChanged -= new EventHandler<PropertyChangedEventArgs>( this.RootActivity_PropertyChanged );
                     }
 
                     workflow = value;
@@ -253,8 +253,8 @@ namespace Obnevio.Workflow.UI
                     if ( this.workflow != null )
                     {
                         this.Workflow.PropertyChanged += new EventHandler<PropertyChangedEventArgs>( Canvas_PropertyChanged );
-                        ( (IActivityProxyEx)this.Workflow.RootActivity).PropertyChanged += new EventHandler<PropertyChangedEventArgs>( this.RootActivity_PropertyChanged );
-                        this.Key = ( (IActivityProxyEx)this.Workflow.RootActivity ).Key;
+                        this.Workflow.RootActivity.PropertyChanged += new EventHandler<PropertyChangedEventArgs>( this.RootActivity_PropertyChanged );
+                        this.Key = this.Workflow.RootActivity.Key;
                     }
                 }
             }
@@ -271,7 +271,7 @@ namespace Obnevio.Workflow.UI
             if ( this.Workflow != null )
             {
                 this.Workflow.PropertyChanged -= new EventHandler<PropertyChangedEventArgs>( Canvas_PropertyChanged );
-                ( (IActivityProxyEx)this.Workflow.RootActivity).PropertyChanged -= new EventHandler<PropertyChangedEventArgs>( this.RootActivity_PropertyChanged );
+                this.Workflow.RootActivity.PropertyChanged -= new EventHandler<PropertyChangedEventArgs>( this.RootActivity_PropertyChanged );
                 workflow = null;
             }
             if ( this.control != null )
@@ -291,7 +291,7 @@ namespace Obnevio.Workflow.UI
                 string formatString = this.Recovered ? Resources.DocumentTitleFormat_Recovered : Resources.DocumentTitleFormat;
                 // Title arguments are the display name and "*" when there are unsaved changes; for
                 // a modified "Order" this may give "Order*" depending on the resource format.
-                base.Title = String.Format( formatString, ( (IActivityProxyEx)this.Workflow.RootActivity ).DisplayName, this.Workflow.Modified ? "*" : String.Empty );
+                base.Title = String.Format( formatString, this.Workflow.RootActivity.DisplayName, this.Workflow.Modified ? "*" : String.Empty );
             }
         }
 

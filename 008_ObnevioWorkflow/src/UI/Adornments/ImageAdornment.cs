@@ -68,7 +68,7 @@ namespace Obnevio.Workflow.UI.Adornments
                 }
                 if (this.Options.ShouldDrawBorder(base.IsHot))
                 {
-                    using (System.Drawing.Pen pen = new System.Drawing.Pen(base.IsHot ? this.Options.HotBorderColor : this.Options.BorderColor, (float) this.Options.BorderThickness))
+                    using (System.Drawing.Pen pen = new System.Drawing.Pen(base.IsHot ? this.Options.HotBorderColor : this.Options.BorderColor, this.Options.BorderThickness))
                     {
                         // The -1 keeps the right and bottom edges inside the bounds.
                         g.DrawRectangle(pen, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height - 1);
@@ -83,8 +83,8 @@ namespace Obnevio.Workflow.UI.Adornments
                     decimal num = base.UseCompactLayout ? 1.0M : base.Activity.ZoomLevel;
                     // At exactly zoom 2 the large image is drawn at its own size if one is set;
                     // otherwise the size is scaled and rounded up, e.g. 16 px at 1.5 gives 24.
-                    int width = (num == 2.0M) && (this.LargeImage != null) ? this.LargeImage.Width : ((int) Math.Ceiling((decimal)(this.Image.Width * num)));
-                    int height = (num == 2.0M) && (this.LargeImage != null) ? this.LargeImage.Height : ((int) Math.Ceiling((decimal)(this.Image.Height * num)));
+                    int width = (num == 2.0M) && (this.LargeImage != null) ? this.LargeImage.Width : ((int) Math.Ceiling(this.Image.Width * num));
+                    int height = (num == 2.0M) && (this.LargeImage != null) ? this.LargeImage.Height : ((int) Math.Ceiling(this.Image.Height * num));
                     // An image larger than the bounds is pinned to the top-left instead of getting
                     // a negative offset.
                     int x = (width > bounds.Width) ? 0 : ((bounds.Width - width) / 2);

@@ -146,7 +146,7 @@ using Obnevio.Workflow.ComponentModel;
                     ICanvasUI canvasUi = Activity.GetWorkflowUI() as ICanvasUI;
                     // Hidden during a canvas drag so the badge does not follow or cover the
                     // dragged shapes.
-                    if (canvasUi != null && ((ICanvasDragSupport)canvasUi).IsDragOperationInProgress)
+                    if (canvasUi != null && canvasUi.IsDragOperationInProgress)
                     {
                         return false;
                     }

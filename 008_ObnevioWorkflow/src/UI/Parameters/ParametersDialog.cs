@@ -346,7 +346,7 @@ namespace Obnevio.Workflow.UI.Parameters
             if (e.ColumnName == "uxNameColumn" && (string)e.OldValue != (string)e.NewValue
                 && uxSetOutputValuesViaTokens.Checked)
             {
-                string valueToken = TokenParser.CreateToken(((IProxyTokenBase)e.Parameter).Name);
+                string valueToken = TokenParser.CreateToken(e.Parameter.Name);
                 ((WorkflowUserParameter)e.Parameter).Value = new string[] { valueToken };
                 uxOutputParameters.UpdateParameter(e.Parameter);
             }
@@ -417,7 +417,7 @@ namespace Obnevio.Workflow.UI.Parameters
                     if (outputParam.Value != null && !outputParam.Value.OnlyHasEmptyValues())
                     {
                         // if there is only 1 value, and its the same as the token, its ok
-                        if (outputParam.Value.Length == 1 && outputParam.Value[0] == TokenParser.CreateToken(((IProxyTokenBase)outputParam).Name))
+                        if (outputParam.Value.Length == 1 && outputParam.Value[0] == TokenParser.CreateToken(outputParam.Name))
                         {
                             // this value is fine
                             continue;
@@ -461,7 +461,7 @@ namespace Obnevio.Workflow.UI.Parameters
                 // Every output value is replaced outright. In token mode it becomes the one token
                 // of the parameter's own name. Otherwise it becomes one empty string, so existing
                 // values are lost either way, which is why the user is warned above.
-                string valueWithNewToken = SetOutputValuesViaTokens ? TokenParser.CreateToken(((IProxyTokenBase)outputParam).Name) : String.Empty;
+                string valueWithNewToken = SetOutputValuesViaTokens ? TokenParser.CreateToken(outputParam.Name) : String.Empty;
                 updatedParms.Add(outputParam.Clone("Value", new string[] { valueWithNewToken }));
             }
 

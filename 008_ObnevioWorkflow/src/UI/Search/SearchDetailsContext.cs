@@ -129,7 +129,7 @@ namespace Obnevio.Workflow.UI.Search
                     // The display name's trailing text, after the found activity's safe name, is
                     // the parent part; e.g. "Approve" found for "ApproveReview2" leaves "Review2",
                     // giving "Approve\r\nReview2" wrapped in parentheses.
-                    string matchedSafeName = safeName.StartsWith(activity.Activity.SafeName) ? activity.Activity.SafeName : ((INameValidationService)activity.Activity).GetSafeName(activity.Activity.DisplayName);
+                    string matchedSafeName = safeName.StartsWith(activity.Activity.SafeName) ? activity.Activity.SafeName : activity.Activity.GetSafeName(activity.Activity.DisplayName);
                     string activityParentNameTemp = safeName.Substring(matchedSafeName.Length);
                     string activityNameTemp = string.Format(strFormat, activity.Activity.DisplayName, activityParentNameTemp, Environment.NewLine);
                     this.ActivityNameMap[safeName] = activityNameTemp;
@@ -253,7 +253,7 @@ namespace Obnevio.Workflow.UI.Search
                     // The safe name is also derived from the display name, so a dynamic step named
                     // after the display text still finds its parent; the cast assumes every
                     // activity implements INameValidationService.
-                    string safeName = ((INameValidationService)activityUI.Activity).GetSafeName(activityUI.Activity.DisplayName);
+                    string safeName = activityUI.Activity.GetSafeName(activityUI.Activity.DisplayName);
                     if (safeNameWithParentName.StartsWith(safeName)
                         && safeName.Length > activitySafeNameLength)
                     {

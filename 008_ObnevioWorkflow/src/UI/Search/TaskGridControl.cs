@@ -427,7 +427,7 @@ namespace Obnevio.Workflow.UI.Search
                     // negative and the value climbs above 100. When NextTryUTC equals
                     // StatusTimeUTC, total.Ticks is zero and the float division gives NaN or
                     // infinity rather than throwing.
-                    result.Progress = ((float)(total.Ticks - left.Ticks) / (float)total.Ticks) * 100;
+                    result.Progress = ((float)(total.Ticks - left.Ticks) / total.Ticks) * 100;
                 }
                 else
                 {

@@ -58,7 +58,7 @@ namespace Obnevio.Workflow.UI.Canvas.Printing
             {
                 // The suggested file name is the root activity's display name with a .png
                 // extension.
-                dlg.FileName = string.Format("{0}.png", ((IActivityProxyEx)this.canvas.Workflow.RootActivity).DisplayName);
+                dlg.FileName = string.Format("{0}.png", this.canvas.Workflow.RootActivity.DisplayName);
                 dlg.Filter = CommonWorkflowSR.Files.JoinFileFilters(
                     CommonWorkflowSR.Files.PNGFileFilter,
                     CommonWorkflowSR.Files.JPGFileFilter,

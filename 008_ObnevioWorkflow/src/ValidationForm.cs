@@ -287,7 +287,7 @@ namespace Obnevio.Workflow
                     {
                         if (options.FormType == ValidationFormType.WorkflowPublishing)
                         {
-                            uxResultLabel.Text = (string)WER.FormatErrorMessage(524);
+                            uxResultLabel.Text = WER.FormatErrorMessage(524);
                             uxPublish.Enabled = false;
                         }
                         else if (options.FormType == ValidationFormType.RunCurrentWorkflow)

@@ -57,7 +57,7 @@ namespace Obnevio.Workflow.Actions
 
         public IEnumerator<DesignerAction> GetEnumerator()
         {
-            return ((IEnumerable<DesignerAction>)this.actions).GetEnumerator();
+            return this.actions.GetEnumerator();
         }
 
         #endregion
@@ -66,7 +66,7 @@ namespace Obnevio.Workflow.Actions
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return ((IEnumerable<DesignerAction>)this.actions).GetEnumerator();
+            return this.actions.GetEnumerator();
         }
 
         #endregion

@@ -158,7 +158,7 @@ namespace Obnevio.Workflow.Actions
                         designerMetadata.MetadataStore.SetMetadataItem(ComponentModel.CanvasMetadataItem.WorkflowVersion, version.Version);
                         designerMetadata.MetadataStore.SetMetadataItem(ComponentModel.CanvasMetadataItem.WorkflowServerURL, version.Connection.ServerName);
                         designerMetadata.MetadataStore.SetMetadataItem(ComponentModel.CanvasMetadataItem.WorkflowServerId, version.Connection.ServerId);
-                        ((ComponentModel.IActivityProxyEx)uiDocument.Workflow.RootActivity).Description.RefreshSummary();
+                        uiDocument.Workflow.RootActivity.Description.RefreshSummary();
                     }
                 }
             }
@@ -194,7 +194,7 @@ namespace Obnevio.Workflow.Actions
                                 designerMetadata.MetadataStore.SetMetadataItem(ComponentModel.CanvasMetadataItem.WorkflowVersion, workflow.Version);
                                 designerMetadata.MetadataStore.SetMetadataItem(ComponentModel.CanvasMetadataItem.WorkflowServerURL, workflow.Connection.ServerName);
                                 designerMetadata.MetadataStore.SetMetadataItem(ComponentModel.CanvasMetadataItem.WorkflowServerId, workflow.Connection.ServerId);
-                                ((ComponentModel.IActivityProxyEx)uiDocument.Workflow.RootActivity).Description.RefreshSummary();
+                                uiDocument.Workflow.RootActivity.Description.RefreshSummary();
                             }
                         }
                     }

@@ -33,7 +33,7 @@ namespace Obnevio.Workflow.Activities
 
             // The publisher must also implement IDesignerSerializationManager, or this cast throws
             // InvalidCastException.
-            IDesignerSerializationManager serializationManager = (IDesignerSerializationManager)publisher;
+            IDesignerSerializationManager serializationManager = publisher;
             T proxy = new T();
             // Validation stays off while the name is set and publishing runs, so the half-built
             // proxy is not checked too early.
@@ -42,7 +42,7 @@ namespace Obnevio.Workflow.Activities
             // The context is pushed before Publish so the serializers see the proxy as
             // this.<SafeName>, and popped afterwards so the stack stays balanced. If Publish
             // throws, the pop is skipped.
-            serializationManager.Context.Push(GetActivityContext((IActivityProxyEx)proxy));
+            serializationManager.Context.Push(GetActivityContext(proxy));
             proxy.Publish(publisher);
             proxy.ResumeValidation();
             serializationManager.Context.Pop();
@@ -90,7 +90,7 @@ namespace Obnevio.Workflow.Activities
                 throw WER.NewArgumentNullException("publisher");
             }
 
-            IDesignerSerializationManager serializationManager = (IDesignerSerializationManager)publisher;
+            IDesignerSerializationManager serializationManager = publisher;
             // The push and pop must stay around Publish, the same way as in PublishActivity.
             serializationManager.Context.Push(GetActivityContext(proxy));
             proxy.Publish(publisher);

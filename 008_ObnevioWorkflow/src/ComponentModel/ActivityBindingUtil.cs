@@ -125,7 +125,7 @@ namespace Obnevio.Workflow.ComponentModel
                 {
                   ActivityBindingNode node = queue.Dequeue();
                   FlowModificationAttribute attribute = AttributeHelper.GetAttribute<FlowModificationAttribute>(node.Activity);
-                  if (attribute != null && ((FlowModificationStyle) attribute.Style).HasFlag(FlowModificationStyle.SetsStartingEntry) && node.Activity.Enabled)
+                  if (attribute != null && attribute.Style.HasFlag(FlowModificationStyle.SetsStartingEntry) && node.Activity.Enabled)
                   {
                     pathExist = true;
                     break;

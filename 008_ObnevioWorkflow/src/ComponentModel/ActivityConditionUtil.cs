@@ -146,7 +146,7 @@ namespace Obnevio.Workflow.ComponentModel
                     {
                         updated = true;
                     }
-                    else if (target == null && context != null && ((IActivityProxyEx)context.RootActivity).SafeName == sourceActivity.SafeName)
+                    else if (target == null && context != null && context.RootActivity.SafeName == sourceActivity.SafeName)
                     {
                         // in the case of entry in the composite condition, the bound activity for the
                         // entry condition could be null. We want to handle the situation where we have
@@ -216,7 +216,7 @@ namespace Obnevio.Workflow.ComponentModel
                             updated = true;
                         }                        
                     }
-                    else if (target == null && context != null && ((IActivityProxyEx)context.RootActivity).SafeName == newSafeName)
+                    else if (target == null && context != null && context.RootActivity.SafeName == newSafeName)
                     {
                         // in the case of entry in the composite condition, the bound activity for the
                         // entry condition could be null. We want to handle the situation where we have

@@ -1084,7 +1084,7 @@ namespace Obnevio.Workflow.ComponentModel
 			// The publisher must also implement IDesignerSerializationManager, or this cast
 			// throws. The context that is popped here is pushed back at the end of the method. If
 			// the method exits early with an exception, the context is not restored.
-			IDesignerSerializationManager serializationManager = (IDesignerSerializationManager)publisher;
+			IDesignerSerializationManager serializationManager = publisher;
 
 			// Remove AssignStatement context since the following might ask for StatementContext
 			object lastContext = serializationManager.Context.Pop();

@@ -266,7 +266,7 @@ namespace Obnevio.Workflow.ComponentModel
         {
             base.Publish(publisher);
 
-            IDesignerSerializationManager manager = (IDesignerSerializationManager)publisher;
+            IDesignerSerializationManager manager = publisher;
             bool containerPushed = false;
             if (this.PublishChildContainer == true)
             {

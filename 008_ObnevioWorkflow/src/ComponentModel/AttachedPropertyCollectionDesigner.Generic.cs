@@ -163,7 +163,7 @@ namespace Obnevio.Workflow.ComponentModel
                         {
                             // We'll just transfer the property as is. If it is a synched one, we
                             // do not synchronize it because it is against just one server.
-                            IAttachedProperty newProperty = (IAttachedProperty)((ICloneable)sourceProperty).Clone();
+                            IAttachedProperty newProperty = (IAttachedProperty)sourceProperty.Clone();
                             newProperty.InternalId = Guid.NewGuid().ToString();
                             targetProperty = newProperty;
 
@@ -493,7 +493,7 @@ namespace Obnevio.Workflow.ComponentModel
                     // and that's all we loop through
                     foreach (T linkedProperty in linkedButNotSynchedItems)
                     {
-                        IAttachedProperty val = (IAttachedProperty)linkedProperty;
+                        IAttachedProperty val = linkedProperty;
                         foreach (IActivityProxyEx activity in this.GetAllActivitiesLinkedToItem(val))
                         {
                             activity.RefreshPropertyValidationErrors(this.ActivityPropertyName);
@@ -621,7 +621,7 @@ namespace Obnevio.Workflow.ComponentModel
         {
             foreach (T localProperty in items)
             {
-                ProcessCompositeForDeletion(this.Container.RootActivity, (IAttachedProperty)localProperty, null);
+                ProcessCompositeForDeletion(this.Container.RootActivity, localProperty, null);
             }
         }
 

@@ -38,7 +38,7 @@ namespace Obnevio.Workflow.ComponentModel
         {
             get
             {
-                string displayName = AttributeHelper.GetEnumDisplayName((Enum)Collection.Type);
+                string displayName = AttributeHelper.GetEnumDisplayName(Collection.Type);
                 // Properties of type Unknown have no useful enum display name, so the name comes
                 // from the collection's own type and Name instead.
                 if (Collection.Type == LFA.AttachedPropertyType.Custom)

@@ -46,7 +46,7 @@ namespace Obnevio.Workflow.ComponentModel
             {
                 // The token service comes from the root activity. This cast assumes the root
                 // implements IActivityProxyEx and throws otherwise.
-                return ((IActivityProxyEx)RootActivity).GetTokenService();
+                return RootActivity.GetTokenService();
             }
 
             // Every other service type is resolved by the base workflow.

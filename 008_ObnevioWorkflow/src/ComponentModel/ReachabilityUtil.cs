@@ -195,7 +195,7 @@ namespace Obnevio.Workflow.ComponentModel
 
             if ((propagated == true) && (activityToProcess is ICompositeActivityProxyEx))
             {
-                ChildrenExecutionStyle executionStyle = ((ISupportReachability)(ICompositeActivityProxyEx)activityToProcess).ExecutionStyle;
+                ChildrenExecutionStyle executionStyle = ((ICompositeActivityProxyEx)activityToProcess).ExecutionStyle;
 
                 bool recurse = true;
                 // Loop and event children are entered only when the activity itself lies inside
@@ -255,10 +255,10 @@ namespace Obnevio.Workflow.ComponentModel
             // when it comes earlier.
             return ((activityToProcess == null) || (outsideRootScope == true) ||
                 (ancestors.ContainsKey(activityToProcess) && ancestors[activityToProcess] == int.MaxValue) ||
-                ((((((ISupportReachability)activityToProcess).ExecutionStyle == ChildrenExecutionStyle.Sequential) ||
-                (((ISupportReachability)activityToProcess).ExecutionStyle == ChildrenExecutionStyle.Unknown) ||
-                (((ISupportReachability)activityToProcess).ExecutionStyle == ChildrenExecutionStyle.Loop) ||
-                (((ISupportReachability)activityToProcess).ExecutionStyle == ChildrenExecutionStyle.Event)) &&
+                ((((activityToProcess.ExecutionStyle == ChildrenExecutionStyle.Sequential) ||
+                (activityToProcess.ExecutionStyle == ChildrenExecutionStyle.Unknown) ||
+                (activityToProcess.ExecutionStyle == ChildrenExecutionStyle.Loop) ||
+                (activityToProcess.ExecutionStyle == ChildrenExecutionStyle.Event)) &&
                 (index <= ancestors[activityToProcess]))));
         }
     }

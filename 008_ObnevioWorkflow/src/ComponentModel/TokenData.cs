@@ -48,7 +48,7 @@ namespace Obnevio.Workflow.ComponentModel
 			var parent = proxy != null ? proxy.Parent : null;
 			// we could use CompositeActivityEx.DefaultExecutionStyle here, but we currently have no way
 			// of indicating which throw start tokens are valid. we usually want to assume All.
-			this.ParentExecutionStyle = parent != null ? ((ISupportReachability)parent).ExecutionStyle : ChildrenExecutionStyle.All;
+			this.ParentExecutionStyle = parent != null ? parent.ExecutionStyle : ChildrenExecutionStyle.All;
 		}
 		
 

@@ -888,7 +888,7 @@ namespace Obnevio.Workflow.ComponentModel
             // what branching or looping hides, is what the target can use. The cast requires the
             // composite to implement ISupportReachability, and every child does too, otherwise an
             // InvalidCastException follows.
-            ISupportReachability composite = (ISupportReachability)context.CurrentComposite;
+            ISupportReachability composite = context.CurrentComposite;
 
             // Branches that do not run one after another hide the tokens of their siblings
             bool isolatedBranches = composite.ExecutionStyle == ChildrenExecutionStyle.Conditional ||
@@ -903,7 +903,7 @@ namespace Obnevio.Workflow.ComponentModel
             foreach (IActivityProxyEx child in context.CurrentComposite.Children)
             {
                 TokenData childData = new TokenData(child);
-                ChildrenExecutionStyle childStyle = ((ISupportReachability)child).ExecutionStyle;
+                ChildrenExecutionStyle childStyle = child.ExecutionStyle;
 
                 // Reaching the target: siblings on other conditional or parallel branches cannot
                 // have run, so their tokens are dropped.

@@ -970,7 +970,7 @@ namespace Obnevio.Workflow.ComponentModel
                 }
 
                 // load classes
-                ((IXmlSerializable)this.root).ReadXml(reader);
+                this.root.ReadXml(reader);
 
                 // notify that loading is complete
                 foreach (IActivityProxyEx activity in this.GetAllActivitiesInternal())
@@ -998,7 +998,7 @@ namespace Obnevio.Workflow.ComponentModel
             }
 
             // save actual information
-            ((IXmlSerializable)this.root).WriteXml(writer);
+            this.root.WriteXml(writer);
 
             // notifying that everything is complete
             foreach (IActivityProxyEx activity in this.GetAllActivitiesInternal())
@@ -1408,7 +1408,7 @@ namespace Obnevio.Workflow.ComponentModel
             }
 
             activity.PropertyChanged += this.Activity_PropertyChanged;
-            ((ISupportReachability)activity).IsGuaranteedToRunChanged += this.Activity_IsGuaranteedToRunChanged;
+            activity.IsGuaranteedToRunChanged += this.Activity_IsGuaranteedToRunChanged;
 
             if (activity is ICanEndWorkflowExecution)
             {
@@ -1443,7 +1443,7 @@ namespace Obnevio.Workflow.ComponentModel
                 ((ICanEndWorkflowExecution)activity).WillEndWorkflowExecutionChanged -= this.ICanEndWorkflowExecution_WillEndWorkflowExecutionChanged;
             }
 
-            ((ISupportReachability)activity).IsGuaranteedToRunChanged -= this.Activity_IsGuaranteedToRunChanged;
+            activity.IsGuaranteedToRunChanged -= this.Activity_IsGuaranteedToRunChanged;
             activity.PropertyChanged -= this.Activity_PropertyChanged;
 
             if (activity is IWorkflowNotifyTarget)
@@ -1896,7 +1896,7 @@ namespace Obnevio.Workflow.ComponentModel
                     }
                     else
                     {
-                        if (((ISupportReachability)activity.Parent).ExecutionStyle == ChildrenExecutionStyle.Sequential)
+                        if (activity.Parent.ExecutionStyle == ChildrenExecutionStyle.Sequential)
                         {
                             ReadOnlyCollection<IActivityProxyEx> siblings = activity.Parent.Children;
                             int myIndex = siblings.IndexOf(activity);
@@ -1912,13 +1912,13 @@ namespace Obnevio.Workflow.ComponentModel
                                 }
                             }
                         }
-                        else if (((ISupportReachability)activity.Parent).ExecutionStyle == ChildrenExecutionStyle.Conditional)
+                        else if (activity.Parent.ExecutionStyle == ChildrenExecutionStyle.Conditional)
                         {
                             ReadOnlyCollection<IActivityProxyEx> siblings = activity.Parent.Children;
                             int myIndex = siblings.IndexOf(activity);
                             for (int i = 0; i < myIndex; i++)
                             {
-                                if (siblings[i].Enabled && !siblings[i].IsAncestorDisabled && ((ISupportReachability)siblings[i]).IsGuaranteedToRun)
+                                if (siblings[i].Enabled && !siblings[i].IsAncestorDisabled && siblings[i].IsGuaranteedToRun)
                                 {
                                     unreachable = true;
                                     break;
@@ -1944,7 +1944,7 @@ namespace Obnevio.Workflow.ComponentModel
         {
             if (!cacheOfGuaranteedToTerminateWorkflow.ContainsKey(target))
             {
-                if (((ISupportReachability)target).IsGuaranteedToRun)
+                if (target.IsGuaranteedToRun)
                 {
                     // when an activity is runnable, check if it will safely terminate the workflow
                     if (target is ICanEndWorkflowExecution && ((ICanEndWorkflowExecution)target).WillEndWorkflowExecution)
@@ -1963,7 +1963,7 @@ namespace Obnevio.Workflow.ComponentModel
                             foreach (IActivityProxyEx child in ((ICompositeActivityProxyEx)target).Children)
                             {
                                 childResult = this.IsGuaranteedToTerminateWorkflow(child, cacheOfGuaranteedToTerminateWorkflow);
-                                guaranteedToTerminate = guaranteedToTerminate || (childResult && ((ISupportReachability)child).IsGuaranteedToRun);
+                                guaranteedToTerminate = guaranteedToTerminate || (childResult && child.IsGuaranteedToRun);
                                 // This stays true only while every child terminates. It is
                                 // combined with AtLeastOneChildWillRun below, so "all children
                                 // terminate" only counts when some child actually runs.

@@ -440,7 +440,7 @@ namespace Obnevio.Workflow.Publishing
                     this.designerPublisher.Context.Push(context);
 
                     //statements for the serialized lists
-                    CodeStatementCollection statements = (CodeStatementCollection)Obnevio.Serialization.DefaultCodeDomSerializer.SerializeList((IDesignerSerializationManager)this.designerPublisher, value);
+                    CodeStatementCollection statements = (CodeStatementCollection)Obnevio.Serialization.DefaultCodeDomSerializer.SerializeList(this.designerPublisher, value);
                     this.designerPublisher.Context.Pop();
 
                     if (statements != null)

@@ -530,9 +530,9 @@ namespace Obnevio.Workflow.Publishing
             CodeMethodInvokeExpression setBindingInvoke = new CodeMethodInvokeExpression(boundMethod,
                 dependentPropertyReference, bindVariableReference);
 
-            this.initCompStatements["Bindings"].Add((CodeStatement)variableDeclaration);
-            this.initCompStatements["Bindings"].Add((CodeStatement)propertyBindingAssignment);
-            this.initCompStatements["Bindings"].Add((CodeStatement)propertyPathBindingAssignment);
+            this.initCompStatements["Bindings"].Add(variableDeclaration);
+            this.initCompStatements["Bindings"].Add(propertyBindingAssignment);
+            this.initCompStatements["Bindings"].Add(propertyPathBindingAssignment);
             this.initCompStatements["Bindings"].Add(setBindingInvoke);
             this.initCompStatements["Bindings"].Add(new CodeSnippetStatement());
         }

@@ -82,7 +82,7 @@ namespace Obnevio.Workflow.Activities.Proxies
 						{
 							// Only tokens without the activity-name prefix can clash; names are
 							// compared ignoring case, and only the first clash is reported.
-							if (token.DoNotPrependActivityName && String.Equals(token.Name, ((IProxyTokenBase)parameter).Name, StringComparison.CurrentCultureIgnoreCase))
+							if (token.DoNotPrependActivityName && String.Equals(token.Name, parameter.Name, StringComparison.CurrentCultureIgnoreCase))
 							{
 								if (token.HasMetaFlag(TokenMetaFlags.BusinessProcess))
 								{

@@ -19,7 +19,7 @@ namespace Obnevio.Workflow.ComponentModel.Compiler
             this.PropertyTypeId = property.ObjectType;
             // The given property must also implement IAttachedProperty, because this cast throws
             // otherwise.
-            this.InternalId = ((IAttachedProperty)property).InternalId;
+            this.InternalId = property.InternalId;
         }
 
         /// <summary>

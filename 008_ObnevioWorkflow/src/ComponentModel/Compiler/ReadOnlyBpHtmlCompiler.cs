@@ -82,7 +82,7 @@ namespace Obnevio.Workflow.ComponentModel.Compiler
 
             // The root is cast back to the extended interface so that the business-process options
             // can be read by name.
-            Object options = ((IActivityProxyEx)activityProxy.RootActivity)
+            Object options = activityProxy.RootActivity
                                             .GetProperty("BusinessProcessOptions");   // The option object varies slightly between versions.  Does not implement an interface.
             if (options != null)
             {

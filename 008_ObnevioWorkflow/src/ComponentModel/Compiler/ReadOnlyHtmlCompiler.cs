@@ -57,8 +57,8 @@ namespace Obnevio.Workflow.ComponentModel.Compiler
             document.AppendChild(element);
             // The root description and summary are truncated to Cap, just as the per-activity
             // values are.
-            element.SetAttribute(XmlAttributeDescription, LimitSize(((IActivityProxyEx)this.activityProxy.RootActivity).Description.Description));
-            element.SetAttribute(XmlAttributeSummary, LimitSize(((IActivityProxyEx)this.activityProxy.RootActivity).Description.Summary));
+            element.SetAttribute(XmlAttributeDescription, LimitSize(this.activityProxy.RootActivity.Description.Description));
+            element.SetAttribute(XmlAttributeSummary, LimitSize(this.activityProxy.RootActivity.Description.Summary));
             element.SetAttribute("instance-data", "instanceData");
             // The show flags point at the summary and description attribute names, so renaming
             // those constants also changes these flag values.

@@ -111,7 +111,7 @@ namespace Obnevio.Workflow.Designer.Options
             this.uxLimitSummaryLength.Checked = WFSettings.Current.EnforceMaxDescriptionLineCount;
             // The stored count must lie in 2 to 999, the range of the control, or the assignment
             // throws.
-            this.uxSummaryMaxLength.Value = (decimal)WFSettings.Current.MaxDescriptionLineCount;
+            this.uxSummaryMaxLength.Value = WFSettings.Current.MaxDescriptionLineCount;
             this.uxShowDescriptions.Checked = WFSettings.Current.ShowActivityDescriptionsByDefault;
             this.uxShowSummaries.Checked = WFSettings.Current.ShowActivitySummariesByDefault;
             bool match = false;

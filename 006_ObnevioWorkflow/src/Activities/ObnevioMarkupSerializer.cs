@@ -192,9 +192,9 @@ namespace Obnevio.Workflow.Activities
             }
 
             // For normal processing, the WF serializer code gets invoked.
-            IList list2 = base.GetChildren(serializationManager, obj);
+            IList children = base.GetChildren(serializationManager, obj);
 
-            return list2;
+            return children;
         }
 
         /// <summary>
@@ -236,7 +236,7 @@ namespace Obnevio.Workflow.Activities
                     {
                         // Returns on the first item, so only whether the collection has any item
                         // is checked, never the count.
-                        foreach (object obj2 in enumerable)
+                        foreach (object item in enumerable)
                         {
                             return true;
                         }

@@ -189,8 +189,8 @@ namespace Obnevio.Workflow
             {
                 try
                 {
-                    ConnectionInfo info2 = profile.ToConnectionInfo();
-                    using (LFConnection conn = LFConnection.OpenConnection(info2))
+                    ConnectionInfo connectionInfo = profile.ToConnectionInfo();
+                    using (LFConnection conn = LFConnection.OpenConnection(connectionInfo))
                     {
                         try
                         {
@@ -307,11 +307,11 @@ namespace Obnevio.Workflow
             string trusteeDirectoryKey = String.Format(TrusteeDirectoriesKey, qualifiedDirectory);
 
             PropertyBag repo;
-            // Despite its name, this flag is true when the directory is already cached, which is
+            // This flag is true when the directory is already cached, which is
             // the opposite of the flag in the other lookups; the branches below read it in that
             // sense.
-            bool addProfileToCache = cache.ContainsKey(trusteeDirectoryKey);
-            if (!addProfileToCache)
+            bool alreadyCached = cache.ContainsKey(trusteeDirectoryKey);
+            if (!alreadyCached)
             {
                 repo = new PropertyBag();
             }
@@ -391,7 +391,7 @@ namespace Obnevio.Workflow
             {
                 // An error at directory level replaces the whole directory bag, so later lookups
                 // for any user in it return this error at once.
-                if (!addProfileToCache)
+                if (!alreadyCached)
                 {
                     cache.Add(trusteeDirectoryKey, dpsError);
                 }
@@ -410,7 +410,7 @@ namespace Obnevio.Workflow
                 return true;
             }
 
-            if (!addProfileToCache)
+            if (!alreadyCached)
             {
                 cache.Add(trusteeDirectoryKey, repo);
             }
@@ -593,9 +593,9 @@ namespace Obnevio.Workflow
                 innerKey = String.Format(GetKey(type), id);
             }
             string linkedObjectKey = String.Format(WFLinkedObjectsKey, wfServer);
-            bool addProfileToCache = cache.ContainsKey(linkedObjectKey);
+            bool alreadyCached = cache.ContainsKey(linkedObjectKey);
 
-            if (!addProfileToCache)
+            if (!alreadyCached)
             {
                 repo = new PropertyBag();
             }
@@ -702,7 +702,7 @@ namespace Obnevio.Workflow
                         // The finally adds the bag to the cache on both the success and the
                         // failure path, and before the outer catch can store a connection error
                         // under the same key.
-                        if (!addProfileToCache)
+                        if (!alreadyCached)
                         {
                             cache.Add(linkedObjectKey, repo);
                         }
@@ -724,7 +724,7 @@ namespace Obnevio.Workflow
                 // When the connection cannot be created the bag is not cached yet, so Add is safe
                 // here; otherwise the indexer replaces the bag and drops cached results for this
                 // server.
-                if (!addProfileToCache)
+                if (!alreadyCached)
                 {
                     cache.Add(linkedObjectKey, retVal);
                 }
@@ -760,11 +760,11 @@ namespace Obnevio.Workflow
             string linkedObjectKey = String.Format(WFLinkedObjectsKey, wfServer);
 
             // check the linked object cache
-            bool addProfileToCache = cache.ContainsKey(linkedObjectKey);
+            bool alreadyCached = cache.ContainsKey(linkedObjectKey);
 
             // PDF results live in the linked-object bag, so nothing is read before some linked
             // object on the default server has been looked up.
-            if (!addProfileToCache)
+            if (!alreadyCached)
             {
                 return null;
             }
@@ -810,11 +810,11 @@ namespace Obnevio.Workflow
             string linkedObjectKey = String.Format(WFLinkedObjectsKey, wfServer);
 
             // check the linked object cache
-            bool addProfileToCache = cache.ContainsKey(linkedObjectKey);
+            bool alreadyCached = cache.ContainsKey(linkedObjectKey);
 
             // When the linked-object cache does not exist yet the result is not stored, and for an
             // exception result no error is built either; null is returned.
-            if (!addProfileToCache)
+            if (!alreadyCached)
             {
                 return null;
             }

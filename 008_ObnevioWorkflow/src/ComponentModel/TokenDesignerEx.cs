@@ -33,31 +33,31 @@ namespace Obnevio.Workflow.ComponentModel
             // threads subscribing at once cannot lose each other's handler.
             add
             {
-                EventHandler tmp = _tokensChanged;
-                EventHandler comparand, value2;
+                EventHandler current = _tokensChanged;
+                EventHandler comparand, combined;
                 do
                 {
-                    comparand = tmp;
-                    value2 = (EventHandler)Delegate.Combine(comparand, value);
+                    comparand = current;
+                    combined = (EventHandler)Delegate.Combine(comparand, value);
                     // CompareExchange returns the value it found; if that differs from the
                     // snapshot, another thread changed the field and the loop runs again.
-                    tmp = System.Threading.Interlocked.CompareExchange(ref _tokensChanged, value2, comparand);
+                    current = System.Threading.Interlocked.CompareExchange(ref _tokensChanged, combined, comparand);
                 }
-                while (tmp != comparand);
+                while (current != comparand);
             }
             // Same compare-and-retry pattern as add, so a concurrent subscribe is not overwritten
             // by this removal.
             remove
             {
-                EventHandler tmp = _tokensChanged;
-                EventHandler comparand, value2;
+                EventHandler current = _tokensChanged;
+                EventHandler comparand, remaining;
                 do
                 {
-                    comparand = tmp;
-                    value2 = (EventHandler)Delegate.Remove(comparand, value);
-                    tmp = System.Threading.Interlocked.CompareExchange(ref _tokensChanged, value2, comparand);
+                    comparand = current;
+                    remaining = (EventHandler)Delegate.Remove(comparand, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref _tokensChanged, remaining, comparand);
                 }
-                while (tmp != comparand);
+                while (current != comparand);
             }
         }
         #endregion

@@ -182,11 +182,11 @@ namespace Obnevio.Workflow.UI.Adornments
                 System.Drawing.Pen pen = this.GetPen(executionState);
                 System.Drawing.Rectangle bounds = base.Bounds;
                 // Compact layout always uses a 2-pixel frame whatever the zoom.
-                bool flag = (base.Activity is ISupportCompactLayout) && ((ISupportCompactLayout) base.Activity).UseCompactLayout;
+                bool compactLayout = (base.Activity is ISupportCompactLayout) && ((ISupportCompactLayout) base.Activity).UseCompactLayout;
                 // Thickness scales with zoom but never drops below 1, e.g. 3 at zoom 0.25 gives
                 // 0.75, which rounds to 1, and at zoom 2 gives 6.
-                int num = flag ? 2 : Math.Max((int) Math.Round(BorderThickness * base.Activity.ZoomLevel), 1);
-                for (int i = 0; i < num; i++)
+                int frameThickness = compactLayout ? 2 : Math.Max((int) Math.Round(BorderThickness * base.Activity.ZoomLevel), 1);
+                for (int i = 0; i < frameThickness; i++)
                 {
                     // Each pass is inset one pixel per side; the -1 keeps a 1-pixel pen inside the
                     // bounds.

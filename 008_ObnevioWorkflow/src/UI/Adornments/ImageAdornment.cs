@@ -80,16 +80,16 @@ namespace Obnevio.Workflow.UI.Adornments
                 try
                 {
                     // Compact layout ignores zoom and draws at scale 1.
-                    decimal num = base.UseCompactLayout ? 1.0M : base.Activity.ZoomLevel;
+                    decimal scale = base.UseCompactLayout ? 1.0M : base.Activity.ZoomLevel;
                     // At exactly zoom 2 the large image is drawn at its own size if one is set;
                     // otherwise the size is scaled and rounded up, e.g. 16 px at 1.5 gives 24.
-                    int width = (num == 2.0M) && (this.LargeImage != null) ? this.LargeImage.Width : ((int) Math.Ceiling(this.Image.Width * num));
-                    int height = (num == 2.0M) && (this.LargeImage != null) ? this.LargeImage.Height : ((int) Math.Ceiling(this.Image.Height * num));
+                    int width = (scale == 2.0M) && (this.LargeImage != null) ? this.LargeImage.Width : ((int) Math.Ceiling(this.Image.Width * scale));
+                    int height = (scale == 2.0M) && (this.LargeImage != null) ? this.LargeImage.Height : ((int) Math.Ceiling(this.Image.Height * scale));
                     // An image larger than the bounds is pinned to the top-left instead of getting
                     // a negative offset.
                     int x = (width > bounds.Width) ? 0 : ((bounds.Width - width) / 2);
                     int y = (height > bounds.Height) ? 0 : ((bounds.Height - height) / 2);
-                    Image image = (num == 2.0M) && (this.LargeImage != null) ? this.LargeImage : this.Image;
+                    Image image = (scale == 2.0M) && (this.LargeImage != null) ? this.LargeImage : this.Image;
                     g.DrawImage(image, new Rectangle(bounds.X + x, bounds.Y + y, width, height));
                 }
                 catch

@@ -44,10 +44,10 @@ namespace Obnevio.Workflow.UI.Search
             if (this.SelectedStep == null) {
                 return 0.0;
             }
-            double num = 0.0;
+            double duration = 0.0;
             // An Id that was never captured gives 0.
-            if (this.durationsAtRefresh.TryGetValue(this.SelectedStep.Id, out num)) {
-                return num;
+            if (this.durationsAtRefresh.TryGetValue(this.SelectedStep.Id, out duration)) {
+                return duration;
             }
             return 0.0;
         }

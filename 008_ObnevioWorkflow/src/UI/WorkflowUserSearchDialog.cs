@@ -81,7 +81,7 @@ namespace Obnevio.Workflow.UI
         private IActivityProxyEx contextActivity;
 
         // Event that gets raised when the Folder Browser is requested
-        private EventHandler eo;
+        private EventHandler folderBrowse;
 
         #endregion Private Variables
 
@@ -106,8 +106,8 @@ namespace Obnevio.Workflow.UI
         /// </summary>
         public event EventHandler FolderBrowse
         {
-            add { eo = (EventHandler)Delegate.Combine(eo, value); }
-            remove { eo = (EventHandler)Delegate.Remove(eo, value); }
+            add { folderBrowse = (EventHandler)Delegate.Combine(folderBrowse, value); }
+            remove { folderBrowse = (EventHandler)Delegate.Remove(folderBrowse, value); }
         }
 
         /// <summary>
@@ -408,8 +408,8 @@ namespace Obnevio.Workflow.UI
         /// <param name="sender">The dialog that requested the folder browser.</param>
         protected virtual void OnFolderBrowse(Object sender)
         {
-            if (eo != null)
-                eo(sender, EventArgs.Empty);
+            if (folderBrowse != null)
+                folderBrowse(sender, EventArgs.Empty);
         }
 
         #endregion Protected Functions

@@ -559,14 +559,14 @@ namespace Obnevio.Workflow.UI.Canvas
             {
                 // BeginInvoke posts the call to the message queue, so it runs after OnLoad and the
                 // pending sort have finished.
-                base.BeginInvoke(new Action(SCR74263Fix));
+                base.BeginInvoke(new Action(ReassignUnindentedSummaryText));
             }
         }
 
         /// <summary>
         /// Reassigns the unindented summary text once the load has completed.
         /// </summary>
-        private void SCR74263Fix()
+        private void ReassignUnindentedSummaryText()
         {
             uxSummaryAsText.Text = this.unindentedSummaryText;
         }

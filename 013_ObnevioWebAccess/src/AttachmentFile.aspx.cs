@@ -54,7 +54,7 @@ namespace Obnevio.WebAccess
 			{
 				string fn = Server.UrlDecode(m_filename);
 				System.Web.HttpBrowserCapabilities browser = Request.Browser;
-				Response.AddHeader("Content-Disposition", StringUtil.GetContentDispositionString(fn, browser)); // Bug 10726: Fix the header name
+				Response.AddHeader("Content-Disposition", StringUtil.GetContentDispositionString(fn, browser));
 				if (!String.IsNullOrEmpty(m_mimetype))
 					Response.ContentType = m_mimetype;
 				UploadManager mgr = UploadManager.Instance;
@@ -75,7 +75,7 @@ namespace Obnevio.WebAccess
 				LFPage page = pages[m_page];
 				LFAttachmentAnnotation attach = (LFAttachmentAnnotation)page.GetAnnotationByID(m_attachid);
 				string fn = attach.Filename;
-				Response.AddHeader("Content-Disposition", StringUtil.GetContentDispositionString(fn, Request.Browser)); // Bug 10726: Fix the header name
+				Response.AddHeader("Content-Disposition", StringUtil.GetContentDispositionString(fn, Request.Browser));
 				Response.ContentType = attach.MimeType;
 				System.IO.BinaryWriter resultBinaryStream = new System.IO.BinaryWriter(output);
 			    ILFReadStream feed = (ILFReadStream)attach.ReadStream;

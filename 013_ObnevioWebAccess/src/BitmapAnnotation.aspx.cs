@@ -165,7 +165,7 @@ namespace Obnevio.WebAccess
                 }
                 else
                 {
-                    // Bug 8136 Return 30 by 30 thumbnails from avdocpginfo and change the resolution to display using the VD dpi instead of the standard 96 dpi
+                    // Return 30 by 30 thumbnails from avdocpginfo and change the resolution to display using the VD dpi instead of the standard 96 dpi
                     if (m_inListView && m_inAllListView)
                     {
                         //specific for listview

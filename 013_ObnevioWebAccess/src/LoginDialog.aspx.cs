@@ -231,7 +231,7 @@ namespace Obnevio.WebAccess
                      {
                         connManager.UpdateLanguage(RepositoryName, _lang);
                      }
-                     catch (Exception) { } // best effort to update repo language (bug 17946)
+                     catch (Exception) { } // best effort to update repo language
                   }
                }
             }

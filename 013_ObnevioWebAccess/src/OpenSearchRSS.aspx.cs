@@ -353,7 +353,6 @@ namespace Obnevio.WebAccess
                             else if (isDocument)
                             {
                                 // Document won't have a thumbnail, but we should show a specific file format icon
-                                // per bug 147012
                                 sb.Append(string.Format("<media:thumbnail url=\"{0}/Assets/images/icons/thumbnails/edocs/{1}.gif\"/>", serverURL, elecType));
                             }
                             else

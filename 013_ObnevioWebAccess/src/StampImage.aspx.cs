@@ -106,7 +106,7 @@ namespace Obnevio.WebAccess {
                     LFStampAnnotation sa = (LFStampAnnotation)p.GetAnnotationByID(int.Parse(m_stampid));
                     data = sa.Data;
                 } else {
-                    // SCR 90960: read the stamp data from the file that's store in Temp folder
+                    // read the stamp data from the file that's store in Temp folder
                     string otsToken = Path.GetFileName(m_otsToken);
                     string fileName = Path.Combine(Configuration.GetTempDirectoryPath(), otsToken);
                     data = File.ReadAllBytes(fileName);

@@ -109,7 +109,7 @@ namespace Obnevio.Workflow.UI
                 // The underline is painted after the default paint so it is not painted over; it
                 // is skipped when the text does not match the RightToLeft setting.
                 case UnsafeNativeMethods.WM_PAINT:
-                    this.Invalidate();   // Force a WM_PAINT - SCAL-18868 This fixes the underlining from reappearing, but there might be other issues related to this...
+                    this.Invalidate();   // Force a WM_PAINT. This fixes the underlining from reappearing, but there might be other issues related to this...
                     base.WndProc(ref m);
 
                     if (this.hasCorrectRightToLeftness && underliningComponent.InterceptPaintMessage)

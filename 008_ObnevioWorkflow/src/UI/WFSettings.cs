@@ -1233,7 +1233,7 @@ namespace Obnevio.Workflow.UI
                 // common options always wins over this default.
                 bool scanNetwork = true;
 
-                // issue 95033: default to false only for Obnevio domain users
+                // default to false only for Obnevio domain users
                 // check DNS suffix from environment because its an easy registry read and almost as accurate as ip address parsing
                 try
                 {
@@ -1243,7 +1243,7 @@ namespace Obnevio.Workflow.UI
                         scanNetwork = false;
                     }
                     
-                    // issue 120077 - also scan network if Thunk registry value = 1
+                    // also scan network if Thunk registry value = 1
                     RegistryKey cuKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Obnevio\Client8\Profile\Settings", false);
                     // The subkey is opened read-only; when it is absent the domain rule alone
                     // decides the default.

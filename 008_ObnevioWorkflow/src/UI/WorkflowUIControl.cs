@@ -1694,7 +1694,7 @@ namespace Obnevio.Workflow.UI
             // This is a special case for <see cref="IFlowchartCanvasUI" />.  If a new canvas is created not as a result
             // of a in-canvas operation, normally it will grab the focus, and because it's a subclass of
             // WorkflowUIControl, its method <see cref="WorkflowUIControl.OnGotFocus" /> will trigger the behavior to
-            // switch the propery viewer to the current workflow canvas.  See bug 22592.
+            // switch the propery viewer to the current workflow canvas.
             if (this.WorkflowUI is IFlowchartCanvasUI)
             {
                 // A flowchart canvas that gets focus makes itself the selected control, so the

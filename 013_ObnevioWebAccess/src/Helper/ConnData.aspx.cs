@@ -800,7 +800,7 @@ namespace Obnevio.WebAccess.Helper
             bool isBeta = Request.Browser.Beta;
             string browser = Request.Browser.Browser;
             
-            // BUG#6445: IE 5 should have been the last IE version recommended based on the WAS
+            // IE 5 should have been the last IE version recommended based on the WAS
             if (WebServerUtil.IsMobileBrowser(Request, this.Page))
             {
                 return "false";

@@ -393,7 +393,6 @@ namespace Obnevio.Workflow.UI.Search
 
     private void HandleCurrrentCellChanged(object sender, EventArgs e)
       {
-      // To fix the issue bug 11969.
       uxGrid.Refresh();
       }
 

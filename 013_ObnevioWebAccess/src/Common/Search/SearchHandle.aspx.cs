@@ -117,7 +117,7 @@ namespace Obnevio.WebAccess.Common.Search
                             search.DateFormat = dateMask;
                         }
 
-                        //bug 5630 - include shortcut based on setting
+                        //include shortcut based on setting
                         search.IncludeShortcut = String.Equals(userSettings["[SEARCH]IncludeShortcuts"], "Yes");
                         search.Command = command;
                         if (!userSettings.Search_UseDefaultCollation)

@@ -369,7 +369,7 @@ namespace Obnevio.WebAccessHandlers
 
                 // Auto-select 'View' Access Right for added Trustee
                 LFAccessControlEntry ace = aces.AddAccessControlEntryByName(trustId, scopeE);
-                // Changing ACE Rights - v4.0.5 Bug# 155003
+                // Changing ACE Rights
                 try
                 {
                     LFEffectiveRights rights = en.get_ACLDisplayRightsByName(trustId);
@@ -489,7 +489,6 @@ namespace Obnevio.WebAccessHandlers
             {
                 return StringTable.GetString("NOT_INHERITED");
             }
-            // fix Bug 117921 and 135023
             if (entry.ID == (int)SpecialEntryNumber.RootFolder)
             {
                 return entry.Database.Name;
@@ -834,7 +833,7 @@ namespace Obnevio.WebAccessHandlers
                 // both allow and deny. If the lookup throws, the ACE keeps whatever defaults it
                 // was created with.
                 LFAccessControlEntry ace = accessRights.AddAccessControlEntryByName(ac.Trustee, ac.Scope);
-                // Changing ACE Rights - v4.0.5 Bug# 155003
+                // Changing ACE Rights
                 try
                 {
                     LFEffectiveRights rights = en.get_ACLDisplayRightsByName(trusteeName);

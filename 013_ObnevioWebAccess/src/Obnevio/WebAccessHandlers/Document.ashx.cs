@@ -413,7 +413,7 @@ namespace Obnevio.WebAccessHandlers
                 }
                 catch (System.Exception)
                 {
-                    // fix for 8.1.2 #490: WA caches a doc + metadata based on a symbolic link in the specified folder, then if you move or save-as another document with the same
+                    // WA caches a doc + metadata based on a symbolic link in the specified folder, then if you move or save-as another document with the same
                     // name into the same folder as cached doc, and then try to edit some metadata, WA can't save properly because it tries to use the previous doc.
                     // this fix purges the cache, renews the cached version, then tries again
                     OpenEntry(documentId, repoName, true);
@@ -489,7 +489,7 @@ namespace Obnevio.WebAccessHandlers
                 }
                 catch (System.Exception)
                 {
-                    // fix for 8.1.2 #490: WA caches a doc + metadata based on a symbolic link in the specified folder, then if you move or save-as another document with the same
+                    // WA caches a doc + metadata based on a symbolic link in the specified folder, then if you move or save-as another document with the same
                     // name into the same folder as cached doc, and then try to edit some metadata, WA can't save properly because it tries to use the previous doc.
                     // this fix purges the cache, renews the cached version, then tries again
                     OpenEntry(documentId, repoName, true);
@@ -503,7 +503,7 @@ namespace Obnevio.WebAccessHandlers
                 }
                 catch (System.Exception)
                 {
-                    // fix for 8.1.2 #490: WA caches a doc + metadata based on a symbolic link in the specified folder, then if you move or save-as another document with the same
+                    // WA caches a doc + metadata based on a symbolic link in the specified folder, then if you move or save-as another document with the same
                     // name into the same folder as cached doc, and then try to edit some metadata, WA can't save properly because it tries to use the previous doc.
                     // this fix purges the cache, renews the cached version, then tries again
                     OpenEntry(newDocumentId, repoName, true);
@@ -899,7 +899,7 @@ namespace Obnevio.WebAccessHandlers
 
                 string suggestedname = newname.TrimEnd(' ');
 
-                #region bug fix 999591 - [WA] using three digit year results error "The field is too long. (Exception from HRESULT: 0x80040E25)"
+                #region [WA] using three digit year results error "The field is too long. (Exception from HRESULT: 0x80040E25)"
                 try
                 {
                     // A case-insensitive match with the current name skips the conflict check, so
@@ -975,7 +975,7 @@ namespace Obnevio.WebAccessHandlers
 
                 WASession.ClearActivePages();
 
-                // 0.5 #643 fix - blank out the checksum of the container (to avoid CheckForListingUpdates from returning false)
+                // blank out the checksum of the container (to avoid CheckForListingUpdates from returning false)
                 WASession.RemoveGenericEntryListing(repoName, entryId);
 
                 return ret;
@@ -1580,7 +1580,7 @@ namespace Obnevio.WebAccessHandlers
                         case (int)WebAccess.Common.LfErrorEnum.LF_E_CONNNOTTHERE:
                         case (int)WebAccess.Common.LfErrorEnum.LF_E_NODATABASE:
                         case (int)WebAccess.Common.LfErrorEnum.LF_E_NOTLOGGEDIN:
-                            // 0.5 #1024 fix - change error message
+                            // change error message
                             success = false;
                             errMsg = WebAccess.Resources.StringTable.GetString("ACTION_FAILED_DUE_TO_SESSION_DISCONNECT_TRY_YOUR_OPERATION_AGAIN_AFTER_LOGIN");
                             break;
@@ -2157,7 +2157,7 @@ namespace Obnevio.WebAccessHandlers
             // Starts from the URL limit and subtracts every fixed and variable part of a tile URL.
             // The request counts as valid only if some room remains.
             int iiMarginLimit = urlLimit;
-            // ple#1213: check to ensure PI and II lengths are less than URI limit
+            // check to ensure PI and II lengths are less than URI limit
             iiMarginLimit = iiMarginLimit - ligsBaseURL.Length;
             iiMarginLimit = iiMarginLimit - ii.Length;
             iiMarginLimit = iiMarginLimit - pi.Length;
@@ -2321,7 +2321,7 @@ namespace Obnevio.WebAccessHandlers
         [WAWebMethod]
         public void SetTextByID(string repoName, int documentId, int pageNum, string newText, AnnotationHelpInfo[] hints)
         {
-            // When opening a doc with page from a search, it calls GetPage. If we use session doc, then when we save, #50 bug will happen
+            // When opening a doc with page from a search, it calls GetPage. If we use session doc, then the save goes wrong
             // When not opening a doc with specified page, it calls InitializePage, but here, it's necessary to use the session doc, otherwise there will be
             // rendering problems when rotating / deleting pages.
             if (pageNum == 0)
@@ -4079,7 +4079,7 @@ namespace Obnevio.WebAccessHandlers
         {
             try
             {
-                // fix for 9.5 #1221, arrange help for getting next/previous document in a listing relies on arrow buttons being named by column name, but does not find columns with &nbsp; in their names (the column name on the listing gets &nbsp;)
+                // arrange help for getting next/previous document in a listing relies on arrow buttons being named by column name, but does not find columns with &nbsp; in their names (the column name on the listing gets &nbsp;)
                 sortColumnNames = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(sortColumnNames, x => string.IsNullOrEmpty(x) ? x : x.Replace("&nbsp;", " ")));
                 return WebAccess.Common.Listings.GetNextPreviousDocument(listingId, curRowNumber, repoName, folderId, documentId, sortColumnNames, sortIsAscs);
             }

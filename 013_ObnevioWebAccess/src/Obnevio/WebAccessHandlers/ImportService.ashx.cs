@@ -687,7 +687,7 @@ namespace Obnevio.WebAccessHandlers
                         if (String.Equals("Electronic", documentType))
                         {
                             //If the file extension is a valid one and is to be imported as an electronic document, then we 
-                            //always want to append the ext. This is IMPORTANT for auto - rename to work! see bug 980
+                            //always want to append the ext. This is IMPORTANT for auto - rename to work!
                             alwaysAppendExt = true;
                         }
                     }

@@ -31,8 +31,6 @@ namespace Obnevio.Workflow.Activities
                 throw WER.NewArgumentNullException("publisher");
             }
 
-            // The publisher must also implement IDesignerSerializationManager, or this cast throws
-            // InvalidCastException.
             IDesignerSerializationManager serializationManager = publisher;
             T proxy = new T();
             // Validation stays off while the name is set and publishing runs, so the half-built

@@ -1081,8 +1081,7 @@ namespace Obnevio.Workflow.ComponentModel
 		/// <param name="publisher"></param>
 		public virtual void Publish( IWorkflowProxyPublisher publisher )
 		{
-			// The publisher must also implement IDesignerSerializationManager, or this cast
-			// throws. The context that is popped here is pushed back at the end of the method. If
+			// The context that is popped here is pushed back at the end of the method. If
 			// the method exits early with an exception, the context is not restored.
 			IDesignerSerializationManager serializationManager = publisher;
 

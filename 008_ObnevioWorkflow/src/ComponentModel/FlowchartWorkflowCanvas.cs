@@ -44,8 +44,7 @@ namespace Obnevio.Workflow.ComponentModel
             }
             else if (serviceType == typeof(IProxyTokenService))
             {
-                // The token service comes from the root activity. This cast assumes the root
-                // implements IActivityProxyEx and throws otherwise.
+                // The token service comes from the root activity.
                 return RootActivity.GetTokenService();
             }
 

@@ -885,9 +885,7 @@ namespace Obnevio.Workflow.ComponentModel
         private bool ProcessComposite(TokenCrawlContext context, CultureList cultures)
         {
             // Children are visited in order until the target is found; everything before it, minus
-            // what branching or looping hides, is what the target can use. The cast requires the
-            // composite to implement ISupportReachability, and every child does too, otherwise an
-            // InvalidCastException follows.
+            // what branching or looping hides, is what the target can use.
             ISupportReachability composite = context.CurrentComposite;
 
             // Branches that do not run one after another hide the tokens of their siblings

@@ -203,8 +203,6 @@ namespace Obnevio.Workflow.UI
             // In compact layout the root activity can be hit anywhere within its bounds.
             if (!activityHit && this.canvas.UseCompactLayout)
             {
-                // The cast requires the canvas to implement ISupportCompactLayout; any other
-                // canvas throws InvalidCastException here.
                 if (this.canvas.RootActivityUI.Bounds.Contains(location))
                 {
                     activity = this.canvas.RootActivityUI;

@@ -194,8 +194,7 @@ namespace Obnevio.Workflow.UI
 						// when an exception is thrown after BeginTransaction.
 						if (wf != null && wf.UndoManager != null)
 						{
-							// Hard cast: the root activity must implement IActivityProxyEx to
-							// build the undo title.
+							// The undo title names the root activity.
 							IActivityProxyEx context = wf.RootActivity;
 							string undotitle = string.Format(Resources.UndoTransaction_PropertyChanged, Resources.WorkflowProfilesDisplayName, context.DisplayName);
 							wf.UndoManager.EndTransaction(undotitle);

@@ -55,8 +55,7 @@ namespace Obnevio.Workflow.UI
         /// <inheritdoc />
         protected override string GetDisplayName(ISupportPrinting objectToPrint)
         {
-            // The object must be a WorkflowSummaryPage whose root activity implements
-            // IActivityProxyEx, or the cast throws.
+            // The object must be a WorkflowSummaryPage, or the cast throws.
             return ((WorkflowSummaryPage)objectToPrint).RootActivity.DisplayName;
         }
 

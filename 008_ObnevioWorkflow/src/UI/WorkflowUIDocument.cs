@@ -131,8 +131,7 @@ namespace Obnevio.Workflow.UI
                 {
                     // With no explicit path, the autosave name falls back to the root activity key
                     // plus the workflow's file extension, so an unsaved document still gets a
-                    // stable autosave location. This cast requires the root activity to implement
-                    // IActivityProxyEx.
+                    // stable autosave location.
                     this.autoSaveFilePath = System.IO.Path.Combine( System.Environment.GetFolderPath( Environment.SpecialFolder.ApplicationData ), ( @"Obnevio\WF\Autosave\" ), String.Format( "~${0}", ( this.Workflow.RootActivity.Key ) + this.Workflow.FileExtension ) );
                 }
                 return this.autoSaveFilePath;

@@ -17,8 +17,6 @@ namespace Obnevio.Workflow.ComponentModel.Compiler
             this.Id = property.Id;
             // The property's ObjectType becomes the property type id.
             this.PropertyTypeId = property.ObjectType;
-            // The given property must also implement IAttachedProperty, because this cast throws
-            // otherwise.
             this.InternalId = property.InternalId;
         }
 

@@ -80,8 +80,7 @@ namespace Obnevio.Workflow.ComponentModel.Compiler
             // description.
             element.SetAttribute(XmlAttributeDescription, LimitSize(this.bpInstructions));
 
-            // The root is cast back to the extended interface so that the business-process options
-            // can be read by name.
+            // The business-process options are read from the root activity by name.
             Object options = activityProxy.RootActivity
                                             .GetProperty("BusinessProcessOptions");   // The option object varies slightly between versions.  Does not implement an interface.
             if (options != null)

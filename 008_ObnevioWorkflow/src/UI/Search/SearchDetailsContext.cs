@@ -251,8 +251,7 @@ namespace Obnevio.Workflow.UI.Search
                     }
 
                     // The safe name is also derived from the display name, so a dynamic step named
-                    // after the display text still finds its parent; the cast assumes every
-                    // activity implements INameValidationService.
+                    // after the display text still finds its parent.
                     string safeName = activityUI.Activity.GetSafeName(activityUI.Activity.DisplayName);
                     if (safeNameWithParentName.StartsWith(safeName)
                         && safeName.Length > activitySafeNameLength)

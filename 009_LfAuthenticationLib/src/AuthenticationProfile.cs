@@ -82,8 +82,8 @@ namespace LfAuthenticationLib
                 // (re-)initialize the connection collection
                 this.Connections = new Dictionary<String, Dictionary<UniqueCollectionID, ConnectionEntry>>();
 
-                // create the DES crypto service
-                this.CryptoService = new System.Security.Cryptography.DESCryptoServiceProvider();
+                // create the AES crypto service (128-bit keys, which LfEncryptionProvider also uses as the IV)
+                this.CryptoService = new System.Security.Cryptography.AesCryptoServiceProvider { KeySize = 128 };
                 CryptoService.GenerateKey();
                 UpdateKeys();
             }

@@ -6,7 +6,7 @@ using System.Text;
 namespace LfAuthenticationLib
 {
     /// <summary>
-    /// Scrambles authentication codes with a profile's DES key. Unscrambling with any other key
+    /// Scrambles authentication codes with a profile's AES key. Unscrambling with any other key
     /// throws, which is how a code is matched to the key it was scrambled with.
     /// </summary>
     public class LfEncryptionProvider
@@ -27,8 +27,8 @@ namespace LfAuthenticationLib
 
         private static byte[] Transform(byte[] data, byte[] key, bool encrypt)
         {
-            using (DESCryptoServiceProvider des = new DESCryptoServiceProvider())
-            using (ICryptoTransform transform = encrypt ? des.CreateEncryptor(key, key) : des.CreateDecryptor(key, key))
+            using (AesCryptoServiceProvider aes = new AesCryptoServiceProvider())
+            using (ICryptoTransform transform = encrypt ? aes.CreateEncryptor(key, key) : aes.CreateDecryptor(key, key))
             using (MemoryStream output = new MemoryStream())
             {
                 using (CryptoStream stream = new CryptoStream(output, transform, CryptoStreamMode.Write))

@@ -37,4 +37,16 @@ public class AuthenticationServiceTests {
         service.UpdateKeys("WebAdmin");
         Assert.Null(service.GetConnection(latest, "WebAdmin").ConnectionStream);
     }
+
+    [Fact]
+    public void CodesAreScrambledWithA128BitKeyWhoseEveryBitCounts() {
+        const string authCode = "7d3c6b1e-0a4f-4c2b-9e8d-5f6a7b8c9d0e";
+        byte[] key = { 11, 22, 33, 44, 55, 66, 77, 88, 99, 110, 121, 132, 143, 154, 165, 176 };
+        var crypto = new LfEncryptionProvider();
+        string code = crypto.ScrambleString(authCode, key);
+        Assert.Equal(authCode, crypto.UnscrambleString(code, key));
+
+        key[0] ^= 1;
+        Assert.NotEqual(code, crypto.ScrambleString(authCode, key));
+    }
 }

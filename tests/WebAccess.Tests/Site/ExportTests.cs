@@ -10,7 +10,9 @@ namespace WebAccess.Tests.SiteJobs {
     /// <summary>Exports as ExportDisplay.aspx starts them (with the audit reason the seed defines) and briefcases imported again.</summary>
     [Collection("Web Access site")]
     public class ExportTests : SiteTestBase {
-        public ExportTests(WebSite site) : base(site) { }
+        readonly WebSite m_site;
+
+        public ExportTests(WebSite site) : base(site) { m_site = site; }
 
         /// <summary>Starts the export, gives it the seed's first export reason and waits; the token.</summary>
         string Export(string query) {
@@ -98,6 +100,17 @@ namespace WebAccess.Tests.SiteJobs {
             int folder = NewFolder("\\Projects", Unique("Secret"));
             string token = Export("t=Briefcase&i=" + folder + "&optToken=" + BriefcaseOptions(true));
             Assert.Contains("\"State\":4,\"FailMsg\":\"Briefcases are not protected with a password here.\"", Host.Call("ExportService", "GetExportStatus", "{\"token\":" + token + "}").Body);
+        }
+
+        [Fact]
+        public void DownloadsTheExportedMetadataXmlAndDeletesItsTempFile() {
+            Host.LogIn("admin", "admin");
+            string file = Path.Combine(m_site.Dir, "temp", "4711.xml");
+            File.WriteAllText(file, "<metadata />");
+            Reply xml = Host.PageToItsEnd("Dialogs/Export/DownloadXMLSettings.aspx", "token=4711");
+            Assert.Equal("text/xml", xml.ContentType);
+            Assert.Equal("<metadata />", Encoding.UTF8.GetString(xml.Data));
+            Assert.False(File.Exists(file));
         }
     }
 }

@@ -175,6 +175,19 @@ namespace WebAccess.Tests.SiteJobs {
                 () => (IHttpHandler)BuildManager.CreateInstanceFromVirtualPath("~/" + path, typeof(IHttpHandler)));
         }
 
+        /// <summary>A page GET as the pipeline runs it, where Response.End aborts the page's thread and ends the request.</summary>
+        public Reply PageToItsEnd(string path, string query) {
+            var request = new Worker(path, query, "GET", null, null);
+            HttpContext context = Context(request);
+            typeof(HttpContext).GetMethod("BeginTimeoutPossible", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(context, null);
+            try {
+                ((IHttpHandler)BuildManager.CreateInstanceFromVirtualPath("~/" + path, typeof(IHttpHandler))).ProcessRequest(context);
+            } catch (ThreadAbortException) {
+                Thread.ResetAbort();
+            }
+            return request.Finish(context);
+        }
+
         /// <summary>A web service (.asmx) called as its clients call it, a script service by JSON, else by SOAP (the body's content type).</summary>
         public Reply Service(string path, string contentType, string body) {
             var factory = (IHttpHandlerFactory)Activator.CreateInstance(Type.GetType("System.Web.Script.Services.ScriptHandlerFactory, System.Web.Extensions, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35", true));

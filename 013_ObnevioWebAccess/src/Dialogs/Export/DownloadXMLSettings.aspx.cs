@@ -128,8 +128,6 @@ namespace Obnevio.WebAccess.Dialogs.Export
                 if (reader != null)
                     reader.Close();
 
-                Response.End();
-
                 // delete our temp file
                 try
                 {
@@ -139,6 +137,8 @@ namespace Obnevio.WebAccess.Dialogs.Export
                 {
                     Logger.LogException(ex);
                 }
+
+                Response.End();
             }
 
         }

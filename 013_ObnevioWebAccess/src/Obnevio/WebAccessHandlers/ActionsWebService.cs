@@ -119,13 +119,13 @@ namespace Obnevio.WebAccessHandlers
                     session.UndoManager.PushUndoEvent(repoName, new UndoContents(UndoCommand.Create, undoEntry, UndoItemType.LfFolder));
                     }
                     newFolderEntry.Dispose();
-                    parentFolderEntry.Dispose();
 
                 // set classification level
                     ILFFolder tempFolder = (ILFFolder)session.OpenEntries.GetEntry(repoName, info.Id, OpenOption.Default, ShortcutOption.Default);
                     // set classification level if the parent folder has a different level
                     if (tempFolder.ClassificationLevel != parentFolderEntry.ClassificationLevel)
                         tempFolder.ClassificationLevel = parentFolderEntry.ClassificationLevel;
+                    parentFolderEntry.Dispose();
                     // apply child template if it exists
                     if (tempFolder != null && !String.IsNullOrEmpty(templateName))
                     {

@@ -194,11 +194,11 @@ namespace Obnevio.WebAccessHandlers
                     Dictionary<string, object> node = breadCrumbNodes[i];
                     int nodeEntryId = (int)node["id"];
                     cacheKey = string.Format("{0}_{1}", repoName, nodeEntryId);
-                    // The check runs without the lock, so two requests may both write the same
-                    // key; the later write replaces the earlier one.
-                    if (!breadCrumbCache.ContainsKey(cacheKey))
+                    // The check runs under the writer's lock, so a key another request cached
+                    // first is kept.
+                    using (Web.Util.Lock.GetWriterLock(session.BreadCrumbCacheLock))
                     {
-                        using (Web.Util.Lock.GetWriterLock(session.BreadCrumbCacheLock))
+                        if (!breadCrumbCache.ContainsKey(cacheKey))
                         {
                             breadCrumbCache[cacheKey] = breadCrumbNodes.GetRange(0, i + 1).ToArray();
                         }

@@ -89,6 +89,10 @@ namespace Workflow.Tests.DesignerApp
                     Designer.Find<CheckBox>(page, "uxSummaryTableCheckbox").Checked = true;
                     AssertShown(summary, 150);
                     Assert.Equal(new[] { "Workflow", "Review" }, summary.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value));
+                    // with no workflow the summary is empty and its columns size themselves again
+                    page.RootActivity = null;
+                    Assert.Equal(string.Empty, Designer.Find<RichTextBox>(page, "uxSummaryAsText").Text);
+                    Assert.Equal(DataGridViewAutoSizeColumnMode.Fill, summary.Columns["uxNameColumn"].AutoSizeMode);
                     dialog.Close();
                 });
                 // the canvas's menu, as a right-click on the workflow opens it, and a click on the item

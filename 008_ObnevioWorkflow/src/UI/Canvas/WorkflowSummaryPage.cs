@@ -532,13 +532,13 @@ namespace Obnevio.Workflow.UI.Canvas
                 // The root is added at depth 0.
                 AddActivityAndChildrenToSummary(this.RootActivity, 0, indentedSb, unindentedSb);
 
-                ControlExtensions.ResumeColumnAutoSizing(uxSummaryAsTable, oldValues);
                 this.indentedSummaryText = indentedSb.ToString();
                 this.unindentedSummaryText = unindentedSb.ToString();
-
-                // The text view starts unindented, whatever the hierarchy checkbox says.
-                uxSummaryAsText.Text = this.unindentedSummaryText;
             }
+
+            ControlExtensions.ResumeColumnAutoSizing(uxSummaryAsTable, oldValues);
+            // The text view starts unindented, whatever the hierarchy checkbox says.
+            uxSummaryAsText.Text = this.unindentedSummaryText;
         }
 
         /// <summary>

@@ -200,13 +200,13 @@ namespace Obnevio.Workflow.Activities
                     TrackError(error);
             }
 
-            if (results.CloseActivity)
-                context.CloseActivity();
-
             if (results.DeleteTask)
                 CancelTask(context);
             if (results.DeleteQueue)
                 Unsubscribe(context, this);
+
+            if (results.CloseActivity)
+                context.CloseActivity();
         }
 
         protected virtual void ThrowCriticalError(Exception error) { }

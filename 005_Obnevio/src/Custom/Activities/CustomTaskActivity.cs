@@ -103,11 +103,6 @@ namespace Obnevio.Custom.Activities
             results.ProcessWorkflowQueue(ActivityUtils.GetWorkflowQueue(context, this.Queue), context);
             this.HandleResults(context, results);
 
-            if (results.CloseActivity)
-            {
-                context.CloseActivity();
-            }
-
             if (results.DeleteTask)
             {
                 this.CancelTask(context);
@@ -116,6 +111,11 @@ namespace Obnevio.Custom.Activities
             if (results.DeleteQueue)
             {
                 this.Unsubscribe(context, this);
+            }
+
+            if (results.CloseActivity)
+            {
+                context.CloseActivity();
             }
         }
 

@@ -604,6 +604,48 @@ namespace Workflow.Tests.DesignerApp
         }
 
         [Fact]
+        public void ATrusteeManagedInTheSearchDialogBecomesTheTrusteeFoundAndOKd()
+        {
+            Designer.Run(designer =>
+            {
+                Command("File.New");
+                IAttachedPropertyContainer root = (IAttachedPropertyContainer)designer.CurrentDocument.Workflow.RootActivity;
+                WorkflowTrusteeDirectory directory = new WorkflowTrusteeDirectory { Name = "localhost", QualifiedName = "localhost" };
+                root.GetTrusteeDirectories(true).Add(directory);
+                root.GetTrustees(true).Add(new WorkflowTrusteeReference(directory, "admin", "admin", "Administrator", @"localhost\admin"));
+                Select(designer, (IActivityProxyEx)root);
+                PropertiesPane pane = Pane(designer);
+                pane.ActiveCategory = "Advanced";
+                EditPanelControlBase objects = pane.GetEditControl("AttachedProperties");
+                ComboBox types = Designer.Find<ComboBox>(objects, "uxTypes");
+                types.SelectedIndex = types.Items.Cast<object>().Select(type => type.ToString()).ToList().IndexOf("Trustees");
+                Designer.WaitFor(() => Designer.Find<ListBox>(objects, "uxProperties").Items.Count == 1);
+
+                string listed = null;
+                Designer.WhenShown<GenericManagerDialog>(dialog =>
+                {
+                    ListView items = Designer.Find<ListView>(dialog, "uxLocalItems");
+                    items.Items[0].Selected = true;
+                    Designer.WhenShown<WorkflowUserSearchDialog>(search =>
+                    {
+                        Designer.Find<Button>(search, "uxNewSearch").PerformClick();
+                        search.SearchValue = "Administrators";
+                        Designer.Find<Button>(search, "uxFind").PerformClick();
+                        Designer.Find<Button>(search, "uxOK").PerformClick();
+                    });
+                    Designer.Find<Button>(dialog, "uxManageLocal").PerformClick();
+                    listed = items.Items[0].Text;
+                    Designer.Find<Button>(dialog, "uxOK").PerformClick();
+                });
+                ClickLink(objects, "uxManage");
+                Assert.Equal("Administrators", listed);
+                WorkflowTrusteeReference trustee = root.GetTrustees().Single();
+                Assert.Equal(@"localhost\Administrators", trustee.QualifiedName);
+                Assert.Equal("Administrators", trustee.AccountName);
+            });
+        }
+
+        [Fact]
         public void ParametersAreEditedThroughTheirLink()
         {
             Designer.Run(designer =>

@@ -152,10 +152,16 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
                             dialog.SelectedProvider = provider;
                             dialog.SelectedUser = current;
                             dialog.FolderBrowse += new EventHandler(WorkflowUserSearchDialog.DefaultFolderBrowserHandler);
-                            dialog.ShowDialogRtl(options.OwnerWindow);
-                            // Synchronize runs whatever the dialog result; the method still
-                            // returns false.
-                            Synchronize(options);
+                            // Only OK takes the chosen trustee, from the same directory, into the
+                            // reference; the canvas is then refreshed.
+                            if (dialog.ShowDialogRtl(options.OwnerWindow) == DialogResult.OK && null != dialog.SelectedUser)
+                            {
+                                reference.QualifiedName = dialog.SelectedUser.QualifiedName;
+                                reference.AccountName = dialog.SelectedUser.AccountName;
+                                reference.DisplayName = dialog.SelectedUser.DisplayName;
+                                Synchronize(options);
+                                return true;
+                            }
                         }
                     }
                 }

@@ -325,13 +325,13 @@ namespace RepAccessInterface
                 }
 
                 // Create only runs when the code is still unused. If a cycle by this code exists,
-                // nothing is written, and the mapping below still points at the unsaved object.
+                // nothing is written, and the mapping below points at the existing cycle.
                 if (isNew)
                 {
                     //we dont want to user to create "p1" when "p1 (2)" exists because they ran it twice
                     try
                     {
-                        CalendarCycle.GetInfo(sCode, m_repConn.Session);
+                        currentCycle = CalendarCycle.GetInfo(sCode, m_repConn.Session);
                     }
                     catch (Exception)
                     {

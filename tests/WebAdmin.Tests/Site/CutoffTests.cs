@@ -34,5 +34,11 @@ public class CutoffTests {
         var imported = Row(browser.List("CutoffService", "GetCutoffs"), "Name", cutoff);
         Assert.Equal(cycle + "(ends)", imported["Period"]);
         Assert.Equal(cycleId, Row(browser.List("CycleService", "GetCycles"), "Code", cycle)["ID"]);
+
+        // A cycle changed since the export is kept, and the imported cutoff points at it.
+        Ok(browser.Write("CycleService", "EditCycleById", cycleId, new { Code = cycle, Description = "changed", Type = 0, Definitions = new[] { new { Name = 3, Description = "Q1" } } }));
+        Ok(browser.Write("CutoffService", "DeleteCutoffs", new[] { (int)imported["ID"] }));
+        Assert.Equal("{\"Error\":null}", browser.Post("/HttpHandler/ImportHttpHandler.ashx", form, "multipart/form-data; boundary=" + boundary).Body);
+        Assert.Equal(cycle + "(changed)", Row(browser.List("CutoffService", "GetCutoffs"), "Name", cutoff)["Period"]);
     }
 }

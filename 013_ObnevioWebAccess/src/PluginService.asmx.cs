@@ -372,8 +372,16 @@ namespace Obnevio.WebAccess
             System.Security.Cryptography.RSACryptoServiceProvider asyncKey = SessionInfo.RetrieveRsaProvider(Application);
             byte[] encryptedPassword = System.Convert.FromBase64String(password);
             // Base64, then RSA with PKCS#1 v1.5 padding (false disables OAEP), then UTF-8. Throws
-            // on bad Base64 or a wrong key.
-            decryptedPassword = asyncKey.Decrypt(encryptedPassword, false);
+            // on bad Base64. A password that doesn't decrypt (a wrong key) becomes a random one, so
+            // that the login fails as for a wrong password and tells nothing of the decryption.
+            try
+            {
+                decryptedPassword = asyncKey.Decrypt(encryptedPassword, false);
+            }
+            catch (System.Security.Cryptography.CryptographicException)
+            {
+                return Guid.NewGuid().ToString("N");
+            }
             return Encoding.UTF8.GetString(decryptedPassword);
         }
 

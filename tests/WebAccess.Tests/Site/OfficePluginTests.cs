@@ -1,9 +1,12 @@
 using System;
 using System.IO;
 using System.Globalization;
+using System.Net;
+using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Xml.Linq;
 using Xunit;
 
 namespace WebAccess.Tests.SiteJobs {
@@ -11,17 +14,22 @@ namespace WebAccess.Tests.SiteJobs {
     [Collection("Web Access site")]
     public class OfficePluginTests {
         readonly SiteHost m_host;
+        readonly WebSite m_site;
 
         public OfficePluginTests(WebSite site) {
             m_host = site.Host;
+            m_site = site;
         }
 
         Reply Soap(string method, string arguments) {
-            const string ns = "http://www.vendor.example/webservices/webaccess8/";
+            return Soap("App_Services/OfficeIntegrationService.asmx", "http://www.vendor.example/webservices/webaccess8/", method, arguments);
+        }
+
+        Reply Soap(string path, string ns, string method, string arguments) {
             string envelope = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap12:Envelope xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" "
                 + "xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:soap12=\"http://www.w3.org/2003/05/soap-envelope\"><soap12:Body>"
                 + "<" + method + " xmlns=\"" + ns + "\">" + arguments + "</" + method + "></soap12:Body></soap12:Envelope>";
-            Reply reply = m_host.Service("App_Services/OfficeIntegrationService.asmx", "application/soap+xml; charset=utf-8; action=\"" + ns + method + "\"", envelope);
+            Reply reply = m_host.Service(path, "application/soap+xml; charset=utf-8; action=\"" + ns + method + "\"", envelope);
             Assert.Equal(200, reply.Status);
             return reply;
         }
@@ -64,6 +72,34 @@ namespace WebAccess.Tests.SiteJobs {
                 Assert.Equal(Convert.ToBase64String(png), Regex.Match(settings.Body, "<ImportSigningImage>([^<]*)</ImportSigningImage>").Groups[1].Value);
             } finally {
                 File.Delete(image);
+            }
+        }
+
+        [Fact]
+        public void APasswordEncryptedWithAKeyTheSiteNoLongerHoldsFailsTheScanningLoginsAsAWrongPasswordDoes() {
+            string config = Path.Combine(m_site.Dir, "Config", "WebAccessConfig.xml");
+            XDocument document = XDocument.Load(config);
+            // the scanning client sends its password encrypted with the site's public key
+            if (document.Root.Element("Scanning") == null) {
+                document.Root.Add(new XElement("Scanning", new XAttribute("RsaLogin", "true")));
+                document.Save(config);
+            }
+            m_host.LogIn(null, null);
+            const string plugin = "http://www.docvendor.example/webservices/webaccess8/";
+            Reply negotiated = Soap("PluginService.asmx", plugin, "Negotiate", "<repository>Repository</repository><properties />");
+            var siteKey = new RSACryptoServiceProvider();
+            siteKey.FromXmlString(WebUtility.HtmlDecode(Regex.Match(negotiated.Body, "<PublicKey>([^<]+)</PublicKey>").Groups[1].Value));
+            // the scanning client encrypts the password with the key it was given, or with one it still holds from before
+            Func<RSACryptoServiceProvider, string, string> encrypt = (key, password) => Convert.ToBase64String(key.Encrypt(Encoding.UTF8.GetBytes(password), false));
+            Func<string, string> errors = body => Regex.Match(body, "<Errors>(.*)</Errors>").Groups[1].Value;
+            foreach (var service in new[] { new[] { "PluginService.asmx", plugin } }) {
+                string login = "<repositoryName>Repository</repositoryName><userName>admin</userName><password>{0}</password>";
+                Reply wrong = Soap(service[0], service[1], "Login", string.Format(login, encrypt(siteKey, "wrong")));
+                Reply oldKey = Soap(service[0], service[1], "Login", string.Format(login, encrypt(new RSACryptoServiceProvider(), "admin")));
+                Assert.Contains("<Success>false</Success>", wrong.Body);
+                Assert.NotEmpty(errors(wrong.Body));
+                Assert.Equal(errors(wrong.Body), errors(oldKey.Body));
+                Assert.Contains("<Success>true</Success>", Soap(service[0], service[1], "Login", string.Format(login, encrypt(siteKey, "admin"))).Body);
             }
         }
     }

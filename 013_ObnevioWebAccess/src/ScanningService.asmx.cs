@@ -1991,8 +1991,17 @@ namespace Obnevio.WebAccess
 			RSACryptoServiceProvider provider = ScanningCacheManager.RetrieveRsaProvider(Application);
 			byte[] buffer = Convert.FromBase64String(password);
 			// false selects PKCS#1 v1.5 padding, which the client must use when it encrypts. The
-			// decrypted bytes are read as UTF-8.
-			output = provider.Decrypt(buffer, false);
+			// decrypted bytes are read as UTF-8. A password that doesn't decrypt (a wrong key)
+			// becomes a random one, so that the login fails as for a wrong password and tells
+			// nothing of the decryption.
+			try
+			{
+				output = provider.Decrypt(buffer, false);
+			}
+			catch (CryptographicException)
+			{
+				return Guid.NewGuid().ToString("N");
+			}
 			return System.Text.Encoding.UTF8.GetString(output);
 		}
 

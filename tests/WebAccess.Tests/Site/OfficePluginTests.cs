@@ -92,7 +92,7 @@ namespace WebAccess.Tests.SiteJobs {
             // the scanning client encrypts the password with the key it was given, or with one it still holds from before
             Func<RSACryptoServiceProvider, string, string> encrypt = (key, password) => Convert.ToBase64String(key.Encrypt(Encoding.UTF8.GetBytes(password), false));
             Func<string, string> errors = body => Regex.Match(body, "<Errors>(.*)</Errors>").Groups[1].Value;
-            foreach (var service in new[] { new[] { "PluginService.asmx", plugin } }) {
+            foreach (var service in new[] { new[] { "PluginService.asmx", plugin }, new[] { "ScanningService.asmx", "http://www.obnevio.com/webservices/webaccess8/" } }) {
                 string login = "<repositoryName>Repository</repositoryName><userName>admin</userName><password>{0}</password>";
                 Reply wrong = Soap(service[0], service[1], "Login", string.Format(login, encrypt(siteKey, "wrong")));
                 Reply oldKey = Soap(service[0], service[1], "Login", string.Format(login, encrypt(new RSACryptoServiceProvider(), "admin")));

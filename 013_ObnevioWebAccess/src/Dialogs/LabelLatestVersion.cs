@@ -165,12 +165,13 @@ namespace Obnevio.WebAccess.Dialogs
                     if (!updater.AppendLabels(labels, overwriteLabel))
                     {
                         this.Closed = false;
+                        // the refused version drops the labels added to it before the refusal
+                        updater.RestoreOriginalDetails();
                         // restore the succeeded updaters
                         foreach (VersionDetailsUpdater succeededUpdater in succeededUpdaters)
                         {
-                            // Restores only the versions already changed in this pass. The loop
-                            // still continues, so later versions can still be updated, and they
-                            // are not rolled back.
+                            // Restores the versions already changed in this pass; the loop stops
+                            // below, so later versions are left as they were.
                             succeededUpdater.RestoreOriginalDetails();
                         }
                         if (updater.DupLabel)
@@ -181,6 +182,7 @@ namespace Obnevio.WebAccess.Dialogs
                         {
                             this.VersionDetailsEditor.LabelsErrorMessage = updater.LabelErrMsg;
                         }
+                        break;
                     }
                     else
                     {

@@ -13,10 +13,10 @@ namespace WebAccess.Tests.SiteJobs {
             return Host.Call("VersioningService", "VersioningHistory", "{\"repoName\":\"Repository\",\"documentId\":" + document + "}").Body;
         }
 
-        int Versioned(string comment) {
+        int Versioned(string comment, string labels = "") {
             int document = ImportFile(NewFolder("\\Projects", Unique("Versions")), "plan.txt", Encoding.UTF8.GetBytes("plan"));
             Assert.Equal("{\"d\":true}", Host.Call("VersioningService", "PutUnderVersionControl",
-                "{\"repoName\":\"Repository\",\"documentIds\":[" + document + "],\"comment\":" + Q(comment) + ",\"labels\":[]}").Body);
+                "{\"repoName\":\"Repository\",\"documentIds\":[" + document + "],\"comment\":" + Q(comment) + ",\"labels\":[" + labels + "]}").Body);
             return document;
         }
 
@@ -74,6 +74,23 @@ namespace WebAccess.Tests.SiteJobs {
             Assert.Equal("{\"d\":true}", Host.Call("VersioningService", "SaveNewVersion",
                 "{\"repoName\":\"Repository\",\"documentId\":" + document + ",\"comment\":\"not mine\",\"labels\":[]}").Body);
             Assert.Single(Regex.Matches(History(document), "\"VersionNumber\""));
+        }
+
+        [Fact]
+        public void LabellingSeveralLatestVersionsChangesNoneWhenOneLabelIsRefused() {
+            Host.LogIn("admin", "admin");
+            int first = Versioned("first"), taken = Versioned("taken", "\"final\""), last = Versioned("last");
+            // the label stays on the first version of the middle document, so adding it to its latest is refused
+            Assert.Equal("{\"d\":true}", Host.Call("CICOService", "CheckoutDocument", "{\"repoName\":\"Repository\",\"documentId\":" + taken + ",\"comment\":\"\"}").Body);
+            Assert.Equal("{\"d\":true}", Host.Call("VersioningService", "SaveNewVersion", "{\"repoName\":\"Repository\",\"documentId\":" + taken + ",\"comment\":\"again\",\"labels\":[]}").Body);
+
+            string query = "r=Repository&i=" + first + "," + taken + "," + last;
+            var form = Host.Page("Dialogs/LabelLatestVersion.aspx", query, null).Form();
+            form["VersionDetailsEditor$LabelsTextBox"] = "approved;final";
+            Assert.Equal(200, Host.Page("Dialogs/LabelLatestVersion.aspx", query, form).Status);
+            foreach (int document in new[] { first, taken, last })
+                Assert.DoesNotContain("\"approved\"", History(document));
+            Assert.DoesNotContain("\"final\"", History(last));
         }
 
         [Fact]

@@ -416,9 +416,10 @@ namespace Obnevio.WebAccess
 
         /// <summary>
         /// Saves the editor's comment on the document and then creates a version. If saving the
-        /// comment fails, its message is shown and no version is made.
+        /// comment fails, its message is shown and no version is made. Returns false when no
+        /// version was made or its labels were refused.
         /// </summary>
-        private void CreateNewVersionWithoutImport(LFVersionControlInfo versionControlInfo)
+        private bool CreateNewVersionWithoutImport(LFVersionControlInfo versionControlInfo)
         {
             string[] Labels = VersionDetailsEditor.Labels;
                 // Any non-empty value in the hidden field asks the updater to override label
@@ -435,20 +436,20 @@ namespace Obnevio.WebAccess
             catch (Exception ex)
             {
                 VersionDetailsEditor.CommentErrorMessage = ex.Message;
-                return;
+                return false;
             }
 
             if (versionControlInfo.IsVersionControlled)
             {
                 // Checking in with KeepCheckedOut records a new version and leaves the document
-                // checked out. A checkout held by another user stops the method silently.
+                // checked out. A checkout held by another user stops the method, with no version.
                 if (!versionControlInfo.IsCheckedOut)
                 {
                     versionControlInfo.CheckOut();
                 }
                 else if (!versionControlInfo.IsCheckedOutByMe)
                 {
-                    return;
+                    return false;
                 }
                 versionControlInfo.CheckIn(CheckIn_Option.KeepCheckedOut);
             }
@@ -498,7 +499,9 @@ namespace Obnevio.WebAccess
                     VersionDetailsEditor.CommentErrorMessage = versionUpdater.CommentErrMsg;
                 if (versionUpdater.DupLabel)
                     VersionDetailsEditor.CommentErrorMessage = StringTable.GetString("DUPLICATE_LABEL");
+                return false;
             }
+            return true;
         }
 
         protected void OKButton_Click(object sender, EventArgs e)
@@ -521,8 +524,8 @@ namespace Obnevio.WebAccess
                     string savedComment = doc.Comment;
                     LFVersionControlInfo vcInfo = doc.VersionControlInfo;
 
-                    CreateNewVersionWithoutImport(vcInfo);
-
+                    if (!CreateNewVersionWithoutImport(vcInfo))
+                        return;
 
                     try
                     {

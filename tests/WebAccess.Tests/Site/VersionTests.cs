@@ -94,6 +94,27 @@ namespace WebAccess.Tests.SiteJobs {
         }
 
         [Fact]
+        public void TheCheckInPageReportsNoSuccessOnceTheCheckOutHasPassedToAnotherUser() {
+            Host.LogIn("jdoe", "jdoe");
+            int document = Versioned("draft");
+            string query = "db=Repository&id=" + document;
+            System.Func<string, string> call = method => Host.Call("VersioningService", method,
+                "{\"args\":{\"Repository\":\"Repository\",\"EntryIds\":[" + document + "],\"Comment\":null,\"Labels\":[]}}").Body;
+            Assert.Equal("{\"d\":[" + document + "]}", call("VersioningCheckOut"));
+            var form = Host.Page("ElectronicFileCheckIn.aspx", query, null).Form();
+            form["OKButton"] = "Check in";
+            Assert.Equal("{\"d\":[" + document + "]}", call("VersioningUndoCheckOut"));
+            Host.LogIn("admin", "admin");
+            Assert.Equal("{\"d\":[" + document + "]}", call("VersioningCheckOut"));
+
+            Host.LogIn("jdoe", "jdoe");
+            Reply posted = Host.Page("ElectronicFileCheckIn.aspx", query, form);
+            Assert.Equal(200, posted.Status);
+            Assert.Contains("<div id=\"SuccessPanel\" style=\"display:none;\"></div>", posted.Body);
+            Assert.Single(Regex.Matches(History(document), "\"VersionNumber\""));
+        }
+
+        [Fact]
         public void UndoingACheckOutLeavesAnotherUsersCheckOutInPlace() {
             Host.LogIn("jdoe", "jdoe");
             int document = Versioned("draft");

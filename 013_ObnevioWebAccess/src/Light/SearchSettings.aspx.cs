@@ -282,12 +282,11 @@ namespace Obnevio.WebAccess.Light
                     CheckBox cb = ((CheckBox)QuickSearchesSelection.Controls[i]);
                     if (cb.Checked)
                     {
-                        // index only advances on checked boxes, so the bits are packed by checked
-                        // order rather than by position. For example, if the second and third of
-                        // three boxes are checked, the mask is 3 (bits 0 and 1), not 6.
+                        // Bit n stands for the n-th box, checked or not. For example, if the
+                        // second and third of three boxes are checked, the mask is 6.
                         flag += (1 << index);
-                        index++;
                     }
+                    index++;
                 }
             }
 

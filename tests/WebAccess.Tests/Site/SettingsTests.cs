@@ -50,6 +50,35 @@ namespace WebAccess.Tests.SiteJobs {
             Assert.Equal(Choices(settings), Choices(posted));
         }
 
+        /// <summary>Sets one of the user's settings as the Office plug-in does.</summary>
+        void SaveSetting(string key, string value) {
+            const string ns = "http://www.vendor.example/webservices/webaccess8/";
+            Reply reply = m_host.Service("App_Services/OfficeIntegrationService.asmx", "application/soap+xml; charset=utf-8; action=\"" + ns + "SaveSetting\"",
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap12:Envelope xmlns:soap12=\"http://www.w3.org/2003/05/soap-envelope\"><soap12:Body><SaveSetting xmlns=\"" + ns + "\">"
+                + "<repositoryName>Repository</repositoryName><key>" + key + "</key><v>" + System.Security.SecurityElement.Escape(value) + "</v></SaveSetting></soap12:Body></soap12:Envelope>");
+            Assert.Contains("<Success>true</Success>", reply.Body);
+        }
+
+        [Fact]
+        public void LightSearchSettingsKeepTheCustomQuickSearchTheUserChecked() {
+            m_host.LogIn("viewer", "viewer");
+            SaveSetting("[SEARCH]CustomQuickSearches", "<Items><Item Name=\"By author\" Data=\"\" /><Item Name=\"By title\" Data=\"\" /><Item Name=\"By date\" Data=\"\" /></Items>");
+            try {
+                Reply page = m_host.Page("Light/SearchSettings.aspx", "db=Repository", null);
+                string box = "<input id=\"[^\"]*\" type=\"checkbox\" name=\"([^\"]*)\"( checked=\"checked\")? /><label for=\"[^\"]*\">";
+                Dictionary<string, string> form = page.Form();
+                foreach (Match quick in Regex.Matches(page.Body, box + "By")) form.Remove(quick.Groups[1].Value);
+                form[Regex.Match(page.Body, box + "By title").Groups[1].Value] = "on";
+                form["SaveChangesButton"] = "Save changes";
+                m_host.Page("Light/SearchSettings.aspx", "db=Repository", form);
+
+                Assert.Equal(new[] { "By author:", "By title: checked", "By date:" }, Regex.Matches(m_host.Page("Light/SearchSettings.aspx", "db=Repository", null).Body, box + "(By [a-z]+)<")
+                    .Cast<Match>().Select(m => m.Groups[3].Value + ":" + (m.Groups[2].Success ? " checked" : "")));
+            } finally {
+                SaveSetting("[SEARCH]CustomQuickSearches", "");
+            }
+        }
+
         [Fact]
         public void RegionalSettingsOfferTheTimeZonesAndKeepTheChosenOne() {
             m_host.LogIn("admin", "admin");

@@ -240,8 +240,9 @@ namespace Obnevio.WebAccess
 
         /// <summary>
         /// Returns true and fills ErrorMessage on the first failed precondition, in this order:
-        /// repository missing, document missing, checked out by someone else, locked. Each check
-        /// runs only if the previous ones passed, so doc is never dereferenced while null.
+        /// repository missing, document missing, checked out by someone else, locked by someone
+        /// else. Each check runs only if the previous ones passed, so doc is never dereferenced
+        /// while null.
         /// </summary>
         private bool CheckErrorConditions(LFDatabase db, LFDocument doc)
         {
@@ -268,11 +269,12 @@ namespace Obnevio.WebAccess
             {
                 LFSingleListingParams aSingleListingParams = new LFSingleListingParamsClass();
                 // Only the lock-owner column is requested. A non-blank owner in row 1 means the
-                // document is locked, and check-in is refused.
+                // document is locked, and check-in is refused unless the lock is the user's own
+                // (OKButton_Click releases that one).
                 aSingleListingParams.AddStandardColumn(Column_Type.CT_PLLOCKOWNER);
 
                 LFSingleEntryListing aSingleEntryListing = (LFSingleEntryListing)db.GetSingleEntryListingByID(DocID, aSingleListingParams);
-                if (!string.IsNullOrWhiteSpace(aSingleEntryListing.get_DatumByColTypeAsString(1, Column_Type.CT_PLLOCKOWNER)))
+                if (!string.IsNullOrWhiteSpace(aSingleEntryListing.get_DatumByColTypeAsString(1, Column_Type.CT_PLLOCKOWNER)) && !doc.PLockData.IsOwnedByMe)
                 {
                     ErrorMessage.Text = String.Format(StringTable.GetString("CHECKIN_PAGE_ERROR_LOCK_OWNER"), Server.HtmlEncode(doc.Name));
                     error = true;

@@ -115,6 +115,20 @@ namespace WebAccess.Tests.SiteJobs {
         }
 
         [Fact]
+        public void TheCheckInPageChecksInADocumentTheUserCheckedOut() {
+            Host.LogIn("jdoe", "jdoe");
+            int document = Versioned("draft");
+            string query = "db=Repository&id=" + document;
+            Assert.Equal("{\"d\":true}", Host.Call("CICOService", "CheckoutDocument", "{\"repoName\":\"Repository\",\"documentId\":" + document + ",\"comment\":\"mine\"}").Body);
+            var form = Host.Page("ElectronicFileCheckIn.aspx", query, null).Form();
+            form["OKButton"] = "Check in";
+            form["VersionDetailsEditor$CommentTextBox"] = "second draft";
+
+            Assert.Contains("<div id=\"SuccessPanel\" style=\"display:;\"></div>", Host.Page("ElectronicFileCheckIn.aspx", query, form).Body);
+            Assert.Contains("\"VersionNumber\":2,\"Comment\":\"second draft\"", History(document));
+        }
+
+        [Fact]
         public void UndoingACheckOutLeavesAnotherUsersCheckOutInPlace() {
             Host.LogIn("jdoe", "jdoe");
             int document = Versioned("draft");

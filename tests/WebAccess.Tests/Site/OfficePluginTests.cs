@@ -22,14 +22,19 @@ namespace WebAccess.Tests.SiteJobs {
         }
 
         Reply Soap(string method, string arguments) {
-            return Soap("App_Services/OfficeIntegrationService.asmx", "http://www.vendor.example/webservices/webaccess8/", method, arguments);
+            return Soap(m_host, method, arguments);
         }
 
-        Reply Soap(string path, string ns, string method, string arguments) {
+        /// <summary>A call to the Office plug-in's service, as the plug-in makes it.</summary>
+        internal static Reply Soap(SiteHost host, string method, string arguments) {
+            return Soap(host, "App_Services/OfficeIntegrationService.asmx", "http://www.vendor.example/webservices/webaccess8/", method, arguments);
+        }
+
+        static Reply Soap(SiteHost host, string path, string ns, string method, string arguments) {
             string envelope = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap12:Envelope xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" "
                 + "xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:soap12=\"http://www.w3.org/2003/05/soap-envelope\"><soap12:Body>"
                 + "<" + method + " xmlns=\"" + ns + "\">" + arguments + "</" + method + "></soap12:Body></soap12:Envelope>";
-            Reply reply = m_host.Service(path, "application/soap+xml; charset=utf-8; action=\"" + ns + method + "\"", envelope);
+            Reply reply = host.Service(path, "application/soap+xml; charset=utf-8; action=\"" + ns + method + "\"", envelope);
             Assert.Equal(200, reply.Status);
             return reply;
         }
@@ -86,7 +91,7 @@ namespace WebAccess.Tests.SiteJobs {
             }
             m_host.LogIn(null, null);
             const string plugin = "http://www.docvendor.example/webservices/webaccess8/";
-            Reply negotiated = Soap("PluginService.asmx", plugin, "Negotiate", "<repository>Repository</repository><properties />");
+            Reply negotiated = Soap(m_host, "PluginService.asmx", plugin, "Negotiate", "<repository>Repository</repository><properties />");
             var siteKey = new RSACryptoServiceProvider();
             siteKey.FromXmlString(WebUtility.HtmlDecode(Regex.Match(negotiated.Body, "<PublicKey>([^<]+)</PublicKey>").Groups[1].Value));
             // the scanning client encrypts the password with the key it was given, or with one it still holds from before
@@ -94,12 +99,12 @@ namespace WebAccess.Tests.SiteJobs {
             Func<string, string> errors = body => Regex.Match(body, "<Errors>(.*)</Errors>").Groups[1].Value;
             foreach (var service in new[] { new[] { "PluginService.asmx", plugin }, new[] { "ScanningService.asmx", "http://www.obnevio.com/webservices/webaccess8/" } }) {
                 string login = "<repositoryName>Repository</repositoryName><userName>admin</userName><password>{0}</password>";
-                Reply wrong = Soap(service[0], service[1], "Login", string.Format(login, encrypt(siteKey, "wrong")));
-                Reply oldKey = Soap(service[0], service[1], "Login", string.Format(login, encrypt(new RSACryptoServiceProvider(), "admin")));
+                Reply wrong = Soap(m_host, service[0], service[1], "Login", string.Format(login, encrypt(siteKey, "wrong")));
+                Reply oldKey = Soap(m_host, service[0], service[1], "Login", string.Format(login, encrypt(new RSACryptoServiceProvider(), "admin")));
                 Assert.Contains("<Success>false</Success>", wrong.Body);
                 Assert.NotEmpty(errors(wrong.Body));
                 Assert.Equal(errors(wrong.Body), errors(oldKey.Body));
-                Assert.Contains("<Success>true</Success>", Soap(service[0], service[1], "Login", string.Format(login, encrypt(siteKey, "admin"))).Body);
+                Assert.Contains("<Success>true</Success>", Soap(m_host, service[0], service[1], "Login", string.Format(login, encrypt(siteKey, "admin"))).Body);
             }
         }
     }

@@ -52,10 +52,7 @@ namespace WebAccess.Tests.SiteJobs {
 
         /// <summary>Sets one of the user's settings as the Office plug-in does.</summary>
         void SaveSetting(string key, string value) {
-            const string ns = "http://www.vendor.example/webservices/webaccess8/";
-            Reply reply = m_host.Service("App_Services/OfficeIntegrationService.asmx", "application/soap+xml; charset=utf-8; action=\"" + ns + "SaveSetting\"",
-                "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap12:Envelope xmlns:soap12=\"http://www.w3.org/2003/05/soap-envelope\"><soap12:Body><SaveSetting xmlns=\"" + ns + "\">"
-                + "<repositoryName>Repository</repositoryName><key>" + key + "</key><v>" + System.Security.SecurityElement.Escape(value) + "</v></SaveSetting></soap12:Body></soap12:Envelope>");
+            Reply reply = OfficePluginTests.Soap(m_host, "SaveSetting", "<repositoryName>Repository</repositoryName><key>" + key + "</key><v>" + System.Security.SecurityElement.Escape(value) + "</v>");
             Assert.Contains("<Success>true</Success>", reply.Body);
         }
 

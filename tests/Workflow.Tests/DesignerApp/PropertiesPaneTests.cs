@@ -71,6 +71,20 @@ namespace Workflow.Tests.DesignerApp
             typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
         }
 
+        /// <summary>
+        /// The root's attached properties in the Advanced category, showing the objects of one type.
+        /// </summary>
+        private static EditPanelControlBase AttachedProperties(DUIManager designer, IAttachedPropertyContainer root, string type)
+        {
+            Select(designer, (IActivityProxyEx)root);
+            PropertiesPane pane = Pane(designer);
+            pane.ActiveCategory = "Advanced";
+            EditPanelControlBase objects = pane.GetEditControl("AttachedProperties");
+            ComboBox types = Designer.Find<ComboBox>(objects, "uxTypes");
+            types.SelectedIndex = types.Items.Cast<object>().Select(name => name.ToString()).ToList().IndexOf(type);
+            return objects;
+        }
+
         private static List<T> FindAll<T>(Control parent) where T : Control
         {
             List<T> found = new List<T>();
@@ -522,12 +536,7 @@ namespace Workflow.Tests.DesignerApp
                 root.GetProcessRoles(true).Add(reviewers);
                 root.GetFolderMaps(true);
                 step.AttachedPropertyId = approvers.InternalId;
-                Select(designer, (IActivityProxyEx)root);
-                PropertiesPane pane = Pane(designer);
-                pane.ActiveCategory = "Advanced";
-                EditPanelControlBase objects = pane.GetEditControl("AttachedProperties");
-                ComboBox types = Designer.Find<ComboBox>(objects, "uxTypes");
-                types.SelectedIndex = types.Items.Cast<object>().Select(type => type.ToString()).ToList().IndexOf("Process Roles");
+                EditPanelControlBase objects = AttachedProperties(designer, root, "Process Roles");
                 ListBox listed = Designer.Find<ListBox>(objects, "uxProperties");
                 Designer.WaitFor(() => listed.Items.Count == 2);
 
@@ -565,12 +574,7 @@ namespace Workflow.Tests.DesignerApp
                 WorkflowFolderMap inboxes = new WorkflowFolderMap();
                 inboxes.SetMap(new TrusteeFolderMap { Name = "Inboxes", Items = new List<TrusteeFolderMapItem> { new TrusteeFolderMapItem(@"localhost\admin", string.Empty) } });
                 root.GetFolderMaps(true).Add(inboxes);
-                Select(designer, (IActivityProxyEx)root);
-                PropertiesPane pane = Pane(designer);
-                pane.ActiveCategory = "Advanced";
-                EditPanelControlBase objects = pane.GetEditControl("AttachedProperties");
-                ComboBox types = Designer.Find<ComboBox>(objects, "uxTypes");
-                types.SelectedIndex = types.Items.Cast<object>().Select(type => type.ToString()).ToList().IndexOf("Folder Collections");
+                EditPanelControlBase objects = AttachedProperties(designer, root, "Folder Collections");
                 Designer.WaitFor(() => Designer.Find<ListBox>(objects, "uxProperties").Items.Count == 1);
 
                 bool asked = false;
@@ -613,12 +617,7 @@ namespace Workflow.Tests.DesignerApp
                 WorkflowTrusteeDirectory directory = new WorkflowTrusteeDirectory { Name = "localhost", QualifiedName = "localhost" };
                 root.GetTrusteeDirectories(true).Add(directory);
                 root.GetTrustees(true).Add(new WorkflowTrusteeReference(directory, "admin", "admin", "Administrator", @"localhost\admin"));
-                Select(designer, (IActivityProxyEx)root);
-                PropertiesPane pane = Pane(designer);
-                pane.ActiveCategory = "Advanced";
-                EditPanelControlBase objects = pane.GetEditControl("AttachedProperties");
-                ComboBox types = Designer.Find<ComboBox>(objects, "uxTypes");
-                types.SelectedIndex = types.Items.Cast<object>().Select(type => type.ToString()).ToList().IndexOf("Trustees");
+                EditPanelControlBase objects = AttachedProperties(designer, root, "Trustees");
                 Designer.WaitFor(() => Designer.Find<ListBox>(objects, "uxProperties").Items.Count == 1);
 
                 string listed = null;

@@ -77,8 +77,8 @@ namespace WebAdmin.QuickRetrieval
                }
                }
             }
-            //update the server list in the cookie if needed
-            Context.Cache.Insert("ServerList", new SessionCache(Context.Session).GetProfileHelper().GetServerListForCookie());
+            //update the user's server list in the session if needed
+            new SessionCache(Context.Session).SetItem("ServerList", profileHelper.GetServerListForCookie(), null);
             return infos.ToArray();
         }
 

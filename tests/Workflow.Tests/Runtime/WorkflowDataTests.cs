@@ -25,6 +25,11 @@ namespace Workflow.Tests.Runtime
                 FileName = "scan", Extension = ".pdf", FileLength = 1234, MimeType = "application/pdf",
                 SourcePath = @"\Scans", SourceParent = "Scans", SourceId = "17", SourceType = "Document", SourceName = "scan"
             } };
+            var directory = new WorkflowTrusteeDirectory { Name = "localhost" };
+            var trustees = new WorkflowTrusteeReferenceCollection { new WorkflowTrusteeReference(directory, "ann", "1", "Ann", @"localhost\ann") };
+            var bob = new WorkflowTrusteeReference(directory, "bob", "2", "Bob", @"localhost\bob");
+            trustees.Add(bob);
+            trustees.DefaultItem = bob;
 
             var xml = new StringBuilder();
             using (var writer = XmlWriter.Create(xml, new XmlWriterSettings { OmitXmlDeclaration = true }))
@@ -37,12 +42,14 @@ namespace Workflow.Tests.Runtime
                 parameter.WriteXmlElements(writer);
                 writer.WriteEndElement();
                 bookmarks.WriteXml(writer, null);
+                trustees.WriteXml(writer, null);
                 writer.WriteEndElement();
             }
 
             var serversBack = new EmailServerReferenceCollection();
             var parameterBack = new WorkflowUserParameter();
             var bookmarksBack = new FileBookmarkCollection();
+            var trusteesBack = new WorkflowTrusteeReferenceCollection();
             using (var reader = XmlReader.Create(new StringReader(xml.ToString())))
             {
                 reader.ReadToFollowing(EmailServerReferenceCollection.XmlElementName);
@@ -52,6 +59,7 @@ namespace Workflow.Tests.Runtime
                 parameterBack.ReadXmlElements(reader);
                 reader.ReadEndElement();
                 bookmarksBack.ReadXml(reader, new Version(8, 3), null);
+                trusteesBack.ReadXml(reader, null, null);
             }
             EntryInformation82 entryBack = EntryInformation82.DeserializeFromXml(xml.ToString());
 
@@ -65,6 +73,8 @@ namespace Workflow.Tests.Runtime
             Assert.Equal(backup.OfflineXml, serversBack[1].OfflineXml);
             Assert.True(parameter.Equals(parameterBack));
             Assert.True(bookmarks.Equals(bookmarksBack));
+            Assert.Equal(2, trusteesBack.Count);
+            Assert.Equal(@"localhost\bob", trusteesBack.DefaultItem?.QualifiedName);
         }
 
         [Fact]

@@ -50,8 +50,7 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
 
         /// <summary>
         /// Holds the InternalId of the default trustee, not a reference to it, so the default
-        /// survives cloning and serialization. Nothing shown writes it to XML, even though
-        /// XmlAttributeDefaultId is declared.
+        /// survives cloning and serialization; it is kept in the XmlAttributeDefaultId attribute.
         /// </summary>
         private string defaultId;
 
@@ -233,11 +232,12 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
         /// <param name="provider">Provides a way to interact with the serializer performing this operation.</param>
         public void ReadXml(XmlReader reader, Version version, IServiceProvider provider)
         {
-            // Same layout as the property collection: capture the empty flag, then read the
-            // children until the closing TrusteeReferences tag or end of input.
+            // Same layout as the property collection: capture the empty flag and the default id,
+            // then read the children until the closing TrusteeReferences tag or end of input.
             if (reader.Name == XmlElementName)
             {
                 bool isEmpty = reader.IsEmptyElement;
+                this.defaultId = reader.GetAttribute(XmlAttributeDefaultId);
                 reader.Read();
 
                 if (!isEmpty)
@@ -267,6 +267,7 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
         public void WriteXml(XmlWriter writer, IServiceProvider provider)
         {
             writer.WriteStartElement(XmlElementName);
+            writer.WriteAttributeString(XmlAttributeDefaultId, this.defaultId);
             foreach (WorkflowTrusteeReference reference in this)
             {
                 reference.WriteXml(writer, provider);

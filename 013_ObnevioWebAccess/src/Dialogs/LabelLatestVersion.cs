@@ -194,7 +194,7 @@ namespace Obnevio.WebAccess.Dialogs
 
         private void AddConfirmOverwriteScript()
         {
-            string script = string.Format(kConfirmOverrideScriptFormat, StringTable.GetString("CONFIRM_OVERRIDE_VERSION_LABEL"), BoolOverrideLabel.ClientID, this.OKFunc);
+            string script = string.Format(kConfirmOverrideScriptFormat, System.Web.HttpUtility.JavaScriptStringEncode(StringTable.GetString("CONFIRM_OVERRIDE_VERSION_LABEL")), BoolOverrideLabel.ClientID, this.OKFunc);
 
             ClientScript.RegisterClientScriptBlock(this.GetType(), kConfirmOverrideScriptKey, script, true);
         }

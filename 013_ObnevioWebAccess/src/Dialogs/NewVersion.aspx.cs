@@ -373,7 +373,7 @@ namespace Obnevio.WebAccess.Dialogs
 
         private void AddConfirmOverwriteScript()
         {
-            string scriptEcma = string.Format(kConfirmOverrideScriptFormat, StringTable.GetString("CONFIRM_OVERRIDE_VERSION_LABEL"), BoolOverrideLabel.ClientID, OKFunc);
+            string scriptEcma = string.Format(kConfirmOverrideScriptFormat, HttpUtility.JavaScriptStringEncode(StringTable.GetString("CONFIRM_OVERRIDE_VERSION_LABEL")), BoolOverrideLabel.ClientID, OKFunc);
             // The fixed key registers the block at most once per request. The true argument adds
             // the script tags.
             ClientScript.RegisterClientScriptBlock(GetType(), kConfirmOverrideScriptKey, scriptEcma, true);

@@ -308,7 +308,7 @@ namespace Obnevio.WebAccess.Dialogs
         {
             // The confirm callback reruns OKFunc, so after the user agrees the same submit path
             // repeats with the override flag set.
-            string script = string.Format(kConfirmOverrideScriptFormat, StringTable.GetString("CONFIRM_OVERRIDE_VERSION_LABEL"), BoolOverrideLabel.ClientID, this.OKFunc);
+            string script = string.Format(kConfirmOverrideScriptFormat, System.Web.HttpUtility.JavaScriptStringEncode(StringTable.GetString("CONFIRM_OVERRIDE_VERSION_LABEL")), BoolOverrideLabel.ClientID, this.OKFunc);
             
             ClientScript.RegisterClientScriptBlock(this.GetType(), kConfirmOverrideScriptKey, script, true);
         }

@@ -513,7 +513,7 @@ namespace Obnevio.WebAccess.Dialogs
 		{
 			string script;
 			script = string.Format(kConfirmOverrideScriptFormat,
-				StringTable.GetString("CONFIRM_OVERRIDE_VERSION_LABEL"),
+				HttpUtility.JavaScriptStringEncode(StringTable.GetString("CONFIRM_OVERRIDE_VERSION_LABEL")),
 				this.BoolOverrideLabel.ClientID,
 				OKFunc);
 

@@ -1,6 +1,13 @@
+using System;
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
+using System.Web;
 using Xunit;
 
 namespace WebAccess.Tests.SiteJobs {
@@ -19,6 +26,20 @@ namespace WebAccess.Tests.SiteJobs {
                 "{\"repoName\":\"Repository\",\"documentIds\":[" + document + "],\"comment\":" + Q(comment) + ",\"labels\":[" + labels + "]}").Body);
             return document;
         }
+
+        // a user whose language is French (Global.asax): the string table's French satellite, in the site's bin, holds the confirmation
+        static CultureInfo s_culture;
+        static void French() {
+            var name = new AssemblyName("Obnevio.WebAccess.Resources.resources") { CultureInfo = new CultureInfo("fr"), Version = typeof(Obnevio.WebAccess.Resources.StringTable).Assembly.GetName().Version };
+            string dir = Directory.CreateDirectory(Path.Combine(HttpRuntime.BinDirectory, "fr")).FullName;
+            AssemblyBuilder satellite = AppDomain.CurrentDomain.DefineDynamicAssembly(name, AssemblyBuilderAccess.Save, dir);
+            satellite.DefineDynamicModule(name.Name, name.Name + ".dll").DefineResource("Obnevio.WebAccess.Resources.WebAccessStrings.fr.resources", "")
+                .AddResource("CONFIRM_OVERRIDE_VERSION_LABEL", "Remplacer l'étiquette ?");
+            satellite.Save(name.Name + ".dll");
+            s_culture = Thread.CurrentThread.CurrentUICulture;
+            Thread.CurrentThread.CurrentUICulture = new CultureInfo("fr-FR");
+        }
+        static void Restore() { Thread.CurrentThread.CurrentUICulture = s_culture; }
 
         [Fact]
         public void KeepsEachVersionsCommentSavesUnderTheUsersCheckOutAndRevertsAsOneVersion() {
@@ -87,7 +108,13 @@ namespace WebAccess.Tests.SiteJobs {
             string query = "r=Repository&i=" + first + "," + taken + "," + last;
             var form = Host.Page("Dialogs/LabelLatestVersion.aspx", query, null).Form();
             form["VersionDetailsEditor$LabelsTextBox"] = "approved;final";
-            Assert.Equal(200, Host.Page("Dialogs/LabelLatestVersion.aspx", query, form).Status);
+            Host.Domain.DoCallBack(French);
+            try {
+                // the user is asked whether to move the label, in the user's language
+                Assert.Contains("if(confirm('Remplacer l\\u0027étiquette ?'))", Host.Page("Dialogs/LabelLatestVersion.aspx", query, form).Body);
+            } finally {
+                Host.Domain.DoCallBack(Restore);
+            }
             foreach (int document in new[] { first, taken, last })
                 Assert.DoesNotContain("\"approved\"", History(document));
             Assert.DoesNotContain("\"final\"", History(last));

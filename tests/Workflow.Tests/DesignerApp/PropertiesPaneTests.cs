@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -50,6 +51,37 @@ namespace Workflow.Tests.DesignerApp
 
         [Browsable(false)]
         public string AttachedPropertyId { get; set; }
+    }
+
+    /// <summary>
+    /// An Entry Step that works for a trustee, whose id it keeps in the trustee designer's activity
+    /// property.
+    /// </summary>
+    [ActivityType(typeof(EntryStepActivity))]
+    public class TrusteeStepActivityProxy : EntryStepActivityProxy
+    {
+        [Browsable(false)]
+        public string TrusteeId { get; set; }
+
+        public override ReadOnlyCollection<string> GetPropertyNames()
+        {
+            return base.GetPropertyNames().Concat(new[] { WorkflowTrusteeDesigner.ActivityPropertyId }).ToList().AsReadOnly();
+        }
+
+        public override object GetProperty(string propertyName)
+        {
+            return propertyName == WorkflowTrusteeDesigner.ActivityPropertyId ? this.TrusteeId : base.GetProperty(propertyName);
+        }
+
+        public override bool SetProperty(string propertyName, object value)
+        {
+            if (propertyName != WorkflowTrusteeDesigner.ActivityPropertyId)
+            {
+                return base.SetProperty(propertyName, value);
+            }
+            this.TrusteeId = (string)value;
+            return true;
+        }
     }
 
     [Collection("Designer")]
@@ -641,6 +673,34 @@ namespace Workflow.Tests.DesignerApp
                 WorkflowTrusteeReference trustee = root.GetTrustees().Single();
                 Assert.Equal(@"localhost\Administrators", trustee.QualifiedName);
                 Assert.Equal("Administrators", trustee.AccountName);
+            });
+        }
+
+        [Fact]
+        public void ATrusteePastedIntoAnotherWorkflowNamesADirectoryThatWorkflowHolds()
+        {
+            Designer.Run(designer =>
+            {
+                WorkflowBase source = NewWorkflowWithProfile(designer);
+                IAttachedPropertyContainer root = (IAttachedPropertyContainer)source.RootActivity;
+                // a directory the workflow server does not list, so the new workflow has none of its name
+                WorkflowTrusteeDirectory directory = new WorkflowTrusteeDirectory { Name = "Staff", QualifiedName = "Staff" };
+                root.GetTrusteeDirectories(true).Add(directory);
+                WorkflowTrusteeReference trustee = new WorkflowTrusteeReference(directory, "ann", "ann", "Ann", @"Staff\ann");
+                root.GetTrustees(true).Add(trustee);
+                TrusteeStepActivityProxy step = (TrusteeStepActivityProxy)source.CreateActivity(typeof(TrusteeStepActivityProxy));
+                step.TrusteeId = trustee.InternalId;
+                source.AddActivity(source.RootActivity, step, 0);
+                Select(designer, step);
+                Command("Edit.Copy");
+
+                WorkflowBase target = NewWorkflowWithProfile(designer);
+                Select(designer, target.RootActivity);
+                Command("Edit.Paste");
+                IAttachedPropertyContainer targetRoot = (IAttachedPropertyContainer)target.RootActivity;
+                WorkflowTrusteeReference pasted = targetRoot.GetTrustees().Find(((TrusteeStepActivityProxy)target.RootActivity.Children.Single()).TrusteeId);
+                Assert.Equal(@"Staff\ann", pasted.QualifiedName);
+                Assert.Equal("Staff", targetRoot.GetTrusteeDirectories()?.Find(pasted.InternalDirectoryId)?.Name);
             });
         }
 

@@ -218,7 +218,7 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
                     if (null == destinationDirectories)
                     {
                         // create it.
-                        destinationDirectories = AttachedPropertyUtils.SynchronizeTrusteeDirectories(targetContainer, null, false);
+                        destinationDirectories = AttachedPropertyUtils.SynchronizeTrusteeDirectories(targetContainer, new PropertyDesignerOptions(), false);
                     }
 
                     WorkflowTrusteeDirectory sourceDirectory = sourceDirectories.Find(sourceProperty.InternalDirectoryId);
@@ -228,13 +228,17 @@ namespace Obnevio.Workflow.ComponentModel.AttachedProperties
                     {
                         // try to find a target equivalent
                         WorkflowTrusteeDirectory targetDirectory = destinationDirectories.GetPropertyByName(sourceDirectory.Name);
-                        // If no directory of that name exists in the target, the transferred
-                        // reference keeps its source directory ID.
-                        if (null != targetDirectory)
+                        // If no directory of that name exists in the target, a copy of the source
+                        // directory is added to it under a new ID.
+                        if (null == targetDirectory)
                         {
-                            // update the reference
-                            targetProperty.InternalDirectoryId = targetDirectory.InternalId;
+                            targetDirectory = (WorkflowTrusteeDirectory)sourceDirectory.Clone();
+                            targetDirectory.InternalId = Guid.NewGuid().ToString();
+                            destinationDirectories.Add(targetDirectory);
                         }
+
+                        // update the reference
+                        targetProperty.InternalDirectoryId = targetDirectory.InternalId;
                     }
                 }
             }

@@ -380,29 +380,34 @@ namespace Obnevio.WebAccess
                 ErrorLabel.Text = StringTable.GetString("REQUESTED_OPERATION_FAILED_ACCESS_OR_FEATURE_RIGHTS_ERROR");
                 ErrorLabel.Visible = true;
             }
-            // Version-controlled documents are locked to "new version" whatever rights were
-            // computed. The list is disabled, so the mode parameter is also ignored.
+            // Version-controlled documents are locked to "new version" (when version tracking
+            // offers it) whatever rights were computed. The list is disabled, so the mode
+            // parameter is also ignored.
             if (isVC)
             {
                 // can only save as new version
                 CheckinType.Enabled = false;
-                CheckinType.SelectedValue = "0";
+                if (CheckinType.Items.FindByValue("0") != null)
+                    CheckinType.SelectedValue = "0";
             }
             else if (CheckinType.Enabled)
             {
-                // A recognized mode parameter overrides the default choice. An unknown mode or an
-                // absent one keeps the default.
+                // A recognized mode parameter overrides the default choice. An unknown mode, an
+                // absent one or one whose option isn't offered keeps the default.
                 string mode = Request["mode"];
                 switch (mode)
                 {
                     case "checkin":
-                        CheckinType.SelectedValue = "0";
+                        if (CheckinType.Items.FindByValue("0") != null)
+                            CheckinType.SelectedValue = "0";
                         break;
                     case "checkin-newversion":
-                        CheckinType.SelectedValue = "0";
+                        if (CheckinType.Items.FindByValue("0") != null)
+                            CheckinType.SelectedValue = "0";
                         break;
                     case "checkin-newlink":
-                        CheckinType.SelectedValue = "3";
+                        if (CheckinType.Items.FindByValue("3") != null)
+                            CheckinType.SelectedValue = "3";
                         break;
                     case "checkin-newdocument":
                         CheckinType.SelectedValue = "1";

@@ -156,15 +156,19 @@ namespace WebAccess.Tests.SiteJobs {
         }
 
         [Fact]
-        public void UndoingACheckOutLeavesAnotherUsersCheckOutInPlace() {
+        public void UndoingACheckOutLeavesAnotherUsersCheckOutInPlaceAndTheOwnersUndoFreesTheDocument() {
             Host.LogIn("jdoe", "jdoe");
             int document = Versioned("draft");
-            Assert.Equal("{\"d\":true}", Host.Call("CICOService", "CheckoutDocument", "{\"repoName\":\"Repository\",\"documentId\":" + document + ",\"comment\":\"mine\"}").Body);
+            string checkout = "{\"repoName\":\"Repository\",\"documentId\":" + document + ",\"comment\":\"mine\"}", undo = "{\"repoName\":\"Repository\",\"documentIds\":[" + document + "]}";
+            Assert.Equal("{\"d\":true}", Host.Call("CICOService", "CheckoutDocument", checkout).Body);
 
             Host.LogIn("admin", "admin");
-            Assert.Equal("{\"d\":false}", Host.Call("CICOService", "UndoCheckoutDocument", "{\"repoName\":\"Repository\",\"documentIds\":[" + document + "]}").Body);
+            Assert.Equal("{\"d\":false}", Host.Call("CICOService", "UndoCheckoutDocument", undo).Body);
             Host.LogIn("jdoe", "jdoe");
             Assert.Contains("\"id\":" + document + ",", Host.Call("CICOService", "GetCheckedOutDocuments", "{\"repoName\":\"Repository\"}").Body);
+            Assert.Equal("{\"d\":true}", Host.Call("CICOService", "UndoCheckoutDocument", undo).Body);
+            Host.LogIn("admin", "admin");
+            Assert.Equal("{\"d\":true}", Host.Call("CICOService", "CheckoutDocument", checkout).Body);
         }
     }
 }

@@ -228,6 +228,13 @@ namespace Obnevio.WebAccessHandlers
                     {
                         bSuccess = false;
                     }
+
+                    // The version control checkout CheckoutDocument made is undone as well.
+                    LFSO91Lib.LFVersionControlInfo objVersionControlInfo = docEntry.VersionControlInfo;
+                    if (objVersionControlInfo.IsVersionControlled && objVersionControlInfo.IsCheckedOutByMe)
+                    {
+                        objVersionControlInfo.UndoCheckOut();
+                    }
                 }
                 return bSuccess;
             }

@@ -181,7 +181,7 @@ namespace RepAccessInterface
                 // a non-group entry is registered directly.
                 if (entry.SchemaClassName.Equals("group"))
                 {
-                    this.RegisterNamedUserGroup(entry, Account.TrusteeType == TrusteeType.Ldap);
+                    this.RegisterNamedUserGroup(entry, Account.TrusteeType == TrusteeType.Ldap, new HashSet<string>());
                     return;
                 }
                 this.RegisterSingleNamedUser(info.Name, trustee.Sid);
@@ -204,17 +204,18 @@ namespace RepAccessInterface
 
         /// <summary>
         /// Walks the "member" attribute depth-first and registers each non-group member. Nested
-        /// groups are followed with no record of visited groups, so groups that contain each other
-        /// recur until the stack overflows.
+        /// groups are followed once each (visited holds their distinguished names), so groups that
+        /// contain each other end.
         /// </summary>
-        private void RegisterNamedUserGroup(DirectoryEntry entry, bool isLdapAccount)
+        private void RegisterNamedUserGroup(DirectoryEntry entry, bool isLdapAccount, HashSet<string> visited)
         {
             foreach (string dn in entry.Properties["member"])
             {
                 DirectoryEntry entryMember = new DirectoryEntry("LDAP://" + dn);
                 if (entryMember.SchemaClassName.Equals("group"))
                 {
-                    this.RegisterNamedUserGroup(entryMember, isLdapAccount);
+                    if (visited.Add(dn))
+                        this.RegisterNamedUserGroup(entryMember, isLdapAccount, visited);
                 }
                 else
                 {

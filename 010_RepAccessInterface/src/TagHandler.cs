@@ -737,13 +737,13 @@ namespace RepAccessInterface
                         {
                             equal = true;
                         }
-                        else if (descrip == attDescrip && wmText == attWMText)
+                        else if (descrip == attDescrip && secure == attSecure && wmText == attWMText)
                         {
-                            // When the existing tag has no watermark text, position, angle, size,
-                            // the secure flag and the mandatory flag are not compared at all; only
-                            // name, description and watermark text decide equality.
+                            // When the existing tag has no watermark text, position, angle, size
+                            // and the mandatory flag are not compared at all; only name,
+                            // description, secure flag and watermark text decide equality.
                             if (wmText.Length == 0 || (wmX == attWMX && wmY == attWMY && wmAngle == attWMAngle &&
-                                wmSize == attWMSize && secure == attSecure && wmRequired == attWMRequired))
+                                wmSize == attWMSize && wmRequired == attWMRequired))
                             {
                                 equal = true;
                             }

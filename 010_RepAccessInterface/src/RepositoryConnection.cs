@@ -76,12 +76,11 @@ namespace RepAccessInterface
         {
             SessionLocale sessionLocale = m_session.GetSessionLocale();
 
-            // The last condition is checked on its own, so the formats are saved whenever the
-            // combined pattern differs, even when both inputs are empty; in that case the patterns
-            // become empty strings.
+            // The formats are saved whenever a given format or the combined pattern differs; when
+            // neither format is given (a request without them) the stored patterns are kept.
             if (!String.IsNullOrEmpty(dateFormat) && !String.Equals(dateFormat, sessionLocale.ShortDatePattern)
                 || !String.IsNullOrEmpty(timeFormat) && !String.Equals(timeFormat, sessionLocale.LongTimePattern)
-                    || !String.Equals(sessionLocale.ShortDateTimePattern, dateFormat + " " + timeFormat))
+                    || (!String.IsNullOrEmpty(dateFormat) || !String.IsNullOrEmpty(timeFormat)) && !String.Equals(sessionLocale.ShortDateTimePattern, dateFormat + " " + timeFormat))
             {
                 sessionLocale.ShortDatePattern = dateFormat;
                 sessionLocale.LongTimePattern = timeFormat;

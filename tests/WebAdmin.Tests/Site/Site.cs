@@ -136,10 +136,13 @@ public sealed class Browser {
         return Send("POST", path, head.Concat(content).Concat(tail).ToArray(), "multipart/form-data; boundary=" + boundary, null);
     }
 
+    // The user's date and time patterns (d and t) each call carries; "" sends none.
+    public string Patterns = "&d=M%2Fd%2Fyyyy&t=h%3Amm+tt";
+
     // A call of the browser client: service s, method f, the arguments as JSON in P1..Pn, the user's
-    // date and time patterns in d and t, from a page whose query names the server and repository.
+    // date and time patterns, from a page whose query names the server and repository.
     public Reply Call(string handler, string service, string method, string pageQuery, params object[] args) {
-        var form = new StringBuilder("s=" + service + "&f=" + method + "&p=0&d=M%2Fd%2Fyyyy&t=h%3Amm+tt");
+        var form = new StringBuilder("s=" + service + "&f=" + method + "&p=0" + Patterns);
         for (int i = 0; i < args.Length; i++)
             form.Append("&P" + (i + 1) + "=" + HttpUtility.UrlEncode(Json.Serialize(args[i])));
         return Send("POST", "/" + handler, Encoding.UTF8.GetBytes(form.ToString()), "application/x-www-form-urlencoded", "http://127.0.0.1:" + port + "/lfs/Home.aspx?" + pageQuery);

@@ -66,6 +66,16 @@ public class SiteTests : IClassFixture<WebAdminSite> {
         Assert.Equal("", browser.CI["UN"]);
     }
 
+    // A call without the user's date and time patterns leaves the session's patterns as they were.
+    [Fact]
+    public void ACallWithoutDatePatternsKeepsTheSessionsPatterns() {
+        Browser browser = SignedIn();
+        Assert.Equal(200, Stats(browser).Status);
+        browser.Patterns = "";
+        Reply template = browser.Call(Browser.Handler, "TemplateService", "GetTemplateById", Repository, "localhost", "Repository1", 0, new int[0]);
+        Assert.Equal(new object[] { "M/d/yyyy", "h:mm tt" }, new[] { template.Result["ShortDatePattern"], template.Result["LongTimePattern"] });
+    }
+
     // The seeded server's licence (traditional) is one Web Admin doesn't register: the job stops at
     // that check, which stays in force, and nothing is registered.
     [Fact]

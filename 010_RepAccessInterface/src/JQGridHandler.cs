@@ -80,6 +80,12 @@ public class JqGridHandler
             row.cell = list[i];
             gridData.rows.Add(row);
         }
+        // A search over the whole list (no Total given) counts only the rows it kept.
+        if (_jdata.Total == 0 && gridData.rows.Count < list.Count)
+        {
+            gridData.records = gridData.rows.Count;
+            gridData.total = (int)Math.Ceiling((double)gridData.records / (double)_jdata.rows);
+        }
         return gridData;
     }
 

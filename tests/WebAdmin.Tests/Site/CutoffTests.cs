@@ -1,4 +1,3 @@
-using System.Linq;
 using Xunit;
 using static SignedIn;
 
@@ -21,15 +20,11 @@ public class CutoffTests {
             Definitions = new[] { new { Name = 3, Description = "Q1" }, new { Name = 6, Description = "Q2" } } }));
         int cutoffId = (int)Ok(browser.Write("CutoffService", "CreateCutoff", new { Name = cutoff, Description = "", Type = 2, CycyleId = cycleId, Events = new string[0] }));
 
-        string xml = browser.Post("/ExportHttpHandler.ashx", "server=localhost&repository=Repository1&type=" + CutoffXml + "&ids=" + cutoffId, "application/x-www-form-urlencoded").Body;
+        string xml = browser.Export(CutoffXml, cutoffId);
         Assert.Contains("cycletype=\"M\"><cm ordinal=\"3\" descrip=\"Q1\" /><cm ordinal=\"6\" descrip=\"Q2\" /></cycle>", xml);
 
         Ok(browser.Write("CutoffService", "DeleteCutoffs", new[] { cutoffId }));
-        const string boundary = "----cutoffs";
-        string form = string.Concat(new[] { "server", "localhost", "repository", "Repository1", "importXml", "0", "type", CutoffXml.ToString() }
-            .Select((v, i) => i % 2 == 0 ? "--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + v + "\"\r\n\r\n" : v + "\r\n"));
-        form += "--" + boundary + "\r\nContent-Disposition: form-data; name=\"file\"; filename=\"cutoffs.xml\"\r\nContent-Type: text/xml\r\n\r\n" + xml + "\r\n--" + boundary + "--\r\n";
-        Assert.Equal("{\"Error\":null}", browser.Post("/HttpHandler/ImportHttpHandler.ashx", form, "multipart/form-data; boundary=" + boundary).Body);
+        Assert.Equal("{\"Error\":null}", browser.Import(CutoffXml, xml).Body);
 
         var imported = Row(browser.List("CutoffService", "GetCutoffs"), "Name", cutoff);
         Assert.Equal(cycle + "(ends)", imported["Period"]);
@@ -38,7 +33,7 @@ public class CutoffTests {
         // A cycle changed since the export is kept, and the imported cutoff points at it.
         Ok(browser.Write("CycleService", "EditCycleById", cycleId, new { Code = cycle, Description = "changed", Type = 0, Definitions = new[] { new { Name = 3, Description = "Q1" } } }));
         Ok(browser.Write("CutoffService", "DeleteCutoffs", new[] { (int)imported["ID"] }));
-        Assert.Equal("{\"Error\":null}", browser.Post("/HttpHandler/ImportHttpHandler.ashx", form, "multipart/form-data; boundary=" + boundary).Body);
+        Assert.Equal("{\"Error\":null}", browser.Import(CutoffXml, xml).Body);
         Assert.Equal(cycle + "(changed)", Row(browser.List("CutoffService", "GetCutoffs"), "Name", cutoff)["Period"]);
     }
 }

@@ -148,6 +148,20 @@ public sealed class Browser {
         return Send("POST", "/" + handler, Encoding.UTF8.GetBytes(form.ToString()), "application/x-www-form-urlencoded", "http://127.0.0.1:" + port + "/lfs/Home.aspx?" + pageQuery);
     }
 
+    // The export page's post: the XML of the items of an XmlType with these ids.
+    public string Export(int type, object ids) {
+        return Post("/ExportHttpHandler.ashx", "server=localhost&repository=Repository1&type=" + type + "&ids=" + ids, "application/x-www-form-urlencoded").Body;
+    }
+
+    // The import page's post of an XML file of an XmlType under NotExistCreate (importXml 0).
+    public Reply Import(int type, string xml) {
+        const string boundary = "----import";
+        string form = string.Concat(new[] { "server", "localhost", "repository", "Repository1", "importXml", "0", "type", type.ToString() }
+            .Select((v, i) => i % 2 == 0 ? "--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + v + "\"\r\n\r\n" : v + "\r\n"));
+        form += "--" + boundary + "\r\nContent-Disposition: form-data; name=\"file\"; filename=\"import.xml\"\r\nContent-Type: text/xml\r\n\r\n" + xml + "\r\n--" + boundary + "--\r\n";
+        return Post("/HttpHandler/ImportHttpHandler.ashx", form, "multipart/form-data; boundary=" + boundary);
+    }
+
     // A post of the browser's pages to one of the site's handlers (export, import), with the
     // User-Agent header a browser sends.
     public Reply Post(string path, string body, string contentType) {

@@ -1,4 +1,3 @@
-using System.Linq;
 using Xunit;
 using static SignedIn;
 
@@ -19,13 +18,8 @@ public class TagTests {
         Browser browser = Admin(site);
         string name = Unique("Private");
         Ok(browser.Write("TagService", "CreateTag", new { Name = name, Description = "d", IsSecure = false }));
-        string xml = browser.Post("/ExportHttpHandler.ashx", "server=localhost&repository=Repository1&type=" + TagXml + "&ids=" + Row(browser.List("TagService", "GetAllTags"), "Name", name)["ID"], "application/x-www-form-urlencoded").Body;
-
-        const string boundary = "----tags";
-        string form = string.Concat(new[] { "server", "localhost", "repository", "Repository1", "importXml", "0", "type", TagXml.ToString() }
-            .Select((v, i) => i % 2 == 0 ? "--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + v + "\"\r\n\r\n" : v + "\r\n"));
-        form += "--" + boundary + "\r\nContent-Disposition: form-data; name=\"file\"; filename=\"tags.xml\"\r\nContent-Type: text/xml\r\n\r\n" + xml.Replace("is_secure=\"0\"", "is_secure=\"1\"") + "\r\n--" + boundary + "--\r\n";
-        Assert.Equal("{\"Error\":null}", browser.Post("/HttpHandler/ImportHttpHandler.ashx", form, "multipart/form-data; boundary=" + boundary).Body);
+        string xml = browser.Export(TagXml, Row(browser.List("TagService", "GetAllTags"), "Name", name)["ID"]);
+        Assert.Equal("{\"Error\":null}", browser.Import(TagXml, xml.Replace("is_secure=\"0\"", "is_secure=\"1\"")).Body);
         Assert.Equal(true, Row(browser.List("TagService", "GetAllTags"), "Name", name + " (2)")["IsSecure"]);
     }
 }
